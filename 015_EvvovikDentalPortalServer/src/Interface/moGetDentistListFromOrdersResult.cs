@@ -1,0 +1,37 @@
+using System;
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using System.Web;
+using Evvovik.ConnectPortal.Services.PortalServerCommandPattern.Interfaces;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+    /// <summary>
+    /// Result listing the dentists found in the orders, grouped for use as filter choices.
+    /// </summary>
+    [DataContract]
+    public class moGetDentistListFromOrdersResult : IResult
+    {
+        public moGetDentistListFromOrdersResult(Guid sessionId)
+        {
+            SessionId = sessionId;
+        }
+
+        [DataMember]
+        public GetDentistListFromOrdersResultCode Status { get; set; }
+
+        /// <summary>
+        /// Null unless the handler assigns it.
+        /// </summary>
+        [DataMember]
+        public moGroupedFilterList GroupedFilterList { get; set; }
+
+        [DataMember]
+        public Guid SessionId { get; set; }
+
+        /// <summary>
+        /// Not serialized; it is required by IResult.
+        /// </summary>
+        public bool OperationSuccessful { get; set; }
+    }
+}

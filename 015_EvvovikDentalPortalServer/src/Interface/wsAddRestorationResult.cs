@@ -1,0 +1,30 @@
+using System;
+using System.Runtime.Serialization;
+using Evvovik.ConnectPortal.Services.PortalServerCommandPattern.Interfaces;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+    
+    [DataContract]
+    public class wsAddRestorationResult : IResult
+    {
+        public wsAddRestorationResult(Guid sessionId)
+        {
+            this.SessionId = sessionId;
+        }
+
+        [DataMember]
+        public AddRestorationResultCode Status { get; set; }
+
+        [DataMember]
+        public Guid RestorationId { get; set; }
+
+        [DataMember]
+        public Guid SessionId { get; set; }
+
+        /// <summary>
+        /// Server-side only; it is not serialized.
+        /// </summary>
+        public bool OperationSuccessful { get; set; }
+    }
+}

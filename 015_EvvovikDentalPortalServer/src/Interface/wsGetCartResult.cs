@@ -1,0 +1,37 @@
+using System;
+using System.Runtime.Serialization;
+using System.Collections.Generic;
+using Evvovik.ConnectPortal.Services.PortalServerCommandPattern.Interfaces;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+    
+    [DataContract]
+    public class wsGetCartResult : IResult
+    {
+        public wsGetCartResult(Guid sessionId)
+        {
+            this.SessionId = sessionId;
+        }
+
+        [DataMember]
+        public GetCartResultCode Status { get; set; }
+
+        /// <summary>
+        /// May be null. Nothing here initializes it.
+        /// </summary>
+        [DataMember]
+        public List<wsOrder> OrderList { get; set; }
+
+        [DataMember]
+        public Guid SessionId { get; set; }
+
+        [DataMember]
+        public int TotalCount { get; set; }
+
+        /// <summary>
+        /// Server-side only; it is not serialized.
+        /// </summary>
+        public bool OperationSuccessful { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.Serialization;
+using System.Collections.Generic;
+using Evvovik.ConnectPortal.Services.PortalServerCommandPattern.Interfaces;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+    [DataContract]
+    public class wsGetOrderListResult : IResult
+    {
+        public wsGetOrderListResult(Guid sessionId)
+        {
+            this.SessionId = sessionId;
+        }
+
+        [DataMember]
+        public wsGetOrderListResultCode Status { get; set; }
+
+        /// <summary>
+        /// May be null when Status reports a failure. Nothing here initializes it.
+        /// </summary>
+        [DataMember]
+        public List<wsOrder> Orders { get; set; }
+
+        [DataMember]
+        public Guid SessionId { get; set; }
+
+        [DataMember]
+        public int TotalCount { get; set; }
+
+        /// <summary>
+        /// Server-side only; it is not serialized.
+        /// </summary>
+        public bool OperationSuccessful { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+	/// <summary>
+	/// A language as a code and its display name.
+	/// </summary>
+	[DataContract]
+	public class wsLanguage
+	{
+		[DataMember]
+        public string Code { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+	}
+}

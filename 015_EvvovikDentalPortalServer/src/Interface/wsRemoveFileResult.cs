@@ -1,0 +1,27 @@
+using System;
+using System.Runtime.Serialization;
+using Evvovik.ConnectPortal.Services.PortalServerCommandPattern.Interfaces;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+    
+    [DataContract]
+    public class wsRemoveFileResult : IResult
+    {
+        public wsRemoveFileResult(Guid sessionId)
+        {
+            this.SessionId = sessionId;
+        }
+
+        [DataMember]
+        public RemoveFileResultCode Status { get; set; }
+
+        [DataMember]
+        public Guid SessionId { get; set; }
+
+        /// <summary>
+        /// Server-side only; it is not serialized.
+        /// </summary>
+        public bool OperationSuccessful { get; set; }
+    }
+}

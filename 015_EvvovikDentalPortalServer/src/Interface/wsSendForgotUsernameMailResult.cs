@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.Serialization;
+using Evvovik.ConnectPortal.Services.PortalServerCommandPattern.Interfaces;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+    [DataContract]
+    public class wsSendForgotUsernameMailResult : IResult
+    {
+        [DataMember]
+        public SendForgotUsernameMailResultCode Status { get; set; }
+
+        public bool OperationSuccessful { get; set; }
+
+        /// <summary>
+        /// It is not a data member, so it is never sent.
+        /// </summary>
+        public Guid SessionId { get; set; }
+    }
+}

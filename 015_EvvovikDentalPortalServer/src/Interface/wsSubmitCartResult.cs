@@ -1,0 +1,26 @@
+using System;
+using System.Runtime.Serialization;
+using Evvovik.ConnectPortal.Services.PortalServerCommandPattern.Interfaces;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+    [DataContract]
+    public class wsSubmitCartResult : IResult
+    {
+        public wsSubmitCartResult(Guid sessionId)
+        {
+            this.SessionId = sessionId;
+        }
+
+        [DataMember]
+        public SubmitCartResultCode Status { get; set; }
+
+        [DataMember]
+        public Guid SessionId { get; set; }
+
+        /// <summary>
+        /// Server-side only; it is not serialized.
+        /// </summary>
+        public bool OperationSuccessful { get; set; }
+    }
+}

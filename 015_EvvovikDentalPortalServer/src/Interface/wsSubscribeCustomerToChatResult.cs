@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.Serialization;
+using Evvovik.ConnectPortal.Services.PortalServerCommandPattern.Interfaces;
+
+namespace Evvovik.DentalPortal.Server.Interface
+{
+    [DataContract]
+    public class wsSubscribeCustomerToChatResult : IResult
+    {
+        [DataMember]
+        public wsSubscribeCustomerToChatResultCode Status { get; set; }
+
+        /// <summary>
+        /// Neither this nor SessionId is serialized. Only Status reaches the client.
+        /// </summary>
+        public bool OperationSuccessful { get; set; }
+
+        public Guid SessionId { get; set; }
+    }
+}

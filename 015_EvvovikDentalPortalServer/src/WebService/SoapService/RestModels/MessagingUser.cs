@@ -1,0 +1,12 @@
+using Evvovik.DentalPortal.Server.Interface;
+
+namespace Evvovik.DentalPortal.Server.WebService.SoapService.RestModels
+{
+    /// <summary>
+    /// Inherits every UserComplete member, including its password fields.
+    /// </summary>
+    public class MessagingUser : UserComplete
+    {
+        public wsOnlineStates OnlineState { get; set; }
+    }
+}

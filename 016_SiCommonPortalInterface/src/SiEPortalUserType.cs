@@ -1,0 +1,12 @@
+namespace SiCommonPortalInterface
+{
+    public enum SiEPortalUserType
+    {
+        /// <summary>
+        /// Zero default, so an unset user type reads as Unknown.
+        /// </summary>
+        Unknown,
+        DentistUser,
+        LabUser,
+    }
+}

@@ -1,0 +1,110 @@
+using Evvovik.DentalPortal.Server.WebService.SoapService;
+using Evvovik.PortalClient.DataService.Repository.Interface;
+using Evvovik.PortalClient.Domain;
+using Evvovik.PortalClient.Domain.Model.Results;
+using System;
+using System.Threading.Tasks;
+
+namespace Evvovik.PortalClient.DataService.Repository
+{
+    /// <summary>
+    /// Fetches dentist and lab profiles through the portal's WCF customer service and reports each
+    /// outcome through the message handler. The mapped result is returned whatever its status, so
+    /// callers must check Status themselves. Exceptions from the service call are not caught here
+    /// and reach the caller.
+    /// </summary>
+    public class CustomerRepository : ICustomerRepository
+    {
+        private readonly SiICustomerAsync customerWcfClient;
+        private readonly IMessageHandler messageHandler;
+
+        public CustomerRepository(SiICustomerAsync customerWcfClient, IMessageHandler messageHandler)
+        {
+            this.customerWcfClient = customerWcfClient;
+            this.messageHandler = messageHandler;
+        }
+
+        public virtual async Task<GetDentistResult> GetDentistAsync(Guid sessionId)
+        {
+            // Needs a map from the service reply to GetDentistResult in the static AutoMapper
+            // configuration. Mapping happens before any message is shown.
+            var result = AutoMapper.Mapper.Map<GetDentistResult>(await this.customerWcfClient.GetDentistAsync(sessionId));
+            // The session id is deliberately kept out of technicalInfo; only the mapped result's
+            // ToString text is added.
+            var technicalInfo = $"no parameters | result = {result} | ";
+
+            // There is no default branch, so a status outside these cases is returned without any
+            // message.
+            switch (result.Status)
+            {
+                // Success is reported synchronously; every other outcome is awaited.
+                case Domain.Model.Enum.GetDentistResultCode.Successful: this.messageHandler.HandleResultSuccessful(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, technicalInfo); break;
+                // Dentist failures are flagged as containing user data and are never sent to the
+                // server log. Both lab lookups treat a failure differently.
+                case Domain.Model.Enum.GetDentistResultCode.Failed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.DDS_0593_DentistCouldNotBeLoaded, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: true, containsUserData: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, showRelogin: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.NotFound: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_002_DentistNotFound, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: true, containsUserData: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.NoPermissions: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, executedSuccessfully: true, ignorable: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.Undefined: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, executedSuccessfully: true, ignorable: true, neverLogToServer: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.Unknown: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, executedSuccessfully: true, ignorable: true, neverLogToServer: true, technicalInfo: technicalInfo); break;
+            }
+
+            return result;
+        }
+
+        public virtual async Task<GetLabResult> GetLabAsync(Guid sessionId)
+        {
+            var result = AutoMapper.Mapper.Map<GetLabResult>(await this.customerWcfClient.GetLabAsync(sessionId));
+            var technicalInfo = $"no parameters | result = {result} | ";
+
+            switch (result.Status)
+            {
+                case Domain.Model.Enum.GetLabResultCode.Successful: this.messageHandler.HandleResultSuccessful(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, technicalInfo); break;
+                // Unlike the dentist lookup, a failed lab fetch is shown as an internal error,
+                // marked as holding no user data, and may be logged to the server.
+                case Domain.Model.Enum.GetLabResultCode.Failed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_001_InternalError, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: false, containsUserData: false, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, showRelogin: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.NotFound: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_003_LabNotFound, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: true, containsUserData: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.NoPermissions: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, executedSuccessfully: true, ignorable: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.Undefined: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, executedSuccessfully: true, ignorable: true, neverLogToServer: true, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.Unknown: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, executedSuccessfully: true, ignorable: true, neverLogToServer: true, technicalInfo: technicalInfo); break;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Same flow as GetLabAsync, but technicalInfo includes labId and several outcomes are
+        /// handled more strictly.
+        /// </summary>
+        public virtual async Task<GetLabResult> GetLabByIdAsync(Guid sessionId, Guid labId)
+        {
+            var result = AutoMapper.Mapper.Map<GetLabResult>(await this.customerWcfClient.GetLabByIdAsync(sessionId, labId));
+
+            // The builder yields "labId = <labId> | result = <result> | ", where labId uses the
+            // Guid's default format and result its ToString text.
+            var technicalInfoBuilder = new System.Text.StringBuilder();
+            technicalInfoBuilder.AppendFormat("labId = {0} | ", labId);
+            technicalInfoBuilder.AppendFormat("result = {0} | ", result);
+            var technicalInfo = technicalInfoBuilder.ToString();
+
+            switch (result.Status)
+            {
+                case Domain.Model.Enum.GetLabResultCode.Successful: this.messageHandler.HandleResultSuccessful(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.Failed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_001_InternalError, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: false, containsUserData: false, technicalInfo: technicalInfo); break;
+                // This lookup shows no relogin prompt on an expired session, unlike the other two.
+                case Domain.Model.Enum.GetLabResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, showRelogin: false, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.NotFound: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_003_LabNotFound, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: false, containsUserData: false, technicalInfo: technicalInfo); break;
+                // This is the only outcome in this class reported as not executed successfully,
+                // and it is not ignorable.
+                case Domain.Model.Enum.GetLabResultCode.NoPermissions: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, executedSuccessfully: false, ignorable: false, technicalInfo: technicalInfo); break;
+                // Here unknown outcomes are not ignorable and may reach the server log. The other
+                // two lookups keep them ignorable and local.
+                case Domain.Model.Enum.GetLabResultCode.Undefined: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, executedSuccessfully: true, ignorable: false, neverLogToServer: false, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.Unknown: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, executedSuccessfully: true, ignorable: false, neverLogToServer: false, technicalInfo: technicalInfo); break;
+            }
+
+            return result;
+        }
+    }
+}

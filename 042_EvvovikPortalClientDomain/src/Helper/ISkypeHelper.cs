@@ -1,0 +1,7 @@
+namespace Evvovik.PortalClient.Domain.Helper
+{
+    public interface ISkypeHelper
+    {
+        void OpenSkype(string partnerName);
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Media.Imaging;
+
+namespace Evvovik.PortalClient.Domain
+{
+    using PortalClientResourceManager;
+
+    public delegate void OwnStateChangedEventHandler();
+
+    public interface IPortalClientResourceManager
+    {
+        void Close();
+        string GetResourceString(SiEStringResource enumString);
+        BitmapImage GetResourceImage(ImageResource enumImage);
+    }
+}

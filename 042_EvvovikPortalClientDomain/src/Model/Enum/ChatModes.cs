@@ -1,0 +1,12 @@
+using System;
+
+namespace Evvovik.PortalClient.Domain.Model.Enum
+{
+    public enum ChatModes
+    {
+        ChatCaseInfo = 0,
+        ChatCerecConnect = 1,
+        ChatInLab = 2,
+        ChatDual = 3
+    }
+}

@@ -1,0 +1,18 @@
+namespace Evvovik.PortalClient.Domain.Model.Enum
+{
+    /// <summary>
+    /// The numbers are exchanged with the server, so they must stay fixed.
+    /// </summary>
+    public enum OrderState
+    {
+        /// <summary>
+        /// Zero, so an order with no state set reads as not in the cart.
+        /// </summary>
+        NotInCart = 0,
+        InCart = 1,
+        Ordered = 2,
+        Accepted = 3,
+        Declined = 4,
+        Processing = 5,
+    }
+}

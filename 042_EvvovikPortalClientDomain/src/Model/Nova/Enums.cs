@@ -1,0 +1,23 @@
+namespace Evvovik.PortalClient.Domain.Model.Nova
+{
+    public enum DateTimeMessage
+    {
+        /// <summary>
+        /// Zero value, so an unset field reads as None.
+        /// </summary>
+        None,
+        Requested,
+        Received,
+        ReceiveFailed
+    };
+
+    public enum LabProfileMessage
+    {
+        None,
+        StartupFailed,
+        StartedSuccessfully,
+        DataSelectionFailed,
+        DataFromServer,
+        DataFromFileSystem
+    };
+}

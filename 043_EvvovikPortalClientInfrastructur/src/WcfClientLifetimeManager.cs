@@ -1,0 +1,59 @@
+using Microsoft.Practices.Unity;
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+
+namespace Evvovik.PortalClient.InfrastructureService
+{
+    class WcfClientLifetimeManager : SynchronizedLifetimeManager, IDisposable
+    {
+        ICommunicationObject client;
+
+        protected override object SynchronizedGetValue()
+        {
+
+            // A client that is not open is reported as absent, so the container creates and stores
+            // a new one.
+            if (client != null && client.State == CommunicationState.Opened)
+            {
+                return client;
+            }
+            return null;
+        }
+
+        protected override void SynchronizedSetValue(object newValue)
+        {
+
+            client = newValue as ICommunicationObject;
+        }
+
+        /// <summary>
+        /// Only drops the reference; the client itself is neither closed nor aborted here.
+        /// </summary>
+        protected void dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (client != null)
+                {
+
+                    client = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Removing the value from the container releases the held client.
+        /// </summary>
+        public override void RemoveValue()
+        {
+            Dispose();
+        }
+
+        public void Dispose()
+        {
+            dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
