@@ -55,7 +55,8 @@ namespace Evvovik.Framework.AppDomain
 			Started = 2,
 			Starting = 3,
 			Restarting = 4,
-			Updating = 5
+			Updating = 5,
+			Unloaded = 6
 		}
 
 		public AppDomainRunner()

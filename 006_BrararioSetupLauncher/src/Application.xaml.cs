@@ -156,7 +156,8 @@ namespace Brarario.Setup.Launcher
                 ShowErrorWindow = true;
                 unc_error.ShowDialog();
 
-                // now leave the application
+                // now leave the application (ShutdownMode is explicit, so returning alone would not end it)
+                Application.Current.Shutdown(0);
                 return;
             }
 
@@ -178,6 +179,7 @@ namespace Brarario.Setup.Launcher
                 noadmin_error.ShowDialog();
 
                 // now leave the application
+                Application.Current.Shutdown(0);
                 return;
             }
 
@@ -331,6 +333,9 @@ namespace Brarario.Setup.Launcher
                     Application.Current.Shutdown(0);
                     return;
                 }
+
+                // without UI the launcher ends here
+                Application.Current.Shutdown(0);
             }
 
             else
@@ -345,7 +350,10 @@ namespace Brarario.Setup.Launcher
                     bootstrapLaunch = new BootstrapLaunch(this, _commandLine);
 
                 if (bootstrapLaunch.BootstrapperLaunchDenied)
+                {
                     Application.Current.Shutdown(0);
+                    return;
+                }
 
                 // We are done if no bootstrapper is found
                 if (bootstrapLaunch.noBootstrapperFound || bootstrapLaunch.TestBootstrapperFound)

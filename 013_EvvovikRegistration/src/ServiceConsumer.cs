@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Evvovik.Discovery;
 using Evvovik.Net;
+using Evvovik.Discovery.Client;
 
 namespace Evvovik.Registration
 {

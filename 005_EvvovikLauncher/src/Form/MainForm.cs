@@ -322,7 +322,7 @@ namespace Evvovik.Launcher.Form
 
         private void OnShowLogMenuItemClick( object sender, EventArgs e )
         {
-            string folder = Path.Combine( WebApiHelper.CommonAppDataFolder(), "logs" );
+            string folder = Path.Combine( WebApiHelper.CommonAppDataFolder(WebApiHelper.ApplicationEnum.Launcher), "logs" );
             string fileName = Path.Combine( folder, "logfile.log" );
             string message;
             // If the log file does not exist, nothing happens and no message is shown.
