@@ -1,0 +1,67 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using Xunit;
+
+namespace Evvovik.Tests.Launcher
+{
+    [Collection("Launcher")]
+    public class LauncherTest
+    {
+        private readonly LauncherFixture _launcher;
+
+        public LauncherTest(LauncherFixture launcher)
+        {
+            _launcher = launcher;
+        }
+
+        [Fact]
+        public void StartCopiesTheDatabasesAndStartsTheFramework()
+        {
+            var target = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(LauncherFixture.LogFile)), "Database");
+            foreach (var file in Directory.GetFiles(Path.Combine(_launcher.Folder, "Plugins", "Database"), "*.sqlite"))
+            {
+                Assert.True(File.Exists(Path.Combine(target, Path.GetFileName(file))), file);
+            }
+            Assert.Contains("Framework started", ReadLog());
+            Assert.Contains("FrameworkController", _launcher.Client.GetStringAsync(LauncherFixture.FrameworkAddress).Result);
+        }
+
+        [Fact]
+        public void FrameworkControllerStopsStartsRestartsAndUpdatesThePluginDomain()
+        {
+            Assert.Equal(HttpStatusCode.OK, Get("stop"));
+            Assert.ThrowsAny<System.Exception>(() => _launcher.Client.GetAsync(LauncherFixture.AppDomainAddress).Result);
+            Assert.Equal(HttpStatusCode.OK, Get("start"));
+            Assert.Equal(HttpStatusCode.OK, _launcher.Client.GetAsync(LauncherFixture.AppDomainAddress).Result.StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Get("restart"));
+            Assert.Equal(HttpStatusCode.OK, Get("update"));
+            Assert.Equal(HttpStatusCode.OK, _launcher.Client.GetAsync(LauncherFixture.AppDomainAddress).Result.StatusCode);
+        }
+
+        [Fact]
+        public void TokenEndpointGivesABearerToken()
+        {
+            var response = _launcher.Client.PostAsync(LauncherFixture.AppDomainAddress + "token",
+                new StringContent("grant_type=password&username=user&password=secret", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Contains("\"access_token\"", response.Content.ReadAsStringAsync().Result);
+        }
+
+        private HttpStatusCode Get(string command)
+        {
+            return _launcher.Client.GetAsync(LauncherFixture.FrameworkAddress + command).Result.StatusCode;
+        }
+
+        private static string ReadLog()
+        {
+            using (var stream = new FileStream(LauncherFixture.LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var reader = new StreamReader(stream))
+            {
+                return reader.ReadToEnd();
+            }
+        }
+    }
+}
