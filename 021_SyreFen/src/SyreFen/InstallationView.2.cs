@@ -12,11 +12,11 @@ namespace SyreFen
     using Microsoft.Win32;
     using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 
-    using BootstrapperApp.Model;
+    using global::BootstrapperApp.Model;
     using Ionic.Zip;
     using WUApiLib;
 
-    using Engine = BootstrapperApp.Model.Engine;
+    using Engine = global::BootstrapperApp.Model.Engine;
 
     /// <summary>
     /// Interaction logic for InstallationView.xaml
