@@ -82,7 +82,7 @@ namespace Evvovik.Plugin.System
         /// <summary>
         /// Derives each plugin's assembly file from its type's namespace, e.g.
         /// "Evvovik.Plugin.System.SystemInfoController" gives "Evvovik.Plugin.System.dll". It looks
-        /// in the working directory first, then in "Plugins".
+        /// in the working directory first, then in "Plugins", then in "Plugins\&lt;assembly name&gt;".
         /// </summary>
         private static void AddPlugins<T>(IEnumerable<T> plugins, ICollection<Plugins> pluginss)
         {
@@ -109,7 +109,12 @@ namespace Evvovik.Plugin.System
                         {
                             lastFileName = $"Plugins\\{lastFileName}";
                             if (!File.Exists(lastFileName))
-                                continue;
+                            {
+                                // The build puts each plugin into its own folder, Plugins\<assembly name>\.
+                                lastFileName = Path.Combine("Plugins", name, newFileName);
+                                if (!File.Exists(lastFileName))
+                                    continue;
+                            }
                         }
 
                         // Default struct equality compares both FileName and ShortName.
