@@ -157,12 +157,20 @@ namespace Evvovik.Plugin.Discovery
 
         private void ServerDown(DiscoveryDto cmd, PluginContextDto ctx)
         {
-            LoggerFactory.Trace("Client receive \"Server down\" msg from server. Client trys to re-discover server.");
+            // Only a shutdown from the discovered server resets discovery.
+            if (cmd.Ip.Equals(ctx.ServerIp))
+            {
+                LoggerFactory.Trace("Client receive \"Server down\" msg from server. Client trys to re-discover server.");
 
-            ctx.Discovered = false;
-            ctx.ServerIp = cmd.Ip;
+                ctx.Discovered = false;
+                ctx.ServerIp = cmd.Ip;
 
-            OnRaiseServerLostEvent(new DiscoveryEventArgs(ctx));
+                OnRaiseServerLostEvent(new DiscoveryEventArgs(ctx));
+            }
+            else
+            {
+                LoggerFactory.Info("Ignoring \"Server down\" msg from server because it is not the server that was discovered.");
+            }
         }
 
         private void AckServer(DiscoveryDto cmd, PluginContextDto ctx)

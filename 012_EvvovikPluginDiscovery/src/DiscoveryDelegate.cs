@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Evvovik.Framework.Plugin;
-using Evvovik.Plugin.Discovery.Rule;
 
 namespace Evvovik.Plugin.Discovery
 {

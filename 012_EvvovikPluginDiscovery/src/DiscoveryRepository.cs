@@ -107,7 +107,7 @@ namespace Evvovik.Plugin.Discovery
                 }
                 else
                 {
-                    if (discovery.Ipaddress != ctx.DiscoveryIp.ToString())
+                    if (ctx.DiscoveryIp != null && discovery.Ipaddress != ctx.DiscoveryIp.ToString())
                     {
                         discovery.Ipaddress = ctx.DiscoveryIp.ToString();
                         db.Entry(discovery).State = EntityState.Modified;

@@ -85,7 +85,7 @@ namespace Evvovik.Plugin.Discovery
             receiveSocket.JoinMulticastGroup(discIp, localIpAddr);
             receiveSocket.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
 
-            var localLocal = new IPEndPoint(localIpAddr, discPort);
+            var localLocal = new IPEndPoint(IPAddress.Any, discPort); // a socket bound to a unicast address gets no multicast on Linux
             receiveSocket.Client.Bind(localLocal);
 
             return receiveSocket;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.Http;
 using Evvovik.Framework.Plugin;
 using Evvovik.Framework.Plugin.Data;
-using Evvovik.Framework.Plugin.Encrypting;
 using Evvovik.Plugin.Discovery.Database;
 
 namespace Evvovik.Plugin.Discovery

@@ -7,7 +7,6 @@ using System.Threading;
 using Newtonsoft.Json;
 using Evvovik.Framework.Plugin;
 using System.Text;
-using Evvovik.Framework.Plugin.Encrypting;
 
 namespace Evvovik.Plugin.Discovery
 {

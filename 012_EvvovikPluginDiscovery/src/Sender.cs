@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using System.Text;
 using Newtonsoft.Json;
 using Evvovik.Framework.Plugin;
-using Evvovik.Framework.Plugin.Encrypting;
 
 namespace Evvovik.Plugin.Discovery
 {

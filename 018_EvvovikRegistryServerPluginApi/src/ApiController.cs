@@ -45,7 +45,7 @@ namespace Evvovik.Registry.Server.Plugin.Api
                             Name = type.Name,
                             Description = description,
                             Requesturi = "api",
-                            Guid = Guid.NewGuid().ToString(),
+                            Guid = System.Guid.NewGuid().ToString(),
                             Versionnumber = this.AssemblyVersion(type),
                             Createdate = DateTime.Now,
                             Modifieddate = DateTime.Now

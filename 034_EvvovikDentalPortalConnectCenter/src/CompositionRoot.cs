@@ -5,6 +5,7 @@ namespace Evvovik.DentalPortal.ConnectCenter.GuiPrototype
     using System.Reflection;
     using System.Windows;
     using Castle.MicroKernel.Registration;
+    using Component = Castle.MicroKernel.Registration.Component;
     using Castle.Windsor;
     using Interfaces;
     using Evvovik.Connect.Logging.Interfaces;

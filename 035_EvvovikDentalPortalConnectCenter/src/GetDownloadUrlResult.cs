@@ -20,6 +20,12 @@ namespace Evvovik.DentalPortal.ConnectCenter.InterfacesClient
             UpdateNotAvailableAnymore = 2,
             TransientError = 3,
             FailedPermanent = 4,
+
+            // Names that 034 and 037 use, each mapped to the result it stands for.
+            NewUri = Ok,
+            AlreadyDelivered = UpdateNotAvailableAnymore, UpdateNotFound = UpdateNotAvailableAnymore,
+            NullData = TransientError, Retry = TransientError,
+            Error = FailedPermanent,
         }
     }
 }

@@ -54,6 +54,13 @@ namespace Evvovik.DentalPortal.ConnectCenter.InterfacesClient
         AlreadyRunning = 3,
         NotEnoughDiskSpace = 4,
         FailedWithException = 5,
+
+        // Names that 033 and 034 use, each mapped to the result it stands for.
+        Ok = Started, Success = Started,
+        AlreadyDownloaded = FileAlreadyExists,
+        DownloadAlreadyInProgress = AlreadyRunning,
+        NotEnoughFreeDiskSpace = NotEnoughDiskSpace, FreeSpaceDiskFullError = NotEnoughDiskSpace,
+        ErrorOccured = FailedWithException, StartFailedWithException = FailedWithException,
     }
 
     /// <summary>
@@ -68,6 +75,11 @@ namespace Evvovik.DentalPortal.ConnectCenter.InterfacesClient
         FileNotFound = 1,
         ExternalProcessThrewException = 2,
         UnknownFileExtension = 3,
+
+        // Names that 033 and 034 use, each mapped to the result it stands for.
+        Success = Ok, StartedWithSuccess = Ok,
+        ErrorOccured = ExternalProcessThrewException, SystemControlInstallerException = ExternalProcessThrewException,
+        NotSupported = UnknownFileExtension, UnknownFileExtensionException = UnknownFileExtension,
     }
 
 }

@@ -65,10 +65,8 @@ namespace Evvovik.DentalPortal.ConnectCenter.SoftwareUpdates
             set
             {
                 this.RaiseAndSetIfChanged(ref _downloadStatus, value, "DownloadStatus");
-                // "IsDownloadable" is raised here, but the property below is spelled
-                // IsDownlodable, so a binding to IsDownlodable is not refreshed by this
-                // notification.
-                this.RaisePropertyChanged("IsDownloadable");
+                // Raised under the property's own spelling, IsDownlodable.
+                this.RaisePropertyChanged("IsDownlodable");
                 this.RaisePropertyChanged("IsInstallable");
                 this.RaisePropertyChanged("DownloadButtonIsVisible");
                 this.RaisePropertyChanged("InstallButtonIsVisible");
@@ -80,8 +78,8 @@ namespace Evvovik.DentalPortal.ConnectCenter.SoftwareUpdates
         }
 
         /// <summary>
-        /// IsError, IsCancellable and IsDownlodable are not raised by the DownloadStatus setter, so
-        /// bindings to them do not update when the status changes.
+        /// IsError and IsCancellable are not raised by the DownloadStatus setter, so bindings to them
+        /// do not update when the status changes.
         /// </summary>
         public bool IsError
         {

@@ -12,6 +12,8 @@ namespace Evvovik.Plugin.Clients
     public class ClientImageController : WebServiceBaseController
     {
         const string Route = "clients";
+        // The launcher serves its image under its hosting address (005 MainForm: "evvovik.gc/launcher").
+        const string ImagePath = "/evvovik.gc/launcher/image";
 
         public ClientImageController() : base(false) { }
 
@@ -51,8 +53,8 @@ namespace Evvovik.Plugin.Clients
             }
 
             Uri candidate;
-            if (!Uri.TryCreate(string.Format("http://{0}/image", clientIp), UriKind.Absolute, out candidate)
-                || candidate.AbsolutePath != "/image"
+            if (!Uri.TryCreate("http://" + clientIp + ImagePath, UriKind.Absolute, out candidate)
+                || candidate.AbsolutePath != ImagePath
                 || candidate.Query.Length != 0
                 || candidate.UserInfo.Length != 0)
             {

@@ -9,11 +9,9 @@ namespace Evvovik.PortalClient.Domain
     using System.Security.Cryptography;
     using System.Security.Principal;
     using Helper;
-    using static Logging.ApplicationLogging;
     using Model;
     using Model.Enum;
-    using PortalClientResourceManager;
-    using WCFInterfaces;
+    using static PortalClientResourceManager;
 
     /// <summary>
     /// Central handling of server result codes, exceptions and logging, including whether to show a

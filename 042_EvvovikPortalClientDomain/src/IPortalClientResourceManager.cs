@@ -2,7 +2,7 @@ using System.Windows.Media.Imaging;
 
 namespace Evvovik.PortalClient.Domain
 {
-    using PortalClientResourceManager;
+    using static PortalClientResourceManager;
 
     public delegate void OwnStateChangedEventHandler();
 

@@ -47,7 +47,7 @@ namespace Evvovik.Registry.Server.Plugin.ServiceRegistry
                             Name = type.Name,
                             Description = "This is the public list of services currently available",
                             Requesturi = "api/serviceregistry",
-                            Guid = Guid.NewGuid().ToString(),
+                            Guid = System.Guid.NewGuid().ToString(),
                             Versionnumber = AssemblyVersion(type),
                             Createdate = DateTime.Now,
                             Modifieddate = DateTime.Now
@@ -649,14 +649,14 @@ namespace Evvovik.Registry.Server.Plugin.ServiceRegistry
 
                                             if (linkItem.Items != null)
                                             {
-                                                foreach (var link in linkItem.Items)
+                                                foreach (var link1 in linkItem.Items)
                                                 {
                                                     var newItem = new Database.Item
                                                     {
                                                         Registered = true,
-                                                        Href = link.Href,
-                                                        Name = link.Name,
-                                                        Title = link.Title
+                                                        Href = link1.Href,
+                                                        Name = link1.Name,
+                                                        Title = link1.Title
                                                     };
                                                     newLink.Item.Add(newItem);
                                                 }

@@ -8,7 +8,6 @@ using System.Security.Claims;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
-using System.Web;
 using Microsoft.Owin;
 using Microsoft.Owin.Security.OAuth;
 using Newtonsoft.Json;
@@ -132,7 +131,7 @@ namespace Owin
                 {
                     body = await reader.ReadToEndAsync();
                 }
-                var form = HttpUtility.ParseQueryString(body);
+                var form = new System.Net.Http.Formatting.FormDataCollection(body);
                 var client = new OAuthValidateClientAuthenticationContext(context, form["client_id"]);
                 await options.Provider.ValidateClientAuthentication(client);
                 if (!client.IsValidated)

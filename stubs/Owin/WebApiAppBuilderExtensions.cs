@@ -17,6 +17,9 @@ namespace Owin
     {
         public static IAppBuilder UseWebApi(this IAppBuilder app, HttpConfiguration configuration)
         {
+            // Web API's own resolver scans every loaded assembly, the framework's too, and that loads
+            // System.Web, which under Mono turns a second AppDomain's configuration into an empty web one.
+            configuration.Services.Replace(typeof(System.Web.Http.Dispatcher.IAssembliesResolver), new AppAssembliesResolver());
             var invoker = new HttpMessageInvoker(new HttpServer(configuration));
             return app.Use(async (context, next) =>
             {
@@ -31,6 +34,14 @@ namespace Owin
                     await WriteResponse(context, response).ConfigureAwait(false);
                 }
             });
+        }
+
+        private sealed class AppAssembliesResolver : System.Web.Http.Dispatcher.IAssembliesResolver
+        {
+            public System.Collections.Generic.ICollection<System.Reflection.Assembly> GetAssemblies()
+            {
+                return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && !a.GlobalAssemblyCache).ToList();
+            }
         }
 
         private static HttpRequestMessage ToRequestMessage(IOwinContext context, HttpConfiguration configuration)

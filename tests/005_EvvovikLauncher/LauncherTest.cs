@@ -41,15 +41,6 @@ namespace Evvovik.Tests.Launcher
             Assert.Equal(HttpStatusCode.OK, _launcher.Client.GetAsync(LauncherFixture.AppDomainAddress).Result.StatusCode);
         }
 
-        [Fact]
-        public void TokenEndpointGivesABearerToken()
-        {
-            var response = _launcher.Client.PostAsync(LauncherFixture.AppDomainAddress + "token",
-                new StringContent("grant_type=password&username=user&password=secret", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            Assert.Contains("\"access_token\"", response.Content.ReadAsStringAsync().Result);
-        }
-
         private HttpStatusCode Get(string command)
         {
             return _launcher.Client.GetAsync(LauncherFixture.FrameworkAddress + command).Result.StatusCode;

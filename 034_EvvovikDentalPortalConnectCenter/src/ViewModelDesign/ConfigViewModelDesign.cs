@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using ReactiveUI;
 using Evvovik.DentalPortal.ConnectCenter.GuiPrototype.Interfaces;
 using Evvovik.DentalPortal.ConnectCenter.GuiPrototype.Models;
-using Evvovik.DentalPortal.ConnectCenter.GuiPrototype.ViewModels;
+using Evvovik.DentalPortal.ConnectCenter.GuiPrototype.ViewModel;
 using Evvovik.DentalPortal.ConnectCenter.GuiPrototype.Properties;
 using Evvovik.DentalPortal.ConnectCenter.InterfacesClient;
 using Evvovik.DentalPortal.ConnectCenter.InterfacesClient.Messages;

@@ -13,7 +13,17 @@ namespace Evvovik.DentalPortal.ConnectCenter.InterfacesClient.Messages
         Canceled = 8,
 
         NotStarted = 9,
-        InstallationStarted = 10
+        InstallationStarted = 10,
+
+        // Names that 033, 034 and 037 use, each mapped to the state it stands for.
+        None = Invalid,
+        InProgress = Transferring, Downloading = Transferring,
+        Failed = Error,
+        Complete = Transferred, DownloadCompleted = Transferred, DownloadFinished = Transferred,
+        ReadyForInstallation = Transferred, UpdateReady = Transferred, UpdateAvailable = Transferred,
+        Cancelled = Canceled,
+        // Found, offered for download, not yet downloaded (the "download or ignore" balloon).
+        Empty = NotStarted, IsDownloaded = NotStarted
     }
 
 }

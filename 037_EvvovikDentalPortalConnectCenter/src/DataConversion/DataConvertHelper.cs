@@ -44,7 +44,8 @@ namespace Evvovik.DentalPortal.ConnectCenter.SoftwareUpdates.DataConversion
         {
             // Uses the static Mapper, so these maps are global to the AppDomain and Configure must
             // not be called more than once.
-            Mapper.CreateMap<WsSoftwareUpdate, SoftwareUpdate>()
+            Mapper.Initialize(cfg => {
+            cfg.CreateMap<WsSoftwareUpdate, SoftwareUpdate>()
                 .ForMember(dest => dest.SoftwareProduct, opt =>
                     {
                         //-- all members are created by default, so no further action needed here
@@ -62,14 +63,15 @@ namespace Evvovik.DentalPortal.ConnectCenter.SoftwareUpdates.DataConversion
                     {
                         opt.MapFrom(src => src.UseHttp);
                     });
-            Mapper.CreateMap<WsTranslation, Translation>();
+            cfg.CreateMap<WsTranslation, Translation>();
             // Gives the nested SoftwareProduct map; ApplicationBaseDirectory and JsonPayload are
             // ignored because the web-service data has no source for them.
-            Mapper.CreateMap<WsSoftwareUpdate, SoftwareProductClient>()
+            cfg.CreateMap<WsSoftwareUpdate, SoftwareProductClient>()
                 .ForMember(dest => dest.Version, opt => opt.MapFrom(src => src.GetVersionString()))
                 .ForMember(dest => dest.Name, opt => opt.MapFrom(src => src.Product))
                 .ForMember(dest => dest.ApplicationBaseDirectory, opt => opt.Ignore())
                 .ForMember(dest => dest.JsonPayload, opt => opt.Ignore());
+            });
 
             // Throws if any destination member is left unmapped, so a new property on a client
             // model must get a mapping or an Ignore.

@@ -30,9 +30,9 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter
                 if (textID != null)
                 {
                     string translationString = LanreLixLanguageManager.TranslateString(textID, "");
-                    // Any view but ChatSetUp gives an empty caption, even when a translation
+                    // Any view but Settings (the chat set-up) gives an empty caption, even when a translation
                     // exists.
-                    if (translationString != null && temp == ChatViews.ChatSetUp)
+                    if (translationString != null && temp == ChatViews.Settings)
                     {
                         returnString = translationString;
                     }

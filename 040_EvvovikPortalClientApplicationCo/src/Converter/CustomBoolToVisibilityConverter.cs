@@ -5,7 +5,6 @@ using System.Windows.Data;
 using Evvovik.PortalClient.Domain;
 using System.Windows.Markup;
 using Evvovik.PortalClient.Domain.Model;
-using Evvovik.PortalClient.Domain.Model.Common;
 using Evvovik.PortalClient.Domain.Model.Enum;
 
 namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter

@@ -37,7 +37,7 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter
         private Visibility visibilityForCancelButton(FileState currentFileState)
         {
           var resultVisible = Visibility.Collapsed;
-          if (currentFileState == FileState.ItemIsDownloading)
+          if (currentFileState == FileState.Downloading)
           {
             resultVisible = Visibility.Visible;
           }
@@ -48,7 +48,7 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter
         {
           var resultVisible = Visibility.Collapsed;
           // Progress is shown both while queued and while downloading.
-          if (currentFileState == FileState.ItemWillDownload || currentFileState == FileState.ItemIsDownloading)
+          if (currentFileState == FileState.PreparingDownload || currentFileState == FileState.Downloading)
           {
             resultVisible = Visibility.Visible;
           }
@@ -59,7 +59,7 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter
         {
 
           var resultVisible = Visibility.Collapsed;
-          if (currentFileState == FileState.ItemIsAvailable)
+          if (currentFileState == FileState.DownloadCompleted)
           {
             resultVisible = Visibility.Visible;
           }
@@ -69,7 +69,7 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter
         private Visibility visibilityForDownloadFailed(FileState currentFileState)
         {
           var resultVisible = Visibility.Collapsed;
-          if (currentFileState == FileState.GeneralDownloadFail)
+          if (currentFileState == FileState.ErrorOccured)
           {
             resultVisible = Visibility.Visible;
           }

@@ -1,6 +1,5 @@
 using Evvovik.PortalClient.Domain.Model;
-using Evvovik.PortalClient.Domain.Solutions.Services;
-using PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 
 namespace Evvovik.PortalClient.Domain.Helper
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using FenraNo.CustomControls.ToothSelector.Model;
-using FenraNo.FlatIcons;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 
@@ -722,7 +721,7 @@ namespace Evvovik.PortalClient.Domain.Helper
                 var element = restoration.RestorationElements.First();
 
                 //check for a crown
-                if (element.Type.ToLower().Equals(Crown) && element.DesignMode.ToLower().Equals(DesignModeFramework))
+                if (element.Type.ToLower().Equals(Crown) && element.DesignMode.ToLower().Equals(DesignModeFramework.ToLower()))
                 {
                     result = CrownCroping;
                 }
@@ -753,7 +752,7 @@ namespace Evvovik.PortalClient.Domain.Helper
                 //ToothNumber Restoration = ToothNumber
                 if (isValidToothNumber(elementToothNumbers[0]))
                 {
-                    result = odontogramType == Model.Nova.EnvironmentData.OdontogramType.FDI
+                    result = odontogramType == Model.Nova.EnvironmentData.OdontogramType.International
                         ? elementToothNumbers[0].ToString(CultureInfo.InvariantCulture)
                         : internationalToothNumberToAmerican(elementToothNumbers[0]).ToString(CultureInfo.InvariantCulture);
                 }
@@ -830,7 +829,7 @@ namespace Evvovik.PortalClient.Domain.Helper
                 {
                     // The display order is max, then min, for example "13 - 23", or in US notation
                     // "6 - 11".
-                    result = odontogramType == Model.Nova.EnvironmentData.OdontogramType.FDI
+                    result = odontogramType == Model.Nova.EnvironmentData.OdontogramType.International
                         ? $"{maxToothNumber} - {minToothNumber}"
                         : $"{internationalToothNumberToAmerican(maxToothNumber)} - {internationalToothNumberToAmerican(minToothNumber)}";
                 }
@@ -867,7 +866,7 @@ namespace Evvovik.PortalClient.Domain.Helper
             int result = 0;
             // Unlike the int overload, every type other than FDI is converted here, so an invalid
             // number can throw.
-            if (odontogramType == Model.Nova.EnvironmentData.OdontogramType.FDI)
+            if (odontogramType == Model.Nova.EnvironmentData.OdontogramType.International)
             {
                 result = restorationElement.ToothNumber;
             }

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using Evvovik.PortalClient.Domain.Model;
-using SiRPCCommonContracts;
 
 
 namespace Evvovik.PortalClient.Domain.Interfaces
 {
-    using static Logging.ApplicationLogging;
 
     public interface ISoftwareUpdateManager
     {

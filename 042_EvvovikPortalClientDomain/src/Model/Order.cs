@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using static Evvovik.PortalClient.Domain.Model.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 
 namespace Evvovik.PortalClient.Domain.Model
 {

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using Evvovik.PortalClient.Domain.Helper;
-using static Evvovik.PortalClient.Domain.Model.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 
 namespace Evvovik.PortalClient.Domain.Model
 {

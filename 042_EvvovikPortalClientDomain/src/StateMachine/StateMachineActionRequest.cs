@@ -45,6 +45,10 @@ namespace Evvovik.PortalClient.Domain.StateMachine
         EnableSubmitOrder,
         DisableSubmitOrder,
         CancelUpload,
-        ContractorOrderList
+        ContractorOrderList,
+        // Added by StateMachineActionRequest.2.cs (the order-model flow); appended so the numbers above stay.
+        OrderModelRequested,
+        OrderModelCanceled,
+        OrderModelOrdered
     }
 }

@@ -15,6 +15,7 @@ namespace Evvovik.PortalClient.Domain.StateMachine
         SubmitCart = 6,
         OrderList = 7,
         CheckOrder = 9,
+        OrderModel = 11, // from States.2.cs (the order-model flow)
         EditOrderData = 12,
         CreateOrderData = 14,
         ViewWorkTicket = 16,

@@ -114,7 +114,7 @@ namespace Evvovik.Registry.Server.Form
 
         private void OnShowLogMenuItemClick(object sender, EventArgs e)
         {
-            var appFolder = Path.Combine(WebApiHelper.CommonAppDataFolder(), "logs");
+            var appFolder = Path.Combine(WebApiHelper.CommonAppDataFolder(WebApiHelper.ApplicationEnum.Server), "logs");
             var log = Path.Combine(appFolder, "logfile.log");
 
             // Without a log file nothing happens and no message is shown.

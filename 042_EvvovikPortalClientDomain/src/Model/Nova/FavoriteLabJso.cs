@@ -7,7 +7,7 @@ namespace Evvovik.PortalClient.Domain.Model.Nova
     /// <summary>
     /// Represents a lab user account object to send to CerecConnect
     /// </summary>
-    public class FavoriteLabJso
+    public class FavoriteReceiversJso
     {
         #region -- Properties --
         /// <summary>

@@ -2,6 +2,7 @@ using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
@@ -59,7 +60,7 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
         /// <param name="clientType">See <seealso cref="Evvovik.PortalClient.Domain.Model.Enum.PortalClientType"/> for possible values</param>
         /// <param name="isAutoLogin">identifies a login initiated on startup by a remembered username and password</param>
         /// <returns><see cref="UserLoginResult" /> result</returns>
-        Task<UserLoginResult> CryptedUserLoginAsync(string username, string cryptedPassword, PortalClientType clientType, bool isAutoLogin = false);
+        Task<UserLoginResult> CryptedUserLoginAsync(string username, string cryptedPassword, PortalClientType clientType, bool isAutoLogin = false, CancellationToken ct = default);
 
         /// <summary>
         /// Logout a user from the portal server. The method needs a valid user session.
@@ -72,7 +73,7 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
         /// </summary>
         /// <param name="cultureCode">culture code string</param>
         /// <returns><see cref="SetSessionCultureResult" /> result</returns>
-        Task<SetSessionCultureResult> SetSessionCultureAsync(string cultureCode = "en-US");
+        Task<SetSessionCultureResult> SetSessionCultureAsync(string cultureCode = "en-US", CancellationToken ct = default);
 
         /// <summary>
         /// Adds an entry to PortalServer.log.

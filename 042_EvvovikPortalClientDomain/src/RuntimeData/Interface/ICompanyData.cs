@@ -1,5 +1,6 @@
 using Evvovik.PortalClient.Domain.Model.Results;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
@@ -13,7 +14,7 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
         /// Requests the company object which is tied to the requesting user.
         /// </summary>
         /// <returns><see cref="GetCompanyResult" /> result</returns>
-        Task<GetCompanyResult> GetCompanyAsync();
+        Task<GetCompanyResult> GetCompanyAsync(CancellationToken ct = default);
 
         /// <summary>
         /// Requests a company object from the portal server by the specified id.

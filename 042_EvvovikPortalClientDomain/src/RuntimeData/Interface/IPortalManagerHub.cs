@@ -76,6 +76,12 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
 
         Task<bool> CallClosePortalAsync(bool disconnectFromServer);
 
+        /// <summary>
+        /// Passes the server time that 043's TimeserviceManager fetched to the host (the hub raises
+        /// SetDateTime, to which 022 subscribes).
+        /// </summary>
+        void CallSetDateTime(DateTimeMessage message, LanreLixPortalDateTimeData dateTimeData);
+
         void CallSetCommonContextData(CommonContextMessage commonContextMessage,
             LanreLixPortalCommonContextData commonContextData);
 

@@ -312,5 +312,11 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
         /// Call method from ExternalPortalControl to set environment data
         /// </summary>
         void RefreshEnvironmentData(ModelNova.EnvironmentData environmentData);
+
+        // The two members that IRuntimeData.2.cs (a whole older copy otherwise, left out of the
+        // build) adds; RuntimeData (041) implements them and 043's InlabStatesManager.2 reads them.
+        string ServerUrlInfiniDentCredentials { get; set; }
+
+        bool UserHasNorthAmericaMarket { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy
     /// faulted instance has to be aborted and replaced rather than closed. Disposing it calls
     /// Close, which throws in that state.
     /// </summary>
-    public class SiICustomerServiceProxy : System.ServiceModel.ClientBase<Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy.SiICustomer>, Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy.SiICustomer
+    public class SiICustomerServiceProxy : System.ServiceModel.ClientBase<Evvovik.DentalPortal.Server.WebService.SoapService.SiICustomer>, Evvovik.DentalPortal.Server.WebService.SoapService.SiICustomer
     {
         /// <summary>
         /// Follows the same default-endpoint rule as the other proxies: exactly one endpoint must

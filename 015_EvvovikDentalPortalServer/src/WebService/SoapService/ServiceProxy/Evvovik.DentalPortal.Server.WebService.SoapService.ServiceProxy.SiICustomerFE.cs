@@ -6,7 +6,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy
     /// Nulls, empty strings and out-of-range numbers reach the service exactly as given. Each call
     /// blocks until the reply arrives or the binding's send timeout runs out.
     /// </summary>
-    public class SiICustomerFEServiceProxy : System.ServiceModel.ClientBase<Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy.SiICustomerFE>, Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy.SiICustomerFE
+    public class SiICustomerFEServiceProxy : System.ServiceModel.ClientBase<Evvovik.DentalPortal.Server.WebService.SoapService.SiICustomerFE>, Evvovik.DentalPortal.Server.WebService.SoapService.SiICustomerFE
     {
         /// <summary>
         /// Uses the one endpoint configured for this contract in the application configuration. If

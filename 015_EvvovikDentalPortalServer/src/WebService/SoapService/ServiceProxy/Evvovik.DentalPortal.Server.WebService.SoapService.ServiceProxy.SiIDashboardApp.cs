@@ -5,7 +5,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy
     /// parameterless constructor. An endpoint configuration name, or an explicit binding and
     /// address, is always required.
     /// </summary>
-    public class SiIDashboardAppServiceProxy : System.ServiceModel.ClientBase<Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy.SiIDashboardApp>, Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy.SiIDashboardApp
+    public class SiIDashboardAppServiceProxy : System.ServiceModel.ClientBase<Evvovik.DentalPortal.Server.WebService.SoapService.SiIDashboardApp>, Evvovik.DentalPortal.Server.WebService.SoapService.SiIDashboardApp
     {
         public SiIDashboardAppServiceProxy(string endpointConfigurationName) : 
         base(endpointConfigurationName)

@@ -1,0 +1,59 @@
+namespace SiCommonPortalInterface
+{
+    /// <summary>
+    /// Kind of portal client the host starts. The first numbers are those of the client's
+    /// PortalClientType (042), which 041's NovaProfile maps this enum to; they identify the client
+    /// at login and stay fixed.
+    /// </summary>
+    public enum SiEPortalClientType
+    {
+        Unknown = 0,
+        CerecConnectOrder = 1,
+        CerecConfig = 2,
+        InLab = 3,
+        DateTimeService = 4,
+        Chat = 5,
+        CaseInfo = 6,
+        LabProfile = 7,
+        InLabOrder = 8,
+        // Kinds the host (022), the hub (039) and 041's EnumConverter name that PortalClientType lacks.
+        User = 9,
+        ConnectDirect = 10,
+        ConnectCom = 11,
+        ConnectLive = 12,
+        DateTimeHostClient = 13,
+        StepMenuClient = 14,
+        UserContext = 15,
+        CerecOverview = 16,
+        Portal = 17,
+        ExecuteCase = 18,
+        WaitIndicator = 19,
+
+        // Other spellings of the same kinds used by the states managers and the hub; 046 casts 1 and
+        // 2 where 045 names Melrora and Cerecondemand (014: CEREC and ORTHO).
+        CerecConnect = CerecConnectOrder,
+        cerec = CerecConnectOrder,
+        CEREC = CerecConnectOrder,
+        Melrora = CerecConnectOrder,
+        ORTHO = CerecConfig,
+        Cerecondemand = CerecConfig,
+        ConfigurationClient = CerecConfig,
+        InlabClient = InLab,
+        inlab = InLab,
+        cerecorder = InLabOrder,
+        DateTimeClient = DateTimeService,
+        eCT_DateTimeService = DateTimeService,
+        eVT_DateTimeService = DateTimeService,
+        chat = Chat,
+        eCT_Chat = Chat,
+        conext = CaseInfo,
+        labtrix = LabProfile,
+        USERCONTEXT = UserContext,
+        cerecoverview = CerecOverview,
+        Dentist = User,
+        SiEPortalClientTypeClient = User,
+        eCT_Portal = Portal,
+        eVT_ExecuteCase = ExecuteCase,
+        eVT_WaitIndicator = WaitIndicator,
+    }
+}

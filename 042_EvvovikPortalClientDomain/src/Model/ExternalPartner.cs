@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using Evvovik.PortalClient.Domain.Model.Enum;
+
+namespace Evvovik.PortalClient.Domain.Model
+{
+    /// <summary>
+    /// The client's form of the server's WsExternalPartner (015), which 041's profiles map to it; no file held it.
+    /// </summary>
+    public class ExternalPartner : Entity
+    {
+        public String Name { get; set; }
+        public String InternalPartnerName { get; set; }
+        public Guid ExternalUid { get; set; }
+        public UserConnectionStatus UserConnectionStatus { get; set; }
+    }
+}

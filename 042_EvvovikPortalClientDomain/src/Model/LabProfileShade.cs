@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using Evvovik.PortalClient.Domain.Model.Enum;
+
+namespace Evvovik.PortalClient.Domain.Model
+{
+    /// <summary>
+    /// The client's form of the server's wsLabProfileShade (015), which 041's profiles map to it; no file held it.
+    /// </summary>
+    public class LabProfileShade : Shade
+    {
+        public int NovaBlockDbId { get; set; }
+    }
+}

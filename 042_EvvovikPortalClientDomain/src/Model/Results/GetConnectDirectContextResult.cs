@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Evvovik.PortalClient.Domain.Model.Enum;
+using Evvovik.PortalClient.Domain.Model;
+
+namespace Evvovik.PortalClient.Domain.Model.Results
+{
+    /// <summary>
+    /// The client's form of the server's GetConnectDirectContextResult (015), which 041's profiles map to it; no file held it.
+    /// </summary>
+    public class GetConnectDirectContextResult
+    {
+        public Guid SessionId { get; set; }
+        public GetConnectDirectContextResultCode Status { get; set; }
+        public bool IsConnectDirectAc { get; set; }
+        public bool IsExportStlAllowed { get; set; }
+        public bool OperationSuccessful { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Evvovik.PortalClient.Domain.Model.Enum;
+using Evvovik.PortalClient.Domain.Model;
+
+namespace Evvovik.PortalClient.Domain.Model.Results
+{
+    /// <summary>
+    /// The client's form of the server's wsGetFlatPortalClientOrderListResult (015), which 041's profiles map to it; no file held it.
+    /// </summary>
+    public class GetFlatPortalClientOrderListResult
+    {
+        public GetOrderListResultCode Status { get; set; }
+        public List<Order> Orders { get; set; }
+        public Guid SessionId { get; set; }
+        public int TotalCount { get; set; }
+        public bool OperationSuccessful { get; set; }
+    }
+}
