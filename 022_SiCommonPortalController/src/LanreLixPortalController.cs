@@ -570,7 +570,7 @@ namespace SiCommonPortalController
                 DoSendReceiveOrderMessage(SiEPortalReceiveOrderMessage.OpenCase, inLabClient.PortalClientId, fileName, orderNumber);
                 // Open case carries no visibility, so the client is hidden right after the message
                 // is raised.
-                OnPassVisibilityModeToClient(SiEPortalVisibilityMode.Hideden, SiEPortalClientType.InlabClient);
+                PassVisibilityToClient(SiEPortalVisibilityMode.Hideden, SiEPortalClientType.InlabClient);
             }
             else LanreLixPortalLogger.Instance.Error("No inlabClient started to Load ReceiveOrder");
         }
@@ -588,11 +588,11 @@ namespace SiCommonPortalController
                 // entry is not written.
                 switch(visibility){
                          case SiEPortalVisibilityMode.Hideden:
-                        OnPassVisibilityModeToClient(SiEPortalVisibilityMode.Minimized, SiEPortalClientType.InlabClient);
+                        PassVisibilityToClient(SiEPortalVisibilityMode.Minimized, SiEPortalClientType.InlabClient);
                         DoSendReceiveOrderMessage(SiEPortalReceiveOrderMessage.Dismiss3DModel, inLabClient.PortalClientId, String.Empty);
                              break;
                          case SiEPortalVisibilityMode.Minimized:
-                        OnPassVisibilityModeToClient(SiEPortalVisibilityMode.Hideden, SiEPortalClientType.InlabClient);
+                        PassVisibilityToClient(SiEPortalVisibilityMode.Hideden, SiEPortalClientType.InlabClient);
                         DoSendReceiveOrderMessage(SiEPortalReceiveOrderMessage.Preview3DModel, inLabClient.PortalClientId, fileNameRestoration);
                              break;
                          default:
