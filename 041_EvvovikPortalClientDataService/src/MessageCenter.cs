@@ -2,17 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.AspNet.SignalR.Client;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Interfaces;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Results;
+using Application = System.Windows.Application;
 
 
 namespace Evvovik.PortalClient.DataService
@@ -161,11 +162,11 @@ namespace Evvovik.PortalClient.DataService
 				}
 				catch (Exception exc) {
 
-					messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+					messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 						SiEStringResource.MessageCenter_GetOrder, SiEStringResource.Common_ContactSupport);
 				}
 
-				if (orderResult.Status == GetOrderResultCode.Success &&
+				if (orderResult.Status == GetOrderResultCode.GetOrderSuccessful &&
 						orderResult.Order != null) {
 
 					messageHandler.LogInfo("onCurrentOrderChanged");
@@ -201,13 +202,13 @@ namespace Evvovik.PortalClient.DataService
 				}
 				catch (Exception exc) {
 
-					messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+					messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 						SiEStringResource.MessageCenter_GetFile, SiEStringResource.Common_ContactSupport);
 				}
 
 				File chatFile = null;
 
-				if (fileResult.Status == GetFileResultCode.Success) {
+				if (fileResult.Status == GetFileResultCode.GetFileSuccessful) {
 					chatFile = fileResult.File;
 					// The file is marked as a chat file before it is handed to the UI.
 					chatFile.FileType = FileType.ChatFile;
@@ -220,11 +221,11 @@ namespace Evvovik.PortalClient.DataService
 				}
 				catch (Exception exc) {
 
-					messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+					messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 						SiEStringResource.MessageCenter_GetMessage, SiEStringResource.Common_ContactSupport);
 				}
 
-				if (messageReceived != null && messageResult.Status == GetMessageResultCode.Success) {
+				if (messageReceived != null && messageResult.Status == GetMessageResultCode.GetMessageSuccessful) {
 
 					GetMessagingUserResult userResult = new GetMessagingUserResult();
 
@@ -233,14 +234,14 @@ namespace Evvovik.PortalClient.DataService
 					}
 					catch (Exception exc) {
 
-						messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+						messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 							SiEStringResource.MessageCenter_GetMessagingUser, SiEStringResource.Common_ContactSupport);
 					}
 
 					// A failed user lookup still raises the event, with a null sender.
 					MessagingUser usr = null;
 					
-					if (userResult.Status == GetMessagingUserResultCode.Success) {
+					if (userResult.Status == GetMessagingUserResultCode.GetMessagingUserSuccessful) {
 						usr = userResult.MessagingUser;
 					}
 
@@ -253,7 +254,7 @@ namespace Evvovik.PortalClient.DataService
 						}
 						catch (Exception exc) {
 
-							messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+							messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 								SiEStringResource.MessageCenter_GetOrder, SiEStringResource.Common_ContactSupport);
 						}
 
@@ -297,11 +298,11 @@ namespace Evvovik.PortalClient.DataService
 				}
 				catch (Exception exc) {
 
-					messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+					messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 						SiEStringResource.MessageCenter_GetMessage, SiEStringResource.Common_ContactSupport);
 				}
 
-				if (messageReceived != null && messageResult.Status == GetMessageResultCode.Success) {
+				if (messageReceived != null && messageResult.Status == GetMessageResultCode.GetMessageSuccessful) {
 
 					GetMessagingUserResult userResult = new GetMessagingUserResult();
 
@@ -310,13 +311,13 @@ namespace Evvovik.PortalClient.DataService
 					}
 					catch (Exception exc) {
 
-						messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+						messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 							SiEStringResource.MessageCenter_GetMessagingUser, SiEStringResource.Common_ContactSupport);
 					}
 
 					MessagingUser usr = null;
 
-					if (userResult.Status == GetMessagingUserResultCode.Success) {
+					if (userResult.Status == GetMessagingUserResultCode.GetMessagingUserSuccessful) {
 						usr = userResult.MessagingUser;
 					}
 
@@ -329,7 +330,7 @@ namespace Evvovik.PortalClient.DataService
 						}
 						catch (Exception exc) {
 
-							messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+							messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 								SiEStringResource.MessageCenter_GetOrder, SiEStringResource.Common_ContactSupport);
 						}
 
@@ -339,7 +340,7 @@ namespace Evvovik.PortalClient.DataService
 						}
 					}
 				}
-				else if (messageResult.Status != GetMessageResultCode.Success) {
+				else if (messageResult.Status != GetMessageResultCode.GetMessageSuccessful) {
 					messageHandler.LogWarn($"Error during getting Message: {messageResult.Status}");
 				}
 			}
@@ -362,12 +363,12 @@ namespace Evvovik.PortalClient.DataService
 				}
 				catch (Exception exc) {
 
-					messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+					messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 						SiEStringResource.MessageCenter_GetOrder, SiEStringResource.Common_ContactSupport);
 				}
 
 				
-				if (orderResult.Status == GetOrderResultCode.Success && orderResult.Order != null) {
+				if (orderResult.Status == GetOrderResultCode.GetOrderSuccessful && orderResult.Order != null) {
 					this.messageHandler.LogInfo("onNewOrderCreated");
 
 					if (this.newOrderCreated != null) {
@@ -851,7 +852,7 @@ namespace Evvovik.PortalClient.DataService
 							// it to the user as an unsubscribe error.
 							if (exc.Message != "Second Access to CleanUp")
 							{
-								this.messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+								this.messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 									SiEStringResource.MessageCenter_ChatUnsubcribeTimedOut, SiEStringResource.Common_ContactSupport);
 							}
 						}
@@ -919,15 +920,15 @@ namespace Evvovik.PortalClient.DataService
 					else {
 						// The isCerec flag is passed twice, so whether the error is shown in a
 						// message box depends on the client type.
-						var isCerec = this.runtimeData.ClientType == PortalClientType.CerecOrder;
+						var isCerec = this.runtimeData.ClientType == PortalClientType.CerecConnectOrder;
 
 						if (exc is System.Net.Http.HttpRequestException) {
-							messageHandler.HandleException(exc, isCerec, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+							messageHandler.HandleException(exc, isCerec, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 								SiEStringResource.MessageCenter_ConnectionBusyError, SiEStringResource.Common_ContactSupport,
 								true, true, LogType.Error, "", isCerec);
 						}
 						else {
-							messageHandler.HandleException(exc, isCerec, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+							messageHandler.HandleException(exc, isCerec, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 								SiEStringResource.MessageCenter_ChatTimedOut, SiEStringResource.Common_ContactSupport,
 								true, true, LogType.Error, "", isCerec);
 						}
@@ -977,12 +978,12 @@ namespace Evvovik.PortalClient.DataService
 			}
 			catch (Exception exc) {
 
-				this.messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+				this.messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 					SiEStringResource.MessageCenter_SetOnlineStateError, SiEStringResource.Common_ContactSupport);
 			}
 
 			// Debug-Info, that online state was changed.
-			if (setOnlineStateResult.Status == SetOnlineStateResultCode.Success) {
+			if (setOnlineStateResult.Status == SetOnlineStateResultCode.SetOnlineStateSuccessful) {
 
 				this.messageHandler.LogInfo($"SetOnlineState changed: {state}");
 			}
@@ -1010,13 +1011,13 @@ namespace Evvovik.PortalClient.DataService
 				}
 				catch (Exception exc) {
 
-					this.messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+					this.messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 						SiEStringResource.MessageCenter_SendMessageError, SiEStringResource.Common_ContactSupport);
 				}
 
-				// NoReceiversConnected also counts as sent, because the message was stored even
+				// UserNotSubscribed (no receiver connected) also counts as sent, because the message was stored even
 				// though no partner is online.
-				if (retVal.Status == SendMessageResultCode.Success || retVal.Status == SendMessageResultCode.NoReceiversConnected) {
+				if (retVal.Status == SendMessageResultCode.SendMessageSuccessful || retVal.Status == SendMessageResultCode.UserNotSubscribed) {
 
 					if (this.sendMessageSuccess != null) {
 						this.sendMessageSuccess(retVal.MessageUid, retVal.ClientIdentificationId, retVal.CreationDate);
@@ -1055,38 +1056,38 @@ namespace Evvovik.PortalClient.DataService
 					}
 					catch (Exception exc) {
 
-						messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+						messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 						SiEStringResource.MessageCenter_AddFileError, SiEStringResource.Common_ContactSupport);
 					}
 					
 					// The message is sent only after the file has been registered and the upload
 					// has left the file in the inDirectory state. A failed upload sets the state
 					// to error, so the send is skipped.
-					if (addFileResult.Status == AddFileResultCode.Success) {
+					if (addFileResult.Status == AddFileResultCode.AddFileSuccessful) {
 						try {
 							// The upload can be cancelled through the token source on the file,
 							// and the last argument starts it at offset 0.
 							await this.streamingFileTransferData.UploadFileAsync(file, chat.ConnectedOrder, file.CancellationTokenSource.Token, 0);
 						}
 						catch (Exception exc) {
-							file.CurrentFileState = FileState.error;
+							file.CurrentFileState = FileState.ErrorOccured;
 
-							messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+							messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 							SiEStringResource.MessageCenter_UploadFileError, SiEStringResource.Common_ContactSupport);	
 						}
 
-						if (file.CurrentFileState == FileState.inDirectory) {
+						if (file.CurrentFileState == FileState.UploadCompleted) {
 
 							try {
 								retVal = await this.messageData.SendMessageAsync(message, clientIdentificationId);
 							}
 							catch (Exception exc) {
 
-								this.messageHandler.HandleException(exc, true, PortalMessageBoxType.Critical, SiEStringResource.MessageCenter_Client,
+								this.messageHandler.HandleException(exc, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.MessageCenter_Client,
 								SiEStringResource.MessageCenter_SendMessageError, SiEStringResource.Common_ContactSupport);
 							}
 
-							if (retVal.Status == SendMessageResultCode.Success || retVal.Status == SendMessageResultCode.NoReceiversConnected) {
+							if (retVal.Status == SendMessageResultCode.SendMessageSuccessful || retVal.Status == SendMessageResultCode.UserNotSubscribed) {
 								if (this.sendMessageSuccess != null) {
 									this.sendMessageSuccess(retVal.MessageUid, retVal.ClientIdentificationId, retVal.CreationDate);
 								}
@@ -1099,7 +1100,7 @@ namespace Evvovik.PortalClient.DataService
 					}
 
 					// This is true only when the send above took place and returned Success.
-					if (retVal.Status == SendMessageResultCode.Success) {
+					if (retVal.Status == SendMessageResultCode.SendMessageSuccessful) {
 						messageHandler.LogInfo("Message send successfully");
 					}
 				}

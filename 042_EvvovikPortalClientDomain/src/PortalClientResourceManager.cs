@@ -1453,7 +1453,35 @@ namespace Evvovik.PortalClient.Domain
 			PortalCommon_ScrollBarVThumbCHover,
 			PortalCommon_ScrollBarVThumbT,
 			PortalCommon_ScrollBarVThumbTHover,
-        }
+			// named by the portal client's states managers (043)
+			Camera,
+			DentalBackButton,
+			DentalDiagnosticsImage,
+			DentalNotesImage,
+			DentalRestorationImage,
+			PortalIcon_02_choose,
+			PortalIcon_03_order,
+			PortalIcon_17_edit,
+			PortalIcon_21_back,
+			STEPMENU_CHANGE_COMPUTERSYSTEM,
+			STEPMENU_CLOSE,
+			STEPMENU_NORMAL,
+			STEPMENU_ORDER_DATA,
+			Wrench,
+			br_com_btnmnu_accept,
+			br_com_btnmnu_backVisionPortal,
+			br_com_btnmnu_cancelPortal,
+			br_com_btnmnu_cart,
+			br_com_btnmnu_edit,
+			br_com_btnmnu_exportOrder,
+			br_com_btnmnu_hiddenVisionPortal,
+			br_com_btnmnu_printOrder,
+			br_com_btnmnu_restaurationData,
+			br_com_btnmnu_restaurationGaphical,
+			im_brush_CancelIcon,
+			im_brush_CaseIcon,
+			im_brush_OrderListIcon,
+		}
         public static Dictionary<SiEStringResource, string> DictEnumtoString
         {
             get

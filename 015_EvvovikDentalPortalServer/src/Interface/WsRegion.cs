@@ -13,5 +13,8 @@ namespace Evvovik.DentalPortal.Server.Interface
 
         [DataMember]
         public string Name { get; set; }
+        // Members that 041's SoapServiceInterfaceProfile maps into the client's Company/Address/AssemblyFile.
+        [DataMember]
+        public System.Guid Guid { get; set; }
     }
 }

@@ -444,6 +444,17 @@ namespace Evvovik.DentalPortal.Server.Interface
         public string Version { get; set; }
         [DataMember]
         public wsAssemblyTypes AssemblyType { get; set; }
+        // Members that 041's profile maps into the client's AssemblyFile.
+        [DataMember]
+        public Guid Guid { get; set; }
+        [DataMember]
+        public string FilePath { get; set; }
+        [DataMember]
+        public string StorageFilePath { get; set; }
+        [DataMember]
+        public string StorageFileNumber { get; set; }
+        [DataMember]
+        public DateTimeOffset VersionDate { get; set; }
     }
 
     [DataContract]

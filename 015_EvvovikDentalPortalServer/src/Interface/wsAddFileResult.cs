@@ -28,5 +28,8 @@ namespace Evvovik.DentalPortal.Server.Interface
         /// Server-side only; it is not serialized.
         /// </summary>
         public bool OperationSuccessful { get; set; }
+        // The added file's name, which 041's profile maps into AddFileResult.
+        [DataMember]
+        public string FileName { get; set; }
     }
 }

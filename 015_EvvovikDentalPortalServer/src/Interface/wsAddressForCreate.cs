@@ -46,5 +46,11 @@ namespace Evvovik.DentalPortal.Server.Interface
 
 	    [DataMember]
 	    public double Latitude { get; set; }
+		// Members that 041's SoapServiceInterfaceProfile maps into the client's Company/Address/AssemblyFile.
+		[DataMember]
+		public string Name { get; set; }
+
+		[DataMember]
+		public string LocalizedAddress { get; set; }
     }
 }

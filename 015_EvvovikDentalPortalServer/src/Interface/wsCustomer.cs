@@ -72,5 +72,41 @@ namespace Evvovik.DentalPortal.Server.Interface
 
         [DataMember]
         public bool AnonymizePatientByDefault { get; set; }
+        // Members that 041's SoapServiceInterfaceProfile maps into the client's Company/Address/AssemblyFile.
+        [DataMember]
+        public string CustomerName { get; set; }
+
+        [DataMember]
+        public WsExternalPartner ExternalPartner { get; set; }
+
+        [DataMember]
+        public wsMarket Market { get; set; }
+
+        [DataMember]
+        public int? OrderCount { get; set; }
+
+        [DataMember]
+        public System.Collections.Generic.List<wsUserComplete> ChatUserList { get; set; }
+
+        [DataMember]
+        public System.Collections.Generic.List<wsLab> FavoriteLabs { get; set; }
+
+        [DataMember]
+        public System.Collections.Generic.List<wsOffering> Offerings { get; set; }
+
+        [DataMember]
+        public System.Collections.Generic.List<wsService> Services { get; set; }
+
+        [DataMember]
+        public System.Collections.Generic.List<wsLabProfileMaterialClass> MaterialClasses { get; set; }
+
+        [DataMember]
+        public System.Collections.Generic.List<wsLabProfileRestorationType> RestorationTypes { get; set; }
+
+        [DataMember]
+        public System.Collections.Generic.List<wsLabProfileShade> Shades { get; set; }
+        // Distance from the searching customer, which 041's profile maps into Company.
+        [DataMember]
+        public double Distance { get; set; }
     }
 }

@@ -39,6 +39,9 @@ namespace Evvovik.DentalPortal.Server.Interface
         public string Key { get; set; }
         [DataMember]
         public string Value { get; set; }
+        // The identifier that 041's profile maps to the client's KeyValueContainer.Uid.
+        [DataMember]
+        public Guid Guid { get; set; }
 
         public bool OperationSuccessful { get; set; }
         public Guid SessionId { get; set; }

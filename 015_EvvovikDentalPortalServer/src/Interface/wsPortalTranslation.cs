@@ -11,6 +11,9 @@ namespace Evvovik.DentalPortal.Server.Interface
 
         [DataMember]
         public ItemList List { get; set; }
+        // The identifier that 041's profile maps to TranslationList.Uid.
+        [DataMember]
+        public System.Guid Guid { get; set; }
     }
 
     /// <summary>

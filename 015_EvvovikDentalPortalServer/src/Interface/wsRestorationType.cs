@@ -13,5 +13,8 @@ namespace Evvovik.DentalPortal.Server.Interface
 
         [DataMember]
         public string DisplayName { get; set; }
+        // The identifier that 041's profile maps into RestorationType.Uid.
+        [DataMember]
+        public System.Guid Uid { get; set; }
 	}
 }

@@ -33,5 +33,8 @@ namespace Evvovik.DentalPortal.Server.Interface
         /// </summary>
         [DataMember]
         public bool IsDefaultRole { get; set; }
+        // Members that 041's SoapServiceInterfaceProfile maps into the client's Company/Address/AssemblyFile.
+        [DataMember]
+        public int RoleType { get; set; }
     }
 }

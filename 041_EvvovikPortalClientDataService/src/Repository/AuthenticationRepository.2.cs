@@ -13,7 +13,7 @@ namespace Evvovik.PortalClient.DataService.Repository
     using Evvovik.PortalClient.Domain;
     using Evvovik.PortalClient.Domain.Model.Enum;
     using Evvovik.PortalClient.Domain.Model.Results;
-    using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+    using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
     using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 
     /// <summary>

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Evvovik.DentalPortal.Server.WebService.SoapService;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using Evvovik.PortalClient.Domain;
@@ -67,13 +67,13 @@ namespace Evvovik.PortalClient.DataService.Repository
                 var result = AutoMapperWrapper.Mapper.Map<GetDateTimeResult>(wcfResult);
 
                 // A status other than these four is returned without a log line.
-                if (result.Status == GetDateTimeResultCode.UnknownError)
+                if (result.Status == GetDateTimeResultCode.unknownError)
                     messageHandler.LogWarn("Method: GetDateTime returns UnknownError");
-                else if (result.Status == GetDateTimeResultCode.Unknown)
+                else if (result.Status == GetDateTimeResultCode.unknown)
                     messageHandler.LogWarn("Method: GetDateTime returns Unknown");
-                else if (result.Status == GetDateTimeResultCode.Successful)
+                else if (result.Status == GetDateTimeResultCode.GetDateTimeSuccessful)
                     messageHandler.LogInfo("Method: GetDateTime returns successful");
-                else if (result.Status == GetDateTimeResultCode.Failed)
+                else if (result.Status == GetDateTimeResultCode.GetDateTimeFailed)
                     messageHandler.LogWarn("Method: GetDateTime returns failed");
 
                 return result;
@@ -100,7 +100,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // in the session type sent: PortalChat here, Portal below.
                 var wcfResult = await authenticationWcfClient.WorkstationLoginPortalAsync(webserviceVersion, applicationName, applicationVersion, applicationId, acType,
                     processorId, systemHddSerialNumber, macAddress, acquisitionUnitName, acquisitionUnitSerialNumber, portalWcfClientAssemblyName,
-                    portalWcfClientAssemblyVersion, hwInfoVendor, hwInfoName, hwInfoVersion, hwInfoIdentifyingNumber, Evvovik.DentalPortal.Server.Interface.SessionType.PortalChat);
+                    portalWcfClientAssemblyVersion, hwInfoVendor, hwInfoName, hwInfoVersion, hwInfoIdentifyingNumber, Evvovik.DentalPortal.Server.Interface.SessionType.Chat);
                 var result = AutoMapperWrapper.Mapper.Map<WorkstationLoginResult>(wcfResult);
 
                 var stringBuilder = new StringBuilder();
@@ -128,16 +128,16 @@ namespace Evvovik.PortalClient.DataService.Repository
 
                 // The chat sign-in always notifies the user on a negative result. The PortalClient
                 // sign-in leaves that choice to its caller.
-                if (result.Status == WorkstationLoginResultCode.UnknownError)
+                if (result.Status == WorkstationLoginResultCode.unknownError)
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLoginChat, true, true, false, o);
-                else if (result.Status == WorkstationLoginResultCode.Unknown)
+                else if (result.Status == WorkstationLoginResultCode.unknown)
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLoginChat, true, true, false, o);
-                else if (result.Status == WorkstationLoginResultCode.Successful)
+                else if (result.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
                     messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLoginChat, o);
-                else if (result.Status == WorkstationLoginResultCode.Failed)
+                else if (result.Status == WorkstationLoginResultCode.WorkstationLoginFailed)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLoginChat, SiEStringResource.Wcf_WorkstationLoginChat_ResultCode_Failed,
                         true, true, LogType.Warn, true, false, o);
-                else if (result.Status == WorkstationLoginResultCode.FailedVersionMismatch)
+                else if (result.Status == WorkstationLoginResultCode.WrongWebserviceVersion)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLoginChat, SiEStringResource.Wcf_WorkstationLoginPortal_ResultCode_FailedVersionMismatch,
                         true, true, LogType.Warn, true, false, o);
 
@@ -163,7 +163,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // server uses to tell the two kinds of session apart.
                 var wcfResult = await authenticationWcfClient.WorkstationLoginPortalAsync(webserviceVersion, applicationName, applicationVersion, applicationId, acType,
                     processorId, systemHddSerialNumber, macAddress, acquisitionUnitName, acquisitionUnitSerialNumber, portalWcfClientAssemblyName,
-                    portalWcfClientAssemblyVersion, hwInfoVendor, hwInfoName, hwInfoVersion, hwInfoIdentifyingNumber, Evvovik.DentalPortal.Server.Interface.SessionType.Portal);
+                    portalWcfClientAssemblyVersion, hwInfoVendor, hwInfoName, hwInfoVersion, hwInfoIdentifyingNumber, Evvovik.DentalPortal.Server.Interface.SessionType.PortalClient);
                 var result = AutoMapperWrapper.Mapper.Map<WorkstationLoginResult>(wcfResult);
 
                 var stringBuilder = new StringBuilder();
@@ -189,16 +189,16 @@ namespace Evvovik.PortalClient.DataService.Repository
 
                 // Unknown, UnknownError and both failure codes are reported only as far as
                 // notifyUserOnNegativeResult allows. Success is logged either way.
-                if (result.Status == WorkstationLoginResultCode.UnknownError)
+                if (result.Status == WorkstationLoginResultCode.unknownError)
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLoginPortal, notifyUserOnNegativeResult, true, true, o);
-                else if (result.Status == WorkstationLoginResultCode.Unknown)
+                else if (result.Status == WorkstationLoginResultCode.unknown)
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLoginPortal, notifyUserOnNegativeResult, true, true, o);
-                else if (result.Status == WorkstationLoginResultCode.Successful)
+                else if (result.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
                     messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLoginPortal, o);
-                else if (result.Status == WorkstationLoginResultCode.Failed)
+                else if (result.Status == WorkstationLoginResultCode.WorkstationLoginFailed)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLoginPortal, SiEStringResource.Wcf_WorkstationLoginPortal_ResultCode_Failed,
                         notifyUserOnNegativeResult, true, LogType.Warn, true, true, o);
-                else if (result.Status == WorkstationLoginResultCode.FailedVersionMismatch)
+                else if (result.Status == WorkstationLoginResultCode.WrongWebserviceVersion)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLoginPortal, SiEStringResource.Wcf_WorkstationLoginPortal_ResultCode_FailedVersionMismatch,
                         notifyUserOnNegativeResult, true, LogType.Warn, true, true, o);
 
@@ -224,13 +224,13 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // The session id is passed to the server but is not written into the log text.
                 var o = string.Format("no parameters | result = {0} | ", result);
 
-                if (result.Status == WorkstationLogoutResultCode.UnknownError)
+                if (result.Status == WorkstationLogoutResultCode.unknownError)
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLogout, true, false, false, o);
-                else if (result.Status == WorkstationLogoutResultCode.Unknown)
+                else if (result.Status == WorkstationLogoutResultCode.unknown)
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLogout, true, false, false, o);
-                else if (result.Status == WorkstationLogoutResultCode.Successful)
+                else if (result.Status == WorkstationLogoutResultCode.WorkstationLogoutSuccessful)
                     messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLogout, o);
-                else if (result.Status == WorkstationLogoutResultCode.Failed)
+                else if (result.Status == WorkstationLogoutResultCode.WorkstationLogoutFailed)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLogout, false, LogType.Error, false, false, o);
 
                 return result;
@@ -251,7 +251,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // Cancellation never throws here. It returns an Unknown result instead, so callers
             // cannot tell a cancelled login from one the server reported as Unknown.
             if (ct.IsCancellationRequested)
-                return new UserLoginResult() { Status = UserLoginResultCode.Unknown };
+                return new UserLoginResult() { Status = UserLoginResultCode.unknown };
 
             try
             {
@@ -268,12 +268,12 @@ namespace Evvovik.PortalClient.DataService.Repository
 
                 // The default stays Unknown and is returned as is when there is no body or when no
                 // branch below replaces it.
-                var result = new UserLoginResult() { Status = UserLoginResultCode.Unknown };
+                var result = new UserLoginResult() { Status = UserLoginResultCode.unknown };
 
                 // Checked again once the response has arrived, so a login cancelled while the
                 // request was in flight produces no log entry and no message to the user.
                 if (ct.IsCancellationRequested)
-                    return new UserLoginResult() { Status = UserLoginResultCode.Unknown };
+                    return new UserLoginResult() { Status = UserLoginResultCode.unknown };
 
                 if (!(response.Content is null))
                 {
@@ -285,7 +285,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // This check comes after mapping but before any handling, so a cancelled login
                     // never reaches the credentials hook or the message handler.
                     if (ct.IsCancellationRequested)
-                        return new UserLoginResult() { Status = UserLoginResultCode.Unknown };
+                        return new UserLoginResult() { Status = UserLoginResultCode.unknown };
 
                     // When the body deserializes to null, the mapped result is returned with no
                     // log entry and no message to the user.
@@ -307,7 +307,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         {
                             switch (result.Status)
                             {
-                                case UserLoginResultCode.Successful:
+                                case UserLoginResultCode.UserAuthenticationSuccessful:
                                     messageHandler.HandleResultSuccessful(SiEStringResource.UserLogin, o);
                                     // The hook runs only for 200 with Successful, and only after
                                     // success has been logged. Its return value replaces the
@@ -316,20 +316,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                     if (!(CheckUserCredentialsAsync is null))
                                         result = await CheckUserCredentialsAsync(result);
                                     break;
-                                case UserLoginResultCode.IllegalUserCredentials:
+                                case UserLoginResultCode.UsernameOrPasswordIncorrect:
                                     await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_IllegalUserCredentials,
-                                        notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
-                                    break;
-                                case UserLoginResultCode.IllegalUserCredentialsTemporaryLocked:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_IllegalUserCredentials_TemporaryLocked,
-                                        notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
-                                    break;
-                                case UserLoginResultCode.IllegalUserCredentialsPermanentlyLocked:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_IllegalUserCredentials_PermanentlyLocked,
-                                        notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
+                                        true,
+                                        false, LogType.Info, false, false, false, o);
                                     break;
                                 default:
                                     break;
@@ -339,31 +329,19 @@ namespace Evvovik.PortalClient.DataService.Repository
                         {
                             switch (result.Status)
                             {
-                                case UserLoginResultCode.UnknownError:
-                                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.UserLogin,  notifyUserOnNegativeResult: true, false, false, o);
+                                case UserLoginResultCode.unknownError:
+                                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.UserLogin,  true, false, false, o);
                                     break;
-                                case UserLoginResultCode.Unknown:
-                                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.UserLogin, notifyUserOnNegativeResult: true, false, false, o);
+                                case UserLoginResultCode.unknown:
+                                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.UserLogin, true, false, false, o);
                                     break;
                                 // With a 500 status this code is returned with no log entry and no
                                 // message to the user.
-                                case UserLoginResultCode.IllegalUserCredentials:
+                                case UserLoginResultCode.UsernameOrPasswordIncorrect:
                                     break;
-                                case UserLoginResultCode.InvalidUsername:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_InvalidUsername, notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
-                                    break;
-                                case UserLoginResultCode.AdministratorRightsRequired:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_AdministratorRightsRequired, notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
-                                    break;
-                                case UserLoginResultCode.InvalidPortalRole:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_InvalidPortalRole, notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
-                                    break;
-                                case UserLoginResultCode.NotLicensedPermanently:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_NotLicensedPermanently, notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
+                                case UserLoginResultCode.NoPermissionToLogin:
+                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_AdministratorRightsRequired, true,
+                                        false, LogType.Info, false, false, false, o);
                                     break;
                                 default:
                                     break;
@@ -373,22 +351,9 @@ namespace Evvovik.PortalClient.DataService.Repository
                         {
                             switch (result.Status)
                             {
-                                case UserLoginResultCode.UserLockedPermanently:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_UserLockedPermanently, notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
-                                    break;
-                                case UserLoginResultCode.UserLockedTemporarily:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_UserLockedTemporarily, notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
-                                    break;
-                                case UserLoginResultCode.NotLicensedTemporarily:
-                                    await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_NotLicensedTemporarily, notifyUserOnNegativeResult: true,
-                                        MsgBoxImg: false, LogType.Debug, false, false, false, o);
-                                    break;
                                 case UserLoginResultCode.InvalidSession:
-                                    // An invalid session is handled without notifying the user,
-                                    // unlike the other 401 codes.
-                                    await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.UserLogin, notifyUserOnNegativeResult: false, o);
+                                    // An invalid session is handled without notifying the user.
+                                    await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.UserLogin, false, o);
                                     break;
                                 default:
                                     break;
@@ -430,13 +395,13 @@ namespace Evvovik.PortalClient.DataService.Repository
 
                 var o = string.Format("no parameters | result = {0} | ", result);
 
-                if (result.Status == UserLogoutResultCode.UnknownError)
+                if (result.Status == UserLogoutResultCode.unknownError)
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_UserLogout, true, false, false, o);
-                else if (result.Status == UserLogoutResultCode.Unknown)
+                else if (result.Status == UserLogoutResultCode.unknown)
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_UserLogout, true, false, false, o);
-                else if (result.Status == UserLogoutResultCode.Successful)
+                else if (result.Status == UserLogoutResultCode.UserLogoutSuccessful)
                     messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_UserLogout, o);
-                else if (result.Status == UserLogoutResultCode.Failed)
+                else if (result.Status == UserLogoutResultCode.UserLogoutFailed)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_UserLogout, false, LogType.Error, false, false, o);
 
                 return result;
@@ -476,16 +441,16 @@ namespace Evvovik.PortalClient.DataService.Repository
 
                 switch (result.Status)
                 {
-                    case SetSessionCultureResultCode.UnknownError:
+                    case SetSessionCultureResultCode.unknownError:
                         await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_SetSessionCulture, true, false, false, o);
                         break;
-                    case SetSessionCultureResultCode.Unknown:
+                    case SetSessionCultureResultCode.unknown:
                         await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_SetSessionCulture, true, false, false, o);
                         break;
-                    case SetSessionCultureResultCode.Successful:
+                    case SetSessionCultureResultCode.SetSessionCultureSuccessful:
                         messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_SetSessionCulture, o);
                         break;
-                    case SetSessionCultureResultCode.Failed:
+                    case SetSessionCultureResultCode.SetSessionCultureFailed:
                         await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_SetSessionCulture, SiEStringResource.Wcf_SetSessionCulture_ResultCode_Failed, true, true, LogType.Error, false, false, o);
                         break;
                     // An invalid session is handled without notifying the user.
@@ -536,10 +501,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                     case AddLogEntryResultCode.Unknown:
                         messageHandler.LogWarn(string.Format("Method: AddLogEntry returns Unknown | {0}", o));
                         break;
-                    case AddLogEntryResultCode.Successful:
+                    case AddLogEntryResultCode.AddLogEntrySuccessful:
                         messageHandler.LogInfo(string.Format("Method: AddLogEntry returns successful | {0}", o));
                         break;
-                    case AddLogEntryResultCode.Failed:
+                    case AddLogEntryResultCode.AddLogEntryFailed:
                         messageHandler.LogWarn(string.Format("Method: AddLogEntry returns failed | {0}", o));
                         break;
                     case AddLogEntryResultCode.InvalidSession:

@@ -14,7 +14,7 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.DataService.Repository.Interface;
 
 namespace Evvovik.PortalClient.DataService.Repository

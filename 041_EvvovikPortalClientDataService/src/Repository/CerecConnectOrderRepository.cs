@@ -15,9 +15,21 @@ using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using wsScanMode = Evvovik.DentalPortal.Server.Interface.wsScanMode;
 using RestModels = Evvovik.DentalPortal.Server.WebService.SoapService.RestModels;
+using AddFileResultCode = Evvovik.PortalClient.Domain.Model.Enum.AddFileResultCode;
+using AddImageCatalogsResultCode = Evvovik.PortalClient.Domain.Model.Enum.AddImageCatalogsResultCode;
+using AddOrderToCartResultCode = Evvovik.PortalClient.Domain.Model.Enum.AddOrderToCartResultCode;
+using AddRestorationResultCode = Evvovik.PortalClient.Domain.Model.Enum.AddRestorationResultCode;
+using CreateOrderResultCode = Evvovik.PortalClient.Domain.Model.Enum.CreateOrderResultCode;
+using GetFavoriteLabsResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetFavoriteLabsResultCode;
+using GetOrderResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetOrderResultCode;
+using RemoveFileResultCode = Evvovik.PortalClient.Domain.Model.Enum.RemoveFileResultCode;
+using RemoveOrderFromCartResultCode = Evvovik.PortalClient.Domain.Model.Enum.RemoveOrderFromCartResultCode;
+using SubmitCartResultCode = Evvovik.PortalClient.Domain.Model.Enum.SubmitCartResultCode;
+using UpdateOrderResultCode = Evvovik.PortalClient.Domain.Model.Enum.UpdateOrderResultCode;
+using GetLabIconResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetLabIconResultCode;
 
 namespace Evvovik.PortalClient.DataService.Repository
 {
@@ -72,7 +84,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // completes the call, the caller still gets Unknown and messageHandler is not called.
             if (ct.IsCancellationRequested)
             {
-                return new CreateOrderResult {Status = CreateOrderResultCode.Unknown};
+                return new CreateOrderResult {Status = CreateOrderResultCode.unknown};
             }
 
             // The domain ScanMode is converted to the service enum through the shared AutoMapper
@@ -83,7 +95,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // result came back. That result is dropped without mapping or reporting.
             if (ct.IsCancellationRequested)
             {
-                return new CreateOrderResult {Status = CreateOrderResultCode.Unknown};
+                return new CreateOrderResult {Status = CreateOrderResultCode.unknown};
             }
 
             CreateOrderResult repositoryResult = AutoMapperWrapper.Mapper.Map<CreateOrderResult>(webServiceResult);
@@ -95,7 +107,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // for its flags, unlike the file, update and cart-removal operations.
             switch (repositoryResult.Status)
             {
-                case CreateOrderResultCode.UnknownError:
+                case CreateOrderResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.CreateOrderFailed,
                         true,
@@ -103,7 +115,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case CreateOrderResultCode.Unknown:
+                case CreateOrderResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.CreateOrderFailed,
                         true,
@@ -111,7 +123,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case CreateOrderResultCode.Success:
+                case CreateOrderResultCode.CreateOrderSuccessful:
                     // Success passes the same ...Failed resource that the error branches use, so
                     // every outcome of one operation is reported under one key. The same holds in
                     // every method of this class.
@@ -119,13 +131,13 @@ namespace Evvovik.PortalClient.DataService.Repository
                         SiEStringResource.CreateOrderFailed,
                         message);
                     break;
-                case CreateOrderResultCode.Failed:
+                case CreateOrderResultCode.CreateOrderFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.CreateOrderFailed,
                         SiEStringResource.CreateOrderFailedReasonOccurred,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);
@@ -166,7 +178,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // the call but never reaches the WCF client.
             if (ct.IsCancellationRequested)
             {
-                return new AddRestorationResult {Status = AddRestorationResultCode.Unknown};
+                return new AddRestorationResult {Status = AddRestorationResultCode.unknown};
             }
 
             wsAddRestorationResult webServiceResult = await cerecConnectOrderWcfClient
@@ -178,7 +190,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // was stored.
             if (ct.IsCancellationRequested)
             {
-                return new AddRestorationResult {Status = AddRestorationResultCode.Unknown};
+                return new AddRestorationResult {Status = AddRestorationResultCode.unknown};
             }
 
             AddRestorationResult repositoryResult = AutoMapperWrapper.Mapper.Map<AddRestorationResult>(webServiceResult);
@@ -201,7 +213,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (repositoryResult.Status)
             {
-                case AddRestorationResultCode.UnknownError:
+                case AddRestorationResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.AddRestorationFailed,
                         true,
@@ -209,7 +221,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddRestorationResultCode.Unknown:
+                case AddRestorationResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.AddRestorationFailed,
                         true,
@@ -217,12 +229,12 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddRestorationResultCode.Success:
+                case AddRestorationResultCode.AddRestorationSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.AddRestorationFailed,
                         message);
                     break;
-                case AddRestorationResultCode.Failed:
+                case AddRestorationResultCode.AddRestorationFailed:
                     // Failed is shown with the invalid-restoration-element reason, not the generic
                     // reason used by the other operations.
                     await messageHandler.HandleResultFailedAsync(
@@ -230,7 +242,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         SiEStringResource.AddRestorationFailedReasonInvalidRestorationElement,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);
@@ -250,16 +262,6 @@ namespace Evvovik.PortalClient.DataService.Repository
                     break;
                 // InvalidInputData goes through the general failure handler with the shared order
                 // reason text, not a restoration-specific one.
-                case AddRestorationResultCode.InvalidInputData:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.AddRestorationFailed,
-                        SiEStringResource.OrderFailedReasonInvalidInputData,
-                        true,
-                        true,
-                        LogType.Warning,
-                        true,
-                        true,
-                        message);
-                    break;
             }
 
             return repositoryResult;
@@ -292,7 +294,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // true for the same codes on the same result type.
             switch (repositoryResult.Status)
             {
-                case AddFileResultCode.UnknownError:
+                case AddFileResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.AddFileFailed,
                         true,
@@ -300,7 +302,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case AddFileResultCode.Unknown:
+                case AddFileResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.AddFileFailed,
                         true,
@@ -308,18 +310,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case AddFileResultCode.Success:
+                case AddFileResultCode.AddFileSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.AddFileFailed,
                         message);
                     break;
-                case AddFileResultCode.Failed:
+                case AddFileResultCode.AddFileFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.AddFileFailed,
                         SiEStringResource.AddFileFailedReasonOccurred,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         false,
                         false,
                         message);
@@ -339,28 +341,6 @@ namespace Evvovik.PortalClient.DataService.Repository
                     break;
                 // InvalidInputData and NotFound pass false as the second flag, whereas Failed
                 // passes true.
-                case AddFileResultCode.InvalidInputData:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.AddFileFailed,
-                        SiEStringResource.AddFileFailedReasonInvalidInputData,
-                        true,
-                        false,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
-                case AddFileResultCode.NotFound:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.AddFileFailed,
-                        SiEStringResource.AddFileFailedReasonNotFound,
-                        true,
-                        false,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
             }
 
             return repositoryResult;
@@ -392,7 +372,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (repositoryResult.Status)
             {
-                case RemoveFileResultCode.UnknownError:
+                case RemoveFileResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.RemoveFileFailed,
                         showMessageOnErrors,
@@ -400,7 +380,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case RemoveFileResultCode.Unknown:
+                case RemoveFileResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.RemoveFileFailed,
                         showMessageOnErrors,
@@ -408,18 +388,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case RemoveFileResultCode.Success:
+                case RemoveFileResultCode.RemoveFileSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.RemoveFileFailed,
                         message);
                     break;
-                case RemoveFileResultCode.Failed:
+                case RemoveFileResultCode.RemoveFileFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.RemoveFileFailed,
                         SiEStringResource.RemoveFileFailedReasonOccurred,
                         showMessageOnErrors,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         false,
                         false,
                         message);
@@ -431,53 +411,24 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case RemoveFileResultCode.OrderNotEditable:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.RemoveFileFailed,
-                        SiEStringResource.OrderFailedReasonOrderNotEditable,
-                        showMessageOnErrors,
-                        true,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
-                case RemoveFileResultCode.NotAllowed:
+                case RemoveFileResultCode.InsufficientPermission:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.RemoveFileFailed,
                         SiEStringResource.RemoveFileFailedReasonNotAllowed,
                         showMessageOnErrors,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         false,
                         false,
                         message);
                     break;
-                case RemoveFileResultCode.NotFound:
+                case RemoveFileResultCode.InvalidFileId:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.RemoveFileFailed,
                         SiEStringResource.RemoveFileFailedReasonNotFound,
                         showMessageOnErrors,
                         true,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
-                case RemoveFileResultCode.InvalidInputData:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.RemoveFileFailed,
-                        SiEStringResource.OrderFailedReasonInvalidInputData,
-                        showMessageOnErrors,
-                        true,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
-                case RemoveFileResultCode.InsufficientPermission:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(
-                        SiEStringResource.RemoveFileFailed,
+                        LogType.Warn,
                         false,
                         false,
                         message);
@@ -531,7 +482,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (repositoryResult.Status)
             {
-                case AddOrderToCartResultCode.UnknownError:
+                case AddOrderToCartResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.AddOrderToCartFailed,
                         true,
@@ -539,7 +490,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddOrderToCartResultCode.Unknown:
+                case AddOrderToCartResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.AddOrderToCartFailed,
                         true,
@@ -547,18 +498,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddOrderToCartResultCode.Success:
+                case AddOrderToCartResultCode.AddOrderToCartSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.AddOrderToCartFailed,
                         message);
                     break;
-                case AddOrderToCartResultCode.Failed:
+                case AddOrderToCartResultCode.AddOrderToCartFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.AddOrderToCartFailed,
                         SiEStringResource.AddOrderToCartFailedReasonOccurred,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);
@@ -569,61 +520,39 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddOrderToCartResultCode.InvalidInputData:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.AddOrderToCartFailed,
-                        SiEStringResource.OrderFailedReasonInvalidInputData,
-                        true,
-                        true,
-                        LogType.Warning,
-                        true,
-                        true,
-                        message);
-                    break;
-                case AddOrderToCartResultCode.OrderNotFound:
+                case AddOrderToCartResultCode.InvalidOrderId:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.AddOrderToCartFailed,
                         SiEStringResource.OrderFailedReasonOrderNotFound,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);
                     break;
-                case AddOrderToCartResultCode.ReceiverNotFound:
+                case AddOrderToCartResultCode.InvalidLabId:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.AddOrderToCartFailed,
                         SiEStringResource.OrderFailedReasonReceiverNotFound,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);
                     break;
                 // NotFound differs from the other failures in this method. Its second flag and
                 // last two flags are false.
-                case AddOrderToCartResultCode.NotFound:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.AddOrderToCartFailed,
-                        SiEStringResource.AddOrderToCartFailedReasonNotFound,
-                        true,
-                        false,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
                 // AlreadyInCart is reported as a warning-level failure. The status is still
                 // returned, so callers can treat the order as already present.
-                case AddOrderToCartResultCode.AlreadyInCart:
+                case AddOrderToCartResultCode.OrderAlreadyInCart:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.AddOrderToCartFailed,
                         SiEStringResource.AddOrderToCartFailedReasonAlreadyInCart,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);
@@ -683,7 +612,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 // Error branches for updates pass false for the last two flags, unlike
                 // AddOrderToCartAsync.
-                case UpdateOrderResultCode.UnknownError:
+                case UpdateOrderResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.UpdateOrderFailed,
                         true,
@@ -691,7 +620,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case UpdateOrderResultCode.Unknown:
+                case UpdateOrderResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.UpdateOrderFailed,
                         true,
@@ -699,18 +628,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case UpdateOrderResultCode.Success:
+                case UpdateOrderResultCode.UpdateOrderSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.UpdateOrderFailed,
                         message);
                     break;
-                case UpdateOrderResultCode.Failed:
+                case UpdateOrderResultCode.UpdateOrderFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.UpdateOrderFailed,
                         SiEStringResource.UpdateOrderFailedReasonOccurred,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         false,
                         false,
                         message);
@@ -721,55 +650,33 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case UpdateOrderResultCode.InvalidInputData:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.UpdateOrderFailed,
-                        SiEStringResource.OrderFailedReasonInvalidInputData,
-                        true,
-                        true,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
-                case UpdateOrderResultCode.OrderNotFound:
+                case UpdateOrderResultCode.InvalidOrderId:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.UpdateOrderFailed,
                         SiEStringResource.OrderFailedReasonOrderNotFound,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         false,
                         false,
                         message);
                     break;
-                case UpdateOrderResultCode.ReceiverNotFound:
+                case UpdateOrderResultCode.InvalidLabId:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.UpdateOrderFailed,
                         SiEStringResource.OrderFailedReasonReceiverNotFound,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         false,
                         false,
                         message);
                     break;
                 // DeliveryTimePassed is a distinct code with its own reason text, reported at
                 // Warning like the other failures.
-                case UpdateOrderResultCode.DeliveryTimePassed:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.UpdateOrderFailed,
-                        SiEStringResource.UpdateOrderFailedReasonDeliveryTimePassed,
-                        true,
-                        true,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
                 // Only the ...OnBase permission code is handled in this switch. Any other code not
                 // listed here is returned silently.
-                case UpdateOrderResultCode.InsufficientPermissionOnBase:
+                case UpdateOrderResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(
                         SiEStringResource.UpdateOrderFailed,
                         false,
@@ -810,7 +717,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (repositoryResult.Status)
             {
-                case AddFileResultCode.UnknownError:
+                case AddFileResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.SetMainDentalCaseFileFailed,
                         true,
@@ -818,7 +725,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddFileResultCode.Unknown:
+                case AddFileResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.SetMainDentalCaseFileFailed,
                         true,
@@ -826,19 +733,19 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddFileResultCode.Success:
+                case AddFileResultCode.AddFileSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.SetMainDentalCaseFileFailed,
                         message);
                     break;
-                case AddFileResultCode.Failed:
+                case AddFileResultCode.AddFileFailed:
                     // The failure reason comes from the generic add-file texts shared with
                     // AddAdditionalFileAsync.
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.SetMainDentalCaseFileFailed,
                         SiEStringResource.AddFileFailedReasonOccurred,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);
@@ -857,27 +764,6 @@ namespace Evvovik.PortalClient.DataService.Repository
                     break;
                 // InvalidInputData and NotFound keep false as their second flag, while their last
                 // two flags are true.
-                case AddFileResultCode.InvalidInputData:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.SetMainDentalCaseFileFailed,
-                        SiEStringResource.AddFileFailedReasonInvalidInputData,
-                        true,
-                        false,
-                        LogType.Warning,
-                        true,
-                        true,
-                        message);
-                    break;
-                case AddFileResultCode.NotFound:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.SetMainDentalCaseFileFailed,
-                        SiEStringResource.AddFileFailedReasonNotFound,
-                        true,
-                        false,
-                        LogType.Warning,
-                        true,
-                        true,
-                        message);
-                    break;
             }
 
             return repositoryResult;
@@ -907,7 +793,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 // Like the update, the error branches here pass false for the last two flags.
                 // InvalidSession and InsufficientPermission are fully false.
-                case RemoveOrderFromCartResultCode.UnknownError:
+                case RemoveOrderFromCartResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.RemoveOrderFromCartFailed,
                         true,
@@ -915,7 +801,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case RemoveOrderFromCartResultCode.Unknown:
+                case RemoveOrderFromCartResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.RemoveOrderFromCartFailed,
                         true,
@@ -923,18 +809,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case RemoveOrderFromCartResultCode.Success:
+                case RemoveOrderFromCartResultCode.RemoveOrderFromCartSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.RemoveOrderFromCartFailed,
                         message);
                     break;
-                case RemoveOrderFromCartResultCode.Failed:
+                case RemoveOrderFromCartResultCode.RemoveOrderFromCartFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.RemoveOrderFromCartFailed,
                         SiEStringResource.RemoveOrderFromCartFailedReasonOccurred,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         false,
                         false,
                         message);
@@ -945,24 +831,13 @@ namespace Evvovik.PortalClient.DataService.Repository
                         false,
                         message);
                     break;
-                case RemoveOrderFromCartResultCode.InvalidInputData:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.RemoveOrderFromCartFailed,
-                        SiEStringResource.OrderFailedReasonInvalidInputData,
-                        true,
-                        true,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
-                case RemoveOrderFromCartResultCode.NotFound:
+                case RemoveOrderFromCartResultCode.InvalidOrderId:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.RemoveOrderFromCartFailed,
                         SiEStringResource.RemoveOrderFromCartFailedReasonNotFound,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         false,
                         false,
                         message);
@@ -1005,7 +880,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             HttpResponseMessage response = await getAsync(baseAddress + "Order/GetOrder",
                 parameter);
             // Unknown is the result whenever no body arrives.
-            var repositoryResult = new GetOrderResult {Status = GetOrderResultCode.Unknown};
+            var repositoryResult = new GetOrderResult {Status = GetOrderResultCode.unknown};
 
             if (response.Content != null)
             {
@@ -1029,7 +904,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // such as 200 with Failed or 404 with a body, is returned with no message.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (repositoryResult.Status == GetOrderResultCode.Success)
+                        if (repositoryResult.Status == GetOrderResultCode.GetOrderSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(
                                 SiEStringResource.GetOrderFailed,
@@ -1040,7 +915,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (repositoryResult.Status)
                         {
-                            case GetOrderResultCode.UnknownError:
+                            case GetOrderResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(
                                     SiEStringResource.GetOrderFailed,
                                     true,
@@ -1048,7 +923,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                                     false,
                                     message);
                                 break;
-                            case GetOrderResultCode.Unknown:
+                            case GetOrderResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(
                                     SiEStringResource.GetOrderFailed,
                                     true,
@@ -1058,15 +933,15 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                             // Success inside a 500 response has its own empty case and reports
                             // nothing.
-                            case GetOrderResultCode.Success:
+                            case GetOrderResultCode.GetOrderSuccessful:
                                 break;
-                            case GetOrderResultCode.Failed:
+                            case GetOrderResultCode.GetOrderFailed:
                                 await messageHandler.HandleResultFailedAsync(
                                     SiEStringResource.GetOrderFailed,
                                     SiEStringResource.GetOrderFailedReasonOccurred,
                                     true,
                                     true,
-                                    LogType.Warning,
+                                    LogType.Warn,
                                     false,
                                     false,
                                     message);
@@ -1093,7 +968,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                     else if (response.StatusCode == HttpStatusCode.BadRequest &&
-                             repositoryResult.Status == GetOrderResultCode.InvalidInputData)
+                             repositoryResult.Status == GetOrderResultCode.InvalidOrderId)
                     {
                         // A 400 with any code other than InvalidInputData is returned silently.
                         await messageHandler.HandleResultFailedAsync(
@@ -1101,7 +976,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                             SiEStringResource.OrderFailedReasonInvalidInputData,
                             true,
                             true,
-                            LogType.Warning,
+                            LogType.Warn,
                             false,
                             false,
                             message);
@@ -1122,7 +997,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         SiEStringResource.HttpRequestResultClientError,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         "reasonPhrase: " + response.ReasonPhrase);
@@ -1133,7 +1008,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         SiEStringResource.HttpRequestResultServerError,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         "reasonPhrase: " + response.ReasonPhrase);
@@ -1164,7 +1039,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             HttpResponseMessage response = await getAsync(requestUri, parameter);
             // The icon result uses GetCompanyIconResultCode, an enum whose name differs from the
             // result type's.
-            var repositoryResult = new GetReceiverIconResult {Status = GetCompanyIconResultCode.Unknown};
+            var repositoryResult = new GetReceiverIconResult {Status = GetLabIconResultCode.Unknown};
 
             if (response.Content != null)
             {
@@ -1187,18 +1062,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (repositoryResult.Status)
                         {
-                            case GetCompanyIconResultCode.Success:
+                            case GetLabIconResultCode.GetLabIconSuccessful:
                                 messageHandler.HandleResultSuccessful(
                                     SiEStringResource.GetReceiverIconFailed,
                                     message);
                                 break;
                             // NotFound within a 200 goes to the overload without a reason
                             // resource, at Warning, with false in every flag.
-                            case GetCompanyIconResultCode.NotFound:
+                            case GetLabIconResultCode.IconNotFound:
                                 await messageHandler.HandleResultFailedAsync(
                                     SiEStringResource.GetReceiverIconFailed,
                                     false,
-                                    LogType.Warning,
+                                    LogType.Warn,
                                     false,
                                     false,
                                     message);
@@ -1209,7 +1084,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (repositoryResult.Status)
                         {
-                            case GetCompanyIconResultCode.UnknownError:
+                            case GetLabIconResultCode.UnknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(
                                     SiEStringResource.GetReceiverIconFailed,
                                     true,
@@ -1217,7 +1092,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                                     false,
                                     message);
                                 break;
-                            case GetCompanyIconResultCode.Unknown:
+                            case GetLabIconResultCode.Unknown:
                                 await messageHandler.HandleResultUnknownAsync(
                                     SiEStringResource.GetReceiverIconFailed,
                                     true,
@@ -1225,32 +1100,23 @@ namespace Evvovik.PortalClient.DataService.Repository
                                     false,
                                     message);
                                 break;
-                            case GetCompanyIconResultCode.Success:
+                            case GetLabIconResultCode.GetLabIconSuccessful:
                                 break;
                             // Failed within a 500 uses the same reasonless overload and flags as
                             // NotFound under 200.
-                            case GetCompanyIconResultCode.Failed:
-                                await messageHandler.HandleResultFailedAsync(
-                                    SiEStringResource.GetReceiverIconFailed,
-                                    false,
-                                    LogType.Warning,
-                                    false,
-                                    false,
-                                    message);
-                                break;
                         }
                     }
                     else if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         switch (repositoryResult.Status)
                         {
-                            case GetCompanyIconResultCode.InvalidSession:
+                            case GetLabIconResultCode.InvalidSession:
                                 await messageHandler.HandleResultInvalidSessionAsync(
                                     SiEStringResource.GetReceiverIconFailed,
                                     false,
                                     message);
                                 break;
-                            case GetCompanyIconResultCode.InsufficientPermission:
+                            case GetLabIconResultCode.InsufficientPermission:
                                 await messageHandler.HandleResultInsufficientPermissionAsync(
                                     SiEStringResource.GetReceiverIconFailed,
                                     false,
@@ -1273,7 +1139,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         SiEStringResource.HttpRequestResultClientError,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         "reasonPhrase: " + response.ReasonPhrase);
@@ -1284,7 +1150,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         SiEStringResource.HttpRequestResultServerError,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         "reasonPhrase: " + response.ReasonPhrase);
@@ -1325,7 +1191,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 // Every error branch of the submit passes true for its flags except
                 // InvalidInputData, whose last two flags are false.
-                case SubmitCartResultCode.UnknownError:
+                case SubmitCartResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.SubmitCartFailed,
                         true,
@@ -1333,7 +1199,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case SubmitCartResultCode.Unknown:
+                case SubmitCartResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.SubmitCartFailed,
                         true,
@@ -1341,18 +1207,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case SubmitCartResultCode.Success:
+                case SubmitCartResultCode.SubmitCartSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.SubmitCartFailed,
                         message);
                     break;
-                case SubmitCartResultCode.Failed:
+                case SubmitCartResultCode.SubmitCartFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.SubmitCartFailed,
                         SiEStringResource.SubmitCartFailedReasonOccurred,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);
@@ -1367,32 +1233,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // LogType.Information, with its own flag pattern, not through the
                 // insufficient-permission handler. The other failures in this method log at
                 // Warning.
-                case SubmitCartResultCode.InsufficientPermissionOnBase:
+                case SubmitCartResultCode.InsufficientPermission:
                     await messageHandler.HandleResultMessageAsync(
                         SiEStringResource.SubmitCartFailed,
                         SiEStringResource.SubmitCartFailedReasonInsufficientPermissionOnBase,
-                        true, false, LogType.Information, false,
+                        true, false, LogType.Info, false,
                         false, true, message);
                     break;
                 // InvalidInputData uses a submit-specific reason text, not the shared order text.
-                case SubmitCartResultCode.InvalidInputData:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.SubmitCartFailed,
-                        SiEStringResource.SubmitCartFailedReasonInvalidInputData,
-                        true,
-                        true,
-                        LogType.Warning,
-                        false,
-                        false,
-                        message);
-                    break;
-                case SubmitCartResultCode.InsufficientPermission:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(
-                        SiEStringResource.SubmitCartFailed,
-                        true,
-                        true,
-                        message);
-                    break;
             }
 
             return repositoryResult;
@@ -1412,7 +1260,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // returns a fresh Unknown result with no message.
             if (ct.IsCancellationRequested)
             {
-                return new GetFavoriteReceiversSelectListResult {Status = GetFavoriteLabsResultCode.Unknown};
+                return new GetFavoriteReceiversSelectListResult {Status = GetFavoriteLabsResultCode.unknown};
             }
 
             var parameter = new System.Collections.Generic.Dictionary<string, string>
@@ -1424,13 +1272,13 @@ namespace Evvovik.PortalClient.DataService.Repository
             string requestUri = baseAddress + "CerecConnectOrder/GetFavoriteReceiversSelectList";
             HttpResponseMessage response = await getAsync(requestUri, parameter, ct);
             var repositoryResult =
-                new GetFavoriteReceiversSelectListResult {Status = GetFavoriteLabsResultCode.Unknown};
+                new GetFavoriteReceiversSelectListResult {Status = GetFavoriteLabsResultCode.unknown};
 
             // The request may have completed; its response is dropped unread when cancellation was
             // requested meanwhile.
             if (ct.IsCancellationRequested)
             {
-                return new GetFavoriteReceiversSelectListResult {Status = GetFavoriteLabsResultCode.Unknown};
+                return new GetFavoriteReceiversSelectListResult {Status = GetFavoriteLabsResultCode.unknown};
             }
 
             if (response.Content != null)
@@ -1444,7 +1292,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // result, so callers never receive partial data after cancelling.
                 if (ct.IsCancellationRequested)
                 {
-                    return new GetFavoriteReceiversSelectListResult { Status = GetFavoriteLabsResultCode.Unknown };
+                    return new GetFavoriteReceiversSelectListResult { Status = GetFavoriteLabsResultCode.unknown };
                 }
 
                 if (containerResult != null)
@@ -1454,7 +1302,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (repositoryResult.Status == GetFavoriteLabsResultCode.Success)
+                        if (repositoryResult.Status == GetFavoriteLabsResultCode.GetFavoriteLabsSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(
                                 SiEStringResource.GetFavoriteLabsListFailed,
@@ -1465,7 +1313,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (repositoryResult.Status)
                         {
-                            case GetFavoriteLabsResultCode.UnknownError:
+                            case GetFavoriteLabsResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(
                                     SiEStringResource.GetFavoriteLabsListFailed,
                                     true,
@@ -1473,7 +1321,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                                     true,
                                     message);
                                 break;
-                            case GetFavoriteLabsResultCode.Unknown:
+                            case GetFavoriteLabsResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(
                                     SiEStringResource.GetFavoriteLabsListFailed,
                                     true,
@@ -1481,15 +1329,15 @@ namespace Evvovik.PortalClient.DataService.Repository
                                     true,
                                     message);
                                 break;
-                            case GetFavoriteLabsResultCode.Success:
+                            case GetFavoriteLabsResultCode.GetFavoriteLabsSuccessful:
                                 break;
-                            case GetFavoriteLabsResultCode.Failed:
+                            case GetFavoriteLabsResultCode.GetFavoriteLabsFailed:
                                 await messageHandler.HandleResultFailedAsync(
                                     SiEStringResource.GetFavoriteLabsListFailed,
                                     SiEStringResource.GetFavoriteLabsListFailedReasonOccurred,
                                     true,
                                     true,
-                                    LogType.Warning,
+                                    LogType.Warn,
                                     true,
                                     true,
                                     message);
@@ -1530,7 +1378,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         SiEStringResource.HttpRequestResultClientError,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         "reasonPhrase: " + response.ReasonPhrase);
@@ -1541,7 +1389,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         SiEStringResource.HttpRequestResultServerError,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         "reasonPhrase: " + response.ReasonPhrase);
@@ -1598,7 +1446,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         messageHandler.HandleResultSuccessful(SiEStringResource.ValidateOrderForPartnerFailed,
                             message);
 
-                        if (containerResult.Status == ValidateOrderForPartnerResultCode.Success)
+                        if (containerResult.Status == ValidateOrderForPartnerResultCode.Valid)
                         {
                             retVal = true;
                         }
@@ -1630,7 +1478,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         await messageHandler.HandleResultFailedAsync(
                             SiEStringResource.ValidateOrderForPartnerFailed,
                             false,
-                            LogType.Warning,
+                            LogType.Warn,
                             false,
                             false,
                             message);
@@ -1644,7 +1492,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     SiEStringResource.HttpRequestResultClientError,
                     true,
                     true,
-                    LogType.Warning,
+                    LogType.Warn,
                     true,
                     true,
                     "reasonPhrase: " + response.ReasonPhrase);
@@ -1656,7 +1504,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     SiEStringResource.HttpRequestResultServerError,
                     true,
                     true,
-                    LogType.Warning,
+                    LogType.Warn,
                     true,
                     true,
                     "reasonPhrase: " + response.ReasonPhrase);
@@ -1694,7 +1542,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // service returns one, comes back without a message.
             switch (repositoryResult.Status)
             {
-                case AddImageCatalogsResultCode.UnknownError:
+                case AddImageCatalogsResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.AddImageCatalogFailed,
                         true,
@@ -1702,7 +1550,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddImageCatalogsResultCode.Unknown:
+                case AddImageCatalogsResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.AddImageCatalogFailed,
                         true,
@@ -1710,18 +1558,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                         true,
                         message);
                     break;
-                case AddImageCatalogsResultCode.Success:
+                case AddImageCatalogsResultCode.AddImageCatalogsSuccessful:
                     messageHandler.HandleResultSuccessful(
                         SiEStringResource.AddImageCatalogFailed,
                         message);
                     break;
-                case AddImageCatalogsResultCode.Failed:
+                case AddImageCatalogsResultCode.AddImageCatalogsFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.AddImageCatalogFailed,
                         SiEStringResource.AddImageCatalogFailedReasonOccurred,
                         true,
                         true,
-                        LogType.Warning,
+                        LogType.Warn,
                         true,
                         true,
                         message);

@@ -50,10 +50,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                     case Domain.Model.Enum.GetConnectDirectContextResultCode.UnknownError:
                         messageHandler.LogWarn($"Unknown while retreiving ConnectDirectContext. SessionId: {sessionId}");
                         break;
-                    case Domain.Model.Enum.GetConnectDirectContextResultCode.Successful:
+                    case Domain.Model.Enum.GetConnectDirectContextResultCode.GetWorkstationContextSuccessful:
                         messageHandler.LogInfo($"GetWorkstationContextSuccessful while retreiving ConnectDirectContext.");
                         break;
-                    case Domain.Model.Enum.GetConnectDirectContextResultCode.Failed:
+                    case Domain.Model.Enum.GetConnectDirectContextResultCode.GetWorkstationContextFailed:
                         messageHandler.LogWarn($"GetWorkstationContextFailed while retreiving ConnectDirectContext. SessionId: {sessionId}");
                         break;
                     case Domain.Model.Enum.GetConnectDirectContextResultCode.InvalidSession:
@@ -68,7 +68,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             else
             {
                 // Only the reason phrase is logged here, without the session id.
-                await messageHandler.LogMessage("Server-Error while retreiving ConnectDirectContext", resultMessage.ReasonPhrase);
+                await messageHandler.LogMessage("Server-Error while retreiving ConnectDirectContext", resultMessage.ReasonPhrase, Domain.Model.Enum.LogType.Error);
             }
 
             return result;

@@ -6,7 +6,7 @@ using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Requests;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.DataService.Repository.Interface;
 using Evvovik.PortalClient.DataService.RuntimeData;
 using Evvovik.PortalClient.DataService.RuntimeData.Mapping;

@@ -12,7 +12,7 @@ using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using System.Net.Http.Formatting;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 
 namespace Evvovik.PortalClient.DataService.Repository
 {
@@ -41,7 +41,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 			if (ct.IsCancellationRequested)
 			{
 				// If the user cancelled the operation return the same result as in a previously failed Service Access.
-				return new GetCompanyResult { Status = GetCompanyResultCode.Unknown };
+				return new GetCompanyResult { Status = GetCompanyResultCode.unknown };
 			}
 
 			Dictionary<string, string> values = new Dictionary<string, string>
@@ -52,14 +52,14 @@ namespace Evvovik.PortalClient.DataService.Repository
 
 			// Stays Unknown when the response has no content, so callers get Unknown after the
 			// 4XX/5XX message has been reported.
-			var result = new GetCompanyResult { Status = GetCompanyResultCode.Unknown }; 
+			var result = new GetCompanyResult { Status = GetCompanyResultCode.unknown }; 
 
 			// Checked after the request and before the body is read, so a cancellation during the
 			// request is not reported.
 			if (ct.IsCancellationRequested)
 			{
 				// If the user cancelled the operation return the same result as in a previously failed Service Access.
-				return new GetCompanyResult { Status = GetCompanyResultCode.Unknown };
+				return new GetCompanyResult { Status = GetCompanyResultCode.unknown };
 			}
 
 			if(response.Content != null)
@@ -72,7 +72,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 				if (ct.IsCancellationRequested)
 				{
 					// If the user cancelled the operation return the same result as in a previously failed Service Access.
-					return new GetCompanyResult { Status = GetCompanyResultCode.Unknown };
+					return new GetCompanyResult { Status = GetCompanyResultCode.unknown };
 				}
 
 				if (customerCompleteResult != null)
@@ -84,7 +84,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 					// is still returned.
 					if (response.StatusCode == HttpStatusCode.OK)
 					{
-						if (result.Status == GetCompanyResultCode.Successful)
+						if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
 						{
 							// The success handler is synchronous and is not awaited, unlike the
 							// failure handlers.
@@ -95,13 +95,13 @@ namespace Evvovik.PortalClient.DataService.Repository
 					{
 						switch (result.Status)
 						{
-							case GetCompanyResultCode.ServerError:
+							case GetCompanyResultCode.GetCompanyFailed:
 								await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Service_GET_COMPANY, true, true, true, getCompanyDataResultLogText);
 								break;
-							case GetCompanyResultCode.Unknown:
+							case GetCompanyResultCode.unknown:
 								await messageHandler.HandleResultUnknownAsync(SiEStringResource.Service_GET_COMPANY, true, true, true, getCompanyDataResultLogText);
 								break;
-							case GetCompanyResultCode.InvalidSessionGuid:
+							case GetCompanyResultCode.InvalidSession:
 								await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_COMPANY, SiEStringResource.Service_COMMON_INTERNAL_PROBLEM, true, true, LogType.Error, true, true, getCompanyDataResultLogText);
 								break;
 							default:
@@ -112,12 +112,6 @@ namespace Evvovik.PortalClient.DataService.Repository
 					{ 
 						switch (result.Status)
 						{
-							case GetCompanyResultCode.SessionTimeout:
-								await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.Service_GET_COMPANY, true, getCompanyDataResultLogText);
-								break;
-							case GetCompanyResultCode.ValidationError:
-								await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_COMPANY, SiEStringResource.Service_COMMON_TECHNICAL_AUTHENTICATION_PROBLEM, true, true, LogType.Error, true, true, getCompanyDataResultLogText);
-								break;
 							case GetCompanyResultCode.InsufficientPermission:
 								await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Service_GET_COMPANY, true, true, getCompanyDataResultLogText);
 								break;
@@ -128,7 +122,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 					else if (response.StatusCode == HttpStatusCode.BadRequest)
 					{
 						// A 400 with any result code other than ValidationError is not reported.
-						if (result.Status == GetCompanyResultCode.ValidationError)
+						if (result.Status == GetCompanyResultCode.InvalidCompanyId)
 						{
 							await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_COMPANY, SiEStringResource.Service_COMMON_TECHNICAL_AUTHENTICATION_PROBLEM, true, true, LogType.Error, true, true, getCompanyDataResultLogText);
 						}
@@ -164,7 +158,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 				{ "customerId", id.ToString() }
 			};
 			HttpResponseMessage response = await getAsync(baseAddress + "Customer/GetCustomerById", values);
-			var result = new GetCompanyResult { Status = GetCompanyResultCode.Unknown };
+			var result = new GetCompanyResult { Status = GetCompanyResultCode.unknown };
 
 			if (response.Content != null)
 			{
@@ -179,7 +173,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 					string getLabDataResultLogText = sb.ToString();
 					if (response.StatusCode == HttpStatusCode.OK)
 					{
-						if (result.Status == GetCompanyResultCode.Successful)
+						if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
 						{
 							messageHandler.HandleResultSuccessful(SiEStringResource.Service_GET_LAB, getLabDataResultLogText);
 						}
@@ -188,15 +182,15 @@ namespace Evvovik.PortalClient.DataService.Repository
 					{
 						switch (result.Status)
 						{
-							case GetCompanyResultCode.ServerError:
+							case GetCompanyResultCode.GetCompanyFailed:
 								// The flags passed here differ from those in GetCompanyAsync for
 								// the same result codes.
 								await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Service_GET_LAB, true, false, false, getLabDataResultLogText);
 								break;
-							case GetCompanyResultCode.Unknown:
+							case GetCompanyResultCode.unknown:
 								await messageHandler.HandleResultUnknownAsync(SiEStringResource.Service_GET_LAB, true, false, false, getLabDataResultLogText);
 								break;
-							case GetCompanyResultCode.InvalidSessionGuid:
+							case GetCompanyResultCode.InvalidSession:
 								await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_LAB, SiEStringResource.Service_COMMON_INTERNAL_PROBLEM, true, true, LogType.Error, false, false, getLabDataResultLogText);
 								break;
 							default:
@@ -209,9 +203,6 @@ namespace Evvovik.PortalClient.DataService.Repository
 						// branch and is not reported.
 						switch (result.Status)
 						{
-							case GetCompanyResultCode.SessionTimeout:
-								await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.Service_GET_LAB, false, getLabDataResultLogText);
-								break;
 							case GetCompanyResultCode.InsufficientPermission:
 								await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Service_GET_LAB, false, false, getLabDataResultLogText);
 								break;
@@ -219,7 +210,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 								break;
 						}
 					}
-					else if (response.StatusCode == HttpStatusCode.BadRequest && result.Status == GetCompanyResultCode.ValidationError)
+					else if (response.StatusCode == HttpStatusCode.BadRequest && result.Status == GetCompanyResultCode.InvalidCompanyId)
 					{
 						await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_LAB, SiEStringResource.Service_COMMON_TECHNICAL_PROBLEM, true, true, LogType.Error, false, false, getLabDataResultLogText);
 					}

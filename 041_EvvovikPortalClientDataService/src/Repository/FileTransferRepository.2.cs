@@ -7,7 +7,7 @@ using Evvovik.PortalClient.DataService.Repository.Interface;
 using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using System.Text;
 using System.Threading;
 

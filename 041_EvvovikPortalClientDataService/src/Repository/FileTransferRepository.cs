@@ -6,13 +6,17 @@ using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using System;
 using System.ServiceModel;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using GetFileResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetFileResultCode;
+using GetThumbnailPreviewResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetThumbnailPreviewResultCode;
+using GetWorkTicketResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetWorkTicketResultCode;
+using PrepareDownloadResultCode = Evvovik.PortalClient.Domain.Model.Enum.PrepareDownloadResultCode;
 
 namespace Evvovik.PortalClient.DataService.Repository
 {
@@ -62,34 +66,28 @@ namespace Evvovik.PortalClient.DataService.Repository
             // handler call and no log entry.
             switch (result.Status)
             {
-                case GetWorkTicketResultCode.Successful:
+                case GetWorkTicketResultCode.GetWorkTicketSuccessful:
                     // The success handler is synchronous and is not awaited, unlike every failure
                     // handler.
                     this.messageHandler.HandleResultSuccessful(SiEStringResource.GetWorkTicket, logText);
                     break;
-                case GetWorkTicketResultCode.ErrorNoPermissionForOrder:
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetWorkTicket, SiEStringResource.GetWorkTicket_Failed_WrongNumber, true, logText: logText);
+                case GetWorkTicketResultCode.InvalidSession:
+                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetWorkTicket, parameters: logText);
                     break;
-                case GetWorkTicketResultCode.ErrorNoValidSession:
-                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetWorkTicket, logText: logText);
+                case GetWorkTicketResultCode.InvalidOrderId:
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetWorkTicket, SiEStringResource.GetWorkTicket_Failed_NoOrder, true, parameters: logText);
                     break;
-                case GetWorkTicketResultCode.ErrorOrderNotFound:
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetWorkTicket, SiEStringResource.GetWorkTicket_Failed_NoOrder, true, logText: logText);
+                case GetWorkTicketResultCode.InsufficientPermission:
+                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetWorkTicket, parameters: logText);
                     break;
-                case GetWorkTicketResultCode.ErrorPortalFunctionDisabled:
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetWorkTicket, SiEStringResource.GetWorkTicket_Failed_PortalFunctionIsDisabled, true, logText: logText);
-                    break;
-                case GetWorkTicketResultCode.ErrorInsufficientPermission:
-                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetWorkTicket, logText: logText);
-                    break;
-                case GetWorkTicketResultCode.UnknownError:
-                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.GetWorkTicket, true, logText: logText);
+                case GetWorkTicketResultCode.unknownError:
+                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.GetWorkTicket, true, parameters: logText);
                     break;
                 // Undefined and UnknownError go to two different handlers,
                 // HandleResultUnknownErrorAsync and HandleResultUnknownAsync. Keep them apart when
                 // adding codes.
-                case GetWorkTicketResultCode.Undefined:
-                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetWorkTicket, true, logText: logText);
+                case GetWorkTicketResultCode.unknown:
+                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetWorkTicket, true, parameters: logText);
                     break;
             }
 
@@ -112,35 +110,29 @@ namespace Evvovik.PortalClient.DataService.Repository
             // below, after handling.
             switch (result.Status)
             {
-                case PrepareDownloadResultCode.Successful:
+                case PrepareDownloadResultCode.PrepareDownloadSuccessful:
                     this.messageHandler.HandleResultSuccessful(SiEStringResource.PrepareDownload, logText);
                     break;
-                case PrepareDownloadResultCode.ErrorDownloadProcessFailed:
+                case PrepareDownloadResultCode.PrepareDownloadFailed:
                     // Passing !IsCancellationRequested as the notify flag keeps a failure popup
                     // from appearing for a download the user has already cancelled. The failure is
                     // still logged.
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.PrepareDownload, SiEStringResource.PrepareDownload_Failed_Default, !cancellationToken.IsCancellationRequested, true, logText: logText);
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.PrepareDownload, SiEStringResource.PrepareDownload_Failed_Default, !cancellationToken.IsCancellationRequested, true, parameters: logText);
                     break;
-                case PrepareDownloadResultCode.ErrorFileNotFound:
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.PrepareDownload, SiEStringResource.PrepareDownload_Failed_FileNotFound, !cancellationToken.IsCancellationRequested, true, logText: logText);
+                case PrepareDownloadResultCode.InvalidFileId:
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.PrepareDownload, SiEStringResource.PrepareDownload_Failed_FileNotFound, !cancellationToken.IsCancellationRequested, true, parameters: logText);
                     break;
-                case PrepareDownloadResultCode.ErrorFileTooBig:
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.PrepareDownload, SiEStringResource.PrepareDownload_Failed_FileTooBig, !cancellationToken.IsCancellationRequested, true, logText: logText);
+                case PrepareDownloadResultCode.InsufficientPermission:
+                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.PrepareDownload, parameters: logText);
                     break;
-                case PrepareDownloadResultCode.ErrorNoPermissionForFile:
-                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.PrepareDownload, logText: logText);
+                case PrepareDownloadResultCode.InvalidSession:
+                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.PrepareDownload, parameters: logText);
                     break;
-                case PrepareDownloadResultCode.ErrorNoValidSession:
-                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.PrepareDownload, logText: logText);
+                case PrepareDownloadResultCode.unknownError:
+                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.PrepareDownload, true, parameters: logText);
                     break;
-                case PrepareDownloadResultCode.ErrorOngoingPowerLoss:
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.PrepareDownload, SiEStringResource.PrepareDownload_Failed_PowerLoss, !cancellationToken.IsCancellationRequested, true, logText: logText);
-                    break;
-                case PrepareDownloadResultCode.UnknownError:
-                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.PrepareDownload, true, logText: logText);
-                    break;
-                case PrepareDownloadResultCode.Undefined:
-                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.PrepareDownload, true, logText: logText);
+                case PrepareDownloadResultCode.unknown:
+                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.PrepareDownload, true, parameters: logText);
                     break;
             }
 
@@ -171,25 +163,25 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (result.Status)
             {
-                case GetThumbnailPreviewResultCode.Successful:
+                case GetThumbnailPreviewResultCode.GetThumbnailPreviewSuccessful:
                     this.messageHandler.HandleResultSuccessful(SiEStringResource.GetThumbnail, logText);
                     break;
-                case GetThumbnailPreviewResultCode.ErrorNoValidSession:
-                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetThumbnail, logText: logText);
+                case GetThumbnailPreviewResultCode.InvalidSession:
+                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetThumbnail, parameters: logText);
                     break;
-                case GetThumbnailPreviewResultCode.ErrorNoThumbnailAvailable:
+                case GetThumbnailPreviewResultCode.GetThumbnailPreviewFailed:
                     // A missing thumbnail is logged as a failure but never shown to the user.
                     // Callers must cope with a result that has no image.
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetThumbnail, notifyUser: false, logText: logText);
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetThumbnail, parameters: logText);
                     break;
-                case GetThumbnailPreviewResultCode.ErrorNoPermissionForFile:
-                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetThumbnail, logText: logText);
+                case GetThumbnailPreviewResultCode.InsufficientPermission:
+                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetThumbnail, parameters: logText);
                     break;
-                case GetThumbnailPreviewResultCode.UnknownError:
-                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.GetThumbnail, true, logText: logText);
+                case GetThumbnailPreviewResultCode.unknownError:
+                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.GetThumbnail, true, parameters: logText);
                     break;
-                case GetThumbnailPreviewResultCode.Undefined:
-                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetThumbnail, true, logText: logText);
+                case GetThumbnailPreviewResultCode.unknown:
+                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetThumbnail, true, parameters: logText);
                     break;
             }
 
@@ -213,25 +205,25 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (result.Status)
             {
-                case GetThumbnailPreviewResultCode.Successful:
+                case GetThumbnailPreviewResultCode.GetThumbnailPreviewSuccessful:
                     this.messageHandler.HandleResultSuccessful(SiEStringResource.GetAvatar, logText);
                     break;
-                case GetThumbnailPreviewResultCode.ErrorNoValidSession:
-                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetAvatar, logText: logText);
+                case GetThumbnailPreviewResultCode.InvalidSession:
+                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetAvatar, parameters: logText);
                     break;
-                case GetThumbnailPreviewResultCode.ErrorNoThumbnailAvailable:
+                case GetThumbnailPreviewResultCode.GetThumbnailPreviewFailed:
                     // As with file thumbnails, a missing avatar is logged without notifying the
                     // user.
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetAvatar, notifyUser: false, logText: logText);
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetAvatar, parameters: logText);
                     break;
-                case GetThumbnailPreviewResultCode.ErrorNoPermissionForFile:
-                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetAvatar, logText: logText);
+                case GetThumbnailPreviewResultCode.InsufficientPermission:
+                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetAvatar, parameters: logText);
                     break;
-                case GetThumbnailPreviewResultCode.UnknownError:
-                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.GetAvatar, true, logText: logText);
+                case GetThumbnailPreviewResultCode.unknownError:
+                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.GetAvatar, true, parameters: logText);
                     break;
-                case GetThumbnailPreviewResultCode.Undefined:
-                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetAvatar, true, logText: logText);
+                case GetThumbnailPreviewResultCode.unknown:
+                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetAvatar, true, parameters: logText);
                     break;
             }
 
@@ -255,23 +247,23 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (result.Status)
             {
-                case GetFileResultCode.Successful:
+                case GetFileResultCode.GetFileSuccessful:
                     this.messageHandler.HandleResultSuccessful(SiEStringResource.GetFile, logText);
                     break;
-                case GetFileResultCode.ErrorNoValidSession:
-                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetFile, logText: logText);
+                case GetFileResultCode.InvalidSession:
+                    await this.messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetFile, parameters: logText);
                     break;
-                case GetFileResultCode.ErrorFileNotFound:
-                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetFile, SiEStringResource.PrepareDownload_Failed_Default, notifyUserOnNegativeResult, true, logText: logText);
+                case GetFileResultCode.GetFileFailed:
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.GetFile, SiEStringResource.PrepareDownload_Failed_Default, notifyUserOnNegativeResult, true, parameters: logText);
                     break;
-                case GetFileResultCode.ErrorNoPermissionForFile:
-                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetFile, logText: logText);
+                case GetFileResultCode.InsufficientPermission:
+                    await this.messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetFile, parameters: logText);
                     break;
-                case GetFileResultCode.UnknownError:
-                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.GetFile, notifyUserOnNegativeResult, logText: logText);
+                case GetFileResultCode.unknownError:
+                    await this.messageHandler.HandleResultUnknownAsync(SiEStringResource.GetFile, notifyUserOnNegativeResult, parameters: logText);
                     break;
-                case GetFileResultCode.Undefined:
-                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetFile, notifyUserOnNegativeResult, logText: logText);
+                case GetFileResultCode.unknown:
+                    await this.messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetFile, notifyUserOnNegativeResult, parameters: logText);
                     break;
             }
 

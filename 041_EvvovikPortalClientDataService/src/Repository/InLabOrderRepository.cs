@@ -51,17 +51,17 @@ namespace Evvovik.PortalClient.DataService.Repository
             // A status without a case here shows no message, but the result is still returned.
             switch (result.Status)
             {
-                case AcceptOrderResultCode.NoFailureNotification:
+                case AcceptOrderResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.ACCEPT_ORDER_RESULT, true, false, false, desc);
                     break;
-                case AcceptOrderResultCode.NoSuccessNotification:
+                case AcceptOrderResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.ACCEPT_ORDER_RESULT, true, false, false, desc);
                     break;
-                case AcceptOrderResultCode.Success:
+                case AcceptOrderResultCode.AcceptOrderSuccessful:
                     // The success handler is synchronous, so there is nothing to await.
                     messageHandler.HandleResultSuccessful(SiEStringResource.ACCEPT_ORDER_RESULT, desc);
                     break;
-                case AcceptOrderResultCode.NoSuccess:
+                case AcceptOrderResultCode.AcceptOrderFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.ACCEPT_ORDER_RESULT, SiEStringResource.ACCEPT_ORDER_NOT_SUCCESSFULL, true, true, LogType.Error, false, false, desc);
                     break;
                 case AcceptOrderResultCode.InvalidSession:
@@ -70,17 +70,8 @@ namespace Evvovik.PortalClient.DataService.Repository
                 case AcceptOrderResultCode.InvalidOrderState:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.ACCEPT_ORDER_RESULT, SiEStringResource.INVALID_ORDER_STATE, true, true, LogType.Error, false, false, desc);
                     break;
-                case AcceptOrderResultCode.InsufficientRights:
+                case AcceptOrderResultCode.InsufficientPermission:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.ACCEPT_ORDER_RESULT, SiEStringResource.PERMISSION_DENIED, true, true, LogType.Error, false, false, desc);
-                    break;
-                case AcceptOrderResultCode.InvalidComment:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.ACCEPT_ORDER_RESULT, false, false, desc);
-                    break;
-                case AcceptOrderResultCode.NoResponseFromInLab:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.ACCEPT_ORDER_RESULT, SiEStringResource.NO_RESPONSE_INLAB_TITLE, true, false, LogType.Error, false, false, desc);
-                    break;
-                case AcceptOrderResultCode.InLabNotConnected:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.ACCEPT_ORDER_RESULT, SiEStringResource.INLAB_NOT_CONNECTED, true, false, LogType.Error, false, false, desc);
                     break;
             }
 
@@ -89,7 +80,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
         /// <summary>
         /// Same flow as accepting an order. It uses the decline title and the decline failure text
-        /// for NoSuccess.
+        /// for DeclineOrderFailed.
         /// </summary>
         public virtual async Task<DeclineOrderResult> DeclineOrderAsync(Guid sessionId, Guid orderId, string comment)
         {
@@ -106,16 +97,16 @@ namespace Evvovik.PortalClient.DataService.Repository
             // the other.
             switch (result.Status)
             {
-                case DeclineOrderResultCode.NoFailureNotification:
+                case DeclineOrderResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, true, false, false, desc);
                     break;
-                case DeclineOrderResultCode.NoSuccessNotification:
+                case DeclineOrderResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, true, false, false, desc);
                     break;
-                case DeclineOrderResultCode.Success:
+                case DeclineOrderResultCode.DeclineOrderSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, desc);
                     break;
-                case DeclineOrderResultCode.NoSuccess:
+                case DeclineOrderResultCode.DeclineOrderFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, SiEStringResource.DECLINE_INLAB_ORDER_NOT_SUCCESSFUL, true, true, LogType.Error, false, false, desc);
                     break;
                 case DeclineOrderResultCode.InvalidSession:
@@ -124,17 +115,8 @@ namespace Evvovik.PortalClient.DataService.Repository
                 case DeclineOrderResultCode.InvalidOrderState:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, SiEStringResource.INVALID_ORDER_STATE, true, true, LogType.Error, false, false, desc);
                     break;
-                case DeclineOrderResultCode.InsufficientRights:
+                case DeclineOrderResultCode.InsufficientPermission:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, SiEStringResource.PERMISSION_DENIED, true, true, LogType.Error, false, false, desc);
-                    break;
-                case DeclineOrderResultCode.InvalidComment:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, false, false, desc);
-                    break;
-                case DeclineOrderResultCode.InLabNotConnected:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, SiEStringResource.INLAB_NOT_CONNECTED, true, false, LogType.Error, false, false, desc);
-                    break;
-                case DeclineOrderResultCode.NoResponseFromInLab:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.DECLINE_INLAB_ORDER_TITLE, SiEStringResource.NO_RESPONSE_INLAB_TITLE, true, false, LogType.Error, false, false, desc);
                     break;
             }
 

@@ -3,17 +3,16 @@ using System.Text;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using Evvovik.PortalClient.Domain;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Configuration;
-using Evvovik.PortalClient.Domain.Model.DentalPortalServer.Account;
-using Evvovik.PortalClient.Domain.Model.DentalPortalServer.Order;
 using Evvovik.DentalPortal.Server.Interface;
 using Evvovik.DentalPortal.Server.WebService.SoapService;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.DataService.Repository.Interface;
 using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
-using Evvovik.PortalClient.Domain.Model.LocalServer;
+using CreateInfiniDentOrderResultCode = Evvovik.PortalClient.Domain.Model.Enum.CreateInfiniDentOrderResultCode;
+using GetInfiniDentPortalUrlResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetInfiniDentPortalUrlResultCode;
+using GetInfiniDentRegistrationUrlResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetInfiniDentRegistrationUrlResultCode;
 
 namespace Evvovik.PortalClient.DataService.Repository
 {
@@ -83,46 +82,23 @@ namespace Evvovik.PortalClient.DataService.Repository
                 {
                     // ModelSizeLimit is reported through the generic unknown-error path, not with
                     // a size-specific message.
-                    case CreateInfiniDentOrderResultCode.ModelSizeLimit:
-                        await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.TransferOrdersUsingWebService, true, false, false, message);
-                        break;
-                    case CreateInfiniDentOrderResultCode.WorkflowActionError:
-                        await messageHandler.HandleResultUnknownAsync(SiEStringResource.TransferOrdersUsingWebService, true, false, false, message);
-                        break;
-                    case CreateInfiniDentOrderResultCode.Success:
+                    case CreateInfiniDentOrderResultCode.CreateInfiniDentOrderSuccessful:
                         // The success handler is not awaited; it is called synchronously and the
                         // method continues at once.
                         messageHandler.HandleResultSuccessful(SiEStringResource.TransferOrdersUsingWebService, message);
                         break;
-                    case CreateInfiniDentOrderResultCode.UnknownError:
+                    case CreateInfiniDentOrderResultCode.unknownError:
                         await messageHandler.HandleResultFailedAsync(SiEStringResource.TransferOrdersUsingWebService, SiEStringResource.ManufactoringOrderView_Confirm_ApplicationError, true, true, LogType.Error, false, false, message);
-                        break;
-                    case CreateInfiniDentOrderResultCode.CommunicationFailed:
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.TransferOrdersUsingWebService, SiEStringResource.WcfCreateOrderCommunicationFailed, true, true, LogType.Error, false, false, message);
-                        break;
-                    case CreateInfiniDentOrderResultCode.UploadFailed:
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.TransferOrdersUsingWebService, SiEStringResource.WcfCreateOrderUploadFailed, true, true, LogType.Error, false, false, message);
-                        break;
-                    case CreateInfiniDentOrderResultCode.PreviousUploadStillInProgress:
-                        // Unlike the other failures, the fourth argument here is false, so this
-                        // outcome is reported with different handler flags from UnknownError or
-                        // UploadFailed.
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.TransferOrdersUsingWebService, SiEStringResource.WcfCreateOrderPreviousUploadStillInProgress, true, false, LogType.Error, false, false, message);
                         break;
                     case CreateInfiniDentOrderResultCode.InvalidSession:
                         await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.TransferOrdersUsingWebService, false, message);
                         break;
-                    case CreateInfiniDentOrderResultCode.ProductNotRegistered:
-                        // ProductNotRegistered is shown with the model-file-not-found text, and
-                        // both leading flags are false.
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.TransferOrdersUsingWebService, SiEStringResource.WcfCreateOrderModelFileNotFound, false, false, LogType.Error, false, false, message);
-                        break;
-                    case CreateInfiniDentOrderResultCode.MissingPrivileges:
+                    case CreateInfiniDentOrderResultCode.InsufficientPermission:
                         await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.TransferOrdersUsingWebService, false, false, message);
                         break;
                     // ApplicationError and UnknownError use the same resource and flags, so the
                     // user cannot tell them apart from the message.
-                    case CreateInfiniDentOrderResultCode.ApplicationError:
+                    case CreateInfiniDentOrderResultCode.CreateInfiniDentOrderFailed:
                         await messageHandler.HandleResultFailedAsync(SiEStringResource.TransferOrdersUsingWebService, SiEStringResource.ManufactoringOrderView_Confirm_ApplicationError, true, true, LogType.Error, false, false, message);
                         break;
                 }
@@ -148,27 +124,21 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 // Here ApplicationError is routed to the unknown-error handler, whereas the order
                 // call sends ApplicationError to the failed handler with its own message.
-                case GetInfiniDentPortalUrlResultCode.ApplicationError:
+                case GetInfiniDentPortalUrlResultCode.GetPortalUrlFailed:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetInfiniDentPortalUrl, true, false, false, message);
                     break;
-                case GetInfiniDentPortalUrlResultCode.WorkflowActionError:
-                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.GetInfiniDentPortalUrl, true, false, false, message);
-                    break;
-                case GetInfiniDentPortalUrlResultCode.Success:
+                case GetInfiniDentPortalUrlResultCode.GetPortalUrlSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.GetInfiniDentPortalUrl, message);
                     break;
-                case GetInfiniDentPortalUrlResultCode.UnknownError:
+                case GetInfiniDentPortalUrlResultCode.unknownError:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.GetInfiniDentPortalUrl, SiEStringResource.GetInfiniDentPortalUrl_UnknownError, true, true, LogType.Error, false, false, message);
                     break;
                 // NotConfigured is the only outcome logged at Info level; it goes through the
                 // general message handler rather than the failed handler.
-                case GetInfiniDentPortalUrlResultCode.NotConfigured:
-                    await messageHandler.HandleResultMessageAsync(SiEStringResource.GetInfiniDentPortalUrl, SiEStringResource.GetInfiniDentPortalUrl_NotConfigured, false, false, LogType.Info, false, false, true, message);
-                    break;
                 case GetInfiniDentPortalUrlResultCode.InvalidSession:
                     await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetInfiniDentPortalUrl, false, message);
                     break;
-                case GetInfiniDentPortalUrlResultCode.MissingPrivileges:
+                case GetInfiniDentPortalUrlResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetInfiniDentPortalUrl, false, false, message);
                     break;
             }
@@ -188,22 +158,19 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (result.Status)
             {
-                case GetInfiniDentRegistrationUrlResultCode.ApplicationError:
+                case GetInfiniDentRegistrationUrlResultCode.GetRegistrationUrlFailed:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.GetInfiniDentRegistrationUrl, true, false, false, message);
                     break;
-                case GetInfiniDentRegistrationUrlResultCode.WorkflowActionError:
-                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.GetInfiniDentRegistrationUrl, true, false, false, message);
-                    break;
-                case GetInfiniDentRegistrationUrlResultCode.Success:
+                case GetInfiniDentRegistrationUrlResultCode.GetRegistrationUrlSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.GetInfiniDentRegistrationUrl, message);
                     break;
-                case GetInfiniDentRegistrationUrlResultCode.UnknownError:
+                case GetInfiniDentRegistrationUrlResultCode.unknownError:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.GetInfiniDentRegistrationUrl, SiEStringResource.GetInfiniDentRegistrationUrl_UnknownError, true, true, LogType.Error, false, false, message);
                     break;
                 case GetInfiniDentRegistrationUrlResultCode.InvalidSession:
                     await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.GetInfiniDentRegistrationUrl, false, message);
                     break;
-                case GetInfiniDentRegistrationUrlResultCode.MissingPrivileges:
+                case GetInfiniDentRegistrationUrlResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.GetInfiniDentRegistrationUrl, false, false, message);
                     break;
             }

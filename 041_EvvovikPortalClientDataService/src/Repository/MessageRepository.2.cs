@@ -16,7 +16,7 @@ using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using RestModels = Evvovik.DentalPortal.Server.WebService.SoapService.RestModels;
 
 

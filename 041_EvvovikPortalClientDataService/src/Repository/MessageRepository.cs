@@ -5,10 +5,9 @@ using Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.ParameterDef
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
-using Evvovik.PortalClient.Domain.Model.Dto;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using System;
 using System.Collections.Generic;
@@ -94,15 +93,15 @@ namespace Evvovik.PortalClient.DataService.Repository
             // a failure with its own text. A status without a case returns unreported.
             switch (result.Status)
             {
-                case SendMessageResultCode.LoginUnknownError:
+                case SendMessageResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_Send, true, false, false, messageText.ToString());
                     break;
 
-                case SendMessageResultCode.Unknown:
+                case SendMessageResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_Send, true, false, false, messageText.ToString());
                     break;
 
-                case SendMessageResultCode.Successful:
+                case SendMessageResultCode.SendMessageSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_Send, messageText.ToString());
                     break;
 
@@ -114,17 +113,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Message_Send, false, false, messageText.ToString());
                     break;
 
-                case SendMessageResultCode.Success:
-                    messageHandler.HandleResultSuccessful(SiEStringResource.Message_Send, messageText.ToString());
-                    break;
-
-                case SendMessageResultCode.Failed:
+                case SendMessageResultCode.SendMessageFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_Send, SiEStringResource.Message_Failed, false, false, LogType.Error, false, false, messageText.ToString());
                     break;
 
-                case SendMessageResultCode.OperationLocked:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_Send, SiEStringResource.OperationLocked, false, false, LogType.Error, false, false, messageText.ToString());
-                    break;
             }
 
             return result;
@@ -151,15 +143,15 @@ namespace Evvovik.PortalClient.DataService.Repository
             // status without a case here returns unreported.
             switch (result.Status)
             {
-                case SendMessageResultCode.LoginUnknownError:
+                case SendMessageResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_SendFile, true, false, false, messageText.ToString());
                     break;
 
-                case SendMessageResultCode.Unknown:
+                case SendMessageResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_SendFile, true, false, false, messageText.ToString());
                     break;
 
-                case SendMessageResultCode.Successful:
+                case SendMessageResultCode.SendMessageSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_SendFile, messageText.ToString());
                     break;
 
@@ -171,17 +163,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Message_SendFile, false, false, messageText.ToString());
                     break;
 
-                case SendMessageResultCode.Success:
-                    messageHandler.HandleResultSuccessful(SiEStringResource.Message_Send, messageText.ToString());
-                    break;
-
-                case SendMessageResultCode.Failed:
+                case SendMessageResultCode.SendMessageFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_SendFile, SiEStringResource.Message_Failed, true, true, LogType.Error, false, false, messageText.ToString());
                     break;
 
-                case SendMessageResultCode.OperationLocked:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_SendFile, SiEStringResource.OperationLocked, true, true, LogType.Error, false, false, messageText.ToString());
-                    break;
             }
 
             return result;
@@ -210,14 +195,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                 OrderBy = orderBy,
                 SortDirection = AutoMapperWrapper.Mapper.Map<DentalPortal.Server.Interface.wsSortDirection>(sortDirection),
                 WhereFilters = AutoMapperWrapper.Mapper.Map<List<DentalPortal.Server.Interface.wsWhereFilter>>(whereFilter),
-                UserRole = role
+                UserRole = (Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.UserRole)role
             };
 
             // The address is built by plain concatenation, so baseAddress must end in a path
             // separator. A base ending in "api" would produce "apiMessage/GetChatHistory".
             var response = await postContentAsync($"{baseAddress}Message/GetChatHistory", wsGetListParameters);
 
-            var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.Unknown };
+            var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.unknown };
             // When a body is present, the Unknown default is overwritten by whatever the mapper
             // yields, even if the body deserializes to null. The Unknown default survives only on
             // the no-body path.
@@ -249,7 +234,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // the mapped result unreported.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (result.Status == GetChatOrdersResultCode.Successful)
+                        if (result.Status == GetChatOrdersResultCode.GetChatOrdersSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(SiEStringResource.Message_ChatGetHistory, messageText.ToString());
                         }
@@ -261,21 +246,21 @@ namespace Evvovik.PortalClient.DataService.Repository
                         // unreported.
                         switch (result.Status)
                         {
-                            case GetChatOrdersResultCode.LoginUnknownError:
+                            case GetChatOrdersResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_ChatGetHistory, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatOrdersResultCode.Unknown:
+                            case GetChatOrdersResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_ChatGetHistory, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatOrdersResultCode.Successful:
+                            case GetChatOrdersResultCode.GetChatOrdersSuccessful:
                                 break;
 
                             case GetChatOrdersResultCode.InvalidSession:
                                 break;
 
-                            case GetChatOrdersResultCode.Failed:
+                            case GetChatOrdersResultCode.GetChatOrdersFailed:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatGetHistory, SiEStringResource.GetDataFailed, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
                         }
@@ -336,19 +321,19 @@ namespace Evvovik.PortalClient.DataService.Repository
             // Exceptions from the service call propagate to the caller.
             switch (result.Status)
             {
-                case SetChatHistoryResultCode.LoginUnknownError:
+                case SetChatHistoryResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_ChatSetHistory, true, false, false, messageText.ToString());
                     break;
 
-                case SetChatHistoryResultCode.Unknown:
+                case SetChatHistoryResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_ChatSetHistory, true, false, false, messageText.ToString());
                     break;
 
-                case SetChatHistoryResultCode.Successful:
+                case SetChatHistoryResultCode.SetChatHistorySuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_ChatSetHistory, messageText.ToString());
                     break;
 
-                case SetChatHistoryResultCode.Failed:
+                case SetChatHistoryResultCode.SetChatHistoryFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatSetHistory, SiEStringResource.Message_ChatSetHistoryFailed, true, true, LogType.Error, false, false, messageText.ToString());
                     break;
 
@@ -377,7 +362,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             var response = await getAsync(baseAddress + "Message/GetMessagingUser", parameters);
 
-            var result = new GetMessagingUserResult { Status = GetMessagingUserResultCode.Unknown };
+            var result = new GetMessagingUserResult { Status = GetMessagingUserResultCode.unknown };
             // Same rules as the other HTTP reads: a missing body is classified by the first digit
             // of the status code, and a body that deserializes to null is not reported. Otherwise
             // the result is returned as mapped.
@@ -392,12 +377,12 @@ namespace Evvovik.PortalClient.DataService.Repository
                     messageText.AppendFormat("userId = {0} | ", userId);
                     messageText.AppendFormat("result = {0} | ", result);
 
-                    // Only a 200 with Successful, a 500 with LoginUnknownError, Unknown or Failed,
+                    // Only a 200 with Successful, a 500 with unknownError, unknown or Failed,
                     // and a 401 with InvalidSession or InsufficientPermission are reported. Every
                     // other pairing returns silently.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (result.Status == GetMessagingUserResultCode.Successful)
+                        if (result.Status == GetMessagingUserResultCode.GetMessagingUserSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(SiEStringResource.Message_PortalClientGetLoginSettings, messageText.ToString());
                         }
@@ -406,15 +391,15 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case GetMessagingUserResultCode.LoginUnknownError:
+                            case GetMessagingUserResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_PortalClientGetLoginSettings, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetMessagingUserResultCode.Unknown:
+                            case GetMessagingUserResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_PortalClientGetLoginSettings, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetMessagingUserResultCode.Failed:
+                            case GetMessagingUserResultCode.GetMessagingUserFailed:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_PortalClientGetLoginSettings, SiEStringResource.Message_GetMessagingUserFailed, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
                         }
@@ -469,7 +454,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // items. Status handling is the same either way.
             switch (result.Status)
             {
-                case GetChatsWithUnreadMessagesResultCode.LoginUnknownError:
+                case GetChatsWithUnreadMessagesResultCode.UnknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_GetChats, true, false, false, messageText.ToString());
                     break;
 
@@ -477,11 +462,11 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_GetChats, true, false, false, messageText.ToString());
                     break;
 
-                case GetChatsWithUnreadMessagesResultCode.Successful:
+                case GetChatsWithUnreadMessagesResultCode.GetChatsWithUnreadMessagesSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_GetChats, messageText.ToString());
                     break;
 
-                case GetChatsWithUnreadMessagesResultCode.Failed:
+                case GetChatsWithUnreadMessagesResultCode.GetChatsWithUnreadMessagesFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetChats, SiEStringResource.Message_GetChatsFailed, true, true, LogType.Error, false, false, messageText.ToString());
                     break;
 
@@ -516,15 +501,15 @@ namespace Evvovik.PortalClient.DataService.Repository
             // the six cases returns unreported.
             switch (result.Status)
             {
-                case GetMessageResultCode.LoginUnknownError:
+                case GetMessageResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_GetMessage, true, true, false, messageText.ToString());
                     break;
 
-                case GetMessageResultCode.Unknown:
+                case GetMessageResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_GetMessage, true, true, false, messageText.ToString());
                     break;
 
-                case GetMessageResultCode.Successful:
+                case GetMessageResultCode.GetMessageSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_GetMessage, messageText.ToString());
                     break;
 
@@ -536,7 +521,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Message_GetMessage, true, false, messageText.ToString());
                     break;
 
-                case GetMessageResultCode.Failed:
+                case GetMessageResultCode.GetMessageFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetMessage, SiEStringResource.Message_GetMessageFailed, true, true, LogType.Error, true, false, messageText.ToString());
                     break;
             }
@@ -578,28 +563,20 @@ namespace Evvovik.PortalClient.DataService.Repository
             // returns unreported.
             switch (result.Status)
             {
-                case AddFileResultCode.LoginUnknownError:
+                case AddFileResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_AddMessageFile, true, false, false, messageText.ToString());
                     break;
 
-                case AddFileResultCode.Unknown:
+                case AddFileResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_AddMessageFile, true, false, false, messageText.ToString());
                     break;
 
-                case AddFileResultCode.Successful:
+                case AddFileResultCode.AddFileSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_AddMessageFile, messageText.ToString());
                     break;
 
-                case AddFileResultCode.Failed:
+                case AddFileResultCode.AddFileFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_AddMessageFile, SiEStringResource.AddDataFailed, true, true, LogType.Error, false, false, messageText.ToString());
-                    break;
-
-                case AddFileResultCode.OperationLocked:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_AddMessageFile, SiEStringResource.AddFileOperationLocked, true, true, LogType.Error, false, false, messageText.ToString());
-                    break;
-
-                case AddFileResultCode.FileAlreadyExists:
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_AddMessageFile, SiEStringResource.Message_FileAlreadyExists, true, true, LogType.Error, false, false, messageText.ToString());
                     break;
 
                 case AddFileResultCode.InvalidSession:
@@ -629,7 +606,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             };
 
             var response = await getAsync(baseAddress + "Message/GetChatByOrder", parameters);
-            var result = new GetChatResult { Status = GetChatResultCode.Unknown };
+            var result = new GetChatResult { Status = GetChatResultCode.unknown };
             // Same body and null handling as the other HTTP reads. The Unknown default survives
             // only when there is no body.
             if (response.Content != null)
@@ -645,7 +622,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (result.Status == GetChatResultCode.Successful)
+                        if (result.Status == GetChatResultCode.InitiateChatSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(SiEStringResource.Message_GetChatByOrder, messageText.ToString());
                         }
@@ -655,23 +632,23 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case GetChatResultCode.LoginUnknownError:
+                            case GetChatResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_GetChatByOrder, true, true, false, messageText.ToString());
                                 break;
-                            case GetChatResultCode.Unknown:
+                            case GetChatResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_GetChatByOrder, true, true, false, messageText.ToString());
                                 break;
-                            case GetChatResultCode.Successful:
+                            case GetChatResultCode.InitiateChatSuccessful:
                                 break;
                             case GetChatResultCode.InvalidSession:
                                 break;
-                            case GetChatResultCode.Failed:
+                            case GetChatResultCode.GetChatFailed:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetChatByOrder, SiEStringResource.GetChatFailed, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
                             // NotFound is reported only under a 500. A NotFound arriving with a
                             // 200, 401 or 404 returns without a report, and the caller has to
                             // check the status itself.
-                            case GetChatResultCode.NotFound:
+                            case GetChatResultCode.NoChatFound:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetChatByOrder, SiEStringResource.Message_ChatNotFound, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
                         }
@@ -723,14 +700,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                 OrderBy = orderBy,
                 SortDirection = AutoMapperWrapper.Mapper.Map<DentalPortal.Server.Interface.wsSortDirection>(sortDirection),
                 WhereFilters = AutoMapperWrapper.Mapper.Map<List<DentalPortal.Server.Interface.wsWhereFilter>>(whereFilter),
-                UserRole = role
+                UserRole = (Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.UserRole)role
             };
 
             // This method posts to the GetCustomerChats route, so the route name and the method
             // name differ. It sends the caller's role like GetChatHistoryAsync does.
             var response = await postContentAsync($"{baseAddress}Message/GetCustomerChats", wsGetListParameters);
 
-            var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.Unknown };
+            var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.unknown };
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatOrdersResult>();
@@ -751,7 +728,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // status returns silently.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (result.Status == GetChatOrdersResultCode.Successful)
+                        if (result.Status == GetChatOrdersResultCode.GetChatOrdersSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(SiEStringResource.Message_ChatsGetForRole, messageText.ToString());
                         }
@@ -762,21 +739,21 @@ namespace Evvovik.PortalClient.DataService.Repository
                         // in GetChatHistoryAsync.
                         switch (result.Status)
                         {
-                            case GetChatOrdersResultCode.LoginUnknownError:
+                            case GetChatOrdersResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_ChatsGetForRole, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatOrdersResultCode.Unknown:
+                            case GetChatOrdersResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_ChatsGetForRole, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatOrdersResultCode.Successful:
+                            case GetChatOrdersResultCode.GetChatOrdersSuccessful:
                                 break;
 
                             case GetChatOrdersResultCode.InvalidSession:
                                 break;
 
-                            case GetChatOrdersResultCode.Failed:
+                            case GetChatOrdersResultCode.GetChatOrdersFailed:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatsGetForRole, SiEStringResource.GetDataFailed, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
                         }
@@ -831,7 +808,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // chat id and session id are handed to the helper by key name.
             var response = await getAsync(baseAddress + "Message/GetChat", parameters);
 
-            var result = new GetChatResult { Status = GetChatResultCode.Unknown };
+            var result = new GetChatResult { Status = GetChatResultCode.unknown };
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatResult>();
@@ -847,7 +824,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // reported only under a 500.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (result.Status == GetChatResultCode.Successful)
+                        if (result.Status == GetChatResultCode.InitiateChatSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(SiEStringResource.Message_GetChat, messageText.ToString());
                         }
@@ -856,25 +833,25 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case GetChatResultCode.LoginUnknownError:
+                            case GetChatResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_GetChat, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatResultCode.Unknown:
+                            case GetChatResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_GetChat, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatResultCode.Successful:
+                            case GetChatResultCode.InitiateChatSuccessful:
                                 break;
 
                             case GetChatResultCode.InvalidSession:
                                 break;
 
-                            case GetChatResultCode.Failed:
+                            case GetChatResultCode.GetChatFailed:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetChat, SiEStringResource.GetChatFailed, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatResultCode.NotFound:
+                            case GetChatResultCode.NoChatFound:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetChat, SiEStringResource.Message_ChatNotFound, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
                         }
@@ -934,15 +911,15 @@ namespace Evvovik.PortalClient.DataService.Repository
             // without a case returns unreported.
             switch (result.Status)
             {
-                case GetMessageListResultCode.LoginUnknownError:
+                case GetMessageListResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_GetMessageList, true, true, false, messageText.ToString());
                     break;
 
-                case GetMessageListResultCode.Unknown:
+                case GetMessageListResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_GetMessageList, true, true, false, messageText.ToString());
                     break;
 
-                case GetMessageListResultCode.Successful:
+                case GetMessageListResultCode.GetMessageListSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_GetMessageList, messageText.ToString());
                     break;
 
@@ -954,7 +931,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Message_GetMessageList, true, false, messageText.ToString());
                     break;
 
-                case GetMessageListResultCode.Failed:
+                case GetMessageListResultCode.GetMessageListFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetMessageList, SiEStringResource.Message_GetMessageListFailed, true, true, LogType.Error, true, false, messageText.ToString());
                     break;
             }
@@ -979,7 +956,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // builder-based texts.
             switch (result.Status)
             {
-                case SetChatReadStateResultCode.LoginUnknownError:
+                case SetChatReadStateResultCode.UnknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_ChatSetReadState, true, false, false, messageText);
                     break;
 
@@ -987,11 +964,11 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_ChatSetReadState, true, false, false, messageText);
                     break;
 
-                case SetChatReadStateResultCode.Successful:
+                case SetChatReadStateResultCode.SetChatReadStateSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_ChatSetReadState, messageText);
                     break;
 
-                case SetChatReadStateResultCode.Failed:
+                case SetChatReadStateResultCode.SetChatReadStateFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatSetReadState, SiEStringResource.ApplyDataFailed, true, true, LogType.Error, false, false, messageText);
                     break;
 
@@ -1028,7 +1005,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             var response = await postContentAsync($"{baseAddress}Message/GetNewlyReceivedInLabChats", wsGetListParameters);
 
-            var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.Unknown };
+            var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.unknown };
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatOrdersResult>();
@@ -1050,7 +1027,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // apart.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (result.Status == GetChatOrdersResultCode.Successful)
+                        if (result.Status == GetChatOrdersResultCode.GetChatOrdersSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(SiEStringResource.Message_ChatsGetForRole, messageText.ToString());
                         }
@@ -1061,21 +1038,21 @@ namespace Evvovik.PortalClient.DataService.Repository
                         // InsufficientPermission is reported only under a 401.
                         switch (result.Status)
                         {
-                            case GetChatOrdersResultCode.LoginUnknownError:
+                            case GetChatOrdersResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_ChatsGetForRole, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatOrdersResultCode.Unknown:
+                            case GetChatOrdersResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_ChatsGetForRole, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatOrdersResultCode.Successful:
+                            case GetChatOrdersResultCode.GetChatOrdersSuccessful:
                                 break;
 
                             case GetChatOrdersResultCode.InvalidSession:
                                 break;
 
-                            case GetChatOrdersResultCode.Failed:
+                            case GetChatOrdersResultCode.GetChatOrdersFailed:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatsGetForRole, SiEStringResource.GetDataFailed, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
                         }
@@ -1132,7 +1109,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             var response = await postContentAsync($"{baseAddress}Message/GetCurrentUserChats", wsGetListParameters);
 
-            var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.Unknown };
+            var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.unknown };
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatOrdersResult>();
@@ -1153,7 +1130,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // a body returns the mapped result unreported.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        if (result.Status == GetChatOrdersResultCode.Successful)
+                        if (result.Status == GetChatOrdersResultCode.GetChatOrdersSuccessful)
                         {
                             messageHandler.HandleResultSuccessful(SiEStringResource.Message_ChatsGetForClient, messageText.ToString());
                         }
@@ -1162,21 +1139,21 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case GetChatOrdersResultCode.LoginUnknownError:
+                            case GetChatOrdersResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_ChatsGetForClient, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatOrdersResultCode.Unknown:
+                            case GetChatOrdersResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_ChatsGetForClient, true, true, false, messageText.ToString());
                                 break;
 
-                            case GetChatOrdersResultCode.Successful:
+                            case GetChatOrdersResultCode.GetChatOrdersSuccessful:
                                 break;
 
                             case GetChatOrdersResultCode.InvalidSession:
                                 break;
 
-                            case GetChatOrdersResultCode.Failed:
+                            case GetChatOrdersResultCode.GetChatOrdersFailed:
                                 await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatsGetForClient, SiEStringResource.GetDataFailed, true, true, LogType.Error, true, false, messageText.ToString());
                                 break;
                         }
@@ -1230,7 +1207,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (result.Status)
             {
-                case GetUnreadMessagesResultCode.LoginUnknownError:
+                case GetUnreadMessagesResultCode.UnknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_GetUnread, true, false, false, messageText.ToString());
                     break;
 
@@ -1238,11 +1215,11 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_GetUnread, true, false, false, messageText.ToString());
                     break;
 
-                case GetUnreadMessagesResultCode.Successful:
+                case GetUnreadMessagesResultCode.GetUnreadMessagesSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_GetUnread, messageText.ToString());
                     break;
 
-                case GetUnreadMessagesResultCode.Failed:
+                case GetUnreadMessagesResultCode.GetUnreadMessagesFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetUnread, SiEStringResource.Message_GetUnreadFailed, true, true, LogType.Error, false, false, messageText.ToString());
                     break;
 
@@ -1277,7 +1254,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // All six handled statuses are reported. A status outside them returns unreported.
             switch (result.Status)
             {
-                case GetOnlineStateResultCode.LoginUnknownError:
+                case GetOnlineStateResultCode.UnknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_GetOnlineState, true, false, false, messageText.ToString());
                     break;
 
@@ -1285,7 +1262,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_GetOnlineState, true, false, false, messageText.ToString());
                     break;
 
-                case GetOnlineStateResultCode.Successful:
+                case GetOnlineStateResultCode.GetOnlineStateSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_GetOnlineState, messageText.ToString());
                     break;
 
@@ -1297,7 +1274,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Message_GetOnlineState, false, false, messageText.ToString());
                     break;
 
-                case GetOnlineStateResultCode.Failed:
+                case GetOnlineStateResultCode.GetOnlineStateFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetOnlineState, SiEStringResource.Message_GetOnlineStateFailed, true, true, LogType.Error, false, false, messageText.ToString());
                     break;
             }
@@ -1319,7 +1296,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (ct.IsCancellationRequested)
                 return new SetOnlineStateResult
                 {
-                    Status = SetOnlineStateResultCode.Unknown
+                    Status = SetOnlineStateResultCode.unknown
                 };
 
             // The client-side state is mapped to the service's wsOnlineStates. Any exception from
@@ -1334,7 +1311,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (ct.IsCancellationRequested)
                 return new SetOnlineStateResult
                 {
-                    Status = SetOnlineStateResultCode.Unknown
+                    Status = SetOnlineStateResultCode.unknown
                 };
 
             var messageText = $"onlineState = {onlineState} | result = {result} | ";
@@ -1343,15 +1320,15 @@ namespace Evvovik.PortalClient.DataService.Repository
             // status is then reported, including Successful.
             switch (result.Status)
             {
-                case SetOnlineStateResultCode.LoginUnknownError:
+                case SetOnlineStateResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Message_OnlineState, true, false, false, messageText);
                     break;
 
-                case SetOnlineStateResultCode.Unknown:
+                case SetOnlineStateResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(SiEStringResource.Message_OnlineState, true, false, false, messageText);
                     break;
 
-                case SetOnlineStateResultCode.Successful:
+                case SetOnlineStateResultCode.SetOnlineStateSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.Message_OnlineState, messageText);
                     break;
 
@@ -1363,7 +1340,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Message_OnlineState, false, false, messageText);
                     break;
 
-                case SetOnlineStateResultCode.Failed:
+                case SetOnlineStateResultCode.SetOnlineStateFailed:
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_OnlineState, SiEStringResource.Message_OnlineStateFailed, true, true, LogType.Error, false, false, messageText);
                     break;
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,8 +15,14 @@ using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using SaveOrderCommentResult = Evvovik.PortalClient.Domain.Model.Results.SaveOrderCommentResult;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
+using DeleteAdditionalOrderInformationEntryResultCode = Evvovik.PortalClient.Domain.Model.Enum.DeleteAdditionalOrderInformationEntryResultCode;
+using GetAdditionalOrderInformationTemplateListResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetAdditionalOrderInformationTemplateListResultCode;
+using GetOrderResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetOrderResultCode;
+using UpdateOrderResultCode = Evvovik.PortalClient.Domain.Model.Enum.UpdateOrderResultCode;
+using SaveAdditionalOrderInformationEntryResultCode = Evvovik.PortalClient.Domain.Model.Enum.SaveAdditionalOrderInformationEntryResultCode;
 
 namespace Evvovik.PortalClient.DataService.Repository
 {
@@ -63,7 +70,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 result = new GetFlatPortalClientOrderListResult
                 {
-                    Status = GetOrderListResultCode.Unknown
+                    Status = GetOrderListResultCode.unknown
                 };
             }
             else
@@ -83,8 +90,8 @@ namespace Evvovik.PortalClient.DataService.Repository
                     SortDirection = AutoMapperWrapper.Mapper.Map<wsSortDirection>(sortDirection),
                     WhereFilters = AutoMapperWrapper.Mapper.Map<List<wsWhereFilter>>(whereFilter),
                     SearchString = searchString,
-                    TransactionRole = roleFilter == UserRole.Customer ? RestModels.UserTransactionRole.Any : (RestModels.UserTransactionRole)roleFilter,
-                    UserRole = role
+                    TransactionRole = roleFilter == UserRole.PurchaserAndContractor ? RestModels.UserTransactionRole.None : (RestModels.UserTransactionRole)roleFilter,
+                    UserRole = (RestModels.UserRole)role
                 };
 
                 // The route is appended to baseAddress by plain concatenation, so baseAddress must
@@ -94,7 +101,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // or missing content, still returns a result with a defined status.
                 result = new GetFlatPortalClientOrderListResult
                 {
-                    Status = GetOrderListResultCode.Unknown
+                    Status = GetOrderListResultCode.unknown
                 };
 
                 // A cancellation that arrives while the request is in flight discards the
@@ -138,7 +145,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 // under a code not handled below, such as a 400, returns the
                                 // mapped result without any report.
                                 if (response.StatusCode == System.Net.HttpStatusCode.OK &&
-                                    result.Status == GetOrderListResultCode.Success)
+                                    result.Status == GetOrderListResultCode.GetOrderListSuccessful)
                                 {
                                     messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_GetFlatPortalClientOrderListAsync_MethodNameResultSuccessful, param);
                                 }
@@ -148,23 +155,12 @@ namespace Evvovik.PortalClient.DataService.Repository
                                     // report. The Unauthorized switch below works the same way.
                                     switch (result.Status)
                                     {
-                                        // SuccessfulRerun arrives with HTTP 500. It goes through
-                                        // the failure handler at InfoLog level with its own rerun
-                                        // text, not through the success handler.
-                                        case GetOrderListResultCode.SuccessfulRerun:
-                                            await messageHandler.HandleResultFailedAsync(
-                                                SiEStringResource.PortalClientService_GetFlatPortalClientOrderListAsync_MethodNameResultSuccessful, 
-                                                SiEStringResource.PortalClientService_GetFlatPortalClientOrderListAsync_MethodNameErrorSuccessfulRerun,
-                                                true, true,
-                                                Domain.Model.Enum.LogType.InfoLog,
-                                                true, true, param);
-                                            break;
-                                        case GetOrderListResultCode.FailedUnknown:
+                                        case GetOrderListResultCode.GetOrderListFailed:
                                             await messageHandler.HandleResultUnknownErrorAsync(
                                                 SiEStringResource.PortalClientService_GetFlatPortalClientOrderListAsync_MethodNameResultSuccessful, 
                                                 true, true, true, param);
                                             break;
-                                        case GetOrderListResultCode.Unknown:
+                                        case GetOrderListResultCode.unknown:
                                             await messageHandler.HandleResultUnknownAsync(
                                                 SiEStringResource.PortalClientService_GetFlatPortalClientOrderListAsync_MethodNameResultSuccessful, 
                                                 true, true, true, param);
@@ -195,7 +191,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                             // is discarded, and Unknown is returned without a report.
                             result = new GetFlatPortalClientOrderListResult
                             {
-                                Status = GetOrderListResultCode.Unknown
+                                Status = GetOrderListResultCode.unknown
                             };
                         }
                     }
@@ -208,7 +204,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         await messageHandler.HandleResultFailedAsync(
                             SiEStringResource.PortalClientService_GetFlatPortalClientOrderListAsync_MethodNameResultSuccessful, 
                             SiEStringResource.PortalClientService_Http400BadRequest,
-                            true, true, Domain.Model.Enum.LogType.InfoLog,
+                            true, true, Domain.Model.Enum.LogType.Info,
                             true, true, "reasonPhrase: " + response.ReasonPhrase);
                     }
                     else
@@ -218,7 +214,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         await messageHandler.HandleResultFailedAsync(
                             SiEStringResource.PortalClientService_GetFlatPortalClientOrderListAsync_MethodNameResultSuccessful, 
                             SiEStringResource.PortalClientService_Http500InternalServerError,
-                            true, true, Domain.Model.Enum.LogType.InfoLog,
+                            true, true, Domain.Model.Enum.LogType.Info,
                             true, true, "reasonPhrase: " + response.ReasonPhrase);
                     }
                 }
@@ -226,7 +222,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                 {
                     result = new GetFlatPortalClientOrderListResult
                     {
-                        Status = GetOrderListResultCode.Unknown
+                        Status = GetOrderListResultCode.unknown
                     };
                 }
             }
@@ -253,7 +249,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             // Preset to Unknown for the paths where no body is read.
             var result = new CreateRedirectedOrderResult
             {
-                Status = CreateFollowUpOrderResultCode.Unknown
+                Status = CreateFollowUpOrderResultCode.unknown
             };
 
             if (response.Content != null)
@@ -268,7 +264,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     var param = string.Format("no parameters | result = {0} | ", result);
 
                     if (response.StatusCode == System.Net.HttpStatusCode.OK &&
-                        result.Status == CreateFollowUpOrderResultCode.Successful)
+                        result.Status == CreateFollowUpOrderResultCode.CreateOrderSuccessful)
                     {
                         messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful, param);
                     }
@@ -276,18 +272,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case CreateFollowUpOrderResultCode.FailedUnknown:
+                            case CreateFollowUpOrderResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(
                                     SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful, true, true, true, param);
                                 break;
-                            case CreateFollowUpOrderResultCode.Unknown:
+                            case CreateFollowUpOrderResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(
                                     SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful, true, true, true, param);
                                 break;
-                            case CreateFollowUpOrderResultCode.FailedExceptionWhileFinishingSoOrder:
+                            case CreateFollowUpOrderResultCode.CreateOrderFailed:
                                 await messageHandler.HandleResultFailedAsync(
                                     SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameErrorAlreadyExists,
-                                    true, true, Domain.Model.Enum.LogType.InfoLog,
+                                    true, true, Domain.Model.Enum.LogType.Info,
                                     true, true, param);
                                 break;
                         }
@@ -307,7 +303,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                     else if (response.StatusCode == System.Net.HttpStatusCode.BadRequest &&
-                        result.Status == CreateFollowUpOrderResultCode.OrderNotAccepted)
+                        result.Status == CreateFollowUpOrderResultCode.OrderIsNotAccepted)
                     {
                         await messageHandler.HandleResultOrderNotAccepted(
                             SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful, true, true, param);
@@ -318,14 +314,14 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 await messageHandler.HandleResultFailedAsync(
                     SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Http400BadRequest,
-                    true, true, Domain.Model.Enum.LogType.InfoLog,
+                    true, true, Domain.Model.Enum.LogType.Info,
                     true, true, "reasonPhrase: " + response.ReasonPhrase);
             }
             else
             {
                 await messageHandler.HandleResultFailedAsync(
                     SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Http500InternalServerError,
-                    true, true, Domain.Model.Enum.LogType.InfoLog,
+                    true, true, Domain.Model.Enum.LogType.Info,
                     true, true, "reasonPhrase: " + response.ReasonPhrase);
             }
 
@@ -374,49 +370,29 @@ namespace Evvovik.PortalClient.DataService.Repository
             // Statuses without a case here are returned unreported.
             switch (result.Status)
             {
-                case UpdateOrderResultCode.FailedUnknown:
+                case UpdateOrderResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, true, false, false, parameter);
                     break;
-                case UpdateOrderResultCode.Unknown:
+                case UpdateOrderResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, true, false, false, parameter);
                     break;
-                case UpdateOrderResultCode.Success:
+                case UpdateOrderResultCode.UpdateOrderSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, parameter);
                     break;
-                case UpdateOrderResultCode.FailedOrderStateInvalid:
+                case UpdateOrderResultCode.InvalidOrderState:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, SiEStringResource.PortalClientService_Order_Error_State_Invalid,
-                        true, true, Domain.Model.Enum.LogType.InfoLog, false, false, parameter);
+                        true, true, Domain.Model.Enum.LogType.Info, false, false, parameter);
                     break;
-                case UpdateOrderResultCode.FailedInvalidSessionId:
+                case UpdateOrderResultCode.InvalidSession:
                     await messageHandler.HandleResultInvalidSessionAsync(
                         SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, false, parameter);
                     break;
-                case UpdateOrderResultCode.FailedInsufficientPrivilegesUser:
+                case UpdateOrderResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(
                         SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, false, false, parameter);
-                    break;
-                case UpdateOrderResultCode.FailedMandatoryFieldsMissing:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, SiEStringResource.PortalClientService_Order_MandatoryFieldsMissing_Error,
-                        true, true, Domain.Model.Enum.LogType.InfoLog, false, false, parameter);
-                    break;
-                case UpdateOrderResultCode.OrderNotAccepted:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, SiEStringResource.PortalClientService_Order_Error_OrderNotAccepted,
-                        true, true, Domain.Model.Enum.LogType.InfoLog, false, false, parameter);
-                    break;
-                case UpdateOrderResultCode.FilesModifiedLocallyRequiresInteraction:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, SiEStringResource.PortalClientService_Order_Error_FilesModifiedLocally,
-                        true, true, Domain.Model.Enum.LogType.InfoLog, false, false, parameter);
-                    break;
-                case UpdateOrderResultCode.FailedOrderLocked:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.PortalClientService_UpdateOrderAsync_MethodName, SiEStringResource.PortalClientService_UpdateOrderAsync_OrderLocked,
-                        true, true, Domain.Model.Enum.LogType.InfoLog, false, false, parameter);
                     break;
             }
 
@@ -447,7 +423,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             var response = await postContentAsync(baseAddress + "PortalClient/AddRedirectedOrderToCart", parameters);
             var result = new AddRedirectedOrderToCartResult
             {
-                Status = AddRedirectedOrderToCartResultCode.Unknown
+                Status = AddRedirectedOrderToCartResultCode.unknown
             };
 
             if (response.Content != null)
@@ -471,7 +447,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     var param = paramText.ToString();
                     
                     if (response.StatusCode == System.Net.HttpStatusCode.OK &&
-                        result.Status == AddRedirectedOrderToCartResultCode.Successful)
+                        result.Status == AddRedirectedOrderToCartResultCode.AddRedirectedOrderToCartSuccessful)
                     {
                         messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, param);
                     }
@@ -479,18 +455,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case AddRedirectedOrderToCartResultCode.FailedUnknown:
+                            case AddRedirectedOrderToCartResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(
                                     SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, true, true, true, param);
                                 break;
-                            case AddRedirectedOrderToCartResultCode.Unknown:
+                            case AddRedirectedOrderToCartResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(
                                     SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, true, true, true, param);
                                 break;
-                            case AddRedirectedOrderToCartResultCode.FailedExceptionWhileSavingSoOrder:
+                            case AddRedirectedOrderToCartResultCode.AddRedirectedOrderToCartFailed:
                                 await messageHandler.HandleResultFailedAsync(
                                     SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameErrorExceptionWhileSavingSoOrder,
-                                    true, true, Domain.Model.Enum.LogType.InfoLog,
+                                    true, true, Domain.Model.Enum.LogType.Info,
                                     true, true, param);
                                 break;
                         }
@@ -499,11 +475,11 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case AddRedirectedOrderToCartResultCode.FailedInvalidSessionId:
+                            case AddRedirectedOrderToCartResultCode.InvalidSession:
                                 await messageHandler.HandleResultInvalidSessionAsync(
                                     SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, true, param);
                                 break;
-                            case AddRedirectedOrderToCartResultCode.FailedInsufficientPrivilegesUser:
+                            case AddRedirectedOrderToCartResultCode.InsufficientPermission:
                                 await messageHandler.HandleResultInsufficientPermissionAsync(
                                     SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, true, true, param);
                                 break;
@@ -513,26 +489,6 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case AddRedirectedOrderToCartResultCode.FailedMandatoryFieldsMissing:
-                                await messageHandler.HandleResultFailedAsync(
-                                    SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_MandatoryFieldsMissing_Error,
-                                    true, true, Domain.Model.Enum.LogType.InfoLog, true, true, param);
-                                break;
-                            case AddRedirectedOrderToCartResultCode.OrderNotAccepted:
-                                await messageHandler.HandleResultFailedAsync(
-                                    SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_Error_OrderNotAccepted,
-                                    true, true, Domain.Model.Enum.LogType.InfoLog, true, true, param);
-                                break;
-                            case AddRedirectedOrderToCartResultCode.FilesModifiedLocallyRequiresInteraction:
-                                await messageHandler.HandleResultFailedAsync(
-                                    SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_Error_FilesModifiedLocally,
-                                    true, true, Domain.Model.Enum.LogType.InfoLog, true, true, param);
-                                break;
-                            case AddRedirectedOrderToCartResultCode.FinishedOrderCannotBeRedirected:
-                                await messageHandler.HandleResultFailedAsync(
-                                    SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_FileRejectionIsActive,
-                                    true, true, Domain.Model.Enum.LogType.InfoLog, true, true, param);
-                                break;
                         }
                     }
                 }
@@ -541,13 +497,13 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 await messageHandler.HandleResultFailedAsync(
                     SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Http400BadRequest,
-                    true, true, Domain.Model.Enum.LogType.InfoLog, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                    true, true, Domain.Model.Enum.LogType.Info, true, true, "reasonPhrase: " + response.ReasonPhrase);
             }
             else
             {
                 await messageHandler.HandleResultFailedAsync(
                     SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Http500InternalServerError,
-                    true, true, Domain.Model.Enum.LogType.InfoLog, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                    true, true, Domain.Model.Enum.LogType.Info, true, true, "reasonPhrase: " + response.ReasonPhrase);
             }
 
             return result;
@@ -570,7 +526,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             var response = await getAsync(baseAddress + "Order/GetOrder", param);
             var result = new GetOrderResult
             {
-                Status = GetOrderResultCode.Unknown
+                Status = GetOrderResultCode.unknown
             };
 
             if (response.Content != null)
@@ -587,7 +543,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     var text = paramText.ToString();
 
                     if (response.StatusCode == System.Net.HttpStatusCode.OK &&
-                        result.Status == GetOrderResultCode.Success)
+                        result.Status == GetOrderResultCode.GetOrderSuccessful)
                     {
                         messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful, text);
                     }
@@ -595,18 +551,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         switch (result.Status)
                         {
-                            case GetOrderResultCode.FailedUnknown:
+                            case GetOrderResultCode.unknownError:
                                 await messageHandler.HandleResultUnknownErrorAsync(
                                     SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful, true, false, false, text);
                                 break;
-                            case GetOrderResultCode.Unknown:
+                            case GetOrderResultCode.unknown:
                                 await messageHandler.HandleResultUnknownAsync(
                                     SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful, true, false, false, text);
                                 break;
-                            case GetOrderResultCode.FailedOrderDownload:
+                            case GetOrderResultCode.GetOrderFailed:
                                 await messageHandler.HandleResultFailedAsync(
                                     SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_Error_DownloadFailed,
-                                    true, true, Domain.Model.Enum.LogType.InfoLog, false, false, text);
+                                    true, true, Domain.Model.Enum.LogType.Info, false, false, text);
                                 break;
                         }
                     }
@@ -625,12 +581,12 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                     else if (response.StatusCode == System.Net.HttpStatusCode.BadRequest &&
-                                    result.Status == GetOrderResultCode.FailedNoFilesAvailable)
+                                    result.Status == GetOrderResultCode.GetOrderFailed)
                     {
                         // Only FailedNoFilesAvailable is reported for a 400 with a body.
                         await messageHandler.HandleResultFailedAsync(
                             SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_MandatoryFieldsMissing_Error,
-                            true, true, Domain.Model.Enum.LogType.InfoLog, false, false, text);
+                            true, true, Domain.Model.Enum.LogType.Info, false, false, text);
                     }
                 }
             }
@@ -638,13 +594,13 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 await messageHandler.HandleResultFailedAsync(
                     SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Http400BadRequest,
-                    true, true, Domain.Model.Enum.LogType.InfoLog, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                    true, true, Domain.Model.Enum.LogType.Info, true, true, "reasonPhrase: " + response.ReasonPhrase);
             }
             else
             {
                 await messageHandler.HandleResultFailedAsync(
                     SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Http500InternalServerError,
-                    true, true, Domain.Model.Enum.LogType.InfoLog, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                    true, true, Domain.Model.Enum.LogType.Info, true, true, "reasonPhrase: " + response.ReasonPhrase);
             }
 
             return result;
@@ -661,27 +617,27 @@ namespace Evvovik.PortalClient.DataService.Repository
             var text = string.Format("no parameters | result = {0} | ", result);
             switch (result.Status)
             {
-                case GetUrlResultCode.FailedUnknown:
+                case GetUrlResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.PortalClientService_GetKeyListAsync_MethodName, true, true, true, text);
                     break;
-                case GetUrlResultCode.Unknown:
+                case GetUrlResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.PortalClientService_GetKeyListAsync_MethodName, true, true, true, text);
                     break;
-                case GetUrlResultCode.Success:
+                case GetUrlResultCode.GetUrlSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_GetKeyListAsync_MethodName, text);
                     break;
-                case GetUrlResultCode.FailedUrlDownload:
+                case GetUrlResultCode.GetUrlFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.PortalClientService_GetKeyListAsync_MethodName, SiEStringResource.PortalClientService_Order_DownloadFailed,
-                        true, true, Domain.Model.Enum.LogType.InfoLog, true, true, text);
+                        true, true, Domain.Model.Enum.LogType.Info, true, true, text);
                     break;
-                case GetUrlResultCode.FailedInvalidSessionId:
+                case GetUrlResultCode.InvalidSession:
                     await messageHandler.HandleResultInvalidSessionAsync(
                         SiEStringResource.PortalClientService_GetKeyListAsync_MethodName, true, text);
                     break;
-                case GetUrlResultCode.FailedInsufficientPrivilegesUser:
+                case GetUrlResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(
                         SiEStringResource.PortalClientService_GetKeyListAsync_MethodName, true, true, text);
                     break;
@@ -706,34 +662,29 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (result.Status)
             {
-                case SaveOrderCommentResultCode.FailedUnknown:
+                case SaveOrderCommentResultCode.unknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.PortalClientService_SaveOrderCommentAsync_MethodNameResultSuccessful, true, false, false, param);
                     break;
-                case SaveOrderCommentResultCode.Unknown:
+                case SaveOrderCommentResultCode.unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.PortalClientService_SaveOrderCommentAsync_MethodNameResultSuccessful, true, false, false, param);
                     break;
-                case SaveOrderCommentResultCode.Success:
+                case SaveOrderCommentResultCode.SaveOrderCommentSuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_SaveOrderCommentAsync_MethodNameResultSuccessful, param);
                     break;
-                case SaveOrderCommentResultCode.FailedSavingToOrderDb:
+                case SaveOrderCommentResultCode.SaveOrderCommentFailed:
                     await messageHandler.HandleResultFailedAsync(
                         SiEStringResource.PortalClientService_SaveOrderCommentAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_SavingOrderCommentFailed,
-                        true, true, Domain.Model.Enum.LogType.InfoLog, false, false, param);
+                        true, true, Domain.Model.Enum.LogType.Info, false, false, param);
                     break;
-                case SaveOrderCommentResultCode.FailedInvalidSessionId:
+                case SaveOrderCommentResultCode.InvalidSession:
                     await messageHandler.HandleResultInvalidSessionAsync(
                         SiEStringResource.PortalClientService_SaveOrderCommentAsync_MethodNameResultSuccessful, false, param);
                     break;
-                case SaveOrderCommentResultCode.FailedInsufficientPrivilegesUser:
+                case SaveOrderCommentResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(
                         SiEStringResource.PortalClientService_SaveOrderCommentAsync_MethodNameResultSuccessful, false, false, param);
-                    break;
-                case SaveOrderCommentResultCode.FailedNotAllowed:
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.PortalClientService_SaveOrderCommentAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_MandatoryFieldsMissing_Error,
-                        true, true, Domain.Model.Enum.LogType.InfoLog, false, false, param);
                     break;
             }
 
@@ -754,7 +705,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (result.Status)
             {
-                case GetAdditionalOrderInformationTemplateListResultCode.FailedUnknown:
+                case GetAdditionalOrderInformationTemplateListResultCode.GetAdditionalOrderInformationTemplateListFailed:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.PortalClientService_GetAdditionalOrderInformationTemplateListAsync_MethodNameResultSuccessful, true, false, false, param);
                     break;
@@ -762,23 +713,16 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.PortalClientService_GetAdditionalOrderInformationTemplateListAsync_MethodNameResultSuccessful, true, false, false, param);
                     break;
-                case GetAdditionalOrderInformationTemplateListResultCode.Success:
+                case GetAdditionalOrderInformationTemplateListResultCode.GetAdditionalOrderInformationTemplateListSuccessful:
                     // Success uses its own resource key, ending in _ResultSuccessful. All other
                     // cases share the key ending in _MethodNameResultSuccessful.
                     messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_GetAdditionalOrderInformationTemplateListAsync_ResultSuccessful, param);
                     break;
-                case GetAdditionalOrderInformationTemplateListResultCode.Failed:
-                    // This overload receives no specific error text, only the method name, the
-                    // flags and the parameter text.
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.PortalClientService_GetAdditionalOrderInformationTemplateListAsync_MethodNameResultSuccessful, false,
-                        Domain.Model.Enum.LogType.InfoLog, false, false, param);
-                    break;
-                case GetAdditionalOrderInformationTemplateListResultCode.FailedInvalidSessionId:
+                case GetAdditionalOrderInformationTemplateListResultCode.InvalidSession:
                     await messageHandler.HandleResultInvalidSessionAsync(
                         SiEStringResource.PortalClientService_GetAdditionalOrderInformationTemplateListAsync_MethodNameResultSuccessful, false, param);
                     break;
-                case GetAdditionalOrderInformationTemplateListResultCode.FailedInsufficientPrivilegesUser:
+                case GetAdditionalOrderInformationTemplateListResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(
                         SiEStringResource.PortalClientService_GetAdditionalOrderInformationTemplateListAsync_MethodNameResultSuccessful, false, false, param);
                     break;
@@ -806,22 +750,22 @@ namespace Evvovik.PortalClient.DataService.Repository
             // Statuses without a case here are returned unreported.
             switch (result.Status)
             {
-                case SaveAdditionalOrderInformationEntriesResultCode.FailedUnknown:
+                case SaveAdditionalOrderInformationEntryResultCode.UnknownError:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.PortalClientService_SaveAdditionalOrderInformationEntriesAsync_MethodNameResultSuccessful, true, false, false, param);
                     break;
-                case SaveAdditionalOrderInformationEntriesResultCode.Unknown:
+                case SaveAdditionalOrderInformationEntryResultCode.Unknown:
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.PortalClientService_SaveAdditionalOrderInformationEntriesAsync_MethodNameResultSuccessful, true, false, false, param);
                     break;
-                case SaveAdditionalOrderInformationEntriesResultCode.Success:
+                case SaveAdditionalOrderInformationEntryResultCode.SaveAdditionalOrderInformationEntrySuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_SaveAdditionalOrderInformationEntriesAsync_MethodNameResultSuccessful, param);
                     break;
-                case SaveAdditionalOrderInformationEntriesResultCode.FailedInvalidSessionId:
+                case SaveAdditionalOrderInformationEntryResultCode.InvalidSession:
                     await messageHandler.HandleResultInvalidSessionAsync(
                         SiEStringResource.PortalClientService_SaveAdditionalOrderInformationEntriesAsync_MethodNameResultSuccessful, false, param);
                     break;
-                case SaveAdditionalOrderInformationEntriesResultCode.FailedInsufficientPrivilegesUser:
+                case SaveAdditionalOrderInformationEntryResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(
                         SiEStringResource.PortalClientService_SaveAdditionalOrderInformationEntriesAsync_MethodNameResultSuccessful, false, false, param);
                     break;
@@ -845,7 +789,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             switch (result.Status)
             {
-                case DeleteAdditionalOrderInformationEntryResultCode.FailedUnknown:
+                case DeleteAdditionalOrderInformationEntryResultCode.DeleteAdditionalOrderInformationEntryFailed:
                     await messageHandler.HandleResultUnknownErrorAsync(
                         SiEStringResource.PortalClientService_DeleteAdditionalOrderInformationEntryAsync_MethodNameResultSuccessful, true, false, false, param);
                     break;
@@ -853,20 +797,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                     await messageHandler.HandleResultUnknownAsync(
                         SiEStringResource.PortalClientService_DeleteAdditionalOrderInformationEntryAsync_MethodNameResultSuccessful, true, false, false, param);
                     break;
-                case DeleteAdditionalOrderInformationEntryResultCode.Success:
+                case DeleteAdditionalOrderInformationEntryResultCode.DeleteAdditionalOrderInformationEntrySuccessful:
                     messageHandler.HandleResultSuccessful(SiEStringResource.PortalClientService_DeleteAdditionalOrderInformationEntryAsync_MethodNameResultSuccessful, param);
                     break;
-                case DeleteAdditionalOrderInformationEntryResultCode.Failed:
-                    // Same message-less failure overload as in the template list call.
-                    await messageHandler.HandleResultFailedAsync(
-                        SiEStringResource.PortalClientService_DeleteAdditionalOrderInformationEntryAsync_MethodNameResultSuccessful, false,
-                        Domain.Model.Enum.LogType.InfoLog, false, false, param);
-                    break;
-                case DeleteAdditionalOrderInformationEntryResultCode.FailedInvalidSessionId:
+                case DeleteAdditionalOrderInformationEntryResultCode.InvalidSession:
                     await messageHandler.HandleResultInvalidSessionAsync(
                         SiEStringResource.PortalClientService_DeleteAdditionalOrderInformationEntryAsync_MethodNameResultSuccessful, false, param);
                     break;
-                case DeleteAdditionalOrderInformationEntryResultCode.FailedInsufficientPrivilegesUser:
+                case DeleteAdditionalOrderInformationEntryResultCode.InsufficientPermission:
                     await messageHandler.HandleResultInsufficientPermissionAsync(
                         SiEStringResource.PortalClientService_DeleteAdditionalOrderInformationEntryAsync_MethodNameResultSuccessful, false, false, param);
                     break;

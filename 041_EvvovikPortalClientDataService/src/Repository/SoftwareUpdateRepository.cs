@@ -12,6 +12,7 @@ using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
+using UpdatePortalClientResultCode = Evvovik.PortalClient.Domain.Model.Enum.UpdatePortalClientResultCode;
 
 namespace Evvovik.PortalClient.DataService.Repository
 {
@@ -52,22 +53,22 @@ namespace Evvovik.PortalClient.DataService.Repository
             // returned.
             switch (result.Status)
             {
-                case UpdatePortalClientResultCode.Successful:
+                case UpdatePortalClientResultCode.UpdateNeeded:
                 // A client that is already up to date is reported the same way as a successful
                 // update.
                 case UpdatePortalClientResultCode.LatestVersionInstalled:                    
                     messageHandler.HandleResultSuccessful(PortalClientResourceManager.SiEStringResource.StrSsUpdateSoftwareUpdate, logMessage);
                     break;
 
-                case UpdatePortalClientResultCode.InvalidData:
-                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.StrSsUpdateSoftwareUpdate, false, LogType.Log, false, false, logMessage);
+                case UpdatePortalClientResultCode.UpdatePortalClientFailed:
+                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.StrSsUpdateSoftwareUpdate, false, LogType.Info, false, false, logMessage);
                     break;
                 
                 case UpdatePortalClientResultCode.Unknown:
                     await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.StrSsUpdateSoftwareUpdate, true, false, false, logMessage);
                         break;
 
-                case UpdatePortalClientResultCode.UnknownServerError:                    
+                case UpdatePortalClientResultCode.UnknownError:                    
                     await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.StrSsUpdateSoftwareUpdate, true, false, false, logMessage);
                         break;
 

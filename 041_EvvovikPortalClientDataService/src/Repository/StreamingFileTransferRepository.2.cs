@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.DentalPortal.Server.Interface;
 using Evvovik.DentalPortal.Server.WebService.SoapService;
 using Evvovik.PortalClient.DataService.Repository.Interface;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.DentalPortal.Server.Interface;
 using Evvovik.DentalPortal.Server.WebService.SoapService;
 using Evvovik.PortalClient.DataService.Repository.Interface;
@@ -14,6 +14,8 @@ using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
 using File = Evvovik.PortalClient.Domain.Model.File;
+using Application = System.Windows.Application;
+using UploadFileResultCode = Evvovik.PortalClient.Domain.Model.Enum.UploadFileResultCode;
 
 namespace Evvovik.PortalClient.DataService.Repository
 {
@@ -113,7 +115,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // A failure caused by cancellation is swallowed. wsResult then stays null, and
                     // the method goes on with an empty UploadFileResult carrying the default
                     // status.
-                    if (file.CurrentFileState != FileState.Cancelled)                    
+                    if (file.CurrentFileState != FileState.UploadCanceled)                    
                     {
                         throw;
                     }
@@ -131,37 +133,37 @@ namespace Evvovik.PortalClient.DataService.Repository
             }
 
             // A cancelled file keeps Cancelled instead of being marked UploadFailed.
-            if (file.CurrentFileState != FileState.Cancelled)
+            if (file.CurrentFileState != FileState.UploadCanceled)
             {
-                file.CurrentFileState = (result.Status == UploadFileResultCode.Successful)
-                    ? FileState.Uploaded
-                    : FileState.UploadFailed;
+                file.CurrentFileState = (result.Status == UploadFileResultCode.UploadFileSuccessful)
+                    ? FileState.UploadCompleted
+                    : FileState.ErrorOccured;
             }
 
             // On success the file and order are set to 100 percent and full size, whatever the
             // progress callbacks last reported.
-            if (result.Status == UploadFileResultCode.Successful)
+            if (result.Status == UploadFileResultCode.UploadFileSuccessful)
             {
                 file.TransferProgress = 100;
                 file.TransferredBytes = file.FileSize;
                 order.OrderUploadInfo.UpdateProgressForFile(file.Uid, file.TransferProgress, file.TransferredBytes, file.FileSize, retryCount);
-                order.OrderUploadInfo.UploadState = FileState.Uploaded;
+                order.OrderUploadInfo.UploadState = FileState.UploadCompleted;
                 order.OrderUploadInfo.UploadProgressStateString = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.StrUploadSubTaskNameUploaded);
             }
 
             var info = string.Format("file = {0} | orderId = {1} | result = {2} | ", file, order.Uid, result);
             var userAborted = !file.CancellationTokenSource.IsCancellationRequested;
-            var wasCaseFile = file.FileType == FileType.CasefileOriginal && !file.CancellationTokenSource.IsCancellationRequested;
-            var wasCaseFileCancelled = file.FileType == FileType.CasefileOriginal && !file.CancellationTokenSource.IsCancellationRequested;
+            var wasCaseFile = file.FileType == FileType.DentalCaseFile && !file.CancellationTokenSource.IsCancellationRequested;
+            var wasCaseFileCancelled = file.FileType == FileType.DentalCaseFile && !file.CancellationTokenSource.IsCancellationRequested;
 
             switch (result.Status)
             {
-                case UploadFileResultCode.Successful:
+                case UploadFileResultCode.UploadFileSuccessful:
                     messageHandler.HandleResultSuccessful(PortalClientResourceManager.SiEStringResource.StrSsUploadFileUpload, info);
                     break;
                 
-                case UploadFileResultCode.Failed:
-                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.StrSsUploadFileUpload, PortalClientResourceManager.SiEStringResource.StrSsUploadFileUploadFailed, userAborted, true, LogType.Log, wasCaseFileCancelled, wasCaseFile, info);                    
+                case UploadFileResultCode.UploadFileFailed:
+                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.StrSsUploadFileUpload, PortalClientResourceManager.SiEStringResource.StrSsUploadFileUploadFailed, userAborted, true, LogType.Info, wasCaseFileCancelled, wasCaseFile, info);                    
                     break;
  
                 case UploadFileResultCode.InsufficientPermission:
@@ -218,14 +220,14 @@ namespace Evvovik.PortalClient.DataService.Repository
             // Cancelled must be set before the connection is aborted. The aborted call throws in
             // UploadFileAsync, and its catch swallows the exception only when the file state is
             // already Cancelled.
-            file.CurrentFileState = FileState.Cancelled;
+            file.CurrentFileState = FileState.UploadCanceled;
             var uploadInfo = order.OrderUploadInfo;
             // The whole order is marked Cancelled only while some additional file is below 100
             // percent and the case file is not yet uploaded.
             if (uploadInfo?.AdditionalFileUploadInfoList?.Count(x => x.Progress != 100) >= 1 &&
-                order.DentalCaseFile.CurrentFileState != FileState.Uploaded)
+                order.DentalCaseFile.CurrentFileState != FileState.UploadCompleted)
             {
-                order.OrderUploadInfo.UploadState = FileState.Cancelled;
+                order.OrderUploadInfo.UploadState = FileState.UploadCanceled;
             }
             closeConnection(streamingFileClient);            
         }

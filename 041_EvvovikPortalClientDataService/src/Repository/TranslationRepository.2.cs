@@ -4,7 +4,7 @@ using Evvovik.PortalClient.DataService.Repository.Interface;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using System;
 using System.Text;
 using System.Threading.Tasks;

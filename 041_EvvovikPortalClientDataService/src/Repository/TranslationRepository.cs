@@ -5,12 +5,13 @@ using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using PortalClientResourceManager = Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using System;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using GetTranslationListResultCode = Evvovik.PortalClient.Domain.Model.Enum.GetTranslationListResultCode;
 
 
 namespace Evvovik.PortalClient.DataService.Repository
@@ -57,7 +58,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             //return unknown result when token is already canceled
             if (ct.IsCancellationRequested)
-                return new GetTranslationListResult() { Status = GetTranslationListResultCode.Unknown };
+                return new GetTranslationListResult() { Status = GetTranslationListResultCode.unknown };
 
             // The token is not passed to this call, so cancellation is only observed before the
             // request and after the reply arrives.
@@ -75,42 +76,38 @@ namespace Evvovik.PortalClient.DataService.Repository
 
             //return unknown result when token is canceled
             if (ct.IsCancellationRequested)
-                return new GetTranslationListResult { Status = GetTranslationListResultCode.Unknown };
+                return new GetTranslationListResult { Status = GetTranslationListResultCode.unknown };
 
 
             //handle all incoming Service Results 
             switch (result.Status)
             {
-                case GetTranslationListResultCode.Successful:
+                case GetTranslationListResultCode.GetTranslationListSuccessful:
 
                     // This is the only handler that is called without await.
                     messageHandler.HandleResultSuccessful(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, resultInfo);
                     break;
 
                 case GetTranslationListResultCode.InvalidSession:
-                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, woLog: false, additionalInfo: resultInfo);
+                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, parameters: resultInfo);
                     break;
 
-                case GetTranslationListResultCode.NotAllowed:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, woLog: false, inclEmptyLine: false, additionalInfo: resultInfo);
+                case GetTranslationListResultCode.InsufficientPermission:
+                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, parameters: resultInfo);
                     break;
 
-                case GetTranslationListResultCode.FailedDatabaseConnection:
+                case GetTranslationListResultCode.GetTranslationListFailed:
                     // Only this status passes a specific error text and an Error log type.
                     await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, PortalClientResourceManager.SiEStringResource.EI_GenericFailedDatabaseConnection,
-                        inclEmptyLine: true, inclLog: true, logType: LogType.Error, woLog: false, woMsg: false, additionalInfo: resultInfo);
+                        logServer: true, logType: LogType.Error, parameters: resultInfo);
                     break;
 
-                case GetTranslationListResultCode.Unknown:
-                    await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, inclEmptyLine: true, woLog: false, woMsg: false, additionalInfo: resultInfo);
+                case GetTranslationListResultCode.unknown:
+                    await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, parameters: resultInfo);
                     break;
 
                 // Undefined goes to a different handler than Unknown, so the two statuses produce
                 // different messages.
-                case GetTranslationListResultCode.Undefined:
-                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.MI_GenericOkMessage, inclEmptyLine: true, woLog: false, woMsg: false, additionalInfo: resultInfo);
-                    break;
-                  
             }
 
             // The mapped result is returned for every status, including failures, so callers must

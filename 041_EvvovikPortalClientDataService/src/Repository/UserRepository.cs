@@ -61,31 +61,28 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // Undefined and Unknown go to different handlers. Undefined takes the
                 // unknown-error path and Unknown takes the unknown-result path, and both write a
                 // log entry.
-                case SetSavePasswordForSubmitResultCode.Undefined:
-                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
-                    break;
                 case SetSavePasswordForSubmitResultCode.Unknown:
-                    await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, parameters: hintLogMessage);
                     break;
-                case SetSavePasswordForSubmitResultCode.Successful:
+                case SetSavePasswordForSubmitResultCode.SetSavePasswordForSubmitSuccessful:
                     // The success handler is synchronous, so it is called without await. It gets
                     // the hint but no log flag or level.
                     messageHandler.HandleResultSuccessful(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, hintLogMessage);
                     break;
-                case SetSavePasswordForSubmitResultCode.MySqlError:
+                case SetSavePasswordForSubmitResultCode.SetSavePasswordForSubmitFailed:
                     // A database error is reported as a failure at warning level, with its own
                     // MySqlError resource text as the detail.
-                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync_MySqlError, generateLogEntry: true, level: LogType.Warn, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync_MySqlError, logServer: true, logType: LogType.Warn, parameters: hintLogMessage);
                     break;
                 case SetSavePasswordForSubmitResultCode.InvalidSession:
                     // logOutAndRefreshView is false, so an invalid session is reported here
                     // without asking the handler to log the user out or refresh the view.
-                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, logOutAndRefreshView: false, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, parameters: hintLogMessage);
                     break;
                 case SetSavePasswordForSubmitResultCode.InsufficientPermission:
                     // Permission failures are reported without a log entry and without ending a
                     // master-data session. The other error branches pass generateLogEntry true.
-                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, endMasterDataSession: false, generateLogEntry: false, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetSavePasswordForSubmitAsync, parameters: hintLogMessage);
                     break;
             }
 
@@ -118,23 +115,20 @@ namespace Evvovik.PortalClient.DataService.Repository
             // no message.
             switch (result.Status)
             {
-                case SetLastSelectedFavoriteLabResultCode.Undefined:
-                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
-                    break;
                 case SetLastSelectedFavoriteLabResultCode.Unknown:
-                    await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, parameters: hintLogMessage);
                     break;
-                case SetLastSelectedFavoriteLabResultCode.Successful:
+                case SetLastSelectedFavoriteLabResultCode.SetLastSelectedFavoriteLabSuccesful:
                     messageHandler.HandleResultSuccessful(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, hintLogMessage);
                     break;
-                case SetLastSelectedFavoriteLabResultCode.MySqlError:
-                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync_MySqlError, generateLogEntry: true, level: LogType.Warn, hintLogMessage: hintLogMessage);
+                case SetLastSelectedFavoriteLabResultCode.SetLastSelectedFavoriteLabFailed:
+                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync_MySqlError, logServer: true, logType: LogType.Warn, parameters: hintLogMessage);
                     break;
                 case SetLastSelectedFavoriteLabResultCode.InvalidSession:
-                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, logOutAndRefreshView: false, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, parameters: hintLogMessage);
                     break;
                 case SetLastSelectedFavoriteLabResultCode.InsufficientPermission:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, endMasterDataSession: false, generateLogEntry: false, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_SetLastSelectedFavoriteLabAsync, parameters: hintLogMessage);
                     break;
             }
 
@@ -164,28 +158,25 @@ namespace Evvovik.PortalClient.DataService.Repository
             // Branches match the other methods, except that this switch also has a default.
             switch (result.Status)
             {
-                case UpdateUserAccountResultCode.Undefined:
-                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
+                case UpdateUserAccountResultCode.unknown:
+                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, parameters: hintLogMessage);
                     break;
-                case UpdateUserAccountResultCode.Unknown:
-                    await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
-                    break;
-                case UpdateUserAccountResultCode.Successful:
+                case UpdateUserAccountResultCode.UpdateAccountSuccessful:
                     messageHandler.HandleResultSuccessful(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, hintLogMessage);
                     break;
-                case UpdateUserAccountResultCode.MySqlError:
-                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, generateLogEntry: true, level: LogType.Warn, hintLogMessage: hintLogMessage);
+                case UpdateUserAccountResultCode.UpdateAccountFailed:
+                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, logServer: true, logType: LogType.Warn, parameters: hintLogMessage);
                     break;
                 case UpdateUserAccountResultCode.InvalidSession:
-                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, logOutAndRefreshView: false, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, parameters: hintLogMessage);
                     break;
                 case UpdateUserAccountResultCode.InsufficientPermission:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, endMasterDataSession: false, generateLogEntry: false, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, parameters: hintLogMessage);
                     break;   
                 // Any unlisted status is handled like Unknown, so every reply to this method
                 // produces a message.
                 default:
-                    await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_UpdateUserAccountAsync, parameters: hintLogMessage);
                     break;
             }
 
@@ -209,23 +200,20 @@ namespace Evvovik.PortalClient.DataService.Repository
             var hintLogMessage = log.ToString();
             switch (result.Status)
             {
-                case GetUserResultCode.Undefined:
-                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
+                case GetUserResultCode.unknown:
+                    await messageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, parameters: hintLogMessage);
                     break;
-                case GetUserResultCode.Unknown:
-                    await messageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, generateLogEntry: true, hintLogMessage: hintLogMessage);
-                    break;
-                case GetUserResultCode.Successful:
+                case GetUserResultCode.GetUserDetailSuccessful:
                     messageHandler.HandleResultSuccessful(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, hintLogMessage);
                     break;
-                case GetUserResultCode.MySqlError:
-                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync_MySqlError, generateLogEntry: true, level: LogType.Warn, hintLogMessage: hintLogMessage);
+                case GetUserResultCode.GetUserDetailFailed:
+                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync_MySqlError, logServer: true, logType: LogType.Warn, parameters: hintLogMessage);
                     break;
                 case GetUserResultCode.InvalidSession:
-                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, logOutAndRefreshView: false, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, parameters: hintLogMessage);
                     break;
                 case GetUserResultCode.InsufficientPermission:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, endMasterDataSession: false, generateLogEntry: false, hintLogMessage: hintLogMessage);
+                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.SipdS_Service_UserRepository_GetUserDetailAsync, parameters: hintLogMessage);
                     break;
             }
 

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.DataService.Helper;
 using Evvovik.PortalClient.DataService.Repository.Interface;
 using Evvovik.PortalClient.Domain;
@@ -119,16 +119,15 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             switch (portalClientType)
             {
                 // portal client or order client
-                case PortalClientType.Portal:
-                case PortalClientType.OrderClient:
-                case PortalClientType.ChatClient:
+                case PortalClientType.CerecConnectOrder:
+                case PortalClientType.Chat:
                     {
                         userValidForClinet = user.IsDentistUser();
                         if (!userValidForClinet)
                         {
                             if (!isAutoLogin)
                             {
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WrongDentistLogin), PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WrongDentistLogin), PortalMessageBoxType.eMBT_Ok);
                             }
                         }
                         else // dentist
@@ -138,20 +137,20 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                             if (!workflowList.Contains("Dentist_Order_Create"))
                             {
                                 string message = string.Format("{0}{1}{2}", PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WorkflowRemoved), Environment.NewLine, "Dentist_Order_Create");
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.eMBT_Ok);
                                 userValidForClinet = false;
                             }
 
                             if (userValidForClinet && !workflowList.Contains("Dentist_Cart_List_Show"))
                             {
                                 string message = string.Format("{0}{1}{2}", PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WorkflowRemoved), Environment.NewLine, "Dentist_Cart_List_Show");
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.eMBT_Ok);
                                 userValidForClinet = false;
                             }
                             if (userValidForClinet && !workflowList.Contains("Dentist_Order_List_Show"))
                             {
                                 string message = string.Format("{0}{1}{2}", PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WorkflowRemoved), Environment.NewLine, "Dentist_Order_List_Show");
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.eMBT_Ok);
                                 userValidForClinet = false;
                             }
                         }
@@ -159,14 +158,14 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     break;
                 // This client type needs the cart and order list workflows but not
                 // Dentist_Order_Create.
-                case PortalClientType.OnlineDataClient:
+                case PortalClientType.CaseInfo:
                     {
                         userValidForClinet = user.IsDentistUser();
                         if (!userValidForClinet)
                         {
                             if (!isAutoLogin)
                             {
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WrongDentistLogin), PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WrongDentistLogin), PortalMessageBoxType.eMBT_Ok);
                             }
                         }
                         else // dentist
@@ -175,19 +174,19 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                             if (!workflowList.Contains("Dentist_Cart_List_Show"))
                             {
                                 string message = string.Format("{0}{1}{2}", PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WorkflowRemoved), Environment.NewLine, "Dentist_Cart_List_Show");
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.eMBT_Ok);
                                 userValidForClinet = false;
                             }
                             if (userValidForClinet && !workflowList.Contains("Dentist_Order_List_Show"))
                             {
                                 string message = string.Format("{0}{1}{2}", PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WorkflowRemoved), Environment.NewLine, "Dentist_Order_List_Show");
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.eMBT_Ok);
                                 userValidForClinet = false;
                             }
                         }
                     }
                     break;
-                case PortalClientType.LabOrderClient:
+                case PortalClientType.InLabOrder:
                     {
                         // The user must be a chat user and also a dentist or lab user; no workflow
                         // is checked for this client type.
@@ -195,18 +194,18 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         if (!userValidForClinet && !isAutoLogin)
                         {
                             messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.UserNotAllowedIntoChat),
-                                PortalMessageBoxType.Ok);
+                                PortalMessageBoxType.eMBT_Ok);
                         }
                     }
                     break;
-                case PortalClientType.LabPortal:
+                case PortalClientType.InLab:
                     {
                         userValidForClinet = user.IsLabUser();
                         if (!userValidForClinet)
                         {
                             if (!isAutoLogin)
                             {
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.NoLabPortalInter), PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.NoLabPortalInter), PortalMessageBoxType.eMBT_Ok);
                             }
                         }
                         else // lab user
@@ -214,7 +213,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                             if (!workflowList.Contains("Lab_Order_List_Show"))
                             {
                                 string message = string.Format("{0}{1}{2}", PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.WorkflowRemoved), Environment.NewLine, "Lab_Order_List_Show");
-                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.Ok);
+                                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Error), message, PortalMessageBoxType.eMBT_Ok);
                                 userValidForClinet = false;
                             }
                         }
@@ -293,7 +292,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
 
             // The session id is stored only on Ok; any other status keeps whatever session id was
             // held before.
-            if (result.Status == WorkstationLoginResultCode.Ok)
+            if (result.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
             {
                 runtimeData.SessionId = result.SessionId;
 
@@ -351,7 +350,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         acquisitionUnitSerialNumber, assemblyName, assemblyVersion,
                         hwInfoVendor, hwInfoName, hwInfoVersion, hwInfoIdentifyingNumber, notifyUserOnNegativeResult);
 
-            if (result.Status == WorkstationLoginResultCode.Ok)
+            if (result.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
             {
                 runtimeData.SessionId = result.SessionId;
 
@@ -398,7 +397,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 return new UserLoginResult()
                 {
-                    Status = UserLoginResultCode.Unexpected
+                    Status = UserLoginResultCode.unknownError
                 };
             }
 
@@ -426,7 +425,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             UserLoginResult result = await repository.CryptedUserLoginAsync(runtimeData.SessionId, this.baseAddress,
                 username, cryptedPassword, ct);
 
-            if (result.Status == UserLoginResultCode.Ok)
+            if (result.Status == UserLoginResultCode.UserAuthenticationSuccessful)
             {
                 // The server may accept the login while this client type still rejects the user;
                 // then Ok becomes Error and the runtime user data stays unchanged.
@@ -434,13 +433,13 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 {
                     runtimeData.User = result.User;
                     runtimeData.UserWorkflows = result.UserWorkflows;
-                    runtimeData.UserRole = result.UserRole;
+                    runtimeData.UserRole = result.UserType;
                     // The role filter starts out equal to the user's role.
-                    runtimeData.UserRoleFilter = result.UserRole;
+                    runtimeData.UserRoleFilter = result.UserType;
                 }
                 else
                 {
-                    result.Status = UserLoginResultCode.Error;
+                    result.Status = UserLoginResultCode.unknownError;
                 }
             }
 
@@ -480,7 +479,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 return new SetSessionCultureResult()
                 {
-                    Status = SetSessionCultureResultCode.Unexpected
+                    Status = SetSessionCultureResultCode.unknownError
                 };
             }
 

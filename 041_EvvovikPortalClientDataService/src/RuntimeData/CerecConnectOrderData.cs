@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Evvovik.PortalClient.Domain.Model.Enum;
 using System.Threading.Tasks;
 using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Model;
@@ -24,6 +26,12 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             this.runtimeData = runtimeData;
         }
 
+        /// <summary>
+        /// The REST base address of the order calls (the container's "RestBaseAddress", as OrderData takes it).
+        /// </summary>
+        [Unity.Dependency("RestBaseAddress")]
+        public string BaseAddress { get; set; }
+
         public virtual async Task<CreateOrderResult> CreateOrderAsync()
         {
             // The session check runs before the repository check, so a caller with neither gets a
@@ -38,7 +46,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new RepositoryException("cerecconnect");
             }
 
-            return await this.repository.CreateOrderAsync(runtimeData.SessionId);
+            return await this.repository.CreateOrderAsync(runtimeData.SessionId, ScanMode.FreeFlow);
         }
 
         /// <summary>
@@ -56,7 +64,9 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new RepositoryException("cerecconnect");
             }
 
-            return await this.repository.GetLabIconAsync(runtimeData.SessionId, labId);
+            // The repository serves the lab icon as the receiver icon over the REST api.
+            var iconResult = await this.repository.GetReceiverIconAsync(runtimeData.SessionId, BaseAddress, labId, false);
+            return new GetLabIconResult { Status = iconResult.Status, LabId = labId, Icon = iconResult.Icon, SessionId = iconResult.SessionId };
         }
 
         /// <summary>
@@ -151,7 +161,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new ArgumentException("fileId is empty");
             }
 
-            return await this.repository.RemoveAdditionalFileAsync(runtimeData.SessionId, orderId, fileId);
+            return await this.repository.RemoveAdditionalFileAsync(runtimeData.SessionId, orderId, fileId, true);
         }
 
         /// <summary>
@@ -180,9 +190,9 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new ArgumentException("order.DentalCaseFile.Uid is empty");
             }
 
-            if (order.Lab.Uid == Guid.Empty)
+            if (order.Contractor.Uid == Guid.Empty)
             {
-                throw new ArgumentException("order.Lab.Uid is empty");
+                throw new ArgumentException("order.Contractor.Uid is empty");
             }
 
             if (order.ReturnDate == null)
@@ -198,7 +208,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             }
 
             return await this.repository.AddOrderToCartAsync(runtimeData.SessionId, order.Uid,
-                order.DentalCaseFile.Uid, order.Lab.Uid, order.ReturnDate, order.ReturnTimeIsMandatory,
+                order.DentalCaseFile.Uid, order.Contractor.Uid, order.ReturnDate, order.ReturnTimeIsMandatory,
                 order.Instruction, order.Patient.PatientNumber, order.Patient.FirstName, order.Patient.LastName,
                 order.Patient.PatientInternalId, order.Patient.Gender, order.Patient.DateOfBirth,
                 order.Patient.Insurance);
@@ -225,9 +235,9 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new ArgumentException("order.Uid is empty");
             }
 
-            if (order.Lab.Uid == Guid.Empty)
+            if (order.Contractor.Uid == Guid.Empty)
             {
-                throw new ArgumentException("order.Lab.Uid is empty");
+                throw new ArgumentException("order.Contractor.Uid is empty");
             }
 
             if (order.ReturnDate == null)
@@ -240,7 +250,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new ArgumentException("order.Patient.Gender is not set");
             }
 
-            return await this.repository.UpdateOrderAsync(runtimeData.SessionId, order.Uid, order.Lab.Uid,
+            return await this.repository.UpdateOrderAsync(runtimeData.SessionId, order.Uid, order.Contractor.Uid,
                 order.ReturnDate, order.ReturnTimeIsMandatory, order.Instruction, order.Patient.PatientNumber,
                 order.Patient.FirstName, order.Patient.LastName, order.Patient.PatientInternalId,
                 order.Patient.Gender, order.Patient.DateOfBirth, order.Patient.Insurance);
@@ -329,7 +339,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new ArgumentException("orderId is empty");
             }
 
-            return await this.repository.GetOrderAsync(this.runtimeData.SessionId, orderId);
+            return await this.repository.GetOrderAsync(this.runtimeData.SessionId, BaseAddress, orderId);
         }
 
         /// <summary>
@@ -378,7 +388,10 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new RepositoryException("cerecconnect");
             }
 
-            return await this.repository.GetFavoriteLabsSelectListAsync(runtimeData.SessionId);
+            // The repository serves the favorite labs as the favorite receivers over the REST api.
+            var listResult = await this.repository.GetFavoriteReceiversSelectListAsync(runtimeData.SessionId, BaseAddress);
+            return new GetFavoriteLabsSelectListResult { Status = listResult.Status, LabLock = listResult.LabLock, SessionId = listResult.SessionId,
+                LabList = listResult.ReceiverList?.Select(receiver => new Lab { Uid = receiver.Uid, CompanyName = receiver.Name }).ToList() };
         }
     }
 }

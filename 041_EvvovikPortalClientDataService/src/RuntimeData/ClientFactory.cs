@@ -40,6 +40,14 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             return WcfClientFactory.GetClient<SiIFileTransferAsyncServiceProxy, SiIFileTransferAsync>(runtimeData, messageHandler);
         }
 
+        /// <summary>
+        /// Gets the InfiniDent Service client (what ClientFactory.2.cs adds; the rest of that file repeats this one).
+        /// </summary>
+        public static SiIInfiniDentServiceAsync GetInfiniDentClient(IRuntimeData runtimeData, IMessageHandler messageHandler)
+        {
+            return WcfClientFactory.GetClient<SiIInfiniDentServiceAsyncServiceProxy, SiIInfiniDentServiceAsync>(runtimeData, messageHandler);
+        }
+
         public static SiIInlabOrderAsync GetInlabOrderClient(IRuntimeData runtimeData, IMessageHandler messageHandler)
         {
             return WcfClientFactory.GetClient<SiIInlabOrderAsyncServiceProxy, SiIInlabOrderAsync>(runtimeData, messageHandler);
@@ -91,7 +99,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             // A new Configuration is built on every call, so the address reflects the
             // configuration manager's current state.
             var configuration = new Configuration(runtimeData.NovaConfigurationManager, runtimeData);
-            var baseAddress = configuration.GetEndpointUriByType();
+            var baseAddress = configuration.GetEndpointUriByType(null, true);
 
             // A null, empty or whitespace-only address is logged and normalised to string.Empty.
             // The method never returns null, so callers should test for an empty string.

@@ -3,7 +3,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
     using Domain.Exceptions;
     using Domain.Model.Results;
     using Domain.RuntimeData.Interface;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Repository.Interface;
     using System.Threading.Tasks;
 

@@ -6,7 +6,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
     using Domain.Model.Results;
     using Domain.RuntimeData.Interface;
     using Repository.Interface;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using System.Threading;
 
     /// <summary>
@@ -39,7 +39,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         {
             if (ct.IsCancellationRequested)
             {
-                return new GetCompanyResult() { Status = Domain.Model.Enum.GetCompanyResultCode.Default };
+                return new GetCompanyResult() { Status = Domain.Model.Enum.GetCompanyResultCode.unknown };
             }
 
             // check session

@@ -142,7 +142,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             if (fileInfo != null)
             {
                 // The state is set before the upload call and is not reset here if the call fails.
-                file.CurrentFileState = FileState.UPLOADING;
+                file.CurrentFileState = FileState.Uploading;
 
                 switch (file.FileType)
                 {
@@ -155,7 +155,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         {
                             messageHandler.HandleException(ex,
                                 true,
-                                PortalMessageBoxType.OK,
+                                PortalMessageBoxType.eMBT_Ok,
                                 SiEStringResource.TextInformation,
                                 SiEStringResource.ErrorAddFileAsync,
                                 SiEStringResource.ErrorMarkerText);
@@ -171,14 +171,14 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         {
                            messageHandler.HandleException(ex,
                                 true,
-                                PortalMessageBoxType.OK,
+                                PortalMessageBoxType.eMBT_Ok,
                                 SiEStringResource.TextInformation,
                                 SiEStringResource.ErrorAddDentalCaseFileAsync,
                                 SiEStringResource.ErrorMarkerText);
                         }
                         break;
 
-                    case FileType.MessageFile:
+                    case FileType.ChatFile:
                         try
                         {
                             retVal = await messageData.AddMessageFileAsync(order.Uid, file.FileName, file.LocalFileName, fileInfo.Length, fileInfo.CreationTime, file.Checksum);
@@ -187,7 +187,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         {
                             messageHandler.HandleException(ex,
                                 true,
-                                PortalMessageBoxType.OK,
+                                PortalMessageBoxType.eMBT_Ok,
                                 SiEStringResource.TextInformation,
                                 SiEStringResource.ErrorAddMessageFileAsync,
                                 SiEStringResource.ErrorMarkerText);
@@ -198,10 +198,10 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 // MessageFile results are not registered in OrderUploadInfo. Additional files are
                 // appended, while the dental case entry is replaced, so an order carries at most
                 // one.
-                if (AddFileResultCode.Success == retVal.Status)
+                if (AddFileResultCode.AddFileSuccessful == retVal.Status)
                 {
                     file.Uid = retVal.FileId;
-                    file.CurrentFileState = FileState.UPLOADING;
+                    file.CurrentFileState = FileState.Uploading;
                     file.FileSize = fileInfo.Length;
                     if (file.FileType == FileType.AdditionalFile)
                     {
@@ -262,7 +262,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     // is still scanned.
                     messageHandler.HandleException(ex,
                         false,
-                        PortalMessageBoxType.OK,
+                        PortalMessageBoxType.eMBT_Ok,
                         SiEStringResource.TextInformation,
                         SiEStringResource.ErrorCleanTempFileAsync,
                         SiEStringResource.ErrorMarkerText,
@@ -302,7 +302,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 this.messageHandler.HandleException(ex,
                     false,
-                    PortalMessageBoxType.OK,
+                    PortalMessageBoxType.eMBT_Ok,
                     SiEStringResource.TextInformation,
                     SiEStringResource.ErrorCleanTempFileAsync,
                     SiEStringResource.ErrorMarkerText,
@@ -325,7 +325,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     {
                         this.messageHandler.HandleException(ex,
                             false,
-                            PortalMessageBoxType.OK,
+                            PortalMessageBoxType.eMBT_Ok,
                             SiEStringResource.TextInformation,
                             SiEStringResource.ErrorCleanTempFileAsync,
                             SiEStringResource.ErrorMarkerText,
@@ -468,7 +468,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
 
             // Comparing against the stored hash lets an unchanged local copy be kept and reused
             // instead of downloaded again.
-            if ((PrepareDownloadResultCode.Success == retVal.Status)
+            if ((PrepareDownloadResultCode.PrepareDownloadSuccessful == retVal.Status)
              && !getServerHashForDentalCaseFile(file).Equals(retVal.Checksum))
             {
                 //checksum is different... file has to be downloaded!
@@ -644,7 +644,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                             file.Checksum = Md5HashHelper.GetMd5Hash(fileName);
                             file.LocalFileName = fileName;
                             file.FileName = Path.GetFileName(fileName);
-                            file.CurrentFileState = FileState.INTRANSFER;
+                            file.CurrentFileState = FileState.Uploading;
                             file.FileType = FileType.AdditionalFile;
                             retVal.Add(file);
                         }
@@ -711,7 +711,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     Checksum = Md5HashHelper.GetMd5Hash(fileDialog.FileName),
                     LocalFileName = fileDialog.FileName,
                     FileName = Path.GetFileName(fileDialog.FileName),
-                    CurrentFileState = FileState.INTRANSFER,
+                    CurrentFileState = FileState.Uploading,
                     FileType = FileType.AdditionalFile
                 };
             }
@@ -742,7 +742,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 retVal.Checksum = Md5HashHelper.GetMd5Hash(fileName);
                 retVal.LocalFileName = fileName;
                 retVal.FileName = Path.GetFileName(fileName);
-                retVal.CurrentFileState = FileState.INTRANSFER;
+                retVal.CurrentFileState = FileState.Uploading;
                 retVal.FileType = FileType.DentalCaseFile;
             }
 
@@ -759,19 +759,19 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             GetWorkTicketResult workticketResult = new GetWorkTicketResult();
             try
             {
-                workticketResult = await this.GetWorkTicketAsync(order.Uid, WorkTicketType.ShippingConfirmation);
+                workticketResult = await this.GetWorkTicketAsync(order.Uid, WorkTicketType.PDF);
             }
             catch (Exception ex)
             {
                 messageHandler.HandleException(ex,
                     true,
-                    PortalMessageBoxType.OK,
+                    PortalMessageBoxType.eMBT_Ok,
                     SiEStringResource.TextInformation,
                     SiEStringResource.ErrorDownloadWorkticket,
                     SiEStringResource.ErrorMarkerText);
             }
 
-            if (GetWorkTicketResultCode.Success == workticketResult.Status)
+            if (GetWorkTicketResultCode.GetWorkTicketSuccessful == workticketResult.Status)
             {
                 string fileName = string.Format("EVVOVIK_Connect_{0}_{1}.xps",
                     PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.FileTransferShippingConfirmation),
@@ -869,14 +869,14 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 messageHandler.HandleException(ex,
                     true,
-                    PortalMessageBoxType.OK,
+                    PortalMessageBoxType.eMBT_Ok,
                     SiEStringResource.TextInformation,
                     SiEStringResource.ErrorGetThumbnailPreview,
                     SiEStringResource.ErrorMarkerText);
             }
 
             // thumbnail successfully downloaded - convert to image
-            if (thumbResult.Status == GetThumbnailPreviewResultCode.Success)
+            if (thumbResult.Status == GetThumbnailPreviewResultCode.GetThumbnailPreviewSuccessful)
             {
                 using (MemoryStream strm = new MemoryStream(thumbResult.Thumbnail))
                 {
@@ -893,7 +893,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 }
             }
             // if not successful use flat filetype icon for preview
-            else if (thumbResult.Status == GetThumbnailPreviewResultCode.Exception)
+            else if (thumbResult.Status == GetThumbnailPreviewResultCode.unknownError)
             {
                 // if this was not possible flat file type icon is set as preview
                 bitmap = Domain.Helper.FileIconHelper.GetFileIcon(file);
@@ -937,7 +937,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         {
                             messageHandler.HandleException(ex,
                                 true,
-                                PortalMessageBoxType.OK,
+                                PortalMessageBoxType.eMBT_Ok,
                                 SiEStringResource.TextInformation,
                                 SiEStringResource.ErrorCleanTempFileAsync,
                                 SiEStringResource.ErrorMarkerText,
@@ -981,7 +981,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     {
                         messageHandler.HandleException(ex,
                             true,
-                            PortalMessageBoxType.OK,
+                            PortalMessageBoxType.eMBT_Ok,
                             SiEStringResource.TextInformation,
                             SiEStringResource.ErrorGetThumbnailPreview,
                             SiEStringResource.ErrorMarkerText);
@@ -992,7 +992,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 BitmapImage bitmap = null;
 
                 // thumbnail successfully downloaded - convert to image
-                if (thumbResult.Status == GetThumbnailPreviewResultCode.Success)
+                if (thumbResult.Status == GetThumbnailPreviewResultCode.GetThumbnailPreviewSuccessful)
                 {
                     using (MemoryStream strm = new MemoryStream(thumbResult.Thumbnail))
                     {
@@ -1006,7 +1006,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     file.Thumbnail = bitmap;
                 }
                 // if not successful use flat filetype icon for preview
-                else if (thumbResult.Status == GetThumbnailPreviewResultCode.Exception)
+                else if (thumbResult.Status == GetThumbnailPreviewResultCode.unknownError)
                 {
                     // if this was not possible flat file type icon is set as preview
                     bitmap = Domain.Helper.FileIconHelper.GetFileIcon(file);
@@ -1035,14 +1035,14 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 messageHandler.HandleException(ex,
                     true,
-                    PortalMessageBoxType.OK,
+                    PortalMessageBoxType.eMBT_Ok,
                     SiEStringResource.TextInformation,
                     SiEStringResource.GetCommunicationErrorMessage,
                     SiEStringResource.ErrorMarkerText);
             }
 
             // thumbnail successfully downloaded - convert to image
-            if (thumbResult.Status == GetThumbnailPreviewResultCode.Success)
+            if (thumbResult.Status == GetThumbnailPreviewResultCode.GetThumbnailPreviewSuccessful)
             {
                 using (MemoryStream strm = new MemoryStream(thumbResult.Thumbnail))
                 {
@@ -1079,7 +1079,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 {
                     messageHandler.HandleException(ex,
                         false,
-                        PortalMessageBoxType.OK,
+                        PortalMessageBoxType.eMBT_Ok,
                         SiEStringResource.TextInformation,
                         SiEStringResource.ErrorCleanTempFileAsync,
                         SiEStringResource.ErrorMarkerText,

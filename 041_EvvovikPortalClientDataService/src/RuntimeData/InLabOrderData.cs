@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.DataService.Helper;
 using Evvovik.PortalClient.DataService.Repository.Interface;
 using Evvovik.PortalClient.Domain;

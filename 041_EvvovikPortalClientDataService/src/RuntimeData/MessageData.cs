@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.DataService.Helper;
 using Evvovik.PortalClient.DataService.Repository.Interface;
-using Evvovik.PortalClient.DataService.Resources;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Model;
@@ -137,7 +136,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             
             // Only ChatAttachment files are accepted; other file types take a different upload
             // path.
-            if (file.FileType != FileType.ChatAttachment)
+            if (file.FileType != FileType.ChatFile)
             {
                 throw new ArgumentException("file is not an chat file");
             }
@@ -166,7 +165,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 // The state is set before the upload and not reset if it fails, so a failed file
                 // stays in Transferring.
-                file.CurrentFileState = FileState.Transferring;
+                file.CurrentFileState = FileState.Uploading;
 
                 try
                 {
@@ -181,10 +180,10 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
 
                 // Only a FileAdded result records the server id and size and adds the file to the
                 // order's additional files. Any other status leaves the order unchanged.
-                if (retVal.Status == AddFileResultCode.FileAdded)
+                if (retVal.Status == AddFileResultCode.AddFileSuccessful)
                 {
                     file.Uid = retVal.FileId;
-                    file.CurrentFileState = FileState.Transferring;
+                    file.CurrentFileState = FileState.Uploading;
                     file.FileSize = fileInfo.Length;
 
                     order.OrderUploadInfo.AddAdditionalFile(file);
@@ -203,7 +202,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         /// <param name="sortDirection">Sorting direction</param>
         /// <param name="whereFilter">Where filter (AND combined filter fields)</param>
         /// <returns>list with chats</returns>
-        virtual public async Task<GetChatOrdersResult> GetChatHistoryAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.Asc, List<WhereFilter> whereFilter = null)
+        virtual public async Task<GetChatOrdersResult> GetChatHistoryAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.ascending, List<WhereFilter> whereFilter = null)
         {
             if (runtimeData.SessionId.Equals(Guid.Empty))
             {
@@ -404,7 +403,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         /// <param name="sortDirection">Sorting direction</param>
         /// <param name="whereFilter">Where filter (AND combined filter fields)</param>
         /// <returns>List with client chats</returns>
-        virtual public async Task<GetChatOrdersResult> GetPurchaserChatsAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.Asc, List<WhereFilter> whereFilter = null)
+        virtual public async Task<GetChatOrdersResult> GetPurchaserChatsAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.ascending, List<WhereFilter> whereFilter = null)
         {
             if (runtimeData.SessionId.Equals(Guid.Empty))
             {
@@ -418,7 +417,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
 
             // The role is fixed to Client whatever the session's role, so this is
             // GetCompanyChatsAsync for clients only.
-            return await repository.GetCompanyChatsAsync(runtimeData.SessionId, baseAddress, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, UserRole.Client);
+            return await repository.GetCompanyChatsAsync(runtimeData.SessionId, baseAddress, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, UserRole.Purchaser);
         }
 
         /// <summary>
@@ -457,7 +456,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         /// <param name="sortDirection">Sorting direction</param>
         /// <param name="whereFilter">Where filter (AND combined filter fields)</param>
         /// <returns>List with messages</returns>
-        virtual public async Task<GetChatMessageListResult> GetNotificationListAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.Asc,
+        virtual public async Task<GetChatMessageListResult> GetNotificationListAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.ascending,
             List<WhereFilter> whereFilter = null)
         {
             if (runtimeData.SessionId.Equals(Guid.Empty))
@@ -511,7 +510,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         /// <param name="sortDirection">Sorting direction</param>
         /// <param name="whereFilter">Where filter (AND combined filter fields)</param>
         /// <returns>GetChatOrdersResult</returns>
-        virtual public async Task<GetChatOrdersResult> GetNewlyReceivedInLabChatsAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.Asc, List<WhereFilter> whereFilter = null)
+        virtual public async Task<GetChatOrdersResult> GetNewlyReceivedInLabChatsAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.ascending, List<WhereFilter> whereFilter = null)
         {
             if (runtimeData.SessionId.Equals(Guid.Empty))
             {
@@ -536,7 +535,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         /// <param name="sortDirection">Sorting direction</param>
         /// <param name="whereFilter">Where filter (AND combined filter fields)</param>
         /// <returns>GetChatOrdersResult</returns>
-        virtual public async Task<GetChatOrdersResult> GetCurrentUserChatsAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.Asc, List<WhereFilter> whereFilter = null)
+        virtual public async Task<GetChatOrdersResult> GetCurrentUserChatsAsync(bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.ascending, List<WhereFilter> whereFilter = null)
         {
             if (runtimeData.SessionId.Equals(Guid.Empty))
             {
@@ -562,7 +561,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         /// <param name="sortDirection">Sorting direction</param>
         /// <param name="whereFilter">Where filter (AND combined filter fields)</param>
         /// <returns>GetChatOrdersResult</returns>
-        virtual public async Task<GetChatOrdersResult> GetCompanyChatsAsync(UserRole userRole, bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.Asc, List<WhereFilter> whereFilter = null)
+        virtual public async Task<GetChatOrdersResult> GetCompanyChatsAsync(UserRole userRole, bool onlyTotalCount = false, int pageIndex = 0, int resultsPerPage = 30, string orderBy = "", SortDirection sortDirection = SortDirection.ascending, List<WhereFilter> whereFilter = null)
         {
             if (runtimeData.SessionId.Equals(Guid.Empty))
             {

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.DataService.Repository.Interface;
 using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Model;

@@ -2,8 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
-using Evvovik.PortalClient.DataService.RuntimeData.Interface;
+using Unity;
 using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
@@ -59,7 +58,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             // OperationCanceledException. Callers must check Status.
             if (ct.IsCancellationRequested)
             {
-                return new CreateOrderResult { Status = CreateOrderResultCode.CommunicationError };
+                return new CreateOrderResult { Status = CreateOrderResultCode.unknownError };
             }
 
             // An empty session id means no login. Checking it here stops a call that would carry
@@ -78,7 +77,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             // sends Continuous. ControlData, ComConfigurationInfo and CameraInfo must all be
             // non-null or this throws NullReferenceException.
             return await repository.CreateOrderAsync(
-                runtimeData.SessionId, runtimeData.ControlData.ComConfigurationInfo.CameraInfo.GuidedScanning ? ScanMode.Guided : ScanMode.Continuous, ct);
+                runtimeData.SessionId, runtimeData.ControlData.ComConfigurationInfo.CameraInfo.GuidedScanning ? ScanMode.GuidedScanning : ScanMode.FreeFlow, ct);
         }
 
         public virtual async Task<GetReceiverIconResult> GetReceiverIconAsync(Guid receiverId, bool useFlatIcon)
@@ -108,7 +107,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             // token still returns CommunicationError.
             if (ct.IsCancellationRequested)
             {
-                return new AddRestorationResult { Status = AddRestorationResultCode.CommunicationError };
+                return new AddRestorationResult { Status = AddRestorationResultCode.unknownError };
             }
 
             if (runtimeData.SessionId.Equals(Guid.Empty))
@@ -385,7 +384,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             // CommunicationError result instead of throwing.
             if (ct.IsCancellationRequested)
             {
-                return new GetFavoriteReceiversSelectListResult { Status = GetFavoriteLabsResultCode.CommunicationError };
+                return new GetFavoriteReceiversSelectListResult { Status = GetFavoriteLabsResultCode.unknownError };
             }
 
             if (runtimeData.SessionId.Equals(Guid.Empty))

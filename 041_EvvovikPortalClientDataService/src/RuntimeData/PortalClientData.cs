@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -8,7 +9,7 @@ using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Microsoft.Practices.Unity;
+using Unity;
 
 
 namespace Evvovik.PortalClient.DataService.RuntimeData
@@ -183,7 +184,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         /// <param name="whereFilter">Where Filter</param>
         /// <param name="searchString">String für Suche</param>
         /// <returns>GetFlatPortalClientOrderListResult</returns>
-        public virtual async Task<GetFlatPortalClientOrderListResult> GetFlatOrderListAsync(List<OrderState> filterStates, bool onlyTotalCount, int pageIndex, int resultsPerPage, string orderBy, SortDirection sortDirection, List<WhereFilter> whereFilter, string searchString)
+        public virtual async Task<GetFlatPortalClientOrderListResult> GetFlatOrderListAsync(List<OrderState> filterStates, bool onlyTotalCount, int pageIndex, int resultsPerPage, string orderBy, SortDirection sortDirection, List<WhereFilter> whereFilter, string searchString, CancellationToken ct = default)
         {
             if (runtimeData.SessionId.Equals(Guid.Empty))
             {
@@ -196,7 +197,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
 
             // The role filter comes from runtime data. This is the only difference from
             // GetFollowUpOrderListAsync, which always passes the dentist role.
-            return await repository.GetFlatOrderListAsync(runtimeData.SessionId, this.baseAddress, filterStates, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, searchString, runtimeData.UserRoleFilter, runtimeData.UserRole);
+            return await repository.GetFlatOrderListAsync(runtimeData.SessionId, this.baseAddress, filterStates, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, searchString, runtimeData.UserRoleFilter, runtimeData.UserRole, ct);
         }
 
         /// <summary>
@@ -224,7 +225,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
 
             // The filter role is always UserRole.Dentist here, whatever the user's own
             // UserRoleFilter is, while the user's actual role is still sent as the last argument.
-            return await repository.GetFlatOrderListAsync(runtimeData.SessionId, this.baseAddress, filterStates, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, searchString, UserRole.Dentist, runtimeData.UserRole);
+            return await repository.GetFlatOrderListAsync(runtimeData.SessionId, this.baseAddress, filterStates, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, searchString, UserRole.Purchaser, runtimeData.UserRole);
         }
 
         /// <summary>

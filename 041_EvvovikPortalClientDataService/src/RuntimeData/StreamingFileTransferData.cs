@@ -9,11 +9,12 @@ using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using File = Evvovik.PortalClient.Domain.Model.File;
+using Application = System.Windows.Application;
 
 namespace Evvovik.PortalClient.DataService.RuntimeData
 {
@@ -59,7 +60,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         // call resumes from its length.
                         if (file.CancellationTokenSource.IsCancellationRequested)
                         {
-                            file.CurrentFileState = FileState.Aborted;
+                            file.CurrentFileState = FileState.DownloadCanceled;
                             return;
                         }
 
@@ -112,7 +113,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 localFileName = file.LocalFileName;
             }
-            else if (file.FileType == FileType.ItkFile) // ITK files
+            else if (file.FileType == FileType.AdditionalFile) // ITK files
             {
                 // The session id prefix keeps ITK files with the same Uid from different sessions
                 // apart. For Uid 42 and FileName "a.stl", the name is "{SessionId}_42.stl".
@@ -120,7 +121,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     string.Format("{0}_{1}{2}", runtimeData.SessionId, file.Uid,
                         Path.GetExtension(file.FileName))); //Uids aren't unique, but Sessions only have one session
             }
-            else if (file.FileType == FileType.PrepFileOriginalFile || file.FileType == FileType.PrepFileModifiedFile) // PREP-Files
+            else if (file.FileType == FileType.AdditionalFile || file.FileType == FileType.AdditionalFile) // PREP-Files
             {
                 var tempDirectory = DirectoryHelper.GetPortalClientTempDirectory(runtimeData);
                 // The Uid prefix keeps two files with the same FileName apart in the shared temp
@@ -182,7 +183,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             // These are reset first so a reused file object does not show the previous run's
             // progress or state.
             file.TransferProgress = 0;
-            file.CurrentFileState = FileState.Startup;
+            file.CurrentFileState = FileState.PreparingDownload;
             file.LocalFileName = GetLocalFileName(file);
 
             long bytesLoaded = 0; // zero, go and download file from here
@@ -211,8 +212,8 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         if (Md5HashHelper.CompareChecksum(file.LocalFileName, file.Checksum))
                         {
                             // check if Bytes on local and remote match
-                            file.CurrentFileState = FileState.Downloaded;
-                            response.Status = DownloadFileResultCode.Ok;
+                            file.CurrentFileState = FileState.DownloadCompleted;
+                            response.Status = DownloadFileResultCode.DownloadFileSuccessful;
                         }
                         else
                         {
@@ -225,7 +226,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
 
                 // Only a file still in Startup is requested. Once a pass ends in Error or
                 // Downloaded, the remaining passes skip the request and only count out the tries.
-                if (file.CurrentFileState == FileState.Startup)
+                if (file.CurrentFileState == FileState.PreparingDownload)
                 {
                     response = new DownloadFileResult();
 
@@ -239,10 +240,10 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         }
                         catch (Exception ex)
                         {
-                            messageHandler.HandleException(ex, false, PortalMessageBoxType.Ok, SiEStringResource.Global_ErrorCaption,
+                            messageHandler.HandleException(ex, false, PortalMessageBoxType.eMBT_Ok, SiEStringResource.Global_ErrorCaption,
                                 SiEStringResource.Error_Global_Unknown, SiEStringResource.Error_DownloadFile_General,
-                                true, true, LogType.Debug, "", null, false, "");
-                            file.CurrentFileState = FileState.Error;
+                                true, true, LogType.Info, "", null, false, "");
+                            file.CurrentFileState = FileState.ErrorOccured;
                         }
                     }
                     else
@@ -253,23 +254,23 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         }
                         catch (Exception ex)
                         {
-                            messageHandler.HandleException(ex, true, PortalMessageBoxType.Ok, SiEStringResource.Global_ErrorCaption,
+                            messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_Ok, SiEStringResource.Global_ErrorCaption,
                                 SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_General,
-                                true, true, LogType.Debug, "", null, false, "");
-                            file.CurrentFileState = FileState.Error;
+                                true, true, LogType.Info, "", null, false, "");
+                            file.CurrentFileState = FileState.ErrorOccured;
                         }
                     }
 
                     // Any non-Ok answer discards the partial local file, so the next pass restarts
                     // from zero instead of appending to bytes that may not match.
-                    if (response.Status != DownloadFileResultCode.Ok)
+                    if (response.Status != DownloadFileResultCode.DownloadFileSuccessful)
                     {
                         bytesLoaded = 0;
                         file.TransferProgress = 0;
                         System.IO.File.Delete(file.LocalFileName);
                     }
 
-                    if (response.Status == DownloadFileResultCode.Ok)
+                    if (response.Status == DownloadFileResultCode.DownloadFileSuccessful)
                     {
                         // starting to download - create local file
                         // and ask until FileLength is reached
@@ -279,13 +280,13 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         }
                         catch (Exception ex)
                         {
-                            messageHandler.HandleException(ex, true, PortalMessageBoxType.Ok, SiEStringResource.Global_ErrorCaption,
+                            messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_Ok, SiEStringResource.Global_ErrorCaption,
                                 SiEStringResource.Error_Streaming_Read, SiEStringResource.Error_DownloadFile_General,
-                                true, true, LogType.Debug, "", null, false, "");
-                            file.CurrentFileState = FileState.Error;
+                                true, true, LogType.Info, "", null, false, "");
+                            file.CurrentFileState = FileState.ErrorOccured;
                         }
 
-                        if (file.CurrentFileState == FileState.Aborted)
+                        if (file.CurrentFileState == FileState.DownloadCanceled)
                         {
                             break;
                         }
@@ -293,99 +294,99 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         // check if Checksums match
                         if (Md5HashHelper.CompareChecksum(file.LocalFileName, response.Checksum))
                         {
-                            file.CurrentFileState = FileState.Downloaded;
+                            file.CurrentFileState = FileState.DownloadCompleted;
                             messageHandler.HandleResultSuccessful(SiEStringResource.Global_ProgressText_FileDownload, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                         }
                         else
                         {
-                            file.CurrentFileState = FileState.Error;
+                            file.CurrentFileState = FileState.ErrorOccured;
                         }
                     }
-                    else if (response.Status == DownloadFileResultCode.NullReference)
+                    else if (response.Status == DownloadFileResultCode.UnknownError)
                     {
                         // These four outcomes only log and keep Startup, so the loop asks again,
                         // up to three passes in total.
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_NullReference, false, false, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_NullReference, false, false, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                     }
-                    else if (response.Status == DownloadFileResultCode.FileNotFound)
+                    else if (response.Status == DownloadFileResultCode.InvalidFileId)
                     {
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_ExceptionOnStreaming, false, false, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_ExceptionOnStreaming, false, false, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                     }
-                    else if (response.Status == DownloadFileResultCode.BadResult)
+                    else if (response.Status == DownloadFileResultCode.DownloadFileFailed)
                     {
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_BadResourceID, false, false, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_BadResourceID, false, false, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                     }
-                    else if (response.Status == DownloadFileResultCode.ChecksumFailed)
+                    else if (response.Status == DownloadFileResultCode.DownloadFileFailed)
                     {
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.ChecksumFailed, false, false, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.ChecksumFailed, false, false, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                     }
-                    else if (response.Status == DownloadFileResultCode.LicenceMismatch)
+                    else if (response.Status == DownloadFileResultCode.InsufficientPermission)
                     {
                         // Licence, label, permission and session failures set Error and end the
                         // loop at once with a user-facing message, without retrying.
-                        file.CurrentFileState = FileState.Error;
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_Licence_MissingDownloadFile, true, true, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                        file.CurrentFileState = FileState.ErrorOccured;
+                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_Licence_MissingDownloadFile, true, true, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                         break;
                     }
-                    else if (response.Status == DownloadFileResultCode.LabelFileMissing)
+                    else if (response.Status == DownloadFileResultCode.InvalidFileId)
                     {
-                        file.CurrentFileState = FileState.Error;
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_LabelDownload, true, true, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                        file.CurrentFileState = FileState.ErrorOccured;
+                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_LabelDownload, true, true, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                         break;
                     }
                     else if (response.Status == DownloadFileResultCode.InsufficientPermission)
                     {
-                        file.CurrentFileState = FileState.Error;
+                        file.CurrentFileState = FileState.ErrorOccured;
                         await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.Global_ProgressText_FileDownload, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                         break;
                     }
                     else if (response.Status == DownloadFileResultCode.InvalidSession)
                     {
-                        file.CurrentFileState = FileState.Error;
+                        file.CurrentFileState = FileState.ErrorOccured;
                         await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.Global_ProgressText_FileDownload, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                         break;
                     }
                 }
 
-            } while (tryCount < 3 && file.CurrentFileState != FileState.Downloaded);
+            } while (tryCount < 3 && file.CurrentFileState != FileState.DownloadCompleted);
 
             // Check if the file could have been downloaded - if not SHOW AN ERROR because it's required for the session!
-            if (response.Status == DownloadFileResultCode.Ok && file.CurrentFileState == FileState.Error)
+            if (response.Status == DownloadFileResultCode.DownloadFileSuccessful && file.CurrentFileState == FileState.ErrorOccured)
             {
                 // The last response was Ok, but the stream or checksum step set Error. The user is
                 // told the transfer ended without a usable file.
-                await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFileList_TransferComplete, true, true, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFileList_TransferComplete, true, true, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
             }
-            else if (response.Status == DownloadFileResultCode.NullReference)
+            else if (response.Status == DownloadFileResultCode.UnknownError)
             {
                 // Statuses that kept the loop retrying get their user-facing message only here,
                 // once all passes are used. Earlier passes only logged them.
-                file.CurrentFileState = FileState.Error;
+                file.CurrentFileState = FileState.ErrorOccured;
 
                 // ITK files and other types get different texts for this case.
-                if (file.FileType == FileType.ItkFile)
+                if (file.FileType == FileType.AdditionalFile)
                 {
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_EmptyResourceId, true, true, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_EmptyResourceId, true, true, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                 }
                 else
                 {
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_EmptyDocumentId, true, true, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_EmptyDocumentId, true, true, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
                 }
             }
-            else if (response.Status == DownloadFileResultCode.ChecksumFailed)
+            else if (response.Status == DownloadFileResultCode.DownloadFileFailed)
             {
-                file.CurrentFileState = FileState.Error;
-                await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.ChecksumFailed, true, true, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                file.CurrentFileState = FileState.ErrorOccured;
+                await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.ChecksumFailed, true, true, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
             }
-            else if (response.Status == DownloadFileResultCode.FileNotFound)
+            else if (response.Status == DownloadFileResultCode.InvalidFileId)
             {
-                file.CurrentFileState = FileState.Error;
-                await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_ExceptionOnStreaming, true, true, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                file.CurrentFileState = FileState.ErrorOccured;
+                await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_ExceptionOnStreaming, true, true, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
             }
-            else if (response.Status == DownloadFileResultCode.BadResult)
+            else if (response.Status == DownloadFileResultCode.DownloadFileFailed)
             {
-                file.CurrentFileState = FileState.Error;
-                await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_BadResourceID, true, true, LogType.Debug, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
+                file.CurrentFileState = FileState.ErrorOccured;
+                await messageHandler.HandleResultFailedAsync(SiEStringResource.Global_ProgressText_FileDownload, SiEStringResource.Error_DownloadFile_BadResourceID, true, true, LogType.Info, false, false, this.getDownloadLogParameters(file, response, bytesLoaded, tryCount));
             }
         }
 
@@ -445,9 +446,9 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 }
                 catch (Exception ex)
                 {
-                    messageHandler.HandleException(ex, false, PortalMessageBoxType.Ok, SiEStringResource.Global_ErrorCaption,
+                    messageHandler.HandleException(ex, false, PortalMessageBoxType.eMBT_Ok, SiEStringResource.Global_ErrorCaption,
                         SiEStringResource.Error_Global_Unknown, SiEStringResource.Error_DownloadFile_General,
-                        true, true, LogType.Debug, "", null, false, "");
+                        true, true, LogType.Info, "", null, false, "");
                 }
             }
 

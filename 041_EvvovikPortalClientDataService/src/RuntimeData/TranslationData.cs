@@ -27,7 +27,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 return new GetTranslationListResult
                 {
-                    Status = GetTranslationListResultCode.Failed,
+                    Status = GetTranslationListResultCode.GetTranslationListFailed,
                 };
             }
 

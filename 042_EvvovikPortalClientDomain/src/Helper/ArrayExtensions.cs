@@ -33,5 +33,13 @@ namespace Evvovik.PortalClient.Domain.Helper
             }
             return string.Empty;
         }
+
+        /// <summary>
+        /// The same for lists and other sequences, which 041's repositories log this way.
+        /// </summary>
+        public static string ToSeparatedString<T>(this System.Collections.Generic.IEnumerable<T> sequence, string separator = ", ")
+        {
+            return sequence == null ? string.Empty : System.Linq.Enumerable.ToArray(sequence).ToSeparatedString(separator);
+        }
     }
 }

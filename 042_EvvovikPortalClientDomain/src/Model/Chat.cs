@@ -16,5 +16,6 @@ namespace Evvovik.PortalClient.Domain.Model
         public List<UserGuid> ChatPartners { get; set; } = new List<UserGuid>();
         public Order ConnectedOrder { get; set; }
         public bool UserHasSeenChat { get; set; }
+        public bool UserIsReceiverOfOrder { get; set; }
     }
 }

@@ -268,6 +268,10 @@ namespace Evvovik.PortalClient.Domain.Model {
         public System.Collections.Generic.List<LabProfileRestorationType> RestorationTypes { get; set; }
         public System.Collections.Generic.List<LabProfileShade> Shades { get; set; }
         public bool AnonymizePatientByDefault { get; set; }
+        // Members that 041's profiles map from the server's customer types.
+        public string InfiniDentUsername { get; set; }
+        public string InfiniDentPassword { get; set; }
+        public double Distance { get; set; }
 
         /// <summary>
         /// ChatUserList, Offerings and Services must be non-null here, because string.Join throws

@@ -25,6 +25,8 @@ namespace Evvovik.PortalClient.Domain.StateMachine
         ContractorOrderList = 23,
         ChatOverview = 20,
         Exit = 21,
-        None = 22
+        None = 22,
+        // named by the portal client's states managers (043)
+        WaitingForUserInput = 24,
     }
 }

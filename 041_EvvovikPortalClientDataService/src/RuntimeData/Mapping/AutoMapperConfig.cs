@@ -16,6 +16,8 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
         {
             IMapper mapper = new MapperConfiguration(cfg =>
             {
+                // Both profiles declare some enum pairs twice, identically; the later declaration applies.
+                cfg.Advanced.AllowAdditiveTypeMapCreation = true;
                 cfg.AddProfile<NovaProfile>();
                 cfg.AddProfile<SoapServiceInterfaceProfile>();
             }).CreateMapper();

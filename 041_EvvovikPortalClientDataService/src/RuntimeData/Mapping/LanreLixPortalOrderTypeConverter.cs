@@ -76,7 +76,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
 
                 ret.DentalCaseFile = AutoMapperWrapper.Mapper.Map<File>(sourceValue.m_infoFile);
 
-                ret.State = OrderState.Ok;
+                ret.State = OrderState.NotInCart;
 
                 // A null or malformed lab uid makes the Guid constructor throw; both cases become
                 // Guid.Empty.

@@ -4,7 +4,7 @@ using System.Linq;
 using AutoMapper;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Nova;
 using Evvovik.PortalClient.Domain.RuntimeData;
 using SiCommonPortalInterface;
@@ -27,7 +27,6 @@ using SiEPortalUserRole = SiCommonPortalInterface.SiEPortalUserRole;
 using SiSPortalComFileInfo = SiCommonPortalInterface.PortalOrder.LanreLixPortalOrder.SiSPortalComFileInfo;
 using SiSPortalComPatientInfo = SiCommonPortalInterface.PortalOrder.LanreLixPortalOrder.SiSPortalComPatientInfo;
 using SiSPortalComRestorationInfo = SiCommonPortalInterface.PortalOrder.LanreLixPortalOrder.SiSPortalComRestorationInfo;
-using SiSPortalLabDefinitionData = SiCommonPortalInterface.SiSPortalLabDefinitionData;
 using UserRole = Evvovik.PortalClient.Domain.Model.Enum.UserRole;
 
 namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
@@ -94,11 +93,12 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
             // Every mapped file is tagged as an order file; storage, transfer and state fields are
             // left for later stages to fill.
             CreateMap<SiSPortalComFileInfo, File>()
+                .ForMember(dest => dest.OnProgressChanged, opt => opt.Ignore())
                 //Missing fields in dto      
                 .ForMember(x => x.FileName, opt => opt.MapFrom(src => Path.GetFileName(src.m_sFileName)))
                 .ForMember(x => x.Uid, opt => opt.Ignore())
                 .ForMember(x => x.StorageFileNumber, opt => opt.Ignore())
-                .ForMember(x => x.FileType, opt => opt.UseValue(FileType.Order))
+                .ForMember(x => x.FileType, opt => opt.MapFrom(src => FileType.DentalCaseFile))
                 .ForMember(x => x.FilePath, opt => opt.Ignore())
                 .ForMember(x => x.StorageFileName, opt => opt.Ignore())
                 .ForMember(x => x.StorageFilePath, opt => opt.Ignore())

@@ -2,14 +2,16 @@ using System;
 using System.Linq;
 using AutoMapper;
 using Evvovik.DentalPortal.Server.Interface;
-using Evvovik.PortalClient.Domain.Infrastructure.Managers.Manager;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.Utils;
 using Interface = Evvovik.DentalPortal.Server.Interface;
 using Model = Evvovik.PortalClient.Domain.Model;
 using RestModels = Evvovik.DentalPortal.Server.WebService.SoapService.RestModels;
+using GetLabIconResultCode = Evvovik.DentalPortal.Server.Interface.GetLabIconResultCode;
+using GetUserDetailResultCode = Evvovik.DentalPortal.Server.Interface.GetUserDetailResultCode;
+using SaveOrderCommentResult = Evvovik.PortalClient.Domain.Model.Results.SaveOrderCommentResult;
+using UpdateAccountResultCode = Evvovik.DentalPortal.Server.Interface.UpdateAccountResultCode;
 
 
 namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
@@ -317,8 +319,9 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
                 .ForMember(dest => dest.RoleIndex, opt => opt.MapFrom(src => (int)src.RoleType));
 
             // The reverse direction is a plain map with no rule for RoleIndex. RoleType on the
-            // service object is therefore filled only by name matching, not from RoleIndex.
-            CreateMap<Role, wsRoleComplete>();
+            // service object is therefore not filled from RoleIndex; it is left unset.
+            CreateMap<Role, wsRoleComplete>()
+                .ForMember(dest => dest.RoleType, opt => opt.Ignore());
 
             CreateMap<wsCreateOrderResult, CreateOrderResult>()
                 .ReverseMap();
@@ -362,6 +365,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
             // on the client. Ignoring them keeps the map valid and stops server data from
             // resetting them.
             CreateMap<wsFile, File>()
+                .ForMember(dest => dest.OnProgressChanged, opt => opt.Ignore())
                 .ForMember(dest => dest.TransferProgress, opt => opt.Ignore())
                 .ForMember(dest => dest.Thumbnail, opt => opt.Ignore())
                 .ForMember(dest => dest.CurrentFileState, opt => opt.Ignore())
@@ -509,6 +513,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
             // comes from AssemblyType. Renaming any of these members on either side changes which
             // value lands where.
             CreateMap<wsAssemblyFile, AssemblyFile>()
+                .ForMember(dest => dest.OnProgressChanged, opt => opt.Ignore())
                 .ForMember(dest => dest.StorageFileNumber, opt => opt.MapFrom(src => Convert.ToInt64(src.StorageFileNumber)))
                 .ForMember(dest => dest.FileName, opt => opt.MapFrom(src => src.FilePath))
                 .ForMember(dest => dest.FileType, opt => opt.MapFrom(src => src.AssemblyType))
@@ -663,6 +668,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
                 .ReverseMap();
 
             CreateMap<RestModels.UserLoginResult, Model.Results.UserLoginResult>()
+                .ForMember(dest => dest.UserType, opt => opt.MapFrom(src => src.UserRole))
                 .ReverseMap();
 
             CreateMap<RestModels.CreateRedirectedOrderResult, Model.Results.CreateRedirectedOrderResult>()
@@ -718,7 +724,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
                 .ForMember(dest => dest.Website, opt => opt.MapFrom(src => src.Website))
                 .ForMember(dest => dest.AnalyticsEnabled, opt => opt.MapFrom(src => src.AnalyticsEnabled))
                 .ForMember(dest => dest.ExternalPartner, opt => opt.MapFrom(src => src.ExternalPartner))
-                .ForMember(dest => dest.CompanyImage, opt => opt.MapFrom(src => src.CompanyImage))
+                .ForMember(dest => dest.CompanyImage, opt => opt.Ignore())
                 .ForMember(dest => dest.Offerings, opt => opt.MapFrom(src => src.Offerings))
                 .ForMember(dest => dest.Services, opt => opt.MapFrom(src => src.Services))
                 .ForMember(dest => dest.MaterialClasses, opt => opt.MapFrom(src => src.MaterialClasses))
@@ -791,26 +797,27 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
             CreateMap<RestModels.Customer, Model.Company>()
                 .ForMember(dest => dest.ChatUserList, opt => opt.MapFrom(src => src.ChatUserList))
                 .ForMember(dest => dest.FavoriteReceivers, opt => opt.MapFrom(src => src.FavoriteLabs))
-                .ForMember(dest => dest.CompanyImage, opt => opt.MapFrom(src => src.CompanyImage))
+                .ForMember(dest => dest.CompanyImage, opt => opt.Ignore())
                 .ForMember(dest => dest.Offerings, opt => opt.MapFrom(src => src.Offerings))
                 .ForMember(dest => dest.Services, opt => opt.MapFrom(src => src.Services))
                 .ForMember(dest => dest.OrderCount, opt => opt.MapFrom(src => src.OrderCount))
                 .ForMember(dest => dest.Market, opt => opt.MapFrom(src => src.Market))
                 .ForMember(dest => dest.IsConnectionStatusValid, opt => opt.MapFrom(src => src.IsConnectionStatusValid))
-                .ForMember(dest => dest.State, opt => opt.MapFrom(src => src.State))
+                .ForMember(dest => dest.State, opt => opt.MapFrom(src => src.CustomerState))
                 .ForMember(dest => dest.Name, opt => opt.MapFrom(src => src.CompanyName));
 
             CreateMap<Model.Company, RestModels.Customer>()
+                .ForMember(dest => dest.FavoriteLabs, opt => opt.MapFrom(src => src.FavoriteReceivers))
                 .ForMember(dest => dest.CustomerState, opt => opt.MapFrom(src => src.State))
                 .ForMember(dest => dest.CompanyName, opt => opt.MapFrom(src => src.Name));
 
             CreateMap<RestModels.CustomerComplete, Model.Company>()
-                .ForMember(dest => dest.CompanyImage, opt => opt.MapFrom(src => src.CompanyImage))
+                .ForMember(dest => dest.CompanyImage, opt => opt.Ignore())
                 .ForMember(dest => dest.ChatUserList, opt => opt.MapFrom(src => src.ChatUserList))
                 .ForMember(dest => dest.OnlineState, opt => opt.MapFrom(src => src.OnlineState))
                 .ForMember(dest => dest.AnalyticsEnabled, opt => opt.MapFrom(src => src.AnalyticsEnabled))
                 .ForMember(dest => dest.IsConnectionStatusValid, opt => opt.MapFrom(src => src.IsConnectionStatusValid))
-                .ForMember(dest => dest.State, opt => opt.MapFrom(src => src.State))
+                .ForMember(dest => dest.State, opt => opt.MapFrom(src => src.CustomerState))
                 .ForMember(dest => dest.Name, opt => opt.MapFrom(src => src.CompanyName));
 
             CreateMap<Model.Company, RestModels.CustomerComplete>()
@@ -835,21 +842,23 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
             // LastSelectedFavoriteLabId still flows only through the explicit
             // LastSelectedFavoriteReceiverId rule.
             CreateMap<wsUserComplete, User>()
+                .ForMember(dest => dest.Market, opt => opt.Ignore())
+                .ForMember(dest => dest.LastSelectedReceivers, opt => opt.Ignore())
                 .ForMember(dest => dest.Company, opt => opt.MapFrom(src => src.Customer))
                 .ForMember(dest => dest.State, opt => opt.MapFrom(src => src.UserState))
                 .ForMember(dest => dest.LastSelectedFavoriteReceiverId, opt => opt.MapFrom(src => src.LastSelectedFavoriteLabId))
-                .ForSourceMember(src => src.LastSelectedMaterialClasses, opt => opt.Ignore())
-                .ForSourceMember(src => src.LastSelectedLabs, opt => opt.Ignore())
-                .ForSourceMember(src => src.SignatureCertificatePassword, opt => opt.Ignore())
-                .ForSourceMember(src => src.SignatureCertificateUid, opt => opt.Ignore())
-                .ForSourceMember(src => src.SignatureFileUid, opt => opt.Ignore())
-                .ForSourceMember(src => src.SignatureText, opt => opt.Ignore())
-                .ForSourceMember(src => src.UseSignature, opt => opt.Ignore())
-                .ForSourceMember(src => src.LastSelectedLabs, opt => opt.Ignore())
-                .ForSourceMember(src => src.LastSelectedFavoriteLabId, opt => opt.Ignore())
-                .ForSourceMember(src => src.LastSelectedLabs, opt => opt.Ignore())
-                .ForSourceMember(src => src.LastSelectedRestorationTypes, opt => opt.Ignore())
-                .ForSourceMember(src => src.LastSelectedShades, opt => opt.Ignore());
+                .ForSourceMember(src => src.LastSelectedMaterialClasses, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.LastSelectedLabs, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.SignatureCertificatePassword, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.SignatureCertificateUid, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.SignatureFileUid, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.SignatureText, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.UseSignature, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.LastSelectedLabs, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.LastSelectedFavoriteLabId, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.LastSelectedLabs, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.LastSelectedRestorationTypes, opt => opt.DoNotValidate())
+                .ForSourceMember(src => src.LastSelectedShades, opt => opt.DoNotValidate());
 
             // The service customer's Uid is ignored as a source member, so Company.Uid is not
             // filled from it by this map.
@@ -861,13 +870,13 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
                 .ForMember(dest => dest.FavoriteReceivers, opt => opt.MapFrom(src => src.FavoriteLabs))
                 .ForMember(dest => dest.Market, opt => opt.MapFrom(src => src.Market))
                 .ForMember(dest => dest.OrderCount, opt => opt.MapFrom(src => src.OrderCount))
-                .ForMember(dest => dest.CompanyImage, opt => opt.MapFrom(src => src.CompanyImage))
+                .ForMember(dest => dest.CompanyImage, opt => opt.Ignore())
                 .ForMember(dest => dest.Offerings, opt => opt.MapFrom(src => src.Offerings))
                 .ForMember(dest => dest.Services, opt => opt.MapFrom(src => src.Services))
                 .ForMember(dest => dest.MaterialClasses, opt => opt.MapFrom(src => src.MaterialClasses))
                 .ForMember(dest => dest.RestorationTypes, opt => opt.MapFrom(src => src.RestorationTypes))
                 .ForMember(dest => dest.Shades, opt => opt.MapFrom(src => src.Shades))
-                .ForSourceMember(src => src.Uid, opt => opt.Ignore());
+                .ForSourceMember(src => src.Uid, opt => opt.DoNotValidate());
 
             // The REST user maps its customer into Company and its language into LanguageCode. All
             // remaining members are matched by name.
@@ -880,6 +889,8 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
             // Signature and last-selection data are sent to the server only through these explicit
             // rules. A renamed member on either side silently stops being sent.
             CreateMap<Model.User, RestModels.User>()
+                .ForMember(dest => dest.Customer, opt => opt.MapFrom(src => src.Company))
+                .ForMember(dest => dest.Language, opt => opt.MapFrom(src => src.LanguageCode))
                 .ForMember(dest => dest.UseSignature, opt => opt.MapFrom(src => src.UseSignature))
                 .ForMember(dest => dest.SignatureText, opt => opt.MapFrom(src => src.SignatureText))
                 .ForMember(dest => dest.SignatureFileUid, opt => opt.MapFrom(src => src.SignatureFileUid))
@@ -970,7 +981,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
                 .ForMember(dest => dest.AnalyticsEnabled, opt => opt.MapFrom(src => src.AnalyticsEnabled))
                 .ForMember(dest => dest.Market, opt => opt.MapFrom(src => src.Market))
                 .ForMember(dest => dest.OrderCount, opt => opt.MapFrom(src => src.OrderCount))
-                .ForMember(dest => dest.CompanyImage, opt => opt.MapFrom(src => src.CompanyImage))
+                .ForMember(dest => dest.CompanyImage, opt => opt.Ignore())
                 .ForMember(dest => dest.Offerings, opt => opt.MapFrom(src => src.Offerings))
                 .ForMember(dest => dest.Services, opt => opt.MapFrom(src => src.Services))
                 .ForMember(dest => dest.AnonymizePatientByDefault, opt => opt.MapFrom(src => src.AlwaysAnonymize));

@@ -9,6 +9,8 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
     {
         None = 0,
         CaseClosed = 1,
-        CaseOpen = 2
+        CaseOpen = 2,
+        // named by the portal client's states managers (043)
+        READY_TO_PROCESS,
     }
 }

@@ -7,6 +7,10 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         ChatCaseInfo = 0,
         ChatCerecConnect = 1,
         ChatInLab = 2,
-        ChatDual = 3
+        ChatDual = 3,
+        // named by the portal client's states managers (043)
+        User,
+        Management,
+        Administration,
     }
 }

@@ -20,6 +20,8 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         Settings = 7,
         None = 8,
         Login = 9,
-        Members = 10
+        Members = 10,
+        // named by the portal client's states managers (043)
+        ChatInputDialog,
     }
 }

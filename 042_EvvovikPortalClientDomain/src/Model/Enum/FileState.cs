@@ -19,6 +19,10 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         DownloadCanceled = 6,
         FileSizeTooLarge = 7,
         ErrorOccured = 8,
-        PreparingDownload = 9
+        PreparingDownload = 9,
+        // named by the portal client's states managers (043)
+        PENDING,
+        Pending,
+        WAITING,
     }
 }

@@ -10,5 +10,12 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         Hide3DModelConfirm,
         Preview3DModelFailed,
         Hide3DModelFailed,
+        // named by the portal client's states managers (043)
+        Closed,
+        Initialized,
+        LoadFinished,
+        Loaded,
+        Loading,
+        LoadingStarted,
     }
 }

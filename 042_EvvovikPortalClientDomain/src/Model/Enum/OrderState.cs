@@ -14,5 +14,16 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         Accepted = 3,
         Declined = 4,
         Processing = 5,
+        // named by the portal client's states managers (043)
+        COMPLETE,
+        Canceled,
+        Delivered,
+        ERROR,
+        Finalizing,
+        INCOMPLETE,
+        InfoRequired,
+        None,
+        Processed,
+        ToBeApproved,
     }
 }

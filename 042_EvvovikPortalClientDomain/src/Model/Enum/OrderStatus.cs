@@ -10,5 +10,10 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         None,
         OrderIsBeingCreated,
         CreatingOrderEnded,
+        // named by the portal client's states managers (043)
+        CANCELLING,
+        Cancel,
+        Exit,
+        Invalid,
     }
 }

@@ -28,5 +28,9 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         CaseInfo = 6,
         LabProfile = 7,
         InLabOrder = 8,
+        // named by the portal client's states managers (043)
+        SirodentPortal,
+        inConsoleWork,
+        inModelProcess,
     }
 }

@@ -13,5 +13,11 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         InvalidSession = 4,
         InsufficientPermission = 5,
         GetFileFailed = 6,
+        // named by the portal client's states managers (043)
+        DiskFull,
+        DownloadFileNotAvailable,
+        FileSizeExceeded,
+        NotReady,
+        UnknownFile,
     }
 }

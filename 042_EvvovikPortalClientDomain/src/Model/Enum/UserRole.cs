@@ -16,5 +16,9 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         Purchaser = 1,
         Contractor = 2,
         PurchaserAndContractor = 3,
+        // named by the portal client's states managers (043)
+        Chatuser = 4,
+        Chatsupport = 8,
+        Chatadmin = 16,
     }
 }

@@ -18,6 +18,8 @@ namespace Evvovik.PortalClient.Domain.Model.Nova
         StartedSuccessfully,
         DataSelectionFailed,
         DataFromServer,
-        DataFromFileSystem
+        DataFromFileSystem,
+        // named by the portal client's states managers (043)
+        LabProfileChanged,
     };
 }

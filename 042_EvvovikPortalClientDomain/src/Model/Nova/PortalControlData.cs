@@ -37,5 +37,14 @@ namespace Evvovik.PortalClient.Domain.Model.Nova
         public string PasswordHash { get; set; }
 
         public bool RememberPassword { get; set; }
+
+        /// <summary>
+        /// The hub (039) builds the login from the host's credentials blob. The blob's format is not
+        /// in the code base and is not decoded here, so a host that sends one is refused.
+        /// </summary>
+        public static GuiLoginInfo FromCredentialsBlob(string credentialsBlob)
+        {
+            throw new System.NotSupportedException("The host's credentials blob format is not in the code base.");
+        }
     }
 }

@@ -16,5 +16,7 @@ namespace Evvovik.PortalClient.Domain.Model.Results
         public string Checksum { get; set; }
         public DownloadFileResultCode Status { get; set; }
         public bool OperationSuccessful { get; set; }
+        // The streamed file body of the server's wsDownloadFileResult, which 041 saves to disk.
+        public System.IO.Stream FileByteStream { get; set; }
     }
 }

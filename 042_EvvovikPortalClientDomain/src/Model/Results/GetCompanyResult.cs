@@ -14,5 +14,7 @@ namespace Evvovik.PortalClient.Domain.Model.Results
         public Company Company { get; set; }
 
         public Guid SessionId { get; set; }
+
+        public bool OperationSuccessful { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace Evvovik.PortalClient.Domain.Model.Results
     public class GetFavoriteReceiversSelectListResult
     {
         public GetFavoriteLabsResultCode Status { get; set; }
-        public List<Customer> ReceiverList { get; set; }
+        public List<Company> ReceiverList { get; set; }
         public Guid SessionId { get; set; }
         public bool LabLock { get; set; }
         public bool OperationSuccessful { get; set; }

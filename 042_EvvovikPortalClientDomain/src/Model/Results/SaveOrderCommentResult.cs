@@ -10,7 +10,7 @@ namespace Evvovik.PortalClient.Domain.Model.Results
     /// </summary>
     public class SaveOrderCommentResult
     {
-        public SaveOrderCommentResult Status { get; set; }
+        public SaveOrderCommentResultCode Status { get; set; }
         public Guid SessionId { get; set; }
         public bool OperationSuccessful { get; set; }
     }

@@ -15,6 +15,7 @@ namespace Evvovik.PortalClient.Domain.Model.Results
         public AssemblyFile PortalClientAssemblyFile { get; set; }
         public AssemblyFile PortalClientResourceFile { get; set; }
         public AssemblyFile PortalClientSysResourceFile { get; set; }
+        public bool NeedsMainAssemblyUpdate { get; set; }
         public bool UpdateIsCritical { get; set; }
         public int UpdateWaitingPeriod { get; set; }
         public bool OperationSuccessful { get; set; }

@@ -82,6 +82,12 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
         /// </summary>
         void CallSetDateTime(DateTimeMessage message, LanreLixPortalDateTimeData dateTimeData);
 
+        /// <summary>
+        /// Passes the lab profile (the favourite labs) that 043's LabProfileStatesManager built to
+        /// the host.
+        /// </summary>
+        void CallSendLabProfileData(LabProfileMessage message, LanreLixPortalLabProfileData labProfileData);
+
         void CallSetCommonContextData(CommonContextMessage commonContextMessage,
             LanreLixPortalCommonContextData commonContextData);
 

@@ -27,5 +27,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.RestModels
         public Order ConnectedOrder { get; set; }
 
         public bool UserHasSeenChat { get; set; }
+        // Mapped by 041's SoapServiceInterfaceProfile into the client's Chat.
+        public bool UserIsReceiverOfOrder { get; set; }
     }
 }

@@ -66,5 +66,15 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.RestModels
         /// Null when the customer has no external partner link.
         /// </summary>
         public WsExternalPartner ExternalPartner { get; set; }
+        // Members that 041's SoapServiceInterfaceProfile maps into the client's Company.
+        public System.Collections.Generic.List<User> ChatUserList { get; set; }
+        public System.Collections.Generic.List<Customer> FavoriteLabs { get; set; }
+        public bool IsConnectionStatusValid { get; set; }
+        public wsMarket Market { get; set; }
+        public System.Collections.Generic.List<wsOffering> Offerings { get; set; }
+        public int? OrderCount { get; set; }
+        public System.Collections.Generic.List<wsService> Services { get; set; }
+        // Distance from the searching customer, mapped into the client's Company.
+        public double Distance { get; set; }
     }
 }

@@ -78,5 +78,10 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.RestModels
 
         public List<wsLabProfileShade> Shades { get; set; }
         public WsExternalPartner ExternalPartner { get; set; }
+        // Members that 041's SoapServiceInterfaceProfile maps into the client's Company.
+        public bool AnalyticsEnabled { get; set; }
+        public System.Collections.Generic.List<User> ChatUserList { get; set; }
+        public bool IsConnectionStatusValid { get; set; }
+        public wsOnlineStates OnlineState { get; set; }
     }
 }

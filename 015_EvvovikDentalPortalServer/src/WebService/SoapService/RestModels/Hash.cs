@@ -9,5 +9,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.RestModels
         public User CreatingUser { get; set; }
         public string ActivationUrl { get; set; }
         public string LanguageCode { get; set; }
+        // Mapped by 041's SoapServiceInterfaceProfile into the client's Hash.
+        public System.Guid Uid { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.RestModels
     public class MessagingUser : UserComplete
     {
         public wsOnlineStates OnlineState { get; set; }
+        // Mapped by 041's profile into the client's MessagingUser.
+        public wsMarket Market { get; set; }
     }
 }

@@ -73,5 +73,10 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.RestModels
         public List<wsLabProfileRestorationType> LastSelectedRestorationTypes { get; set; }
 
         public List<wsLabProfileShade> LastSelectedShades { get; set; }
+        // Members that 041's SoapServiceInterfaceProfile maps into the client's User.
+        public Customer Customer { get; set; }
+        public string Language { get; set; }
+        public wsListrange Listrange { get; set; }
+        public string Timezone { get; set; }
     }
 }

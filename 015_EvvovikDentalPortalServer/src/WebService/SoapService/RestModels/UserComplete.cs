@@ -80,5 +80,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.RestModels
         public List<wsLabProfileRestorationType> LastSelectedRestorationTypes { get; set; }
 
         public List<wsLabProfileShade> LastSelectedShades { get; set; }
+        // Mapped by 041's profile into the client's User.
+        public wsMarket Market { get; set; }
     }
 }
