@@ -163,5 +163,15 @@ namespace Evvovik.PortalClient.NavigationService
         /// </summary>
         FLAT_SendToLab = 33,
 
+        // Icons that the list items of the order data screens name (additional files, additional
+        // information, contractors); GetGeometry looks each up by its name.
+        FILE_TEXT_O = 34,
+        EYE = 35,
+        FLOPPY_O = 36,
+        REMOVE = 37,
+        STOP = 38,
+        ExpandArrow = 39,
+        Archive = 40,
+        Error = 41,
     }
 }

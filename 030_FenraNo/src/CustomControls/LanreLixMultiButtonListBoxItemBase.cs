@@ -23,6 +23,7 @@ namespace FenraNo.CustomControls
         public static readonly DependencyProperty IsMainGeometryIconVisibleProperty = Register<bool>(nameof(IsMainGeometryIconVisible), false);
         public static readonly DependencyProperty IsMainImageIconVisibleProperty = Register<bool>(nameof(IsMainImageIconVisible), false);
         public static readonly DependencyProperty IsProgressBarVisibleProperty = Register<bool>(nameof(IsProgressBarVisible), false);
+        public static readonly DependencyProperty ProgressBarValueProperty = Register<int>(nameof(ProgressBarValue), 0);
         public static readonly DependencyProperty MainGeometryIconProperty = Register<Geometry>(nameof(MainGeometryIcon), null);
         public static readonly DependencyProperty MainImageIconProperty = Register<ImageSource>(nameof(MainImageIcon), null);
         public static readonly DependencyProperty SubsidiaryIcon1Property = Register<Geometry>(nameof(SubsidiaryIcon1), null);
@@ -55,6 +56,7 @@ namespace FenraNo.CustomControls
         public bool IsMainImageIconVisible { get => (bool)GetValue(IsMainImageIconVisibleProperty); set => SetValue(IsMainImageIconVisibleProperty, value); }
 
         public bool IsProgressBarVisible { get => (bool)GetValue(IsProgressBarVisibleProperty); set => SetValue(IsProgressBarVisibleProperty, value); }
+        public int ProgressBarValue { get => (int)GetValue(ProgressBarValueProperty); set => SetValue(ProgressBarValueProperty, value); }
 
         public Geometry MainGeometryIcon { get => (Geometry)GetValue(MainGeometryIconProperty); set => SetValue(MainGeometryIconProperty, value); }
 

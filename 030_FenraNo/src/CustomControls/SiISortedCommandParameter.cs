@@ -9,5 +9,6 @@ namespace FenraNo.CustomControls
     public interface SiISortedCommandParameter
     {
         ListSortDirection? SortDirection { get; set; }
+        string SortMemberPath { get; }
     }
 }

@@ -178,6 +178,41 @@ namespace Evvovik.PortalClient.DataService.Repository
             return result;
         }        
 
+        /// <summary>
+        /// Uploads the file to the InfiniDent service, as UploadFileAsync does to the portal, but
+        /// without the cancellation handling: any exception propagates.
+        /// </summary>
+        public async Task<UploadFileResult> UploadInfiniDentFileAsync(Guid sessionId, File file, Order order)
+        {
+            var client = unityContainer.Resolve<SiIStreamingFileTransferAsync>();
+            wsUploadFileResult wsResult;
+            using (var fileStream = getStreamWithProgressForFile(file, order, 0))
+            {
+                wsResult = await client.UploadInfiniDentFileAsync(getUploadFileRequest(sessionId, file, order.Uid, fileStream));
+            }
+
+            var result = AutoMapperWrapper.Mapper.Map<UploadFileResult>(wsResult);
+            file.CurrentFileState = result.Status == UploadFileResultCode.UploadFileSuccessful ? FileState.UploadCompleted : FileState.ErrorOccured;
+            var info = string.Format("file = {0} | orderId = {1} | result = {2} | ", file, order.Uid, result);
+            switch (result.Status)
+            {
+                case UploadFileResultCode.UploadFileSuccessful:
+                    messageHandler.HandleResultSuccessful(PortalClientResourceManager.SiEStringResource.StrSsUploadFileUpload, info);
+                    break;
+                case UploadFileResultCode.UploadFileFailed:
+                    await messageHandler.HandleResultFailedAsync(PortalClientResourceManager.SiEStringResource.StrSsUploadFileUpload, PortalClientResourceManager.SiEStringResource.StrSsUploadFileUploadFailed, true, true, LogType.Error, false, false, info);
+                    break;
+                case UploadFileResultCode.InsufficientPermission:
+                    await messageHandler.HandleResultInsufficientPermissionAsync(PortalClientResourceManager.SiEStringResource.StrSsUploadFileUpload, false, false, info);
+                    break;
+                case UploadFileResultCode.InvalidSession:
+                    await messageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.StrSsUploadFileUpload, false, info);
+                    break;
+            }
+
+            return result;
+        }
+
         public void CloseConnections()
         {
             // Counts down because closeConnection removes each client from this same list; a

@@ -170,6 +170,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         /// Gibt die Client-Typ zurück
         /// </summary>
         public PortalClientType ClientType { get; set; }
+        public WorkflowType WorkflowType { get; set; }
 
         /// <summary>
         /// Gibt die Client-ID zurück

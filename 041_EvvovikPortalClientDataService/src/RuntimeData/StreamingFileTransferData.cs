@@ -459,5 +459,41 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         {
             this.repository.CloseConnections();
         }
+    
+        /// <summary>
+        /// Uploads a file of the order to the InfiniDent service. Progress is reported with retry
+        /// count 0; the repository's result is not inspected.
+        /// </summary>
+        public async Task UploadInfiniDentFileAsync(Domain.Model.File file, Order order)
+        {
+            if (runtimeData.SessionId.Equals(Guid.Empty))
+            {
+                throw new SessionException("");
+            }
+
+            if (repository == null)
+            {
+                throw new RepositoryException("streamingfiletransfer");
+            }
+
+            if (file == null)
+            {
+                throw new ArgumentException("file is null");
+            }
+
+            if (order == null)
+            {
+                throw new ArgumentException("order is null");
+            }
+
+            if (!System.IO.File.Exists(file.LocalFileName))
+            {
+                throw new FileNotFoundException($"file {file.LocalFileName} not found");
+            }
+
+            file.TransferProgress = 0;
+            file.CurrentFileState = FileState.Pending;
+            await repository.UploadInfiniDentFileAsync(runtimeData.SessionId, file, order);
+        }
     }
 }

@@ -13,5 +13,9 @@ namespace Evvovik.PortalClient.Domain.Model
         public String InternalPartnerName { get; set; }
         public Guid ExternalUid { get; set; }
         public UserConnectionStatus UserConnectionStatus { get; set; }
+        /// <summary>Whether the partner takes the current order (044 asks the server for each order).</summary>
+        public bool ValidForOrder { get; set; }
+        /// <summary>Whether the user's workflows let them link an account with the partner.</summary>
+        public bool UserAllowedToLink { get; set; }
     }
 }

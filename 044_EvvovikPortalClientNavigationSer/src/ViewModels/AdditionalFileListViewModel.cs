@@ -66,14 +66,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     IsProgressBarVisible = true;
                     break;
                 }
-                case FileState.Ready:
+                case FileState.UploadCompleted:
                 {
                     IsSubsidiaryButton1Visible = showCommand != null && viewModel.EditorCurrentlyVisible;
                     IsProgressBarVisible = false;
                     SubsidiaryIcon2 = SiEFlatIcons.REMOVE.GetGeometry();
                     break;
                 }
-                case FileState.Cancelled:
+                case FileState.UploadCanceled:
                 {
                     IsProgressBarVisible = false;
                     break;

@@ -3,7 +3,6 @@ using Evvovik.PortalClient.NavigationService.Commands;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
-using Evvovik.PortalClient.NavigationService.Services;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
 using System;
 using System.Linq;
@@ -107,14 +106,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             if (File != null)
             {
                 //abort/error/load => lab can re-show
-                canShowAdditionalFile = File.CurrentFileState == FileState.Abort
-                                               || File.CurrentFileState == FileState.Error
-                                               || File.CurrentFileState == FileState.Downloaded;
+                canShowAdditionalFile = File.CurrentFileState == FileState.DownloadCanceled
+                                               || File.CurrentFileState == FileState.ErrorOccured
+                                               || File.CurrentFileState == FileState.DownloadCompleted;
 
 
                 // && binds tighter than ||: the lab right applies to labs and to admins filtering
                 // on lab. Every other user needs the dentist right.
-                if (runtimeData.UserRole == UserRole.Lab || runtimeData.UserRole == UserRole.Admin && runtimeData.UserRoleFilter == UserRole.Lab)
+                if (runtimeData.UserRole == UserRole.Contractor || runtimeData.UserRole == UserRole.PurchaserAndContractor && runtimeData.UserRoleFilter == UserRole.Contractor)
                 {
                     canShowAdditionalFile &= runtimeData.UserWorkflows.Contains("Lab_Order_AdditionalFiles_Download");
                 }
@@ -131,7 +130,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             if (this.File != null)
             {
                 //haven't already loaded additional files for the order, load them now
-                if (!currentOrder.AdditionalFiles.Where(additionalFile => additionalFile.CurrentFileState == FileState.Download).Any())
+                if (!currentOrder.AdditionalFiles.Where(additionalFile => additionalFile.CurrentFileState == FileState.Downloading).Any())
                 {
                     try
                     {
@@ -145,7 +144,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                         if (e.GetType() != typeof(TaskCanceledException))
                         {
                                 this.messageHandler.HandleException(e, true,
-                                    Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.OK, 
+                                    Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, 
                                     Domain.PortalClientResourceManager.SiEStringResource.WARNING, 
                                     Domain.PortalClientResourceManager.SiEStringResource.DOWNLOAD_ADD_FILES, 
                                     Domain.PortalClientResourceManager.SiEStringResource.DOWNLOAD_ADD_FILES_FAIL);
@@ -154,7 +153,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                     // Also reached after a failed download. The file opens only if its state ended
                     // as Downloaded.
-                    if (File.CurrentFileState == FileState.Downloaded)
+                    if (File.CurrentFileState == FileState.DownloadCompleted)
                     {
                         showFile(this.File);
                     }

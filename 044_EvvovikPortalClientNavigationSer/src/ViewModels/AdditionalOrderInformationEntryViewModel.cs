@@ -220,7 +220,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             this.Id = additionalInfo.Id;
             this.Type = additionalInfo.Type;
             this.PossibleValues = additionalInfo.PossibleValues;
-            this.IsExpanded = additionalInfo.Type == AdditionalOrderInformationType.MultilineText;
+            this.IsExpanded = additionalInfo.Type == AdditionalOrderInformationType.Text;
             this.CheckboxIsYesChecked = additionalInfo.SelectedValue != null && additionalInfo.SelectedValue.ToLower().Equals("yes");
             this.CheckboxIsNoChecked = additionalInfo.SelectedValue != null && additionalInfo.SelectedValue.ToLower().Equals("no");
             this.IsMandatory = additionalInfo.IsMandatory;
@@ -250,15 +250,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             switch (additionalInfo.Type)
             {
 
-                case AdditionalOrderInformationType.Checkbox:
-                case AdditionalOrderInformationType.Date:
+                case AdditionalOrderInformationType.YesNo:
+                case AdditionalOrderInformationType.DeliveryDate:
                     {
                         this.IsSubsidiaryButton1Visible = false;
                         this.IsSubsidiaryTextVisible = true;
                         break;
                     }
-                case AdditionalOrderInformationType.Selection:
-                case AdditionalOrderInformationType.ActiveSelection:
+                case AdditionalOrderInformationType.Dropdown:
                     {
                         // The expand arrow is not hit-test visible, so it is only a marker and the
                         // button takes no clicks.
@@ -276,7 +275,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                         }
                         break;
                     }
-                case AdditionalOrderInformationType.MultilineText:
+                case AdditionalOrderInformationType.Text:
                     {
                         this.IsSubsidiaryButton1Visible = false;
                         this.IsSubsidiaryTextVisible = true;
@@ -315,7 +314,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         {
             switch (type)
             {
-                case AdditionalOrderInformationType.Checkbox:
+                case AdditionalOrderInformationType.YesNo:
                     {
                         // With neither box checked, SubsidiaryText keeps its previous content.
                         if (this.CheckboxIsYesChecked)
@@ -330,17 +329,16 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                         }
                         break;
                     }
-                case AdditionalOrderInformationType.Selection:
-                case AdditionalOrderInformationType.MultilineText:
-                case AdditionalOrderInformationType.ActiveSelection:
-                case AdditionalOrderInformationType.Date:
+                case AdditionalOrderInformationType.Dropdown:
+                case AdditionalOrderInformationType.Text:
+                case AdditionalOrderInformationType.DeliveryDate:
                     {
                         this.SubsidiaryText = this.SelectedValue;
                       
                         break;
                     }
                 // Time entries leave SubsidiaryText unchanged.
-                case AdditionalOrderInformationType.Time:
+                case AdditionalOrderInformationType.DeliveryTime:
                 {
                     break;
                 }
@@ -355,7 +353,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // For dates, the bracketed "please select" text is stored as null instead. The
                 // assignment re-enters this callback with null, and the outer call then continues
                 // as well.
-                if (viewModel.Type == AdditionalOrderInformationType.Date && e.NewValue as string == "(" + PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.SETUP_PLEASE_SELECT) + ")")
+                if (viewModel.Type == AdditionalOrderInformationType.DeliveryDate && e.NewValue as string == "(" + PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.SETUP_PLEASE_SELECT) + ")")
                 {
                     viewModel.SelectedValue = null;
                 }
@@ -396,7 +394,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
 
                 // Always formats as a checkbox, whatever Type is.
-                viewModel.setSubsidiaryTextByType(AdditionalOrderInformationType.Checkbox);
+                viewModel.setSubsidiaryTextByType(AdditionalOrderInformationType.YesNo);
             }
         }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
@@ -50,7 +50,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
         private void generateSubmittedOrderListViewModel()
         {
-            var viewModel = new CerecConnectSubmittedOrderListViewModel(iw, iv, unityContainer, portalClientData, orderListHelper);
+            var viewModel = new CerecConnectSubmittedOrderListViewModel(runtimeData, messageHandler, unityContainer, portalClientData, orderListHelper);
             CurrentOrderListViewModel = viewModel;
             this.cerecConnectSubmittedViewModel = viewModel;
         }
@@ -75,7 +75,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// <param name="parameter"></param>
         protected override async Task logout(object parameter)
         {
-            await requestStateMachineActionAsync(StateMachineActionRequest.Logout);
+            await requestStateMachineActionAsync(StateMachineActionRequest.LogoutRequested);
         }
 
         protected override void setCreatedOrder(Order order)
@@ -109,16 +109,16 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             AcceptedOrdersIsChecked = false;
             DeclinedOrdersIsChecked = false;
             OrderedOrdersIsChecked = false;
-            HeaderText = orderListHelper.CreateHeaderText(new List<OrderState>() { OrderState.InCart }, iw.ClientType, false);
+            HeaderText = orderListHelper.CreateHeaderText(new List<OrderState>() { OrderState.InCart }, runtimeData.ClientType, false);
 
             // Cleared before the await so the old count is not shown while the cart loads.
             OrderCountWithListRangeText = string.Empty;
 
             // Undefined is included only for the count text. The cart load itself is filtered by
             // the search string alone.
-            List<OrderState> selectedOrderStates = new List<OrderState>() { OrderState.InCart, OrderState.Undefined };
+            List<OrderState> selectedOrderStates = new List<OrderState>() { OrderState.InCart, OrderState.NotInCart };
             var count = await ((ICartOrderListViewModel)cerecConnectCartOrderListViewModel).LoadCartOrderListAsync(SearchString);
-            OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(count, selectedOrderStates, iw.User?.GetListrange() ?? Listrange.NotDefined, PortalClientType.CerecConnect);
+            OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(count, selectedOrderStates, runtimeData.User?.GetListrange() ?? Listrange.all, PortalClientType.CerecConnectOrder);
 
 
             HideWaitingIndicator(true);
@@ -176,7 +176,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // checkboxes and the current list stay as they were.
             if (orderStates.Count > 0)
             {
-                HeaderText = orderListHelper.CreateHeaderText(orderStates, iw.ClientType, false);
+                HeaderText = orderListHelper.CreateHeaderText(orderStates, runtimeData.ClientType, false);
 
                 if (orderStates.Contains(OrderState.InCart))
                 {
@@ -229,7 +229,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                     var count = await cerecConnectSubmittedViewModel.LoadOrderListAsync(orderStates, SearchString);
                     OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(count, orderStates,
-                        iw.User?.GetListrange() ?? Listrange.NotDefined, PortalClientType.CerecConnect);
+                        runtimeData.User?.GetListrange() ?? Listrange.all, PortalClientType.CerecConnectOrder);
                 }
             }
 
@@ -277,26 +277,26 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // and skips HideWaitingIndicator.
                 try
                 {
-                    HeaderText = orderListHelper.CreateHeaderText(new List<OrderState>() { OrderState.InCart }, iw.ClientType, false);
+                    HeaderText = orderListHelper.CreateHeaderText(new List<OrderState>() { OrderState.InCart }, runtimeData.ClientType, false);
 
                     var count = await cerecConnectCartOrderListViewModel.UpdateOrderListAsync();
                     OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(count, new List<OrderState>() { OrderState.InCart },
-                        iw.User?.GetListrange() ?? Listrange.NotDefined, iw.ClientType);
+                        runtimeData.User?.GetListrange() ?? Listrange.all, runtimeData.ClientType);
                 }
                 catch (Exception ex)
                 {
-                    iv.HandleException(ex, true);
+                    messageHandler.HandleException(ex, true);
                 }
             }
             else
             {
                 List<OrderState> currentStates = GetCurrentFilterSettings();
 
-                HeaderText = orderListHelper.CreateHeaderText(currentStates, iw.ClientType, false);
+                HeaderText = orderListHelper.CreateHeaderText(currentStates, runtimeData.ClientType, false);
 
                 var count = await cerecConnectSubmittedViewModel.UpdateOrderListAsync(currentStates);
                 OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(count, currentStates,
-                    iw.User?.GetListrange() ?? Listrange.NotDefined, iw.ClientType);
+                    runtimeData.User?.GetListrange() ?? Listrange.all, runtimeData.ClientType);
             }
 
             HideWaitingIndicator(true);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
@@ -68,14 +68,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             try
             {
                 result = await portalClientData.GetFlatOrderListAsync(selectedStates, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn),
-                    CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.Desc : SortDirection.Asc, null,
+                    CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, null,
                     currentSearchString);
             }
             catch (System.Exception ex)
             {
-                messageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.ERROR, PortalClientResourceManager.SiEStringResource.SiELABEL_ERROR, PortalClientResourceManager.SiEStringResource.SiEMESSAGE_NAVIGATIONSERVICE_ERROROCCOUREDWHILELOADINGORDERLIST, PortalClientResourceManager.SiEStringResource.SiEMESSAGE_ERROROCCOUREDCONTACTUSANDORRETRYLOADINGORDERLIST);
+                messageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconError, PortalClientResourceManager.SiEStringResource.SiELABEL_ERROR, PortalClientResourceManager.SiEStringResource.SiEMESSAGE_NAVIGATIONSERVICE_ERROROCCOUREDWHILELOADINGORDERLIST, PortalClientResourceManager.SiEStringResource.SiEMESSAGE_ERROROCCOUREDCONTACTUSANDORRETRYLOADINGORDERLIST);
             }
-            if (result.Status == GetOrderListResultCode.OK)
+            if (result.Status == GetOrderListResultCode.GetOrderListSuccessful)
             {
                 totalOrdersCount = result.TotalCount;
                 retVal = result.TotalCount;

@@ -483,9 +483,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetUnreadMessagesCommand);
+                    messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetUnreadMessagesCommand);
                 }
-                if (resultCount.Status == GetUnreadMessagesResultCode.Ok)
+                if (resultCount.Status == GetUnreadMessagesResultCode.GetUnreadMessagesSuccessful)
                 {
                     ChatListInfo = string.Format("{0} ({1})", getResourceString(SiEStringResource.ChatListMessagesInfoText), resultCount.Count);
                 }
@@ -499,9 +499,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetUnreadMessagesCommand);
+                    messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetUnreadMessagesCommand);
                 }
-                if (resultCount.Status == GetChatsWithUnreadMessagesResultCode.Ok)
+                if (resultCount.Status == GetChatsWithUnreadMessagesResultCode.GetChatsWithUnreadMessagesSuccessful)
                 {
                     ChatListInfo = string.Format("{0} ({1})", getResourceString(SiEStringResource.ChatListMessagesInfoText), resultCount.Count);
                 }
@@ -535,7 +535,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     // The other company is the purchaser, unless the current user's company is the
                     // purchaser, in which case it is the contractor. The same rule is used in
                     // refreshOnlineState and setConversationPartnerAsync.
-                    if (currentChat.ConnectedOrder.Purchaser.Uid != iw.User.Company.Uid)
+                    if (currentChat.ConnectedOrder.Purchaser.Uid != runtimeData.User.Company.Uid)
                     {
                         CompanyOnlineState = await getCompanyOnlineStateAsync(currentChat.ConnectedOrder.Purchaser.Uid);
                     }
@@ -559,7 +559,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception exception)
             {
-                iv.HandleException(exception, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging,
+                messageHandler.HandleException(exception, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging,
                     SiEStringResource.ExceptionLoadingImageFile);
             }
         }
@@ -573,7 +573,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // The member list is rebuilt for each chat and always starts with the current user.
             // setMemberInfo counts that user as well.
             currentMembers.Clear();
-            currentMembers.Add(await getUserAsync(iw.User.Uid));
+            currentMembers.Add(await getUserAsync(runtimeData.User.Uid));
 
             doShowNotifications =
                 Convert.ToBoolean(
@@ -663,12 +663,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             {
                 var messageFile = new File
                 {
-                    FileType = FileType.Additional,
+                    FileType = FileType.AdditionalFile,
                     FileName = msg.ConnectedFile.FileName,
                     FileSize = msg.ConnectedFile.FileSize,
                     Checksum = msg.ConnectedFile.Checksum,
                     TransferProgress = 0,
-                    CurrentFileState = FileState.Uninitialized
+                    CurrentFileState = FileState.None
                 };
                 messageFile.Uid = msg.ConnectedFile.Uid;
                 messageFile.FilePath = msg.ConnectedFile.StorageFilePath;
@@ -676,7 +676,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 loadPreviewImageInBackground(additionalFile);
             }
 
-            ChatMessageEntryViewModel chatMessageEntryViewModel = new ChatMessageEntryViewModel(msg, iv, iw);
+            ChatMessageEntryViewModel chatMessageEntryViewModel = new ChatMessageEntryViewModel(msg, messageHandler, runtimeData);
             chatMessageEntryViewModel.Timestamp = msg.CreationDate;
             chatMessageEntryViewModel.IsOwnMessage = (msg.SenderUid == CurrentUser.Uid);
             chatMessageEntryViewModel.AddedFile = additionalFile;
@@ -702,7 +702,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 else
                 {
                     chatMessageEntryViewModel.AvatarImage = currentUserAvatar;
-                    chatMessageEntryViewModel.Nickname = iw.User.Nickname;
+                    chatMessageEntryViewModel.Nickname = runtimeData.User.Nickname;
                 }
             }
 
@@ -722,7 +722,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // midnight, so a day never gets a second separator.
             if (MessageCollection.All(m => m.Timestamp.Date != message.Timestamp.Date))
             {
-                MessageCollection.Add(new ChatMessageEntryViewModel(iv, iw)
+                MessageCollection.Add(new ChatMessageEntryViewModel(messageHandler, runtimeData)
                 {
                     Timestamp = message.Timestamp.Date,
                     IsDateSeparator = true
@@ -740,15 +740,15 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         private async Task<MessagingUser> getUserAsync(Guid userId)
         {
             // Returns null if loading fails. Only a result with status Ok is put into the shared
-            // iw.MessagingUsers cache, and only if the key isn't there yet.
+            // runtimeData.MessagingUsers cache, and only if the key isn't there yet.
             MessagingUser retVal = null;
 
             try
             {
                 // lookup in the cache
-                if (iw.MessagingUsers.ContainsKey(userId))
+                if (runtimeData.MessagingUsers.ContainsKey(userId))
                 {
-                    if (iw.MessagingUsers.TryGetValue(userId, out MessagingUser user))
+                    if (runtimeData.MessagingUsers.TryGetValue(userId, out MessagingUser user))
                     {   // User was found in cache use them
                         retVal = user;
                     }
@@ -768,19 +768,19 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetMessagingUserCommand);
+                        messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetMessagingUserCommand);
                     }
-                    if (result.Status == GetMessagingUserResultCode.Ok)
+                    if (result.Status == GetMessagingUserResultCode.GetMessagingUserSuccessful)
                     {
-                        if (!iw.MessagingUsers.ContainsKey(userId))
-                            iw.MessagingUsers.Add(userId, retVal);
+                        if (!runtimeData.MessagingUsers.ContainsKey(userId))
+                            runtimeData.MessagingUsers.Add(userId, retVal);
                     }
                 }
                 return retVal;
             }
             catch (Exception ex)
             {
-                iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetMessagingUserCommand);
+                messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetMessagingUserCommand);
                 return null;
             }
         }
@@ -799,8 +799,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
             if (currentChat != null)
             {
-                if (((currentChat.ConnectedOrder.Purchaser.Uid != iw.User.Company.Uid) && (userOrCompanyId == currentChat.ConnectedOrder.Purchaser.Uid)) ||
-                    ((currentChat.ConnectedOrder.Purchaser.Uid == iw.User.Company.Uid) && (userOrCompanyId == currentChat.ConnectedOrder.Contractor.Uid)))
+                if (((currentChat.ConnectedOrder.Purchaser.Uid != runtimeData.User.Company.Uid) && (userOrCompanyId == currentChat.ConnectedOrder.Purchaser.Uid)) ||
+                    ((currentChat.ConnectedOrder.Purchaser.Uid == runtimeData.User.Company.Uid) && (userOrCompanyId == currentChat.ConnectedOrder.Contractor.Uid)))
                 {
                     // refresh online state fore the other company
                     CompanyOnlineState = state;
@@ -838,7 +838,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     Dispatcher?.Invoke(() =>
                     {
-                        CurrentCulture = iw.EnvironmentData.Culture;
+                        CurrentCulture = runtimeData.EnvironmentData.Culture;
                         if (Order != null)
                         {
                             ByCreatingUser = string.Format(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ByCreatingUser), Order.CreatingUserFullName);
@@ -865,7 +865,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 if (LanreLixThemeSettings.CurrentControlStyle != EControlStyle.Metro)
                 {
                     // load not existing avatar (image is padded)
-                    retVal = PortalClientResourceManager.Instance.GetResourceImage(ImageResource.OutlineNoPhoto);
+                    retVal = PortalClientResourceManager.Instance.GetResourceImage(ImageResource.PortalChat_AvatarMale);
                 }
             }
             return retVal;
@@ -875,7 +875,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         {
             // Any failure or non-Ok status gives UnknownStateWithTimeout, so callers never have to
             // deal with an exception.
-            OnlineStates retVal = OnlineStates.UnknownStateWithTimeout;
+            OnlineStates retVal = OnlineStates.Unknown;
             GetOnlineStateResult result = new GetOnlineStateResult();
             try
             {
@@ -883,9 +883,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception ex)
             {
-                iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetCompanyOnlineStateCommand);
+                messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetCompanyOnlineStateCommand);
             }
-            if (result.Status == GetOnlineStateResultCode.Ok)
+            if (result.Status == GetOnlineStateResultCode.GetOnlineStateSuccessful)
             {
                 retVal = result.OnlineState;
             }
@@ -905,7 +905,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                 setMemberInfo();
 
-                if (currentChat.ConnectedOrder.Purchaser.Uid != iw.User.Company.Uid)
+                if (currentChat.ConnectedOrder.Purchaser.Uid != runtimeData.User.Company.Uid)
                 {
                     ConversationPartnerCompany = currentChat.ConnectedOrder.Purchaser.Name;
                     CompanyOnlineState = await getCompanyOnlineStateAsync(currentChat.ConnectedOrder.Purchaser.Uid);
@@ -920,7 +920,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 if (receivedMessages.Count == 0)
                 {
                     // if there are no messages yet -> the conversation partner has to be the other company
-                    if (currentChat.ConnectedOrder.Purchaser.Uid != iw.User.Company.Uid)
+                    if (currentChat.ConnectedOrder.Purchaser.Uid != runtimeData.User.Company.Uid)
                     {
                         ConversationPartner = currentChat.ConnectedOrder.Purchaser.Name;
                         conversationPartnerId = currentChat.ConnectedOrder.Purchaser.Uid;
@@ -935,7 +935,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                     AvatarImage = (LanreLixThemeSettings.CurrentControlStyle == EControlStyle.Metro) ? null
                         // Lade das Firmen-Bild
-                        : PortalClientResourceManager.Instance.GetResourceImage(ImageResource.OutlineNoCompanyLogo);
+                        : PortalClientResourceManager.Instance.GetResourceImage(ImageResource.PortalChat_AvatarCompany);
                     OnlineStates loadingState = await getCompanyOnlineStateAsync(conversationPartnerId);
                     setOnlineState(loadingState);
                 }
@@ -956,7 +956,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             if (!callbackConnectionOpened)
             {
                 // If callback-service is not available the onlinestate should be displayed the ame way as if the userstate is not available.
-                OnlineState = OnlineStates.UnknownStateWithTimeout;
+                OnlineState = OnlineStates.Unknown;
                 return;
             }
 
@@ -972,7 +972,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             bool isNotification, DateTime msgdate, string msgSender, string msgReceiver)
         {
             if (previewImage == null && hasImageAttached)
-                iv.LogWarn(String.Format("Error: Image is missing, Message: {0}", messageId));
+                messageHandler.LogWarn(String.Format("Error: Image is missing, Message: {0}", messageId));
 
             // Both checks ignore Guid.Empty, so an entry is only treated as existing if one of its
             // real ids is already in the collection.
@@ -981,12 +981,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // Any non-empty server id means the message counts as sent. Optimistic entries
                 // with an empty Id start as not sent.
                 bool isSended = messageId != Guid.Empty;
-                ChatMessageEntryViewModel chatMessageEntry = new ChatMessageEntryViewModel(iv, iw)
+                ChatMessageEntryViewModel chatMessageEntry = new ChatMessageEntryViewModel(messageHandler, runtimeData)
                 {
                     HasImageAttached = hasImageAttached,
                     IsOwnMessage = isOwnMessage,
                     MessageString = text,
-                    Nickname = iw.User.Nickname,
+                    Nickname = runtimeData.User.Nickname,
                     AvatarImage = currentUserAvatar,
                     AddedFile = previewImage,
                     IsNotification = isNotification,
@@ -1033,9 +1033,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception ex)
             {
-                iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetMessagingUserCommand);
+                messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetMessagingUserCommand);
             }
-            if (userResult.Status == GetMessagingUserResultCode.Ok)
+            if (userResult.Status == GetMessagingUserResultCode.GetMessagingUserSuccessful)
             {
                 lastConversationPartnerId = userResult.MessagingUser.Uid;
                 lastOnlineState = userResult.MessagingUser.OnlineState;
@@ -1072,10 +1072,10 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// </summary>
         protected virtual async Task setChatReadAsync(Chat chat, bool openChatFromList = false)
         {
-            currentVisibilityMode = openChatFromList ? VisibilityMode.Active : getCurrentVisibilityMode();
+            currentVisibilityMode = openChatFromList ? VisibilityMode.Visible : getCurrentVisibilityMode();
             if (GetVisibleView != null)
             {
-                if ((GetVisibleView() == ChatViews.Chat) && (currentVisibilityMode == VisibilityMode.Active))
+                if ((GetVisibleView() == ChatViews.Edit) && (currentVisibilityMode == VisibilityMode.Visible))
                 {
                     SetChatReadStateResult resultChat = new SetChatReadStateResult();
                     try
@@ -1092,9 +1092,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsSetUserHasSeenChatCommand);
+                        messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsSetUserHasSeenChatCommand);
                     }
-                    if (resultChat.Status == SetChatReadStateResultCode.Ok)
+                    if (resultChat.Status == SetChatReadStateResultCode.SetChatReadStateSuccessful)
                     {
                         if (LanreLixThemeSettings.CurrentControlStyle == EControlStyle.Metro)
                         {
@@ -1103,7 +1103,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     }
                     else
                     {
-                        iv.LogWarn(String.Format("SetUserHasSeen fehlgeschlagen für Chat mit ID {0} und Status {1}", chat.Uid, resultChat.Status.ToString()));
+                        messageHandler.LogWarn(String.Format("SetUserHasSeen fehlgeschlagen für Chat mit ID {0} und Status {1}", chat.Uid, resultChat.Status.ToString()));
                     }
 
                 }
@@ -1130,30 +1130,30 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch (TimeZoneNotFoundException tzexp)
                 {
-                    iv.LogErrorFormat("The time zone identifier specified by id was not found - ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), tzexp);
+                    messageHandler.LogErrorFormat("The time zone identifier specified by id was not found - ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), tzexp);
                     destZoneInfo = TimeZoneInfo.CreateCustomTimeZone("FallBack UTC", new TimeSpan(0, 0, 0, 0, 0), "Fallback UTC", "Fallback UTC");
                 }
                 catch (ArgumentNullException argNullExp)
                 {
-                    iv.LogErrorFormat("The time zone id or sourceTimeZone parameter is nothing. ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), argNullExp);
+                    messageHandler.LogErrorFormat("The time zone id or sourceTimeZone parameter is nothing. ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), argNullExp);
                     destZoneInfo = TimeZoneInfo.CreateCustomTimeZone("FallBack UTC", new TimeSpan(0, 0, 0, 0, 0), "Fallback UTC", "Fallback UTC");
                 }
                 catch (InvalidTimeZoneException invalidTzExp)
                 {
-                    iv.LogErrorFormat("The time zone identifier was found, but the registry data is corrupted. ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), invalidTzExp);
+                    messageHandler.LogErrorFormat("The time zone identifier was found, but the registry data is corrupted. ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), invalidTzExp);
                     destZoneInfo = TimeZoneInfo.CreateCustomTimeZone("FallBack UTC", new TimeSpan(0, 0, 0, 0, 0), "Fallback UTC", "Fallback UTC");
                 }
 
                 retVal = TimeZoneInfo.ConvertTimeFromUtc(input, destZoneInfo);
-                iv.LogDebug("ConvertUtcToTimezoneDateTime: inputDateTime: " + input.ToString() + " timezoneId: " + destinationTimezoneId + " outputDateTime: " + retVal.ToString());
+                messageHandler.LogDebug("ConvertUtcToTimezoneDateTime: inputDateTime: " + input.ToString() + " timezoneId: " + destinationTimezoneId + " outputDateTime: " + retVal.ToString());
             }
             catch (OutOfMemoryException outOfMemExp)
             {
-                iv.LogErrorFormat("The system does not have enough memory to hold information about the time zone. ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), outOfMemExp);
+                messageHandler.LogErrorFormat("The system does not have enough memory to hold information about the time zone. ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), outOfMemExp);
             }
             catch (Exception genExp)
             {
-                iv.LogErrorFormat("ConvertUtcToTimeZoneDateTime throws Exception. ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), genExp);
+                messageHandler.LogErrorFormat("ConvertUtcToTimeZoneDateTime throws Exception. ID: {0}, inputDateTime: {1}", LogHelper.Args(destinationTimezoneId, inputDateTime), genExp);
             }
             return retVal;
         }
@@ -1164,7 +1164,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // thumbnail is made and the file is shown.
             file.FilePath = file.LocalFileName;
             file.CurrentFileState = FileState.Uploading;
-            file.FileType = FileType.Additional;
+            file.FileType = FileType.AdditionalFile;
 
             // Create thumbnail synchronously
             fileTransferData.GetFileThumbnail(file, thumbnailWidth, thumbnailHeight);
@@ -1173,7 +1173,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // The optimistic entry is added with Guid.Empty as its Id and a fresh client id before
             // the upload starts. IsSendedSuccessful therefore starts false, until
             // SendMessageSuccess finds the entry by the client id.
-            await addMessageToView(Guid.Empty, clientIdentificationGuid, InputText, true, true, file, false, convertUtcToTimezoneDateTime(DateTime.UtcNow, iw.User.Timezone), String.Empty, String.Empty);
+            await addMessageToView(Guid.Empty, clientIdentificationGuid, InputText, true, true, file, false, convertUtcToTimezoneDateTime(DateTime.UtcNow, runtimeData.User.Timezone), String.Empty, String.Empty);
             // InputText is copied and cleared before the await, so typing during the upload
             // doesn't change the caption that is sent.
             String text = InputText;
@@ -1206,7 +1206,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             File file = parameter as File;
             if (file != null)
             {
-                retVal = file.CurrentFileState != FileState.Syncing;
+                retVal = file.CurrentFileState != FileState.Downloading;
             }
             return retVal;
         }
@@ -1222,7 +1222,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     foreach (ChatMessageEntryViewModel chatMessageEntry in MessageCollection)
                     {
-                        if (chatMessageEntry.AddedFile != null && chatMessageEntry.HasImageAttached && chatMessageEntry.AddedFile.CurrentFileState == FileState.Syncing)
+                        if (chatMessageEntry.AddedFile != null && chatMessageEntry.HasImageAttached && chatMessageEntry.AddedFile.CurrentFileState == FileState.Downloading)
                         {
                             chatMessageEntry.AddedFile.CancellationTokenSource.Cancel();
                         }
@@ -1311,7 +1311,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             catch
             {
                 // skype could not be opened
-                iv.LogWarn(String.Format("Skype öffnen fehlgeschlagen für SkypeName {0}", partnerSkypeName));
+                messageHandler.LogWarn(String.Format("Skype öffnen fehlgeschlagen für SkypeName {0}", partnerSkypeName));
             }
         }
 
@@ -1342,7 +1342,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     foreach (ChatMessageEntryViewModel chatMessageEntry in MessageCollection)
                     {
-                        if (chatMessageEntry.AddedFile != null && chatMessageEntry.HasImageAttached && chatMessageEntry.AddedFile.CurrentFileState == FileState.Syncing)
+                        if (chatMessageEntry.AddedFile != null && chatMessageEntry.HasImageAttached && chatMessageEntry.AddedFile.CurrentFileState == FileState.Downloading)
                         {
                             isOtherFileLoading = true;
                             break;
@@ -1356,20 +1356,20 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     {
                         // The state is set to Syncing before the download, so a parallel show or
                         // save sees it. A cancel (TaskCanceledException) is left silent.
-                        file.CurrentFileState = FileState.Syncing;
+                        file.CurrentFileState = FileState.Downloading;
                         await streamingFileTransferData.DownloadFileAsync(file);
                     }
                     catch (Exception exp)
                     {
                         if (exp.GetType() != typeof(TaskCanceledException))
                         {
-                            iv.HandleException(exp, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.ErrorShowingImage);
+                            messageHandler.HandleException(exp, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.ErrorShowingImage);
                         }
                     }
 
                     // The file is only shown if the download left it Available. Failed or
                     // cancelled downloads show nothing.
-                    if (file.CurrentFileState == FileState.Available)
+                    if (file.CurrentFileState == FileState.DownloadCompleted)
                     {
                         showFile(file);
                     }
@@ -1398,7 +1398,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     foreach (ChatMessageEntryViewModel chatMessageEntry in MessageCollection)
                     {
-                        if (chatMessageEntry.AddedFile != null && chatMessageEntry.HasImageAttached && chatMessageEntry.AddedFile.CurrentFileState == FileState.Syncing)
+                        if (chatMessageEntry.AddedFile != null && chatMessageEntry.HasImageAttached && chatMessageEntry.AddedFile.CurrentFileState == FileState.Downloading)
                         {
                             isOtherFileLoading = true;
                             break;
@@ -1410,18 +1410,18 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     try
                     {
-                        file.CurrentFileState = FileState.Syncing;
+                        file.CurrentFileState = FileState.Downloading;
                         await streamingFileTransferData.DownloadFileAsync(file);
                     }
                     catch (Exception exp)
                     {
                         if (exp.GetType() != typeof(TaskCanceledException))
                         {
-                            iv.HandleException(exp, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.ErrorShowingImage);
+                            messageHandler.HandleException(exp, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.ErrorShowingImage);
                         }
                     }
 
-                    if (file.CurrentFileState == FileState.Available)
+                    if (file.CurrentFileState == FileState.DownloadCompleted)
                     {
                         saveFile(file);
                     }
@@ -1444,22 +1444,22 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetOrderCommand);
+                    messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetOrderCommand);
                 }
-                if (result.Status == GetOrderResultCode.Ok && result.Order != null)
+                if (result.Status == GetOrderResultCode.GetOrderSuccessful && result.Order != null)
                 {
                     if (currentChat != null)
                     {
                         currentChat.ConnectedOrder = result.Order;
                     }
-                    await requestStateMachineActionAsync(StateMachineActionRequest.ShowExistingOrder, result.Order);
+                    await requestStateMachineActionAsync(StateMachineActionRequest.OpenOrderInClient, result.Order);
                 }
             }
             else
             {
-                iv.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ViewStateChanging), PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ProblemGettingOrder),
-                    PortalMessageBoxType.Warning);
-                iv.LogWarn("Problem occured with event for opening order from chat");
+                messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ViewStateChanging), PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ProblemGettingOrder),
+                    PortalMessageBoxType.eMBT_IconWarning);
+                messageHandler.LogWarn("Problem occured with event for opening order from chat");
             }
         }
 
@@ -1498,7 +1498,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// </summary>
         public async Task DeleteChatAsync(object chat)
         {
-            if (iv.ShowYesNoMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ViewStateChanging),
+            if (messageHandler.ShowYesNoMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ViewStateChanging),
                 PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.DeleteChatQuestionText)))
             {
                 SetChatHistoryResult result = new SetChatHistoryResult();
@@ -1508,9 +1508,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsSetChatHistoryCommand);
+                    messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsSetChatHistoryCommand);
                 }
-                if (result.Status == SetChatHistoryResultCode.Ok)
+                if (result.Status == SetChatHistoryResultCode.SetChatHistorySuccessful)
                 {
                     if (ShowChatOverview != null)
                     {
@@ -1542,7 +1542,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     chatWithFirstMessageOfUser = true;
                     foreach (ChatMessage msg in currentChat.Messages)
                     {
-                        if (msg.SenderUid == iw.User.Uid)
+                        if (msg.SenderUid == runtimeData.User.Uid)
                         {
                             chatWithFirstMessageOfUser = false;
                         }
@@ -1552,7 +1552,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     // A Timeout result is shown as a sent message, the same as Ok. When the
                     // delivery is confirmed later, SendMessageSuccess matches it by Id or
                     // ClientIdentificationId.
-                    if (result.Status == SendMessageResultCode.Ok || result.Status == SendMessageResultCode.Timeout)
+                    if (result.Status == SendMessageResultCode.SendMessageSuccessful || result.Status == SendMessageResultCode.ConnectionClosed)
                     {
                         // The text is read from InputText again and only cleared afterwards.
                         // Clearing it before this call would put an empty message into the view.
@@ -1564,13 +1564,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                         // A failed send is shown as a notification with empty Id and
                         // ClientIdentificationId. Both duplicate checks skip Guid.Empty, so every
                         // failure adds its own entry.
-                        await addMessageToView(Guid.Empty, Guid.Empty, PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.SendMessageFailed), false, false, null, true, convertUtcToTimezoneDateTime(DateTime.UtcNow, iw.User.Timezone), String.Empty, String.Empty);
+                        await addMessageToView(Guid.Empty, Guid.Empty, PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.SendMessageFailed), false, false, null, true, convertUtcToTimezoneDateTime(DateTime.UtcNow, runtimeData.User.Timezone), String.Empty, String.Empty);
                     }
                 }
             }
             catch (Exception ex)
             {
-                iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsSendMessageCommand);
+                messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsSendMessageCommand);
             }
 
             messageSendingInProgress = false;
@@ -1624,7 +1624,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                             chatMessageEntry.AddedFile.TransferProgress = 100;
                             // After a successful upload the file goes back to Uninitialized with
                             // 100 percent progress, the same state as files of loaded messages.
-                            chatMessageEntry.AddedFile.CurrentFileState = FileState.Uninitialized;
+                            chatMessageEntry.AddedFile.CurrentFileState = FileState.None;
                         }
                         chatMessageEntry.IsSendedSuccessful = true;
                     }
@@ -1647,7 +1647,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             CancelFileDownloads();
             partnerSkypeName = String.Empty;
             AvatarImage = null;
-            currentUserAvatar = await getAvatarImageAsync(iw.User.Uid);
+            currentUserAvatar = await getAvatarImageAsync(runtimeData.User.Uid);
             lock (messageCollectionLockObject)
             {
                 MessageCollection.Clear();
@@ -1666,10 +1666,10 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    iv.HandleException(ex, true, PortalMessageBoxType.Warning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetChatByOrderCommand);
+                    messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.ViewStateChanging, SiEStringResource.WsGetChatByOrderCommand);
                 }
 
-                if (result.Status == GetChatResultCode.Ok)
+                if (result.Status == GetChatResultCode.InitiateChatSuccessful)
                 {
                     ChatHasSubscribers = true;
 
@@ -1690,7 +1690,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                     await setChatReadAsync(result.Chat, true);
                 }
-                else if (result.Status == GetChatResultCode.DoesNotExist)
+                else if (result.Status == GetChatResultCode.NoChatFound)
                 {
                     // For a chat that doesn't exist yet the order is taken from result.Chat, so
                     // the service has to send one. A notice is shown, and ChatHasSubscribers stays
@@ -1809,7 +1809,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         public async Task VisibilityChangedAsync(VisibilityMode newVisibilityMode)
         {
             currentVisibilityMode = newVisibilityMode;
-            if (currentVisibilityMode == VisibilityMode.Active)
+            if (currentVisibilityMode == VisibilityMode.Visible)
             {
                 if (currentChat != null)
                 {
@@ -1826,7 +1826,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         public async Task SendScreenshotAsync(object parameter)
         {
             // Nothing is sent if SaveScreenshot returns false.
-            string tempPortalUserDirectory = DirectoryHelper.GetPortalClientTempDirectory(iw);
+            string tempPortalUserDirectory = DirectoryHelper.GetPortalClientTempDirectory(runtimeData);
             string screenshotFileName = String.Format("Screenshot_{0}.png", DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
             string screenshotFile = Path.Combine(tempPortalUserDirectory, screenshotFileName);
             if (screenshotHelper.SaveScreenshot(screenshotFile))

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using FenraNo.CustomControls;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
@@ -81,7 +81,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             this.SetValue(ChatModeProperty, value);
             // ShowLabView follows the mode only when it is set through this property. A direct
             // SetValue on ChatModeProperty, for example from a binding, skips this line.
-            ShowLabView = value == ChatModes.LabView || value == ChatModes.Both;
+            ShowLabView = value == ChatModes.ChatInLab || value == ChatModes.ChatDual;
          }
       }
 
@@ -309,13 +309,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                   {
                      // The true flag with skip 0 and take int.MaxValue is the count request. No
                      // search filter is passed here, so the total covers all chats for the mode.
-                     result = await messageData.GetChatHistoryAsync(true, 0, int.MaxValue, getSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.Descending : SortDirection.Ascending);
+                     result = await messageData.GetChatHistoryAsync(true, 0, int.MaxValue, getSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending);
                   }
                   catch (Exception countException)
                   {
-                     iv.HandleException(countException);
+                     messageHandler.HandleException(countException);
                   }
-                  if (result.Status == GetChatOrdersResultCode.SUCCESSFUL)
+                  if (result.Status == GetChatOrdersResultCode.GetChatOrdersSuccessful)
                   {
                      totalOrdersCount = result.TotalCount;
                   }
@@ -351,21 +351,21 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                   GetChatOrdersResult result1 = new GetChatOrdersResult();
                   try
                   {
-                     result1 = await messageData.GetChatHistoryAsync(false, skip, take, getSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.Descending : SortDirection.Ascending, filter);
+                     result1 = await messageData.GetChatHistoryAsync(false, skip, take, getSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, filter);
                   }
                   catch (Exception chunkException)
                   {
-                     iv.HandleException(chunkException);
+                     messageHandler.HandleException(chunkException);
                   }
-                  if (result1.Status == GetChatOrdersResultCode.SUCCESSFUL)
+                  if (result1.Status == GetChatOrdersResultCode.GetChatOrdersSuccessful)
                   {
                      foreach (var chat in result1.Chats)
                      {
                         // This is set before InitWithChat so the new view model sees whether the
                         // user's company is the order's contractor. It is false when any link in
                         // the chain is null but the other side is not.
-                        chat.UserIsReceiverOfOrder = chat.ConnectedOrder?.Contractor?.Uid == iw.User?.Company?.Uid;
-                        var chatVM = new ChatViewModel(iw, iv);
+                        chat.UserIsReceiverOfOrder = chat.ConnectedOrder?.Contractor?.Uid == runtimeData.User?.Company?.Uid;
+                        var chatVM = new ChatViewModel(runtimeData, messageHandler);
                         chatVM.InitWithChat(chat, currentUserUid);
                         Chats.Add(chatVM);
                      }
@@ -386,7 +386,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception ex)
             {
-               iv.HandleException(ex);
+               messageHandler.HandleException(ex);
             }
 
             // The overview's toggle buttons are re-enabled whether or not loading succeeded,
@@ -401,7 +401,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
          }
          catch (Exception ex)
          {
-            iv.HandleException(ex);
+            messageHandler.HandleException(ex);
          }
       }
       #region Private Methods
@@ -443,10 +443,10 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             case ChatColumn.OrderNumber:
                retVal = $"{nameof(Chat.ConnectedOrder)}.{nameof(Order.OrderNumber)}";
                break;
-            case ChatColumn.Contractor:
+            case ChatColumn.Lab:
                retVal = $"{nameof(Chat.ConnectedOrder)}.{nameof(Order.Contractor)}.{nameof(Company.Name)}";
                break;
-            case ChatColumn.OrdererName:
+            case ChatColumn.Dentist:
                retVal = $"{nameof(Chat.ConnectedOrder)}.{nameof(Order.Purchaser)}.{nameof(Company.Name)}";
                break;
             default:

@@ -10,7 +10,7 @@ using System.Windows.Input;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Results;
 using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
@@ -205,7 +205,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				// falls back to descending.
 				if (!Enum.TryParse(sortDirection, true, out SortDirection direction))
 				{
-					direction = SortDirection.Descending;
+					direction = SortDirection.descending;
 				}
 
 				// The total is fetched once by the count-only call and then cached while nonzero.
@@ -222,18 +222,18 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					}
 					catch (Exception e)
 					{
-						messageHandler.HandleException(e, true, PortalMessageBoxType.OKCancel,
+						messageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel,
 							SiEStringResource.ErrorCaption, SiEStringResource.ErrorDuringOperation,
                             SiEStringResource.RestartClient);
 					}
-					if (countChats.Status == GetMessageListResultCode.OK)
+					if (countChats.Status == GetMessageListResultCode.GetMessageListSuccessful)
 					{
 						totalNotificationsCount = countChats.TotalCount;
 
 					}
 					else
 					{
-						messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorCaption), PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorDuringOperation), PortalMessageBoxType.OKCancel);
+						messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorCaption), PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorDuringOperation), PortalMessageBoxType.eMBT_OkCancel);
 						messageHandler.LogWarn($"GetChatNotifications fehlgeschlagen mit Result {countChats.Status.ToString()}");
 					}
 				}
@@ -268,12 +268,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					}
 					catch (Exception e)
 					{
-						messageHandler.HandleException(e, true, PortalMessageBoxType.OKCancel,
+						messageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel,
 							SiEStringResource.ErrorCaption, SiEStringResource.ErrorDuringOperation,
 	                        SiEStringResource.RestartClient);
 					}
 
-					if (result.Status == GetMessageListResultCode.OK)
+					if (result.Status == GetMessageListResultCode.GetMessageListSuccessful)
 					{
 						foreach (ChatMessage cm in result.ChatMessages)
 						{
@@ -290,7 +290,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			}
 			catch (Exception e)
 			{
-				messageHandler.HandleException(e, true, PortalMessageBoxType.OKCancel,
+				messageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel,
 					SiEStringResource.ErrorCaption, SiEStringResource.ErrorDuringOperation,
 					SiEStringResource.RestartClient);
 			}
@@ -328,20 +328,20 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				}
 				catch (Exception e)
 				{
-					messageHandler.HandleException(e, true, PortalMessageBoxType.OKCancel,
+					messageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel,
 						SiEStringResource.ErrorCaption, SiEStringResource.ErrorDuringOperation,
                         SiEStringResource.RestartClient);
 				}
-				if ((order.Status == GetOrderResultCode.OK) && (order.Order != null))
+				if ((order.Status == GetOrderResultCode.GetOrderSuccessful) && (order.Order != null))
 				{
-					await requestStateMachineActionAsync(StateMachineActionRequest.WorkplaceChangeDisplayOrder, order.Order);
+					await requestStateMachineActionAsync(StateMachineActionRequest.OpenOrderInClient, order.Order);
 				}
 				order = null;
 			}
 			else
 			{
 				messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorCaption),
-					PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorOpenDepartmentOfChat), PortalMessageBoxType.OKCancel);
+					PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorOpenDepartmentOfChat), PortalMessageBoxType.eMBT_OkCancel);
 				messageHandler.LogWarn("Problem occured with event for opening order from chat");
 			}
 		}
@@ -360,11 +360,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				}
 				catch (Exception e)
 				{
-					messageHandler.HandleException(e, true, PortalMessageBoxType.OKCancel,
+					messageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel,
 						SiEStringResource.ErrorCaption, SiEStringResource.ErrorDuringOperation,
                         SiEStringResource.RestartClient);
 				}
-				if ((resultChat.Status == GetChatResultCode.OK) && (resultChat.Chat != null))
+				if ((resultChat.Status == GetChatResultCode.InitiateChatSuccessful) && (resultChat.Chat != null))
 				{
 					//Chat liegt hier vor have to combine it to an existing order
 					//let OrderPage grab the chat on opening the page
@@ -376,7 +376,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			else
 			{
 				messageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorCaption),
-					PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorNoAffectedChatFound), PortalMessageBoxType.OKCancel);
+					PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.ErrorNoAffectedChatFound), PortalMessageBoxType.eMBT_OkCancel);
 				messageHandler.LogWarn("Problem occured while opening chat");
 			}
 		}

@@ -96,7 +96,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             try
             {
                 //OnlineState
-                var state = novaConfigurationManager.CallGetPortalConfigInt(ConfigScope.RuntimeData, PortalClientConstants.ChatStatusKey, (int) OnlineStates.Online);
+                var state = novaConfigurationManager.CallGetPortalConfigInt(ConfigScope.User, PortalClientConstants.ChatStatusKey, (int) OnlineStates.Online);
 
                 // TryParse overwrites this value, so the default here does not decide the result.
                 // Only the if-branch below changes CurrentOnlineState.
@@ -110,13 +110,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
 
                 //ShowNotification
-                ShowNotifications = novaConfigurationManager.CallGetPortalConfigBool(ConfigScope.RuntimeData, PortalClientConstants.ShowNotificationsKey, true);
+                ShowNotifications = novaConfigurationManager.CallGetPortalConfigBool(ConfigScope.User, PortalClientConstants.ShowNotificationsKey, true);
             }
             catch (Exception ex)
             {
                 // Errors from reading the config are handed to the message handler instead of
                 // propagating, so Init always returns.
-                this.iv.HandleException(ex, true);
+                this.messageHandler.HandleException(ex, true);
             }
         }
 
@@ -132,12 +132,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     // This also fires when loadSettings assigns the stored value, so loading
                     // writes the same value straight back.
-                    novaConfigurationManager.CallSetPortalConfigBool(ConfigScope.RuntimeData, PortalClientConstants.ShowNotificationsKey, ShowNotifications);
+                    novaConfigurationManager.CallSetPortalConfigBool(ConfigScope.User, PortalClientConstants.ShowNotificationsKey, ShowNotifications);
                 }
             }
             catch (Exception ex)
             {
-                this.iv.HandleException(ex, true);
+                this.messageHandler.HandleException(ex, true);
             }
         }
 
@@ -173,11 +173,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 //call messagecenter
                 var result = await this.messageCenter.SetOnlineStateAsync(state);
 
-                if (result.Status == SetOnlineStateResultCode.Ok)
+                if (result.Status == SetOnlineStateResultCode.SetOnlineStateSuccessful)
                 {
                     // The new state is stored only on Ok, so the saved value matches the last
                     // state the server accepted.
-                    novaConfigurationManager.CallSetPortalConfigInt(ConfigScope.RuntimeData, PortalClientConstants.ChatStatusKey, (int) CurrentOnlineState);
+                    novaConfigurationManager.CallSetPortalConfigInt(ConfigScope.User, PortalClientConstants.ChatStatusKey, (int) CurrentOnlineState);
                 }
                 else
                 {

@@ -52,7 +52,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
         public async Task LogOutAsync(object parameter)
         {
-            await requestStateMachineActionAsync(StateMachineActionRequest.Logout);
+            await requestStateMachineActionAsync(StateMachineActionRequest.LogoutRequested);
         }
 
         public virtual void UpdateShowOrderEnabled(bool canShowOrder)

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
@@ -164,7 +164,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             var file = parameter as File;
             if (file != null)
             {
-                canCancel = file.CurrentFileState == FileState.DownloadActive;
+                canCancel = file.CurrentFileState == FileState.Downloading;
             }
             return canCancel;
         }
@@ -767,9 +767,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // The editable lab-comment box is shown only to a dentist client acting as recipient
             // on an order in treatment; everyone else gets the read-only text. Exactly one of the
             // two visibilities is Visible at any time. This check reads PortalClientType, while
-            // SetOrder reads RuntimeData.ClientType.
-            if ((PortalClientType == PortalClientType.Dentist || PortalClientType == PortalClientType.InternalDentist) &&
-                (currentOrder.State == OrderState.InTreatment && RuntimeData.UserRoleFilter == UserRole.Recipient))
+            // SetOrder reads runtimeData.ClientType.
+            if ((PortalClientType == PortalClientType.CerecConnectOrder || PortalClientType == PortalClientType.CerecConnectOrder) &&
+                (currentOrder.State == OrderState.Processing && runtimeData.UserRoleFilter == UserRole.Contractor))
             {
                 SetValue(CommentOfReceiverViewVisibilityProperty, Visibility.Collapsed);
                 SetValue(CommentOfReceiverInputVisibilityProperty, Visibility.Visible);
@@ -788,7 +788,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// <returns></returns>
         protected AdditionalFileViewModel GetAdditionalFileViewModel(File file)
         {
-            var viewModel = new AdditionalFileViewModel(RuntimeData, messageHandler, streamingFileTransferData)
+            var viewModel = new AdditionalFileViewModel(runtimeData, messageHandler, streamingFileTransferData)
             {
                 File = file,
                 OpenFileRequested = OpenFileRequested
@@ -903,7 +903,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         [SuppressMessage("Microsoft.CodeQuality", "CA1822:MarkMembersAsStatic")]
         public async Task CloseViewAsync(object obj = null)
         {
-            await requestStateMachineActionAsync(StateMachineActionRequest.GoBack);
+            await requestStateMachineActionAsync(StateMachineActionRequest.OrderList);
         }
 
         /// <summary>
@@ -935,9 +935,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // A dentist client viewing as recipient always gets the lab-treatment title, even
                 // for related orders. Every other combination gets the same related-or-plain
                 // choice as non-dentist clients.
-                if (RuntimeData.ClientType == PortalClientType.Dentist || RuntimeData.ClientType == PortalClientType.InternalDentist)
+                if (runtimeData.ClientType == PortalClientType.CerecConnectOrder || runtimeData.ClientType == PortalClientType.CerecConnectOrder)
                 {
-                    if (RuntimeData.UserRoleFilter == UserRole.Recipient)
+                    if (runtimeData.UserRoleFilter == UserRole.Contractor)
                     {
                         titleTextTemplate = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.ResPortalCheckOrderViewTitleLabTreatment);
                     }
@@ -981,13 +981,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                 // On any status other than Ok, the contractor already stored on the order is kept
                 // and displayed.
-                if (getReceiverResult.Status == GetCompanyResultCode.Ok)
+                if (getReceiverResult.Status == GetCompanyResultCode.GetCompanySuccessful)
                 {
                     currentOrder.Contractor = getReceiverResult.Company;
                 }
 
                 // Formatting the timestamp of order date in culture specific manner
-                var culture = new CultureInfo(RuntimeData.EnvironmentData.Culture);
+                var culture = new CultureInfo(runtimeData.EnvironmentData.Culture);
                 // A missing order date is shown as DateTime's default value rather than left
                 // empty.
                 OrderDate = currentOrder.OrderDate.GetValueOrDefault().ToString("g", culture.DateTimeFormat);
@@ -1080,12 +1080,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                 // Files can be edited only while the order is still being created by a dentist or
                 // a specialist.
-                CanEditAdditionalFiles = currentOrder.State == OrderState.InDentistCreation || currentOrder.State == OrderState.InSpecialistCreation;
+                CanEditAdditionalFiles = currentOrder.State == OrderState.NotInCart || currentOrder.State == OrderState.NotInCart;
 
                 // A dentist client viewing as recipient sees the treating-recommendation header;
                 // all others see the purchaser-comment header. This matches the title choice
                 // above.
-                CommentsHeader = (RuntimeData.ClientType == PortalClientType.Dentist || RuntimeData.ClientType == PortalClientType.InternalDentist) && RuntimeData.UserRoleFilter == UserRole.Recipient
+                CommentsHeader = (runtimeData.ClientType == PortalClientType.CerecConnectOrder || runtimeData.ClientType == PortalClientType.CerecConnectOrder) && runtimeData.UserRoleFilter == UserRole.Contractor
                     ? PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.ResPortalCheckOrderViewTreatingRecommendationSectionHeader)
                     : PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.ResPortalCheckOrderViewCommentOfPurchaserHeader);
 

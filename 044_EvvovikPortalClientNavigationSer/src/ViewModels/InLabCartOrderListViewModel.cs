@@ -1,9 +1,9 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.NavigationService.ViewModels.Helper.Interfaces;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
@@ -53,7 +53,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             if (ct.IsCancellationRequested)
                 return 0;
 
-            if ((getOrderListResult.Status == GetOrderListResultCode.Ok) && (getOrderListResult.Orders.Count > 0))
+            if ((getOrderListResult.Status == GetOrderListResultCode.GetOrderListSuccessful) && (getOrderListResult.Orders.Count > 0))
             {
                 int fetchedOrderCount = getOrderListResult.Orders.Count;
                 List<IOrderListEntryViewModel> cartOrders = new List<IOrderListEntryViewModel>();
@@ -138,7 +138,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             {
                 // Messages appear only for a successful empty result. Any other status just
                 // empties the list, with no message.
-                if ((getOrderListResult.Status == GetOrderListResultCode.Ok) && (getOrderListResult.TotalCount == 0))
+                if ((getOrderListResult.Status == GetOrderListResultCode.GetOrderListSuccessful) && (getOrderListResult.TotalCount == 0))
                 {                    
                     // A blank search means the cart is empty. Otherwise only the search matched
                     // nothing.
@@ -184,7 +184,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
          private async Task<GetFlatPortalClientOrderListResult> loadCartEntriesAsync(int startIndex, CancellationToken ct = default(CancellationToken))
         {
             if (ct.IsCancellationRequested)
-                return new GetFlatPortalClientOrderListResult { Status = GetOrderListResultCode.NoOrders };
+                return new GetFlatPortalClientOrderListResult { Status = GetOrderListResultCode.unknown };
 
             GetFlatPortalClientOrderListResult orderListResult = new GetFlatPortalClientOrderListResult();
             try
@@ -193,15 +193,15 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // the local sort covers the whole cart. Other columns are paged by
                 // OrdersPerRequest and keep the server's order.
                 if(CurrentSortColumn == OrderListColumn.Purchaser)
-                    orderListResult = await portalClientData.GetFlatOrderListAsync(orderStates, false, startIndex, int.MaxValue, orderListHelper.GetSortParameterString(OrderListColumn.Purchaser), CurrentListSortDirection == System.ComponentModel.ListSortDirection.Descending ? SortDirection.Descending : SortDirection.Ascending, null, currentSearchString, ct);
+                    orderListResult = await portalClientData.GetFlatOrderListAsync(orderStates, false, startIndex, int.MaxValue, orderListHelper.GetSortParameterString(OrderListColumn.Purchaser), CurrentListSortDirection == System.ComponentModel.ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, null, currentSearchString, ct);
 
                 else
-                    orderListResult = await portalClientData.GetFlatOrderListAsync(orderStates, false, startIndex, runtimeData.OrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == System.ComponentModel.ListSortDirection.Descending ? SortDirection.Descending : SortDirection.Ascending, null, currentSearchString, ct);
+                    orderListResult = await portalClientData.GetFlatOrderListAsync(orderStates, false, startIndex, runtimeData.OrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == System.ComponentModel.ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, null, currentSearchString, ct);
             }
             catch (Exception ex)
             {
                 // After the exception is handled, the freshly constructed result is returned.
-                this.messageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.OkCancel, SiEStringResource.TitleEvent, SiEStringResource.ExceptionCheckingAccountPermittedFunctions, SiEStringResource.TryAgain, true, true, LogType.Both);
+                this.messageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.TitleEvent, SiEStringResource.ExceptionCheckingAccountPermittedFunctions, SiEStringResource.TryAgain, true, true, LogType.Error);
             }
             return orderListResult;
         }

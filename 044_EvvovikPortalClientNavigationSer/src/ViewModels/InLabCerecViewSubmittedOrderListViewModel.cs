@@ -1,8 +1,8 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
@@ -33,8 +33,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
     private async Task<GetFlatPortalClientOrderListResult> loadCartOrderList(int tmpPageIndex, int tmpOrdersPerRequest)
     {
-      List<OrderState> states = new List<OrderState>() { OrderState.IncompleteOrUnconfirm };
-      return await portalClientData.GetFollowUpOrderListAsync(states, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.Desc : SortDirection.Asc, (List<WhereFilter>) null, currentSearchString);
+      List<OrderState> states = new List<OrderState>() { OrderState.InCart };
+      return await portalClientData.GetFollowUpOrderListAsync(states, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, (List<WhereFilter>) null, currentSearchString);
     }
 
     protected override async Task<int> loadOrderListAsync(List<OrderState> selectedStates)
@@ -42,13 +42,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
       int retVal = 0;
       isLoadingOrders = true;
       int tmpPageIndex = this.pageIndex;
-      int tmpOrdersPerRequest = this.iw.OrdersPerRequest;
+      int tmpOrdersPerRequest = this.runtimeData.OrdersPerRequest;
       // With an empty list and a later page index, one request from page 0 covers every page up to
       // the current one. E.g. pageIndex 2 and 25 per request loads 75 orders.
       if (this.OrderList.Count <= 0 && this.pageIndex > 0)
       {
         tmpPageIndex = 0;
-        tmpOrdersPerRequest = (this.pageIndex + 1) * this.iw.OrdersPerRequest;
+        tmpOrdersPerRequest = (this.pageIndex + 1) * this.runtimeData.OrdersPerRequest;
       }
       if (this.ordersLoadingAction != null)
         this.ordersLoadingAction();
@@ -59,30 +59,30 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
       {
         // Cart orders load only when IncompleteOrUnconfirm is the single selected state; mixed
         // selections take the general path.
-        if (selectedStates.Contains(OrderState.IncompleteOrUnconfirm) && selectedStates.Count == 1)
+        if (selectedStates.Contains(OrderState.InCart) && selectedStates.Count == 1)
         {
           orderListResult = await loadCartOrderList(tmpPageIndex, tmpOrdersPerRequest);
         }
         else
         {
-          if (this.CurrentSortColumn != OrderListColumn.OrderingEntity)
-            orderListResult = await this.portalClientData.GetFollowUpOrderListAsync(selectedStates, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(this.CurrentSortColumn), this.CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.Desc : SortDirection.Asc, (List<WhereFilter>) null, this.currentSearchString);
+          if (this.CurrentSortColumn != OrderListColumn.Purchaser)
+            orderListResult = await this.portalClientData.GetFollowUpOrderListAsync(selectedStates, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(this.CurrentSortColumn), this.CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, (List<WhereFilter>) null, this.currentSearchString);
           else
-            orderListResult = await this.portalClientData.GetFollowUpOrderListAsync(selectedStates, false, tmpPageIndex, int.MaxValue, orderListHelper.GetSortParameterString(OrderListColumn.OrderingEntity), this.CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.Desc : SortDirection.Asc, (List<WhereFilter>) null, this.currentSearchString);
+            orderListResult = await this.portalClientData.GetFollowUpOrderListAsync(selectedStates, false, tmpPageIndex, int.MaxValue, orderListHelper.GetSortParameterString(OrderListColumn.Purchaser), this.CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, (List<WhereFilter>) null, this.currentSearchString);
         }
       }
       catch (System.Exception ex)
       {
-        this.iv.HandleException(ex, true, PortalMessageBoxType.Critical, PortalClientResourceManager.SiEStringResource.General_Error, PortalClientResourceManager.SiEStringResource.Error_Db_Fetch, PortalClientResourceManager.SiEStringResource.Action_No_Internet_Connection, true, true, LogType.Error, "", new bool?(), false, "", nameof(loadOrderListAsync), "C:\\BuildAgent\\work\\20c96cfed8a4403c\\NavigationService\\ViewModels\\InLabCerecViewSubmittedOrderListViewModel.cs", 113);
+        this.messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconError, PortalClientResourceManager.SiEStringResource.General_Error, PortalClientResourceManager.SiEStringResource.Error_Db_Fetch, PortalClientResourceManager.SiEStringResource.Action_No_Internet_Connection, true, true, LogType.Error, "", new bool?(), false, "", nameof(loadOrderListAsync), "C:\\BuildAgent\\work\\20c96cfed8a4403c\\NavigationService\\ViewModels\\InLabCerecViewSubmittedOrderListViewModel.cs", 113);
       }
       // After a caught exception the result keeps its default status, so no rows are added and
       // zero is returned.
-      if (orderListResult.Status == GetOrderListResultCode.Success)
+      if (orderListResult.Status == GetOrderListResultCode.GetOrderListSuccessful)
       {
         this.totalOrdersCount = orderListResult.TotalCount;
         // The ordering-party sort uses the original purchaser name when the order has an original
         // order, so the server's order is replaced by a local sort.
-        if (this.CurrentSortColumn == OrderListColumn.OrderingEntity)
+        if (this.CurrentSortColumn == OrderListColumn.Purchaser)
         {
           List<Order> patientOrders = new List<Order>();
           foreach (Order order1 in (IEnumerable<Order>) orderListResult.Orders)
@@ -136,7 +136,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         // if that returns null.
         Order fullOrder = await this.getOrderAsync(order1.Uid);
         if (fullOrder != null)
-          await this.requestStateMachineActionAsync(StateMachineActionRequest.ShowInEditModeRequest, fullOrder);
+          await this.requestStateMachineActionAsync(StateMachineActionRequest.EditOrderSelected, fullOrder);
       }
     }
   }

@@ -3,7 +3,7 @@ using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Event;
 using Evvovik.PortalClient.Domain.Model.Nova;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
 using Evvovik.PortalClient.NavigationService.ViewModels.Helper.Interfaces;
@@ -16,8 +16,8 @@ using System.Windows;
 namespace Evvovik.PortalClient.NavigationService.ViewModels
 {
     /// <summary>
-    /// View model for the order list that switches between the lab view (UserRole.United) and the
-    /// practice view (UserRole.Cerec), and routes loading, cart and submit calls to the matching
+    /// View model for the order list that switches between the lab view (UserRole.Contractor) and the
+    /// practice view (UserRole.Purchaser), and routes loading, cart and submit calls to the matching
     /// child list view model.
     /// </summary>
     public class InLabOrderListViewModel : OrderListViewModel, IInLabOrderListViewModel
@@ -227,7 +227,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     }
                     else
                     {
-                        orderStateFromSettings.Add(OrderState.InPreparation);
+                        orderStateFromSettings.Add(OrderState.InCart);
                     }
 
                     await inLabOrderListViewModel.LoadOrdersAsync(orderStateFromSettings);
@@ -247,18 +247,18 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             {
                 // Sets the role filter to match the chosen view. LoadOrdersAsync,
                 // GetCurrentFilterSettings and ChangeView all branch on UserRoleFilter.
-                iw.UserRoleFilter = UserRole.United;
+                runtimeData.UserRoleFilter = UserRole.Contractor;
 
-                var newInLabViewModel = new InLabSubmittedOrderListViewModel(iw, iv, unityContainer, portalClientData, orderListHelper);
+                var newInLabViewModel = new InLabSubmittedOrderListViewModel(runtimeData, messageHandler, unityContainer, portalClientData, orderListHelper);
                 CurrentOrderListViewModel = newInLabViewModel;
                 inLabSubmittedViewModel = newInLabViewModel;
 
                 return;
             }
 
-            iw.UserRoleFilter = UserRole.Cerec;
+            runtimeData.UserRoleFilter = UserRole.Purchaser;
 
-            var newCerecViewModel = new InLabCerecViewSubmittedOrderListViewModel(iw, iv, unityContainer, portalClientData, orderListHelper);
+            var newCerecViewModel = new InLabCerecViewSubmittedOrderListViewModel(runtimeData, messageHandler, unityContainer, portalClientData, orderListHelper);
             cerecSubmittedViewModel = newCerecViewModel;
 
             // In the practice view with the cart selected, the cart view model is shown. The new
@@ -300,7 +300,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// <param name="parameter">The parameter.</param>
         protected override async Task logout(object parameter)
         {
-            await requestStateMachineActionAsync(StateMachineActionRequest.TriggerLogout, null);
+            await requestStateMachineActionAsync(StateMachineActionRequest.LogoutRequested, null);
         }
 
         /// <summary>
@@ -371,7 +371,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             this.DeclinedOrdersIsChecked = false;
             this.OrderedOrdersIsChecked = false;
             this.AllOrdersIsChecked = false;
-            this.HeaderText = orderListHelper.CreateHeaderText(new List<OrderState>() { OrderState.InPreparation }, iw.ClientType, false);
+            this.HeaderText = orderListHelper.CreateHeaderText(new List<OrderState>() { OrderState.InCart }, runtimeData.ClientType, false);
 
             // The count text is cleared before the awaited load, so an old count is not shown
             // while the cart loads.
@@ -379,10 +379,10 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
             // These states only shape the count text. The cart itself is loaded by
             // LoadCartOrderListAsync from the search string alone.
-            var selectedOrderStates = new List<OrderState>() { OrderState.InPreparation, OrderState.User };
+            var selectedOrderStates = new List<OrderState>() { OrderState.InCart, OrderState.InCart };
             int ordersTotalCount = await inLabCartOrderListViewModel.LoadCartOrderListAsync(SearchString);
             // If there is no user, the default list range is used for the count text.
-            this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(ordersTotalCount, selectedOrderStates, iw.User?.GetListrange() ?? default, iw.ClientType, false);
+            this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(ordersTotalCount, selectedOrderStates, runtimeData.User?.GetListrange() ?? default, runtimeData.ClientType, false);
 
             HideWaitingIndicator(true);
         }
@@ -415,7 +415,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // CartOrdersIsChecked.
             bool viewModelChanged = false;
 
-            if (iw.UserRoleFilter == UserRole.Cerec)
+            if (runtimeData.UserRoleFilter == UserRole.Purchaser)
             {
                 if (IsInLabView)
                 {
@@ -428,7 +428,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     viewModelChanged = true;
                 }
             }
-            else if (iw.UserRoleFilter == UserRole.United && !IsInLabView)
+            else if (runtimeData.UserRoleFilter == UserRole.Contractor && !IsInLabView)
             {
                 IsInLabView = true;
                 viewModelChanged = true;
@@ -486,7 +486,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // In that case it is created and shown here so the highlight has a target.
             if (cerecSubmittedViewModel == null)
             {
-                var newCerecViewModel = new InLabCerecViewSubmittedOrderListViewModel(iw, iv, unityContainer, portalClientData, orderListHelper);
+                var newCerecViewModel = new InLabCerecViewSubmittedOrderListViewModel(runtimeData, messageHandler, unityContainer, portalClientData, orderListHelper);
                 this.CurrentOrderListViewModel = newCerecViewModel;
                 cerecSubmittedViewModel = newCerecViewModel;
             }
@@ -514,19 +514,19 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
             // The last argument to the helper is true only for the practice role, both here and
             // for the count texts below.
-            if (iw.UserRoleFilter == UserRole.Cerec)
+            if (runtimeData.UserRoleFilter == UserRole.Purchaser)
             {
-                this.HeaderText = orderListHelper.CreateHeaderText(orderStates, iw.ClientType, true);
+                this.HeaderText = orderListHelper.CreateHeaderText(orderStates, runtimeData.ClientType, true);
             }
             else
             {
-                this.HeaderText = orderListHelper.CreateHeaderText(orderStates, iw.ClientType, false);
+                this.HeaderText = orderListHelper.CreateHeaderText(orderStates, runtimeData.ClientType, false);
             }
 
             // Any list that contains InPreparation is treated as a cart request, whatever other
             // states it holds. It forces the practice role, shows the submit button and hides
             // reload.
-            if (orderStates.Contains(OrderState.InPreparation))
+            if (orderStates.Contains(OrderState.InCart))
             {
                 this.CartOrdersIsChecked = true;
                 this.AcceptedOrdersIsChecked = false;
@@ -536,9 +536,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                 // The role is switched before ChangeView, so ChangeView moves to the practice view
                 // and shows the cart.
-                if (iw.UserRoleFilter != UserRole.Cerec)
+                if (runtimeData.UserRoleFilter != UserRole.Purchaser)
                 {
-                    iw.UserRoleFilter = UserRole.Cerec;
+                    runtimeData.UserRoleFilter = UserRole.Purchaser;
                 }
 
                 ChangeView();
@@ -562,7 +562,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // flag for the active role.
             if (orderStates.Count == 1)
             {
-                if (iw.UserRoleFilter == UserRole.Cerec)
+                if (runtimeData.UserRoleFilter == UserRole.Purchaser)
                 {
                     this.CartOrdersIsChecked = false;
                     this.AcceptedOrdersIsChecked = orderStates.Contains(OrderState.Accepted);
@@ -581,7 +581,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             else
             {
-                if (iw.UserRoleFilter == UserRole.Cerec)
+                if (runtimeData.UserRoleFilter == UserRole.Purchaser)
                 {
                     this.CartOrdersIsChecked = false;
                     this.AcceptedOrdersIsChecked = false;
@@ -628,13 +628,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 totalOrderCount = await cerecSubmittedViewModel.LoadOrderListAsync(orderStates, SearchString);
             }
 
-            if (iw.UserRoleFilter == UserRole.Cerec)
+            if (runtimeData.UserRoleFilter == UserRole.Purchaser)
             {
-                this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(totalOrderCount, orderStates, iw.User?.GetListrange() ?? default, iw.ClientType, true);
+                this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(totalOrderCount, orderStates, runtimeData.User?.GetListrange() ?? default, runtimeData.ClientType, true);
             }
             else
             {
-                this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(totalOrderCount, orderStates, iw.User?.GetListrange() ?? default, iw.ClientType, false);
+                this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(totalOrderCount, orderStates, runtimeData.User?.GetListrange() ?? default, runtimeData.ClientType, false);
             }
 
             HideWaitingIndicator(true);
@@ -650,7 +650,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // LoadOrdersAsync then loads nothing.
             List<OrderState> orderStateFromSettings = new List<OrderState>();
 
-            if (iw.UserRoleFilter == UserRole.Cerec)
+            if (runtimeData.UserRoleFilter == UserRole.Purchaser)
             {
                 if (OrderedOrdersIsChecked)
                 {
@@ -666,7 +666,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 else if (CartOrdersIsChecked)
                 {
-                    orderStateFromSettings.Add(OrderState.InPreparation);
+                    orderStateFromSettings.Add(OrderState.InCart);
                 }
                 else if (AllOrdersIsChecked)
                 {
@@ -675,7 +675,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     orderStateFromSettings.Add(OrderState.Declined);
                 }
             }
-            else if (iw.UserRoleFilter == UserRole.United)
+            else if (runtimeData.UserRoleFilter == UserRole.Contractor)
             {
                 if (OrderedInLabOrdersIsChecked)
                 {
@@ -711,13 +711,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // The header and count texts use the same filter states that drive the update.
             List<OrderState> selectedStates = GetCurrentFilterSettings();
 
-            if (iw.UserRoleFilter == UserRole.Cerec)
+            if (runtimeData.UserRoleFilter == UserRole.Purchaser)
             {
-                this.HeaderText = orderListHelper.CreateHeaderText(selectedStates, iw.ClientType, true);
+                this.HeaderText = orderListHelper.CreateHeaderText(selectedStates, runtimeData.ClientType, true);
             }
             else
             {
-                this.HeaderText = orderListHelper.CreateHeaderText(selectedStates, iw.ClientType, false);
+                this.HeaderText = orderListHelper.CreateHeaderText(selectedStates, runtimeData.ClientType, false);
             }
 
             // The cart can only be current in the practice view. Its errors are reported here and
@@ -730,7 +730,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch (Exception e)
                 {
-                    iv.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.OK, SiEStringResource.MessageBox_CaptionSoftwareProblem_Loading_CaptionText,
+                    messageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, SiEStringResource.MessageBox_CaptionSoftwareProblem_Loading_CaptionText,
                         SiEStringResource.AsyncActionHelper_LoadingLabOrders_Error, SiEStringResource.AsyncActionHelper_LoadingLabOrders_Error, true, true,
                         Evvovik.PortalClient.Domain.Model.Enum.LogType.Error);
                 }
@@ -744,13 +744,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 ordersTotalCount = await cerecSubmittedViewModel.UpdateOrderListAsync(selectedStates);
             }
 
-            if (iw.UserRoleFilter == UserRole.Cerec)
+            if (runtimeData.UserRoleFilter == UserRole.Purchaser)
             {
-                this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(ordersTotalCount, selectedStates, iw.User?.GetListrange() ?? default, iw.ClientType, true);
+                this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(ordersTotalCount, selectedStates, runtimeData.User?.GetListrange() ?? default, runtimeData.ClientType, true);
             }
             else
             {
-                this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(ordersTotalCount, selectedStates, iw.User?.GetListrange() ?? default, iw.ClientType, false);
+                this.OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(ordersTotalCount, selectedStates, runtimeData.User?.GetListrange() ?? default, runtimeData.ClientType, false);
             }
 
             HideWaitingIndicator(true);

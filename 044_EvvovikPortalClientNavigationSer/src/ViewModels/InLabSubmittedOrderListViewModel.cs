@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
@@ -21,7 +21,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
     /// Submitted order list for lab users; adds case download and order redirect actions, and reads
     /// cart orders through the follow-up order request.
     /// </summary>
-    public class InLabSubmittedOrderListViewModel : SubmittedOrderListViewModel
+    public class InLabSubmittedOrderListViewModel : SubmittedOrderListViewModel, IInLabSubmittedOrderListViewModel
     {
         ICommand downloadCaseCommand;
         public ICommand DownloadCaseCommand
@@ -31,6 +31,16 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // Created once and shared by every list entry; whether it runs is decided per
                 // order by CanDownloadCase.
                 return downloadCaseCommand ?? (downloadCaseCommand = new AsyncRelayCommand(DownloadCaseAsync, CanDownloadCase));
+            }
+        }
+
+        // Added from InLabSubmittedOrderListViewModel.2.cs: the order-model action of a row.
+        ICommand orderModelCommand;
+        public ICommand OrderModelCommand
+        {
+            get
+            {
+                return orderModelCommand ?? (orderModelCommand = new AsyncRelayCommand(OrderModelAsync, CanOrderModelExecute));
             }
         }
 
@@ -63,8 +73,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// </summary>
         private async Task<GetFlatPortalClientOrderListResult> loadCartOrderList(int tmpPageIndex, int tmpOrdersPerRequest)
         {            
-            List<OrderState> list = new List<OrderState>() { OrderState.IN_CART  };            
-            return await portalClientData.GetFollowUpOrderListAsync(list, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.Desc : SortDirection.Asc, null, currentSearchString);
+            List<OrderState> list = new List<OrderState>() { OrderState.InCart  };            
+            return await portalClientData.GetFollowUpOrderListAsync(list, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, null, currentSearchString);
         }
 
         /// <summary>
@@ -95,7 +105,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             selectedOrderStates = selectedStates;
             // IsAcceptedView follows the selection alone, so it is set even when the request
             // fails.
-            if (selectedOrderStates.Contains(OrderState.ACCEPTED))
+            if (selectedOrderStates.Contains(OrderState.Accepted))
             {
                 IsAcceptedView = true;
             }
@@ -113,20 +123,20 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             {
                 // The cart request is used only when IN_CART is the sole selected state; any mix
                 // with other states goes through the flat order list.
-                if(selectedStates.Contains(OrderState.IN_CART) && selectedStates.Count == 1)
+                if(selectedStates.Contains(OrderState.InCart) && selectedStates.Count == 1)
                 {
                     result = await loadCartOrderList(tmpPageIndex, tmpOrdersPerRequest);
                 }
                 else
                 {
-                    result = await portalClientData.GetFlatOrderListAsync(selectedStates, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.Desc : SortDirection.Asc, null, currentSearchString);
+                    result = await portalClientData.GetFlatOrderListAsync(selectedStates, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, null, currentSearchString);
                 }
             }
             catch (System.Exception ex)
             {
-                messageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.ERROR, PortalClientResourceManager.SiEStringResource.SiELABEL_ERROR, PortalClientResourceManager.SiEStringResource.SiEMESSAGE_NAVIGATIONSERVICE_ERROROCCOUREDWHILELOADINGORDERLIST, PortalClientResourceManager.SiEStringResource.SiEMESSAGE_ERROROCCOUREDCONTACTUSANDORRETRYLOADINGORDERLIST);
+                messageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconError, PortalClientResourceManager.SiEStringResource.SiELABEL_ERROR, PortalClientResourceManager.SiEStringResource.SiEMESSAGE_NAVIGATIONSERVICE_ERROROCCOUREDWHILELOADINGORDERLIST, PortalClientResourceManager.SiEStringResource.SiEMESSAGE_ERROROCCOUREDCONTACTUSANDORRETRYLOADINGORDERLIST);
             }
-            if (result.Status == GetOrderListResultCode.OK)
+            if (result.Status == GetOrderListResultCode.GetOrderListSuccessful)
             {
                 totalOrdersCount = result.TotalCount;
                 foreach (Order o in result.Orders)
@@ -137,6 +147,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     entryViewModel.ChatActionViewModel.Command = ChatCommand;
                     entryViewModel.ShowOrderActionViewModel.Command = ShowOrderCommand;
                     entryViewModel.DownloadCaseActionViewModel.Command = DownloadCaseCommand;
+                    entryViewModel.OrderModelActionViewModel.Command = OrderModelCommand;
                     entryViewModel.ShowWorkticketActionViewModel.Command = ShowWorkticketCommand;
                     entryViewModel.RedirectOrderActionViewModel.Command = RedirectOrderCommand;
                     OrderList.Add(entryViewModel);
@@ -176,7 +187,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             Order order = parameter as Order;
             if (order != null && order.IsDentalCasefileArchived == false)
             {
-                canDownload = (order.State == OrderState.COMPLETED || order.State == OrderState.DELIVERY_COMPLETED) && order.DentalCaseFile.CurrentFileState == FileState.OK;
+                canDownload = (order.State == OrderState.Processing || order.State == OrderState.Processing) && order.DentalCaseFile.CurrentFileState == FileState.UploadCompleted;
                 var userWorkflows = runtimeData.UserWorkflows;
                 canDownload = canDownload && userWorkflows.Contains("Lab_Order_Download");
             }
@@ -189,6 +200,38 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// True only for an unarchived COMPLETED order while a dentist user is signed in;
         /// DELIVERY_COMPLETED does not qualify, unlike for download.
         /// </summary>
+        /// <summary>
+        /// A model can be ordered only for an order whose InfiniDentOrderId is not "pending" and
+        /// only with the "Lab_Infinident_Order_Create" workflow (from the .2.cs version).
+        /// </summary>
+        public bool CanOrderModelExecute(object parameter)
+        {
+            bool retVal = false;
+            Order order = parameter as Order;
+            if (order != null)
+            {
+                retVal = (order.State == OrderState.Processing || order.State == OrderState.Processing) && order.InfiniDentOrderId != "pending" &&
+                         runtimeData.UserWorkflows.Contains("Lab_Infinident_Order_Create");
+            }
+            return retVal;
+        }
+
+        /// <summary>
+        /// Asks the state machine to order a model for the reloaded order (from the .2.cs version).
+        /// </summary>
+        public async Task OrderModelAsync(object order)
+        {
+            Order myOrder = order as Order;
+            if (myOrder != null)
+            {
+                Order currentOrder = await getOrderAsync(myOrder.Uid);
+                if (currentOrder != null)
+                {
+                    await requestStateMachineActionAsync(StateMachineActionRequest.OrderModelRequested, currentOrder);
+                }
+            }
+        }
+
         public bool CanRedirect(object parameter)
         {
             bool canRedirect = false;
@@ -196,7 +239,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             Order order = parameter as Order;
             if (order != null && order.IsDentalCasefileArchived == false)
             {
-                canRedirect = (order.State == OrderState.COMPLETED && runtimeData.User != null &&  runtimeData.User.IsDentistUser());
+                canRedirect = (order.State == OrderState.Processing && runtimeData.User != null &&  runtimeData.User.IsDentistUser());
             }
 
             return canRedirect;
@@ -217,7 +260,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 Order orderToShow = await getOrderAsync(myOrder.Uid);
                 if (orderToShow != null)
                 {
-                    await requestStateMachineActionAsync(StateMachineActionRequest.ShowInPortal, orderToShow);                    
+                    await requestStateMachineActionAsync(StateMachineActionRequest.OpenOrderInClient, orderToShow);                    
                 }
                 HideWaitingIndicator(true);
             }
@@ -236,7 +279,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 Order orderToDownload = await getOrderAsync(myOrder.Uid);
                 if (orderToDownload != null)
                 {
-                    await requestStateMachineActionAsync(StateMachineActionRequest.DownloadOrder, orderToDownload);
+                    await requestStateMachineActionAsync(StateMachineActionRequest.OpenDentalCaseFile, orderToDownload);
                 }
                 HideWaitingIndicator(true);
             }

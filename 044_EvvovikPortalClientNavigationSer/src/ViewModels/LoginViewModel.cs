@@ -12,16 +12,12 @@ using System.Security.Cryptography;
 using System.Text;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.ConnectionData;
 using System.Threading;
 using Evvovik.PortalClient.NavigationService.ViewModels.Helper.Interfaces;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
-using Evvovik.PortalClient.NavigationService.Helpers.Impl;
-using Evvovik.PortalClient.NavigationService.Helpers.Interfaces;
-using Evvovik.PortalClient.Domain.Exceptions.NovaDataProvider;
 using System.Threading.Tasks;
 using Evvovik.PortalClient.Domain;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.StateMachine;
 
 namespace Evvovik.PortalClient.NavigationService.ViewModels
@@ -70,7 +66,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         #region PortalClientType
 
         /// <summary>Identifies the <see cref="PortalClientType"/> dependency property.</summary>
-        public static readonly DependencyProperty PortalClientTypeProperty = DependencyProperty.Register("PortalClientType", typeof(PortalClientType), typeof(LoginViewModel), new PropertyMetadata(PortalClientType.None));
+        public static readonly DependencyProperty PortalClientTypeProperty = DependencyProperty.Register("PortalClientType", typeof(PortalClientType), typeof(LoginViewModel), new PropertyMetadata(PortalClientType.Unknown));
 
         #endregion
 
@@ -282,12 +278,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         #region ILoginViewModel
 
         /// <summary>	
-        /// Returns the value ChatViews.LOGIN, which sets the chatActiveWindowsDisplayer
+        /// Returns the value ChatViews.Login, which sets the chatActiveWindowsDisplayer
         /// control to its Login state.
         /// </summary>	
         public ChatViews ActiveView
         {
-            get { return ChatViews.LOGIN; }
+            get { return ChatViews.Login; }
         }
 
         /// <summary>	
@@ -336,7 +332,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         {
             try
             {
-                ServerAddress = runtimeData.NovaConfigurationManager.CallGetPortalConfigString(ConfigScope.Machine, PortalClientConstants.WebServiceUrlKey, PortalClientConstants.WcfServiceDefaultBaseUrl);
+                ServerAddress = runtimeData.NovaConfigurationManager.CallGetPortalConfigString(ConfigScope.System, PortalClientConstants.WebServiceUrlKey, PortalClientConstants.WcfServiceDefaultBaseUrl);
             }
             catch (Exception)
             {
@@ -389,7 +385,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 floatingControlHelper.SaveFloatingSize(FloatingSize);
             }
             floatingControlHelper.SaveFloatingLocation(FloatingLocation);
-            await requestStateMachineActionAsync(StateMachineActionRequest.PurchasedCapsulesOverlayClose);
+            await requestStateMachineActionAsync(StateMachineActionRequest.CancelLoginRequested);
             InputFinished = true;
         }
 
@@ -401,7 +397,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         {
             EnableControls(false);
 
-            await requestStateMachineActionAsync(StateMachineActionRequest.LoginButtonClick);
+            await requestStateMachineActionAsync(StateMachineActionRequest.LoginRequested);
         }
 
         /// <summary>	
@@ -414,7 +410,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 floatingControlHelper.SaveFloatingSize(FloatingSize);
             }
             floatingControlHelper.SaveFloatingLocation(FloatingLocation);
-            await requestStateMachineActionAsync(StateMachineActionRequest.LeaveUpdateData);
+            await requestStateMachineActionAsync(StateMachineActionRequest.MinimizeChatRequested);
         }
 
         /// <summary>	
@@ -449,7 +445,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    messageHandler.HandleException(ex, true, PortalMessageBoxType.Error,
+                    messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconError,
                         PortalClientResourceManager.SiEStringResource.Error,
                         PortalClientResourceManager.SiEStringResource.DemandedLanguageNotFound,
                         PortalClientResourceManager.SiEStringResource.ContactServiceMessage);
@@ -762,7 +758,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception ex)
             {
-                messageHandler.HandleException(ex, true, PortalMessageBoxType.Error,
+                messageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconError,
                     PortalClientResourceManager.SiEStringResource.Error,
                     PortalClientResourceManager.SiEStringResource.NoConnectionToService,
                     PortalClientResourceManager.SiEStringResource.ContactServiceMessage);
@@ -770,7 +766,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 
             /* Login is always unsuccessful when this is executed. */
-            if (userLoginResult.Status != UserLoginResultCode.SUCCESS)
+            if (userLoginResult.Status != UserLoginResultCode.UserAuthenticationSuccessful)
             {
                 Password = String.Empty;
             }
@@ -781,7 +777,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // proper message
                 switch (userLoginResult.Status)
                 {
-                    case UserLoginResultCode.SUCCESS:
+                    case UserLoginResultCode.UserAuthenticationSuccessful:
                         {
                             // do nothing here in case of automatic login ( should not occur )
                             if (!isAutomaticLogin)
@@ -825,7 +821,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                             }
                             break;
                         }
-                    case UserLoginResultCode.CHANGE_PASSWORD:
+                    case UserLoginResultCode.UserShouldResetPassword:
                         {
                             // gets called for one of the 3 following reasons: old password expired, first login or admin changed password
                             if (userLoginResult.Hash != null)
@@ -836,13 +832,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                             break;
                         }
-                    case UserLoginResultCode.WRONG_USERNAME_OR_PASSWORD:
-                    case UserLoginResultCode.TOO_MANY_INVALID_LOGIN_ATTEMPTS:
-                    case UserLoginResultCode.INVALID_USER_ROLE:
-                    case UserLoginResultCode.TOO_MANY_OPEN_SESSIONS:
-                    case UserLoginResultCode.NO_MODULES_ASSIGNED:
-                    case UserLoginResultCode.CUSTOMER_INACTIVE:
-                    case UserLoginResultCode.USER_HAS_NO_CUSTOMERS_IN_CURRENT_COUNTRY:
+                    case UserLoginResultCode.UsernameOrPasswordIncorrect:
+                    case UserLoginResultCode.NoPermissionToLogin:
+                    case UserLoginResultCode.InvalidSession:
                         {
                             Username = string.Empty;
                             PasswordForUi = string.Empty;

@@ -1,4 +1,3 @@
-using Microsoft.Practices.ObjectBuilder2;
 using FenraNo;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Helper;
@@ -7,12 +6,8 @@ using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
-using Evvovik.PortalClient.Domain.Validator;
 using Evvovik.PortalClient.NavigationService.Commands;
-using Evvovik.PortalClient.NavigationService.Helper;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
-using Evvovik.PortalClient.NavigationService.Windows.NotifierWindow;
-using Evvovik.PortalClient.NavigationService.Windows.NotifierWindow.NotifierContent;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -28,6 +23,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using File = Evvovik.PortalClient.Domain.Model.File;
+using Application = System.Windows.Application;
 
 namespace Evvovik.PortalClient.NavigationService.ViewModels
 {
@@ -565,7 +561,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		{
 			get
 			{
-				var extensions = iw.AllowedAdditionalFileExtensions?.Split(',');
+				var extensions = runtimeData.AllowedAdditionalFileExtensions?.Split(',');
 				if (extensions != null && extensions.Length > 0)
 				{
 					var stringBuilder = new StringBuilder();
@@ -679,7 +675,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			{
 				// The callback runs on every change, including the first load from the server
 				// result.
-				vm.CanAddFavoriteContractors = (!(bool)e.NewValue) && vm.iw.User.IsCompanyAdmin();
+				vm.CanAddFavoriteContractors = (!(bool)e.NewValue) && vm.runtimeData.User.IsCompanyAdmin();
 			}
 		}
 
@@ -724,7 +720,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				// editable; otherwise no id is required.
 				if ((bool)e.NewValue && string.IsNullOrWhiteSpace(vm.PatientId))
 				{
-					vm.iv.ShowInfoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_TITLE),
+					vm.messageHandler.ShowInfoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_TITLE),
 							   PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_ORDER_ENTER_PATIENT_ID));
 					vm.PatientIdInputNeeded = true;
 					vm.PatientIdChangable = true;
@@ -864,8 +860,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				{
 					// Instruction and return date entries are built by this view model, so they
 					// are not counted as lab entries that could carry the mandatory text.
-					if (additionalOrderInformationEntry.Type != AdditionalOrderInformationType.PREFERRED_INSTRUCTION &&
-					 additionalOrderInformationEntry.Type != AdditionalOrderInformationType.RETURN_DATE)
+					if (additionalOrderInformationEntry.Type != AdditionalOrderInformationType.AdditionalInstructions &&
+					 additionalOrderInformationEntry.Type != AdditionalOrderInformationType.DeliveryDate)
 					{
 						if (additionalOrderInformationEntry.IsMandatory)
 						{
@@ -914,12 +910,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					}
 					catch (Exception ex)
 					{
-						iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
+						messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
 							PortalClientResourceManager.SiEStringResource.ERROR_AOITEMPLATES_GET,
 							PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 					}
 
-					if (result.Status == GetAdditionalOrderInformationTemplateListResultCode.SUCCESS)
+					if (result.Status == GetAdditionalOrderInformationTemplateListResultCode.GetAdditionalOrderInformationTemplateListSuccessful)
 					{
 						await setCurrentAdditionalOrderInfos(result.TemplateList);
 
@@ -945,7 +941,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 										Id = template.Id,
 										OrderUid = currentOrder.Uid,
 										Position = template.Position,
-										PossibleValues = (template.Type == AdditionalOrderInformationType.CHOICEBOX && template.DefaultValue == null && !template.IsMandatory) ?
+										PossibleValues = (template.Type == AdditionalOrderInformationType.Dropdown && template.DefaultValue == null && !template.IsMandatory) ?
 											"(" + PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.LABEL_PLEASE_SELECT) + ");" + template.PossibleValues :
 											template.PossibleValues,
 										SelectedValue = template.DefaultValue
@@ -961,9 +957,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 						// The cache keeps only the lab's own entries; the built-in instruction and
 						// return entries are added again on each rebuild.
 						labsAdditionalInfos[companyId] = CurrentAdditionalOrderInfoViewModels
-							.Where(vm => vm.Type != AdditionalOrderInformationType.PREFERRED_INSTRUCTION &&
-								vm.Type != AdditionalOrderInformationType.RETURN_DATE &&
-								vm.Type != AdditionalOrderInformationType.RETURN_TIME).ToList();
+							.Where(vm => vm.Type != AdditionalOrderInformationType.AdditionalInstructions &&
+								vm.Type != AdditionalOrderInformationType.DeliveryDate &&
+								vm.Type != AdditionalOrderInformationType.DeliveryTime).ToList();
 					}
 				}
 				else
@@ -994,9 +990,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		private void updateLabsAdditionalInfos(Guid companyUid)
 		{
 			labsAdditionalInfos[companyUid] = CurrentAdditionalOrderInfoViewModels
-							.Where(vm => vm.Type != AdditionalOrderInformationType.PREFERRED_INSTRUCTION &&
-								vm.Type != AdditionalOrderInformationType.RETURN_DATE &&
-								vm.Type != AdditionalOrderInformationType.RETURN_TIME).ToList();
+							.Where(vm => vm.Type != AdditionalOrderInformationType.AdditionalInstructions &&
+								vm.Type != AdditionalOrderInformationType.DeliveryDate &&
+								vm.Type != AdditionalOrderInformationType.DeliveryTime).ToList();
 		}
 
 		/// <summary>
@@ -1020,12 +1016,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 			// SingleOrDefault throws if a list holds two entries of the same type, so each
 			// built-in type may appear at most once.
-			if (vmList.SingleOrDefault(o => o.Type.Equals(AdditionalOrderInformationType.PREFERRED_INSTRUCTION)) == null)
+			if (vmList.SingleOrDefault(o => o.Type.Equals(AdditionalOrderInformationType.AdditionalInstructions)) == null)
 			{
 				vmList.Insert(0, additionalInstructionsViewModel);
 			}
 
-			if (vmList.SingleOrDefault(o => o.Type.Equals(AdditionalOrderInformationType.RETURN_DATE)) == null)
+			if (vmList.SingleOrDefault(o => o.Type.Equals(AdditionalOrderInformationType.DeliveryDate)) == null)
 			{
 				// The return date goes at the end, so its position is the current list count.
 				await updateOrCreateDeliveryDateTimeViewModel(vmList.Count, infosOfOrder);
@@ -1033,7 +1029,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				vmList.Insert(vmList.Count, deliveryDateTimeViewModel);
 			}
 
-			if (vmList.SingleOrDefault(o => o.Type.Equals(AdditionalOrderInformationType.RETURN_TIME)) == null)
+			if (vmList.SingleOrDefault(o => o.Type.Equals(AdditionalOrderInformationType.DeliveryTime)) == null)
 			{
 				// The MetroLight style shows date and time in one control, so no separate time
 				// entry is added.
@@ -1060,14 +1056,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 				foreach (AdditionalOrderInformationEntry entry in aoiList)
 				{
-					if (entry.Type == AdditionalOrderInformationType.RETURN_DATE)
+					if (entry.Type == AdditionalOrderInformationType.DeliveryDate)
 					{
 						await updateOrCreateDeliveryDateTimeViewModel(entry.Position, false);
 
 						vmList.Add(deliveryDateTimeViewModel);
 						continue;
 					}
-					else if (entry.Type == AdditionalOrderInformationType.PREFERRED_INSTRUCTION)
+					else if (entry.Type == AdditionalOrderInformationType.AdditionalInstructions)
 					{
 						// An instruction entry from the order is not added here; the shared
 						// instructions view model is inserted by the caller instead.
@@ -1077,7 +1073,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 						continue;
 					}
-					else if (entry.Type == AdditionalOrderInformationType.RETURN_TIME && LanreLixThemeSettings.CurrentControlStyle != EControlStyle.MetroLight)
+					else if (entry.Type == AdditionalOrderInformationType.DeliveryTime && LanreLixThemeSettings.CurrentControlStyle != EControlStyle.MetroLight)
 					{
 						// The date view model sits one position before the time entry, so the time
 						// entry's position minus one is passed.
@@ -1105,7 +1101,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			{
 				var entry = new AdditionalOrderInformationEntry
 				{
-					Type = AdditionalOrderInformationType.PREFERRED_INSTRUCTION,
+					Type = AdditionalOrderInformationType.AdditionalInstructions,
 					Name = AdditionalInstructionsHeader,
 					Id = AdditionalInstructionsHeader,
 					SelectedValue = CurrentOrder.Instruction,
@@ -1141,11 +1137,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				Id = o.Id,
 				OrderUid = currentOrder.Uid,
 				Position = o.Position,
-				PossibleValues = (o.Type == AdditionalOrderInformationType.CHOICEBOX && o.DefaultValue == null && !o.IsMandatory) ?
+				PossibleValues = (o.Type == AdditionalOrderInformationType.Dropdown && o.DefaultValue == null && !o.IsMandatory) ?
 											"(" + PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.LABEL_PLEASE_SELECT) + ");" + o.PossibleValues :
 										o.PossibleValues,
 				SelectedValue = o.DefaultValue,
-			}).ForEach(o => tmpList.Add(getAdditionalOrderInformationEntryViewModel(o)));
+			}).ToList().ForEach(o => tmpList.Add(getAdditionalOrderInformationEntryViewModel(o)));
 
 			await setCurrentAdditionalOrderInfos(tmpList, false);
 			SelectAdditionalInfoEntry(deliveryDateTimeViewModel);
@@ -1182,7 +1178,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 				var entry = new AdditionalOrderInformationEntry
 				{
-					Type = AdditionalOrderInformationType.RETURN_DATE,
+					Type = AdditionalOrderInformationType.DeliveryDate,
 					Name = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.LABEL_RETURN_DATE),
 					Id = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.LABEL_RETURN_DATE),
 					Position = position,
@@ -1208,7 +1204,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				{
 					var timeEntry = new AdditionalOrderInformationEntry
 					{
-						Type = AdditionalOrderInformationType.RETURN_TIME,
+						Type = AdditionalOrderInformationType.DeliveryTime,
 						Name = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.LABEL_RETURN_TIME),
 						Id = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.LABEL_RETURN_TIME),
 						Position = position + 1,
@@ -1312,13 +1308,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		/// </summary>
 		protected virtual void getSpecialLabIconAsync(Company receiver)
 		{
-			DirectoryHelper.CheckPortalClientTempDirectory(iw);
-			string tmpDirectoryPath = DirectoryHelper.GetPortalClientTempDirectory(iw);
+			DirectoryHelper.CheckPortalClientTempDirectory(runtimeData);
+			string tmpDirectoryPath = DirectoryHelper.GetPortalClientTempDirectory(runtimeData);
 
 			string fileName = Path.Combine(tmpDirectoryPath, string.Format("{0}.png", receiver.Uid));
 			bool useFlatIcon = false;
 
-			var defaultLabImage = PortalClientResourceManager.Instance.GetResourceImage(PortalClientResourceManager.ImageResource.COMPANY_SYNBOX_256);
+			var defaultLabImage = PortalClientResourceManager.Instance.GetResourceImage(PortalClientResourceManager.ImageResource.PortalChat_AvatarCompany);
 
 			// MetroLight uses a separate flat icon file and has no default image when fetching
 			// fails.
@@ -1348,7 +1344,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					}
 					catch (Exception ex)
 					{
-						iv.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
+						messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
 							PortalClientResourceManager.SiEStringResource.ERROR_ORDERDATA_RECEIVER_ICON,
 							PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION,
 							true, true, LogType.Error, "", false);
@@ -1356,7 +1352,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				}).ContinueWith((assignThumbnailPreview) =>
 				{
 					// A thrown fetch leaves the new empty result, so the default image is used.
-					if (getReceiverIconResult.Status == GetCompanyIconResultCode.SUCCESS)
+					if (getReceiverIconResult.Status == GetLabIconResultCode.GetLabIconSuccessful)
 					{
 						using (var mem = new MemoryStream(getReceiverIconResult.Icon))
 						{
@@ -1395,11 +1391,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			}
 			catch (Exception ex)
 			{
-				iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE, PortalClientResourceManager.SiEStringResource.ERROR_ADDITIONAL_FILE_ADD,
+				messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE, PortalClientResourceManager.SiEStringResource.ERROR_ADDITIONAL_FILE_ADD,
 								PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 			}
 
-			if (removeOutboxResult.Status == AddFileResultCode.SUCCESS)
+			if (removeOutboxResult.Status == AddFileResultCode.AddFileSuccessful)
 			{
 				try
 				{
@@ -1412,7 +1408,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				}
 				catch (Exception ex)
 				{
-					iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE, PortalClientResourceManager.SiEStringResource.ERROR_ADDITIONAL_FILE_UPLOAD,
+					messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE, PortalClientResourceManager.SiEStringResource.ERROR_ADDITIONAL_FILE_UPLOAD,
 								PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 				}
 			}
@@ -1454,7 +1450,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			}
 			catch (Exception ex)
 			{
-				iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
+				messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
 					PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_POOL_INTERMATT_GERMAN_MODEL2,
 					PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 			}
@@ -1474,12 +1470,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			}
 			catch (Exception ex)
 			{
-				iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
+				messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
 					PortalClientResourceManager.SiEStringResource.ERROR_ORDERVM_FAVORITELABLIST,
 					PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 			}
 
-			if (result.Status == GetFavoriteLabsResultCode.SUCCESS)
+			if (result.Status == GetFavoriteLabsResultCode.GetFavoriteLabsSuccessful)
 			{
 				// The lists are cleared only after a successful call.
 				FavouriteReceiverList.Clear();
@@ -1490,7 +1486,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					// Each external partner is checked against the current order; the checks run
 					// one after another.
 					partner.ValidForOrder = await orderData.ValidateOrderForPartnerAsync(currentOrder.Uid, partner.InternalPartnerName);
-					partner.UserAllowedToLink = iw.UserWorkflows.Any(x => x.Contains(partner.InternalPartnerName));
+					partner.UserAllowedToLink = runtimeData.UserWorkflows.Any(x => x.Contains(partner.InternalPartnerName));
 				}
 
 				// After login there is a new Order == null and therefore setting the receiversList to initial state.
@@ -1562,7 +1558,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 						receiverIdToSelect = tmpSelectedLab;
 					}
 					else if (currentOrder.Contractor != null &&
-						(currentOrder.OriginalOrderUid == null || currentOrder.State == OrderState.ExtendedDataPending))
+						(currentOrder.OriginalOrderUid == null || currentOrder.State == OrderState.InCart))
 					{
 						// Gets the Previous Users Contractor
 						receiverIdToSelect = currentOrder.Contractor.Uid;
@@ -1572,11 +1568,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 						// Selects the current users last added lab from the dropdown menu
 						var idList = result.ReceiverList.Select(x => x.Uid);
 
-						if (iw.User.LastSelectedFavoriteReceiverId != null &&
-							iw.User.LastSelectedFavoriteReceiverId != Guid.Empty &&
-							idList.Contains(iw.User.LastSelectedFavoriteReceiverId.Value))
+						if (runtimeData.User.LastSelectedFavoriteReceiverId != null &&
+							runtimeData.User.LastSelectedFavoriteReceiverId != Guid.Empty &&
+							idList.Contains(runtimeData.User.LastSelectedFavoriteReceiverId.Value))
 						{
-							receiverIdToSelect = iw.User.LastSelectedFavoriteReceiverId.Value;
+							receiverIdToSelect = runtimeData.User.LastSelectedFavoriteReceiverId.Value;
 						}
 					}
 				}
@@ -1607,12 +1603,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 						}
 						catch (Exception ex)
 						{
-							iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
+							messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
 							PortalClientResourceManager.SiEStringResource.ERROR_ORDERVM_PREVIOUS_ADMIN_PRESELECTED_LAB,
 							PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 						}
 
-						if (getReceiverResult.Status == GetCompanyResultCode.SUCCESS)
+						if (getReceiverResult.Status == GetCompanyResultCode.GetCompanySuccessful)
 						{
 							receiverToSelect = getReceiverResult.Company;
 						}
@@ -1660,7 +1656,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 		protected AdditionalFileViewModel getAdditionalFileViewModel(File file)
 		{
-			return new AdditionalFileViewModel(iw, iv, streamingFileTransferData)
+			return new AdditionalFileViewModel(runtimeData, messageHandler, streamingFileTransferData)
 			{
 				File = file,
 				OpenFileRequested = OpenFileRequested
@@ -1680,17 +1676,17 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 		protected AdditionalOrderInformationEntryViewModel getAdditionalOrderInformationEntryViewModel(AdditionalOrderInformationEntry entry)
 		{
-			return new AdditionalOrderInformationEntryViewModel(entry, SelectAdditionalOrderInfoCommand, AdditionalDataChangedCommand);
+			return new AdditionalOrderInformationEntryViewModel(entry, SelectAdditionalOrderInfoCommand, AdditionalDataChangedCommand, true);
 		}
 		protected DateTimeViewModel getDateTimeViewModel(AdditionalOrderInformationEntry entry)
 		{
-			return new DateTimeViewModel(iw, iv, entry, SelectAdditionalOrderInfoCommand, AdditionalDataChangedCommand, DefaultTime,
-											new Func<object, object>(checkTimeValue));
+			return new DateTimeViewModel(runtimeData, messageHandler, entry, SelectAdditionalOrderInfoCommand, AdditionalDataChangedCommand, DefaultTime,
+											new Func<object, object>(checkTimeValue), true);
 		}
 
 		protected TimeViewModel getTimeViewModel(AdditionalOrderInformationEntry entry)
 		{
-			return new TimeViewModel(iw, entry, SelectAdditionalOrderInfoCommand, AdditionalDataChangedCommand, new Func<object, object>(checkTimeValue), DefaultTime);
+			return new TimeViewModel(runtimeData, entry, SelectAdditionalOrderInfoCommand, AdditionalDataChangedCommand, new Func<object, object>(checkTimeValue), DefaultTime, true);
 		}
 
 		protected AdditionalOrderInformationEntry getAddditionalOrderInformationFromViewModel(AdditionalOrderInformationEntryViewModel viewModel)
@@ -1711,7 +1707,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 		protected virtual async Task setStepMenuOnValidation()
 		{
-			if (currentOrder.State == OrderState.New)
+			if (currentOrder.State == OrderState.NotInCart)
 			{
 				// Step 2 needs the order upload started and step 3 needs it finished. Both stay
 				// blocked while additional files are still uploading, whatever the data state.
@@ -1721,28 +1717,28 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				// Each step is set in both directions on every call, so a block issued earlier is
 				// lifted again as soon as the data turns valid.
 				await requestStateMachineActionAsync(dataIsValidUploading ?
-							StateMachineActionRequest.ENABLE_STEP2_FORWARD :
-							StateMachineActionRequest.BLOCK_STEP2_FORWARD);
+							StateMachineActionRequest.EnableCheckRestorationData :
+							StateMachineActionRequest.DisableCheckRestorationData);
 
 				await requestStateMachineActionAsync(dataIsValidUploaded ?
-							StateMachineActionRequest.ENABLE_STEP3_FORWARD :
-							StateMachineActionRequest.BLOCK_STEP3_FORWARD);
+							StateMachineActionRequest.EnableSubmitOrder :
+							StateMachineActionRequest.DisableSubmitOrder);
 			}
-			else if (currentOrder.State == OrderState.ExtendedDataPending)
+			else if (currentOrder.State == OrderState.InCart)
 			{
 				await requestStateMachineActionAsync(dataIsValid ?
-							StateMachineActionRequest.ENABLE_STEP2_EDIT_FORWARD :
-							StateMachineActionRequest.BLOCK_STEP2_EDIT_FORWARD);
+							StateMachineActionRequest.EnableCheckRestorationData :
+							StateMachineActionRequest.DisableCheckRestorationData);
 
 				await requestStateMachineActionAsync(dataIsValid ?
-							StateMachineActionRequest.ENABLE_STEP3_EDIT_FORWARD :
-							StateMachineActionRequest.BLOCK_STEP3_EDIT_FORWARD);
+							StateMachineActionRequest.EnableSubmitOrder :
+							StateMachineActionRequest.DisableSubmitOrder);
 			}
-			else if (currentOrder.State == OrderState.UploadPending)
+			else if (currentOrder.State == OrderState.NotInCart)
 			{
 				await requestStateMachineActionAsync(dataIsValid ?
-							StateMachineActionRequest.ENABLE_STEP2_FORWARD :
-							StateMachineActionRequest.BLOCK_STEP2_FORWARD);
+							StateMachineActionRequest.EnableCheckRestorationData :
+							StateMachineActionRequest.DisableCheckRestorationData);
 			}
 		}
 
@@ -1776,7 +1772,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				// A null delivery date makes the comparison false, so no warning is shown.
 				if (tempDateTime > deliveryDateTimeViewModel.OriginalReturnDate)
 				{
-					if (!iv.ShowYesNoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_TITLE),
+					if (!messageHandler.ShowYesNoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_TITLE),
 						string.Format(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_ORDER_INVALID_DATE),
 											  deliveryDateTimeViewModel.DeliveryDate?.Add(time), deliveryDateTimeViewModel.OriginalReturnDate)))
 					{
@@ -1816,7 +1812,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		{
 			var returnTrue = false;
 			if (HasPendingChanges &&
-					iv.ShowYesNoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_TITLE),
+					messageHandler.ShowYesNoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_TITLE),
 						PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_DATA_CHANGED_ORDER)))
 			{
 				await UpdateOrderAsync();
@@ -1850,7 +1846,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		{
 			return (parameter as AdditionalFileViewModel)?.File != null &&
 					(((AdditionalFileViewModel)parameter).File.CurrentFileState != FileState.Downloading &&
-					((AdditionalFileViewModel)parameter).File.CurrentFileState != FileState.InState);
+					((AdditionalFileViewModel)parameter).File.CurrentFileState != FileState.Uploading);
 		}
 
 		public bool CanCancelFileDownload(object parameter)
@@ -1993,7 +1989,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 				// The last chosen lab is only stored on the server when it changes, and kept
 				// locally only after the server confirms.
-				if (receiver.Uid.Equals(iw.User.LastSelectedFavoriteReceiverId) == false)
+				if (receiver.Uid.Equals(runtimeData.User.LastSelectedFavoriteReceiverId) == false)
 				{
 					var setLabResult = new SetLastSelectedFavoriteLabResult();
 
@@ -2004,14 +2000,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					}
 					catch (Exception ex)
 					{
-						iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
+						messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
 										PortalClientResourceManager.SiEStringResource.ERROR_LASTSELECTEDLAB,
 										PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 					}
 
-					if (setLabResult.Status == SetLastSelectedFavoriteLabResultCode.SUCCESS)
+					if (setLabResult.Status == SetLastSelectedFavoriteLabResultCode.SetLastSelectedFavoriteLabSuccesful)
 					{
-						iw.User.LastSelectedFavoriteReceiverId = receiver.Uid;
+						runtimeData.User.LastSelectedFavoriteReceiverId = receiver.Uid;
 					}
 				}
 
@@ -2021,7 +2017,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			else
 			{
 				// Any other parameter type is only logged and leaves the selection unchanged.
-				iv.LogWarn("Parameter not of expected Type Company. Was Type " + parameter.GetType());
+				messageHandler.LogWarn("Parameter not of expected Type Company. Was Type " + parameter.GetType());
 			}
 		}
 
@@ -2066,7 +2062,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			}
 			catch (Exception ex)
 			{
-				iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE, PortalClientResourceManager.SiEStringResource.ERROR_UPDATEORDER,
+				messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE, PortalClientResourceManager.SiEStringResource.ERROR_UPDATEORDER,
 								PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 			}
 
@@ -2078,9 +2074,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					// Instruction, return date and return time are kept as fields on the order
 					// itself, so they are left out of the entry list sent to the server.
 					List<AdditionalOrderInformationEntry> aoiEntryList = CurrentAdditionalOrderInfoViewModels.Where(viewModel =>
-					viewModel.Type != AdditionalOrderInformationType.PREFERRED_INSTRUCTION &&
-					viewModel.Type != AdditionalOrderInformationType.RETURN_DATE &&
-					viewModel.Type != AdditionalOrderInformationType.RETURN_TIME).Select(viewModel =>
+					viewModel.Type != AdditionalOrderInformationType.AdditionalInstructions &&
+					viewModel.Type != AdditionalOrderInformationType.DeliveryDate &&
+					viewModel.Type != AdditionalOrderInformationType.DeliveryTime).Select(viewModel =>
 					getAddditionalOrderInformationFromViewModel(viewModel)).ToList();
 
 					if (aoiEntryList.Count > 0)
@@ -2092,7 +2088,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 			catch (Exception ex)
 			{
-				iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE, PortalClientResourceManager.SiEStringResource.ERROR_AOIENTRIES_SAVE,
+				messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE, PortalClientResourceManager.SiEStringResource.ERROR_AOIENTRIES_SAVE,
 								PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 			}
 
@@ -2110,7 +2106,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				// The reloaded entries are also copied onto the shared current order so other
 				// steps see the same list.
 				currentOrder = newOrder;
-				iw.CurrentOrder.AdditionalOrderInformationEntries = currentOrder.AdditionalOrderInformationEntries;
+				runtimeData.CurrentOrder.AdditionalOrderInformationEntries = currentOrder.AdditionalOrderInformationEntries;
 			}
 
 			// Runs even when the reload failed, rebuilding the list from the order already held.
@@ -2123,7 +2119,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		public async Task CloseViewAsync(object obj = null)
 		{
 			// called via RelayCommand
-			await requestStateMachineActionAsync(StateMachineActionRequest.ORDERDATA_BACK);
+			await requestStateMachineActionAsync(StateMachineActionRequest.OrderList);
 		}
 
 		/// <summary>
@@ -2234,7 +2230,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			await setStepMenuOnValidation();
 
 			var addedFiles = fileTransferData.CreateAdditionalFiles();
-			int maxAdditionalFilesCount = iw.MaxAdditionalFiles;
+			int maxAdditionalFilesCount = runtimeData.MaxAdditionalFiles;
 
 			if (addedFiles != null && addedFiles.Count > 0)
 			{
@@ -2256,8 +2252,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					}
 					else
 					{
-						iv.LogWarn($"Adding more than {maxAdditionalFilesCount} additionalFiles to order (Nr. {currentOrder.OrderNumber}) is not allowed.");
-						iv.ShowInfoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_TITLE),
+						messageHandler.LogWarn($"Adding more than {maxAdditionalFilesCount} additionalFiles to order (Nr. {currentOrder.OrderNumber}) is not allowed.");
+						messageHandler.ShowInfoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_TITLE),
 												string.Format(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_MAX_ADD_FILES), maxAdditionalFilesCount));
 						break;
 					}
@@ -2289,12 +2285,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				}
 				catch (Exception ex)
 				{
-					iv.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
+					messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.INFO_TITLE,
 							PortalClientResourceManager.SiEStringResource.ERROR_ADDITIONAL_FILE_DELETE,
 							PortalClientResourceManager.SiEStringResource.ERROR_USERDATA_FUNKTION);
 				}
 
-				if (removeFileResult.Status == RemoveFileResultCode.SUCCESS)
+				if (removeFileResult.Status == RemoveFileResultCode.RemoveFileSuccessful)
 				{
 					AdditionalFileViewModels.Remove(fileViewModel);
 					AdditionalFileListViewModels.Remove(AdditionalFileListViewModels.FirstOrDefault(f => f.FileViewModel.Equals(fileViewModel)));
@@ -2302,7 +2298,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				}
 				else
 				{
-					iv.LogError($"Delete additional file not successful, server returned {removeFileResult.Status}");
+					messageHandler.LogError($"Delete additional file not successful, server returned {removeFileResult.Status}");
 				}
 			}
 		}
@@ -2353,8 +2349,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		/// </summary>
 		public void AddReceiverToFavourites(object parameter)
 		{
-			var cultureCode = iw.EnvironmentData.Culture;
-			var favoriteLabsParam = string.Format(iw.ServerUrlEditFavoriteLabs, cultureCode, iw.SessionId);
+			var cultureCode = runtimeData.EnvironmentData.Culture;
+			var favoriteLabsParam = string.Format(runtimeData.ServerUrlEditFavoriteLabs, cultureCode, runtimeData.SessionId);
 
 			try
 			{
@@ -2362,7 +2358,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			}
 			catch
 			{
-				iv.LogError($"Cannot open browser because of the parameter value of linkForEditingFavouriteReceiverList: {iw.ServerUrlEditFavoriteLabs}");
+				messageHandler.LogError($"Cannot open browser because of the parameter value of linkForEditingFavouriteReceiverList: {runtimeData.ServerUrlEditFavoriteLabs}");
 			}
 		}
 
@@ -2372,8 +2368,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 			if (partner != null)
 			{
-				var cultureCode = iw.EnvironmentData.Culture;
-				var favoriteLabsParam = string.Format(iw.ServerUrlEditExternalPartnerCredentials, cultureCode, iw.SessionId, partner.ExternalPartner.InternalPartnerName);
+				var cultureCode = runtimeData.EnvironmentData.Culture;
+				var favoriteLabsParam = string.Format(runtimeData.ServerUrlEditExternalPartnerCredentials, cultureCode, runtimeData.SessionId, partner.ExternalPartner.InternalPartnerName);
 
 				try
 				{
@@ -2381,7 +2377,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				}
 				catch
 				{
-					iv.LogError($"Cannot open browser because of the parameter value of linkForEditingFavouriteReceiverList: {iw.ServerUrlEditExternalPartnerCredentials}");
+					messageHandler.LogError($"Cannot open browser because of the parameter value of linkForEditingFavouriteReceiverList: {runtimeData.ServerUrlEditExternalPartnerCredentials}");
 				}
 			}
 		}
@@ -2397,21 +2393,21 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			// Nothing is initialized when there is no current order.
 			if (currentOrder != null)
 			{
-				if (currentOrder.OrderUploadInfo.UploadState == FileState.InState ||
-						currentOrder.OrderUploadInfo.UploadState == FileState.Uploaded)
+				if (currentOrder.OrderUploadInfo.UploadState == FileState.Uploading ||
+						currentOrder.OrderUploadInfo.UploadState == FileState.UploadCompleted)
 				{
 					orderUploading = true;
 				}
 
-				orderUploaded = (currentOrder.DentalCaseFile?.CurrentFileState == FileState.Uploaded ||
+				orderUploaded = (currentOrder.DentalCaseFile?.CurrentFileState == FileState.UploadCompleted ||
 								 currentOrder.OriginalOrderUid != null);
 
 				AnonymizeData = currentOrder.Patient.IsAnonymized;
 
 				// Redirected inLab orders show the original order number and lock anonymization
 				// when the original order was anonymized.
-				if (iw.ControlData.ComProductInfo.Product.ToLower().Contains("inlab") &&
-						(iw.WorkflowType == WorkflowType.InLab &&
+				if (runtimeData.ControlData.ComProductInfo.Product.ToLower().Contains("inlab") &&
+						(runtimeData.WorkflowType == WorkflowType.InLab &&
 						currentOrder.OriginalOrderUid != null))
 				{
 					string baseTitle = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_ANONYMIZE_REDIRECT_ORDER);
@@ -2447,7 +2443,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
 				// prefill 
 				var baseName = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.INFO_LAB_PURCHASER_FILLIN_NAME);
-				var purchaserName = baseName.Replace("{FIRSTNAME}", iw.User.FirstName).Replace("{LASTNAME}", iw.User.LastName).Replace("{TITLE}", iw.User.Title);
+				var purchaserName = baseName.Replace("{FIRSTNAME}", runtimeData.User.FirstName).Replace("{LASTNAME}", runtimeData.User.LastName).Replace("{TITLE}", runtimeData.User.Title);
 				PurchaserName = purchaserName.Trim();
 
 				PatientAge = currentOrder.Patient.GetPatientAge();

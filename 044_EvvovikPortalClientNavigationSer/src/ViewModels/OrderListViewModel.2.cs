@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using FenraNo;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
@@ -266,7 +266,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
         public async Task CloseViewAsync(Object obj = null)
         {
-            await this.requestStateMachineActionAsync(StateMachineActionRequest.Close);
+            await this.requestStateMachineActionAsync(StateMachineActionRequest.CloseRequested);
         }
 
         private ICommand submitOrdersCommand;
@@ -292,7 +292,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
         private async Task loadOrdersInCartAsync(object parameter)
         {
-            await this.LoadOrdersAsync(new List<OrderState>() {OrderState.Cart});
+            await this.LoadOrdersAsync(new List<OrderState>() {OrderState.InCart});
         }
 
         /// <summary>
@@ -343,20 +343,20 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         {
             // The list range falls back to Personal when there is no user. The count is taken
             // straight from the event's NewValue, which must be an int.
-            this.OrderCountWithListRangeText = this.orderListHelper.CreateOrderCountWithListRangeText((int)args.NewValue, new List<OrderState>() { OrderState.Cart, OrderState.Rejected }, this.iw.User?.GetListrange() ?? Listrange.Personal, this.iw.ClientType, false);
+            this.OrderCountWithListRangeText = this.orderListHelper.CreateOrderCountWithListRangeText((int)args.NewValue, new List<OrderState>() { OrderState.InCart, OrderState.Declined }, this.runtimeData.User?.GetListrange() ?? Listrange.all, this.runtimeData.ClientType, false);
         }
 
         public abstract Task LoadOrdersAsync(List<OrderState> orderStates);
 
         /// <summary>
-        /// Needs iw.User to be non-null. The resource text's {NICKNAME} placeholder is replaced
+        /// Needs runtimeData.User to be non-null. The resource text's {NICKNAME} placeholder is replaced
         /// with the nickname.
         /// </summary>
         protected void setLogoutText()
         {
             string str = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.MenuLogoutText);
-            this.LogoutText = str.Replace("{NICKNAME}", this.iw.User.Nickname);
-            this.CurrentUserNickname = this.iw.User.Nickname;
+            this.LogoutText = str.Replace("{NICKNAME}", this.runtimeData.User.Nickname);
+            this.CurrentUserNickname = this.runtimeData.User.Nickname;
         }
 
         /// <summary>
@@ -373,7 +373,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     // The avatar is requested square, avatarSize by avatarSize (44 by 44). The
                     // last flag tells the download whether the SiHealth style is active.
-                    bitmapAvatarImage = await this.fileTransferData.DownloadAvatarThumbnailAsync(this.iw.User.Uid, this.avatarSize, this.avatarSize, LanreLixThemeSettings.CurrentControlStyle == EControlStyle.SiHealth);
+                    bitmapAvatarImage = await this.fileTransferData.DownloadAvatarThumbnailAsync(this.runtimeData.User.Uid, this.avatarSize, this.avatarSize, LanreLixThemeSettings.CurrentControlStyle == EControlStyle.SiHealth);
                 }
                 catch (Exception)
                 {
@@ -393,13 +393,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     // Only a gender that renders as "m" (case-insensitive) gives the male image;
                     // anything else, unknown included, gives the female one.
-                    if (this.iw.User.Gender.ToString(CultureInfo.InvariantCulture).ToLower() == "m")
+                    if (this.runtimeData.User.Gender.ToString(CultureInfo.InvariantCulture).ToLower() == "m")
                     {
-                        this.AvatarImage = PortalClientResourceManager.Instance.GetResourceImage(PortalClientResourceManager.ImageResource.MaleAvatarImage);
+                        this.AvatarImage = PortalClientResourceManager.Instance.GetResourceImage(PortalClientResourceManager.ImageResource.PortalChat_AvatarMale);
                     }
                     else
                     {
-                        this.AvatarImage = PortalClientResourceManager.Instance.GetResourceImage(PortalClientResourceManager.ImageResource.FemaleAvatarImage);
+                        this.AvatarImage = PortalClientResourceManager.Instance.GetResourceImage(PortalClientResourceManager.ImageResource.PortalChat_AvatarFemale);
                     }
                 }
             }, TaskScheduler.FromCurrentSynchronizationContext());

@@ -11,7 +11,6 @@ using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
-using Evvovik.PortalClient.Domain.Utils;
 using Evvovik.PortalClient.NavigationService.Commands;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
 using SiEStringResource = Evvovik.PortalClient.Domain.PortalClientResourceManager.SiEStringResource;
@@ -25,7 +24,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		/// The registered name is "SelectedInfinidentModel", which differs from the CLR property
 		/// SelectedInfiniDentModelType. Bindings must use the registered name.
 		/// </summary>
-		public static readonly DependencyProperty SelectedInfinidentModelProperty = DependencyProperty.Register("SelectedInfinidentModel", typeof(InfiniDentModelType), typeof(PurchaseOrderModelViewModel), new UIPropertyMetadata(InfiniDentModelType.None));
+		public static readonly DependencyProperty SelectedInfinidentModelProperty = DependencyProperty.Register("SelectedInfinidentModel", typeof(InfiniDentModelType), typeof(PurchaseOrderModelViewModel), new UIPropertyMetadata(InfiniDentModelType.ModelTypeUnknown));
 
 		public static readonly DependencyProperty PurchaserNameProperty = 
             DependencyProperty.Register("PurchaserName", 
@@ -427,7 +426,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			}
 			else
 			{
-				NotifyManager.LogError("Cannot start browser because of url => " + url);
+				messageHandler.LogError("Cannot start browser because of url => " + url);
 			}
 		}
 
@@ -453,7 +452,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		/// </summary>
 		public bool CanPurchaseModel(Object parameter)
 		{
-			return (SelectedInfiniDentModelType != InfiniDentModelType.None);
+			return (SelectedInfiniDentModelType != InfiniDentModelType.ModelTypeUnknown);
 		}
 
         public async Task AddAlternativeModelFileAsync(Object parameter)
@@ -475,13 +474,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     }
                     catch (Exception e)
                     {
-                        NotifyManager.LogError($"UploadInfiniDentFileAsync throws exception: {e.GetBaseException()}");
+                        messageHandler.LogError($"UploadInfiniDentFileAsync throws exception: {e.GetBaseException()}");
                     }
                 }
             }
             else
             {
-                NotifyManager.LogError($"Order is not set.");
+                messageHandler.LogError($"Order is not set.");
             }
             EnableControls(true);
         }
@@ -495,14 +494,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception e)
             {
-                NotifyManager.HandleException(e, true, PortalMessageBoxType.Error, SiEStringResource.E_INFINIDENT_COMMUNICATION_TITLE,
+                messageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.E_INFINIDENT_COMMUNICATION_TITLE,
                     SiEStringResource.E_INFINIDENT_COMMUNICATION_MESSAGE);
             }
 
             // If the call threw, the result is still the default instance built above, so its
             // Status decides what happens next. Any status other than Success or InvalidUser does
             // nothing more, because the exception has already been reported.
-            if (getInfiniDentPortalUrlResult.Status == GetInfiniDentPortalUrlResultCode.Success)
+            if (getInfiniDentPortalUrlResult.Status == GetInfiniDentPortalUrlResultCode.GetPortalUrlSuccessful)
             {
                 startBrowser(getInfiniDentPortalUrlResult.PortalUrl);
             }
@@ -510,14 +509,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             {
                 // For an invalid user, the portal URL from the result is still opened, but only
                 // when the user agrees in the yes/no box.
-                if (getInfiniDentPortalUrlResult.Status == GetInfiniDentPortalUrlResultCode.InvalidUser)
+                if (getInfiniDentPortalUrlResult.Status == GetInfiniDentPortalUrlResultCode.WrongCredentials)
                 {
                     String strTitle =
                         PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.E_INFINIDENT_GENERIC_ERROR);
                     String strText =
                         PortalClientResourceManager.Instance.GetResourceString(
                                                                     SiEStringResource.E_INFINIDENT_INVALID_USER_CONTINUE);
-                    bool result = NotifyManager.ShowYesNoMessageBox(strTitle, strText);
+                    bool result = messageHandler.ShowYesNoMessageBox(strTitle, strText);
                     if (result)
                     {
                         startBrowser(getInfiniDentPortalUrlResult.PortalUrl);
@@ -535,11 +534,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception e)
             {
-                NotifyManager.HandleException(e, true, PortalMessageBoxType.Error, SiEStringResource.E_INFINIDENT_COMMUNICATION_TITLE,
+                messageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.E_INFINIDENT_COMMUNICATION_TITLE,
                     SiEStringResource.E_INFINIDENT_REGISTRATION_FAILED);
             }
 
-            if (getInfiniDentRegistrationUrlResult.Status == GetInfiniDentRegistrationUrlResultCode.Success)
+            if (getInfiniDentRegistrationUrlResult.Status == GetInfiniDentRegistrationUrlResultCode.GetRegistrationUrlSuccessful)
             {
                 startBrowser(getInfiniDentRegistrationUrlResult.RegistrationUrl);
             }
@@ -550,7 +549,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 		    // The credentials address is a format string. Argument 0 is the culture name and
 		    // argument 1 is the session id, in that order.
 		    string infiniDentCredentialsUrl =
-		        string.Format(RuntimeData.ServerUrlInfiniDentCredentials, RuntimeData.EnvironmentData.Culture, RuntimeData.SessionId);
+		        string.Format(runtimeData.ServerUrlInfiniDentCredentials, runtimeData.EnvironmentData.Culture, runtimeData.SessionId);
 		    startBrowser(infiniDentCredentialsUrl);
 		}
 
@@ -564,11 +563,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			    createInfiniDentOrderResult =
 			        await
 			            infiniDentData.CreateInfiniDentOrderAsync(currentOrder.Uid, SelectedInfiniDentModelType,
-			                                                      InfiniDentModelMaterial.None, ModelComment);
+			                                                      InfiniDentModelMaterial.none, ModelComment);
 			}
             catch (Exception e)
             {
-                NotifyManager.HandleException(e, true, PortalMessageBoxType.Error, SiEStringResource.E_INFINIDENT_COMMUNICATION_TITLE, SiEStringResource.E_INFINIDENT_PURCHASE_FAILED);
+                messageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_IconError, SiEStringResource.E_INFINIDENT_COMMUNICATION_TITLE, SiEStringResource.E_INFINIDENT_PURCHASE_FAILED);
             }
 
             // The indicator is hidden, and controls re-enabled, before any message box or state
@@ -577,23 +576,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // When the call threw, the result keeps the default instance from above. A browser or
             // state-machine step then only happens if that default status is Success or
             // ExistingOrder.
-            if (createInfiniDentOrderResult.Status == CreateInfiniDentOrderResultCode.Success)
+            if (createInfiniDentOrderResult.Status == CreateInfiniDentOrderResultCode.CreateInfiniDentOrderSuccessful)
 		    {
                 // The state-machine move to the purchased state happens only after the service
                 // reports Success, so a failed request leaves the screen where it is.
-                await requestStateMachineActionAsync(StateMachineActionRequest.PurchaseInfiniDentModel);
+                await requestStateMachineActionAsync(StateMachineActionRequest.OrderModelOrdered);
             }
             else
             {
                 // ExistingOrder means the service already holds an order. The user is offered its
                 // single sign-on page instead of buying again.
-                if (createInfiniDentOrderResult.Status == CreateInfiniDentOrderResultCode.ExistingOrder)
+                if (createInfiniDentOrderResult.Status == CreateInfiniDentOrderResultCode.AlreadyOrdered)
                 {
                     String strTitle =
                         PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.E_INFINIDENT_GENERIC_ERROR);
                     String strText =
                         PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.E_INFINIDENT_VISIT_OWN_PORTAL);
-                    bool result = NotifyManager.ShowYesNoMessageBox(strTitle, strText);
+                    bool result = messageHandler.ShowYesNoMessageBox(strTitle, strText);
                     if (result)
                     {
                         startBrowser(createInfiniDentOrderResult.SingleSignOnUrl);
@@ -607,7 +606,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			// The controls are disabled before the rejection is sent so that a second click cannot
 			// send it again. They are not enabled again here.
 			EnableControls(false);
-            await requestStateMachineActionAsync(StateMachineActionRequest.NotifyCustomerModelPurchaseRejected);
+            await requestStateMachineActionAsync(StateMachineActionRequest.OrderModelCanceled);
 		}
 
         /// <summary>
@@ -642,11 +641,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // The selection is reset on every new order, so CanPurchaseModel is false until the
             // user picks a model type again. This keeps an earlier order's choice from carrying
             // over.
-            SelectedInfiniDentModelType = InfiniDentModelType.None;
+            SelectedInfiniDentModelType = InfiniDentModelType.ModelTypeUnknown;
             // Both the username and the password must be non-blank. A value of only whitespace
             // counts as missing, so a half-filled account leaves the model controls disabled.
-            CompanyHasInfiniDentAccount = (!string.IsNullOrWhiteSpace(RuntimeData.Company.InfiniDentUsername) 
-                                        && (!string.IsNullOrWhiteSpace(RuntimeData.Company.InfiniDentPassword)));
+            CompanyHasInfiniDentAccount = (!string.IsNullOrWhiteSpace(runtimeData.Company.InfiniDentUsername) 
+                                        && (!string.IsNullOrWhiteSpace(runtimeData.Company.InfiniDentPassword)));
 
 			if (currentOrder != null)
 			{
@@ -674,7 +673,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				{
                     // Dates use the session culture from the runtime data, not the thread culture,
                     // so the format matches the portal's language.
-                    CultureInfo culture = new CultureInfo(RuntimeData.EnvironmentData.Culture);
+                    CultureInfo culture = new CultureInfo(runtimeData.EnvironmentData.Culture);
                     ReturnDate = currentOrder.ReturnDate.Value.ToString(culture.DateTimeFormat.ShortDatePattern, culture.DateTimeFormat);
 
                     // The time is shown only when the order requires it. The date alone is shown

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model.Enum;
@@ -60,7 +60,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         public async Task CloseViewAsync( object obj = null )
         {
             currentOrder.OrderUploadInfo.PropertyChanged -= order_PropertyChanged;
-            await requestStateMachineActionAsync( StateMachineActionRequest.CloseRestorationDataView );
+            await requestStateMachineActionAsync( StateMachineActionRequest.OrderDataRequested );
         }
 
         private void order_PropertyChanged( object sender, System.ComponentModel.PropertyChangedEventArgs e )

@@ -8,20 +8,13 @@ using FenraNo.CustomControls.ToothSelector;
 using FenraNo.CustomControls.ToothSelector.Descriptions;
 using FenraNo.CustomControls.ToothSelector.Model;
 using FenraNo.CustomControls.ToothSelector.ToolTips.Informations;
-using Microsoft.Practices.ObjectBuilder2;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
-using Evvovik.PortalClient.Domain.DataTransferObjects.Messages;
-using Evvovik.PortalClient.Domain.Enums;
-using Evvovik.PortalClient.Domain.Events;
-using Evvovik.PortalClient.Domain.Extensions;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
-using Evvovik.PortalClient.Domain.Services;
 using Evvovik.PortalClient.NavigationService.Commands;
-using Evvovik.PortalClient.NavigationService.Events;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
 using Evvovik.PortalClient.NavigationService.Views;
 using PortalMessageBoxType = Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType;
@@ -117,18 +110,18 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     catch (KeyNotFoundException e)
                     {
                         keyNotFoundException = e;
-                        messageHandler.HandleException(e, false, PortalMessageBoxType.Warning, SiEStringResource.AT_Error,
+                        messageHandler.HandleException(e, false, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.AT_Error,
                                                   SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001,
                                                   SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001_SOLUTION,
-                                                  true, true, LogType.FileAndEvent, String.Format("ToothNumber '{0}' was not found in list.", restorationElement.ToothNumber));
+                                                  true, true, LogType.Error, String.Format("ToothNumber '{0}' was not found in list.", restorationElement.ToothNumber));
                     }
                 }
                 if (keyNotFoundException != null)
                 {
-                    messageHandler.HandleException(keyNotFoundException, true, PortalMessageBoxType.Warning, SiEStringResource.AT_Error,
+                    messageHandler.HandleException(keyNotFoundException, true, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.AT_Error,
                                               SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001,
                                               SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001_SOLUTION,
-                                              true, true, LogType.FileAndEvent, " At least one ToothNumber was not found in list. See earlier exceptions for reference.");
+                                              true, true, LogType.Error, " At least one ToothNumber was not found in list. See earlier exceptions for reference.");
                 }
             }
         }
@@ -170,10 +163,10 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 catch (KeyNotFoundException e)
                 {
 
-                    messageHandler.HandleException(e, false, PortalMessageBoxType.Warning, SiEStringResource.AT_Error,
+                    messageHandler.HandleException(e, false, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.AT_Error,
                                               SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001,
                                               SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001_SOLUTION,
-                                              true, true, LogType.FileAndEvent, String.Format("ToothNumber '{0}' was not found in list.", restorationElement.ToothNumber));
+                                              true, true, LogType.Error, String.Format("ToothNumber '{0}' was not found in list.", restorationElement.ToothNumber));
                 }
             }
         }
@@ -224,7 +217,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (KeyNotFoundException e)
             {
-                messageHandler.HandleException(e, false, PortalMessageBoxType.Warning, SiEStringResource.AT_Error, SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001, SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001_SOLUTION, true, true, LogType.FileAndEvent, String.Format("ToothNumber '{0}' was not found in list.", restorationElement.RestorationElement.ToothNumber));
+                messageHandler.HandleException(e, false, PortalMessageBoxType.eMBT_IconWarning, SiEStringResource.AT_Error, SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001, SiEStringResource.TOOTH_SELECTOR_RESTORATION_NOT_FOUND_ODONTOGRAM_EXCEPTION_4001_SOLUTION, true, true, LogType.Error, String.Format("ToothNumber '{0}' was not found in list.", restorationElement.RestorationElement.ToothNumber));
             }
             foreach (IRestorationEntryViewModel restorationEntryViewModel in OrderRestorations)
             {
@@ -622,7 +615,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// </summary>
         protected void selectionStateChanged(IRestorationEntryViewModel restorationEntryViewModel)
         {
-            OrderRestorations.Where(vm => !vm.Equals(restorationEntryViewModel)).ForEach(vm =>
+            OrderRestorations.Where(vm => !vm.Equals(restorationEntryViewModel)).ToList().ForEach(vm =>
             {
                 vm.IsSelected = false;
                 vm.IsExpanded = false;

@@ -8,8 +8,6 @@ using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Nova;
-using Evvovik.PortalClient.Domain.PTPConnection;
-using Evvovik.PortalClient.Domain.PTPConnection.Interface;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
@@ -345,15 +343,15 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // This requires currentOrder and its OrderUploadInfo to be non-null. An order still in
             // export preprocessing counts as uploading, alongside a running upload.
             this.orderUploading = this.currentOrder.OrderUploadInfo.UploadState == FileState.Uploading
-                || this.currentOrder.OrderUploadInfo.UploadState == FileState.ExportPreprocessingInProgress;
+                || this.currentOrder.OrderUploadInfo.UploadState == FileState.UploadCompleted;
             // A null DentalCaseFile makes the comparison false, so the order is then treated as
             // not uploaded.
-            this.orderUploaded = this.currentOrder.DentalCaseFile?.CurrentFileState == FileState.ExportPreprocessingInProgress;
+            this.orderUploaded = this.currentOrder.DentalCaseFile?.CurrentFileState == FileState.UploadCompleted;
             // Export preprocessing on the upload info without the same state on the case file
             // shows the wait-for-processing text. Once the case file reports that state, the
             // upload title text is used instead. In every other case the existing text is left
             // untouched.
-            if (this.currentOrder.OrderUploadInfo.UploadState == FileState.ExportPreprocessingInProgress && !this.orderUploaded)
+            if (this.currentOrder.OrderUploadInfo.UploadState == FileState.UploadCompleted && !this.orderUploaded)
             {
                 this.currentOrder.OrderUploadInfo.UploadProgressStateString =
                     PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.UPLOAD_WAIT_FOR_PROCESSING_INFO_TEXT);
@@ -389,7 +387,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         protected virtual VisibilityMode getCurrentVisibilityMode()
         {
             // Work is the fallback mode when no provider is attached.
-            VisibilityMode ret = VisibilityMode.Work;
+            VisibilityMode ret = VisibilityMode.Visible;
             if (getCurrentVisibilityRequested != null)
             {
                 ret = getCurrentVisibilityRequested.Invoke();

@@ -57,16 +57,16 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             var getWorkTicketResult = new Domain.Model.Results.GetWorkTicketResult();
             try
             {
-                getWorkTicketResult = await fileTransferData.GetWorkTicketAsync( currentOrder.Uid, WorkTicketType.Order );
+                getWorkTicketResult = await fileTransferData.GetWorkTicketAsync( currentOrder.Uid, WorkTicketType.XPS );
             }
             catch ( Exception ex )
             {
-                messageHandler.HandleException( ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.MessageBox_Warning_Header,
+                messageHandler.HandleException( ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarning, PortalClientResourceManager.SiEStringResource.MessageBox_Warning_Header,
                                                            PortalClientResourceManager.SiEStringResource.ViewWorkticket_DownloadError,
                                                            PortalClientResourceManager.SiEStringResource.MessageBox_Warning_OK );
             }
 
-            if ( getWorkTicketResult.Status == Domain.Model.Enum.GetWorkTicketResultCode.Success )
+            if ( getWorkTicketResult.Status == Domain.Model.Enum.GetWorkTicketResultCode.GetWorkTicketSuccessful )
             {
                 // One file per order number. For order 1234 this is "1234.xps" in the temp
                 // directory, and a later download for the same order overwrites it.
@@ -104,7 +104,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     Directory.CreateDirectory( directoryPath );
                 }
 
-                File.WriteAllBytes( fileName, workticketData );
+                System.IO.File.WriteAllBytes( fileName, workticketData );
             }
             catch ( Exception ex )
             {

@@ -30,6 +30,7 @@ namespace Evvovik.PortalClient.DataService.Repository.Interface
         /// <param name="retryCount">Addional upload retry count</param>
         /// <returns>Response <see cref="UploadFileResult"/></returns>
         Task<UploadFileResult> UploadFileAsync(Guid sessionId, File file, Order order, int retryCount);
+        Task<UploadFileResult> UploadInfiniDentFileAsync(Guid sessionId, File file, Order order);
 
         /// <summary>
         /// Downloads an assembly file

@@ -75,6 +75,7 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
         /// Define whether running externally or integrated into nova (host app). See <see cref="ModelEnum.PortalClientType"/> for more details.
         /// </summary>
         ModelEnum.PortalClientType ClientType { get; set; }
+        ModelEnum.WorkflowType WorkflowType { get; set; }
         
 
         /// <summary>

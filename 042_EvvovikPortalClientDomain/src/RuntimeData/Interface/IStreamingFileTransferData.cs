@@ -32,6 +32,7 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
         /// <param name="cancellationToken">Cancellationtoken for caller to control process abortion.</param>
         /// <param name="retryCount">How many times we should try to upload again if an non-cancelled upload fails.</param>
         Task<UploadFileResult> UploadFileAsync(File file, Order order, CancellationToken cancellationToken, int retryCount = 0);
+        Task UploadInfiniDentFileAsync(File file, Order order);
 
         /// <summary>
         /// Returns the full local path to target file.

@@ -20,12 +20,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 
                 // Message center matches both parties. Purchaser mode matches the contractor, and
                 // every other mode matches the purchaser, which is the other side of the chat.
-                if (chatMode == ChatModes.MessageCenter)
+                if (chatMode == ChatModes.ChatDual)
                 {
                     whereFilters.Add(new WhereFilter { Operator = Operator.Like, PropertyName = "ConnectedOrder.Purchaser.Name", Value = searchString });
                     whereFilters.Add(new WhereFilter { Operator = Operator.Like, PropertyName = "ConnectedOrder.Contractor.Name", Value = searchString });
                 }
-                else if (chatMode != ChatModes.PurchaserMode)
+                else if (chatMode != ChatModes.ChatCerecConnect)
                 {
                     whereFilters.Add(new WhereFilter { Operator = Operator.Like, PropertyName = "ConnectedOrder.Purchaser.Name", Value = searchString });
                 }

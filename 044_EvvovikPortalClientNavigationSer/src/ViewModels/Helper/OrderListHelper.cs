@@ -34,12 +34,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				// Received is tested with its own if, separate from the else-if chain below. A
 				// state matches at most one of them, so the heading is set only once.
-				if (selectedOrderStates.First() == OrderState.Received)
+				if (selectedOrderStates.First() == OrderState.Ordered)
 				{
 					// CerecLab and PremiumManufacturer clients see received orders as incoming
 					// orders to take. All other client types see them as new orders.
-					if (clientType == PortalClientType.ClientCerecLab ||
-						clientType == PortalClientType.ClientPremiumManufacturer)
+					if (clientType == PortalClientType.InLab ||
+						clientType == PortalClientType.InLabOrder)
 					{
 						headerText = Instance.GetResourceString(SiEStringResource.s_IncomingOrdersTake);
 					}
@@ -49,10 +49,10 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 					}
 				}
 
-				if (selectedOrderStates.First() == OrderState.Commissioned)
+				if (selectedOrderStates.First() == OrderState.Processing)
 				{
-					if (clientType == PortalClientType.ClientCerecLab ||
-						clientType == PortalClientType.ClientPremiumManufacturer)
+					if (clientType == PortalClientType.InLab ||
+						clientType == PortalClientType.InLabOrder)
 					{
 						// For these two client types, false gives the Cerec heading and true gives
 						// the plain open-orders heading.
@@ -62,15 +62,15 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 						}
 						else
 						{
-                            headerText = clientType == PortalClientType.ClientCerecLab ||  clientType == PortalClientType.ClientPremiumManufacturer
+                            headerText = clientType == PortalClientType.InLab ||  clientType == PortalClientType.InLabOrder
                                 ? Instance.GetResourceString(SiEStringResource.s_OpenOrders)
                                 : Instance.GetResourceString(SiEStringResource.s_OpenOrdersCEREC);
                         }
 					}
 					else
 					{
-						if (clientType == PortalClientType.ClientCerecLab ||
-							clientType == PortalClientType.ClientPremiumManufacturer)
+						if (clientType == PortalClientType.InLab ||
+							clientType == PortalClientType.InLabOrder)
 						{
 							headerText = Instance.GetResourceString(SiEStringResource.s_OpenOrders);
 						}
@@ -109,8 +109,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				// When a single state is not selected, the heading depends only on client type and
 				// the flag. The order count and range play no part.
-				if (clientType == PortalClientType.ClientCerecLab ||
-					clientType == PortalClientType.ClientPremiumManufacturer)
+				if (clientType == PortalClientType.InLab ||
+					clientType == PortalClientType.InLabOrder)
 				{
 					if (useCerecNames == false)
 					{
@@ -123,8 +123,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 				}
 				else
 				{
-					if (clientType == PortalClientType.ClientCerecLab ||
-						clientType == PortalClientType.ClientPremiumManufacturer)
+					if (clientType == PortalClientType.InLab ||
+						clientType == PortalClientType.InLabOrder)
 					{
 						headerText = Instance.GetResourceString(SiEStringResource.s_AllOrders);
 					}
@@ -152,11 +152,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 				// Received} still gives the cart line. Without Received only the first state
 				// decides. An empty list reaches First() and throws InvalidOperationException, so
 				// at least one state is required here.
-				if (selectedOrderStates.Contains(OrderState.Received))
+				if (selectedOrderStates.Contains(OrderState.Ordered))
 				{
 					resultText = createOrdersCartText(orderCount, listrange, type);
 				}
-				else if (selectedOrderStates.First() == OrderState.Commissioned)
+				else if (selectedOrderStates.First() == OrderState.Processing)
 				{
 					resultText = createCommissionedOrdersText(orderCount, listrange, type, useCerecNames);
 				}
@@ -192,8 +192,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 
 			// Only client type and count choose the wording here. The range does not change the
 			// cart line.
-			if (type == PortalClientType.ClientCerecLab ||
-				type == PortalClientType.ClientPremiumManufacturer)
+			if (type == PortalClientType.InLab ||
+				type == PortalClientType.InLabOrder)
 			{
 				// Only a count of exactly one picks the singular resource. Zero, negative and
 				// larger counts all use the plural one.
@@ -245,25 +245,25 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1Orders30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1Orders3Months)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1Orders3Months)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1Orders3Months)
 							, orderCount, 12);
 						break;
 					// Sum passes only the count. A Sum resource that referenced {1} would make
 					// string.Format throw FormatException.
-					case Listrange.Sum:
+					case Listrange.all:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1Orders)
 							, orderCount);
 						break;
@@ -279,23 +279,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 				// {0}/{1} layout.
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOrders30), orderCount
 							, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOrders3Months),
 							orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOrders3Months),
 							orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOrders3Months),
 							orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOrders),
 							orderCount);
 						break;
@@ -323,8 +323,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			// CerecLab and PremiumManufacturer clients choose by the flag: true gives the Cerec
 			// wording and false the in-lab wording. Every other client type always gets the Cerec
 			// wording.
-			if (clientType == PortalClientType.ClientCerecLab ||
-				clientType == PortalClientType.ClientPremiumManufacturer)
+			if (clientType == PortalClientType.InLab ||
+				clientType == PortalClientType.InLabOrder)
 			{
 				resultText = useCerecNames
 					? createCommissionedOrdersCerecText(orderCount, listrange)
@@ -354,23 +354,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenOrdersInLab30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenOrdersInLab3)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenOrdersInLab3)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenOrdersInLab3)
 							, orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text =
 							string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenOrdersInLab),
 								orderCount);
@@ -384,23 +384,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenOrdersInLab30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenOrdersInLab3)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenOrdersInLab3)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenOrdersInLab3)
 							, orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text = string.Format(
 							Instance.GetResourceString(SiEStringResource.s_TheLastOpenOrdersInLab),
 							orderCount);
@@ -430,23 +430,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenCEREOrders30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenCEREOrders3)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenCEREOrders3)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenCEREOrders3)
 							, orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text =
 							string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1OpenCEREOrders),
 								orderCount);
@@ -460,23 +460,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenCEREOrders30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenCEREOrders3)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenCEREOrders3)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenCEREOrders3)
 							, orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastOpenCEREOrders),
 							orderCount);
 						break;
@@ -505,23 +505,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1AcceptedOrders30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1AcceptedOrders3)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1AcceptedOrders3)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1AcceptedOrders3)
 							, orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text =
 							string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1AcceptedOrders),
 								orderCount);
@@ -535,23 +535,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastAcceptedOrders30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastAcceptedOrders3)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastAcceptedOrders3)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastAcceptedOrders3)
 							, orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text = string.Format(
 							Instance.GetResourceString(SiEStringResource.s_TheLastAcceptedOrders),
 							orderCount);
@@ -580,23 +580,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1DeclinedOrders30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1DeclinedOrders3)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1DeclinedOrders3)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1DeclinedOrders3)
 							, orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text =
 							string.Format(Instance.GetResourceString(SiEStringResource.s_TheLast1DeclinedOrders),
 								orderCount);
@@ -610,23 +610,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
 			{
 				switch (listrange)
 				{
-					case Listrange.Days30:
+					case Listrange.ThirtyDays:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastDeclinedOrders30)
 							, orderCount, 30);
 						break;
-					case Listrange.Months3:
+					case Listrange.ThreeMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastDeclinedOrders3)
 							, orderCount, 3);
 						break;
-					case Listrange.Months6:
+					case Listrange.SixMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastDeclinedOrders3)
 							, orderCount, 6);
 						break;
-					case Listrange.Months12:
+					case Listrange.TwelveMonths:
 						text = string.Format(Instance.GetResourceString(SiEStringResource.s_TheLastDeclinedOrders3)
 							, orderCount, 12);
 						break;
-					case Listrange.Sum:
+					case Listrange.all:
 						text = string.Format(
 							Instance.GetResourceString(SiEStringResource.s_TheLastDeclinedOrders),
 							orderCount);
@@ -651,17 +651,14 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
             // States not listed in this switch get an empty label.
             switch (orderState)
             {
-                case OrderState.Sent:
+                case OrderState.Ordered:
                     orderStateText = Instance.GetResourceString(SiEStringResource.s_Sent);
                     break;
-                case OrderState.Received:
-                    orderStateText = Instance.GetResourceString(SiEStringResource.s_Received);
-                    break;
-                case OrderState.Commissioned:
+                case OrderState.Processing:
                     // For CerecLab and PremiumManufacturer clients the flag picks s_Lab over
                     // s_Cerec. All other client types always get s_Lab, whatever the flag.
-                    if (clientType == PortalClientType.ClientCerecLab ||
-                        clientType == PortalClientType.ClientPremiumManufacturer)
+                    if (clientType == PortalClientType.InLab ||
+                        clientType == PortalClientType.InLabOrder)
                     {
                         if (useCerecNames == false)
                         {
@@ -701,22 +698,22 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Helper
             // key added here.
             switch (column)
             {
-                case OrderListColumn.Labname:
+                case OrderListColumn.Receiver:
                     sortParameter = "LabName";
                     break;
                 case OrderListColumn.OrderDate:
                     sortParameter = "OrderDate";
                     break;
-                case OrderListColumn.OrderNo:
+                case OrderListColumn.OrderNumber:
                     sortParameter = "OrderNumber";
                     break;
-                case OrderListColumn.Status:
+                case OrderListColumn.OrderState:
                     sortParameter = "State";
                     break;
-                case OrderListColumn.Patientname:
+                case OrderListColumn.Patient:
                     sortParameter = "PatientName";
                     break;
-                case OrderListColumn.Orderer:
+                case OrderListColumn.Purchaser:
                     sortParameter = "DentistName";
                     break;
                 case OrderListColumn.ReturnDate:

@@ -1,0 +1,12 @@
+namespace Evvovik.PortalClient.Domain.Model.Enum
+{
+    /// <summary>
+    /// The kind of workflow the client runs in; 044's order data reads it to treat redirected inLab
+    /// orders. No file held it.
+    /// </summary>
+    public enum WorkflowType
+    {
+        Default,
+        InLab
+    }
+}
