@@ -1269,6 +1269,11 @@ namespace Evvovik.PortalClient.Domain
             str_NoConnectionExternalPartner,
             str_OrderInfo_Checkbox,
             str_Unselected,
+
+            // The texts the partner plugin 046 names for a failed favourite-lab lookup.
+            InformationString = Information,
+            GetFavoriteLabsFailed = GetFavoriteLabsListFailed,
+            InformationFavoriteLabsUnavailable = GetFavoriteLabsListFailedReasonOccurred,
         };
 
         /// <summary>
@@ -1481,6 +1486,10 @@ namespace Evvovik.PortalClient.Domain
 			im_brush_CancelIcon,
 			im_brush_CaseIcon,
 			im_brush_OrderListIcon,
+			// The step menu images the partner plugins (045, 046) name.
+			SubMenuOrderData = PortalStepMenu_EnterOrderData,
+			SubMenuOrderCart = br_com_btnmnu_cart,
+			SubMenuSendOrder = PortalStepMenu_SubmitCart,
 		}
         public static Dictionary<SiEStringResource, string> DictEnumtoString
         {

@@ -10,15 +10,15 @@ using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.GoogleAnalytics;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
 using Evvovik.PortalClient.InfrastructureService.StateMachine;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
 using Evvovik.PortalClient.NavigationService.Views;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Evvovik.PortalClient.InfrastructureService
 {
@@ -74,9 +74,9 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
         catch (Exception e)
         {
-          this.MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectOrderStateManagerErrorAddRestoration, SiEStringResource.ErrorContactTechnician);
+          this.MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectOrderStateManagerErrorAddRestoration, SiEStringResource.ErrorContactTechnician);
         }
-        if (addRestorationResult.Status == AddRestorationResultCode.AddRestorationSucceeded)
+        if (addRestorationResult.Status == AddRestorationResultCode.AddRestorationSuccessful)
         {
           restoration.Uid = addRestorationResult.RestorationId;
         }
@@ -97,7 +97,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
         catch (Exception ex)
         {
-          this.MessageHandler.HandleException(ex, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectOrderStateManagerErrorCreateImageCatalogs, SiEStringResource.ErrorContactTechnician);
+          this.MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectOrderStateManagerErrorCreateImageCatalogs, SiEStringResource.ErrorContactTechnician);
         }
       }
     }
@@ -125,9 +125,9 @@ namespace Evvovik.PortalClient.InfrastructureService
       }
       catch (Exception e)
       {
-        this.MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorSubmitOrder, SiEStringResource.ErrorContactTechnician);
+        this.MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorSubmitOrder, SiEStringResource.ErrorContactTechnician);
       }
-      if (addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSucceeded)
+      if (addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful)
       {
         // The order counts as InCart as soon as the add succeeds, even if the following submit
         // fails.
@@ -146,10 +146,10 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
         catch (Exception e)
         {
-          this.MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorSubmitOrder, SiEStringResource.ErrorContactTechnician);
+          this.MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorSubmitOrder, SiEStringResource.ErrorContactTechnician);
         }
-        result = (submitResult.Status == SubmitCartResultCode.SubmitCartSucceeded &&
-                  addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSucceeded);
+        result = (submitResult.Status == SubmitCartResultCode.SubmitCartSuccessful &&
+                  addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful);
       }
       return result;
     }
@@ -219,9 +219,9 @@ namespace Evvovik.PortalClient.InfrastructureService
       }
       catch (Exception e)
       {
-        this.MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectAddToCartButtonErrorAddingOrderToCart, SiEStringResource.ErrorContactTechnician);
+        this.MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectAddToCartButtonErrorAddingOrderToCart, SiEStringResource.ErrorContactTechnician);
       }
-      if (addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSucceeded)
+      if (addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful)
       {
         order.State = OrderState.InCart;
 
@@ -261,7 +261,7 @@ namespace Evvovik.PortalClient.InfrastructureService
       ((IViewModelBase)currentViewModel).HideWaitingIndicator();
     }
 
-    protected override async Task createOrderAsync(Order order)
+    protected override async Task createOrderAsync(Order order, System.Threading.CancellationToken ct = default)
     {
       // A server order is only created when the Uid is still Guid.Empty. An order that already has
       // a Uid is left unchanged, so repeated calls after login do not create duplicates.
@@ -276,14 +276,14 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
         catch (Exception e)
         {
-          MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC,
+          MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC,
                                           SiEStringResource.CerecConnectErrorCreateOrder,
                                           SiEStringResource.ErrorContactTechnician);
         }
 
         // Restorations and image catalogs need the server's order Uid, so they are only added
         // after it has been assigned.
-        if (createOrderResult.Status == CreateOrderResultCode.CreateOrderSucceeded)
+        if (createOrderResult.Status == CreateOrderResultCode.CreateOrderSuccessful)
         {
           MessageHandler.LogDebug($"CreateOrderAsync() - received order uid and order number, uid: {createOrderResult.OrderId}, number: {createOrderResult.OrderNumber}");
           order.Uid = createOrderResult.OrderId;
@@ -298,7 +298,7 @@ namespace Evvovik.PortalClient.InfrastructureService
           }
           catch (Exception ex)
           {
-            this.MessageHandler.HandleException(ex, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectOrderStateManagerErrorAddRestoration, SiEStringResource.ErrorContactTechnician);
+            this.MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectOrderStateManagerErrorAddRestoration, SiEStringResource.ErrorContactTechnician);
           }
 
           try
@@ -307,7 +307,7 @@ namespace Evvovik.PortalClient.InfrastructureService
           }
           catch (Exception ex)
           {
-            this.MessageHandler.HandleException(ex, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectOrderStateManagerErrorCreateImageCatalogs, SiEStringResource.ErrorContactTechnician);
+            this.MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectOrderStateManagerErrorCreateImageCatalogs, SiEStringResource.ErrorContactTechnician);
           }
 
           // The lock serialises the file check and the upload start between callers sharing
@@ -339,7 +339,7 @@ namespace Evvovik.PortalClient.InfrastructureService
     /// </summary>
     protected override bool checkLoggedInUserRole(UserRole userRole)
     {
-      return (userRole.HasFlag(UserRole.Basic));
+      return (userRole.HasFlag(UserRole.Purchaser));
     }
 
     /// <summary>
@@ -357,11 +357,11 @@ namespace Evvovik.PortalClient.InfrastructureService
       }
       catch (Exception e)
       {
-        this.MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToGetCompanyData, SiEStringResource.ErrorContactTechnician);
+        this.MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToGetCompanyData, SiEStringResource.ErrorContactTechnician);
       }
       // When the company cannot be loaded, nothing further runs and the workflow stays in its
       // current state.
-      if (result.Status == GetCompanyResultCode.GetCompanySucceeded)
+      if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
       {
         RuntimeData.Company = result.Company;
 
@@ -379,7 +379,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
         catch (Exception e)
         {
-          MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToSetCulture, SiEStringResource.ErrorContactTechnician);
+          MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToSetCulture, SiEStringResource.ErrorContactTechnician);
         }
 
         try
@@ -388,7 +388,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
         catch (Exception e)
         {
-          MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToLoadTranslations, SiEStringResource.ErrorContactTechnician);
+          MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToLoadTranslations, SiEStringResource.ErrorContactTechnician);
         }
 
         try
@@ -397,7 +397,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
         catch (Exception e)
         {
-          MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorCreateOrder, SiEStringResource.ErrorContactTechnician);
+          MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorCreateOrder, SiEStringResource.ErrorContactTechnician);
         }
 
         // The restoration data state is entered even when order creation failed, so the order may
@@ -475,20 +475,20 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
         catch (Exception e)
         {
-          MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToGetCompanyData, SiEStringResource.ErrorContactTechnician);
+          MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToGetCompanyData, SiEStringResource.ErrorContactTechnician);
         }
 
         //Start messageCenter after login
         startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
 
-        if (result.Status == GetCompanyResultCode.GetCompanySucceeded)
+        if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
         {
           // Save current User information
           RuntimeData.Company = result.Company;
           // Beim Start und falls der Nutzer sich wechselt, muss der CurrentOrder ebenfalls auf den aktuellen Besitzer umgemappt werden
           RuntimeData.CurrentOrder.Purchaser = result.Company;
 
-          RuntimeData.UserRoleFilter = UserRole.Basic;
+          RuntimeData.UserRoleFilter = UserRole.Purchaser;
 
           if (RuntimeData.AnalyticsEnabled)
           {
@@ -510,7 +510,7 @@ namespace Evvovik.PortalClient.InfrastructureService
           }
           catch (Exception e)
           {
-            MessageHandler.HandleException(e, true, PortalMessageBoxType.OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorCreateOrder, SiEStringResource.ErrorContactTechnician);
+            MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorCreateOrder, SiEStringResource.ErrorContactTechnician);
           }
 
           await GoToStateCreateRestorationDataAsync(RuntimeData.CurrentOrder);
@@ -528,7 +528,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         ActiveState = StartState;
       }
       loginViewModel.HideWaitingIndicator();
-      loginViewModel.EnableControls();
+      loginViewModel.EnableControls(true);
     }
 
     /// <summary> This function is valid for all apps </summary>
@@ -659,57 +659,57 @@ namespace Evvovik.PortalClient.InfrastructureService
 
       // States
       // Show Login-View
-      Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(SiEPortalWorkflowResult.Login), LoginState, onLoginAsync));
+      Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Login), LoginState, onLoginAsync));
       // Show Data-View Data-View
-      Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(SiEPortalWorkflowResult.GoToDownloadOrderData), CreateRestorationDataState, onCreateRestorationData));
+      Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.CreateRestorationData), CreateRestorationDataState, onCreateRestorationData));
       // Show Check-Order-View
-      Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(SiEPortalWorkflowResult.GoToCheckOrder), CheckOrderState, onCheckOrder));
+      Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.CheckOrder), CheckOrderState, onCheckOrder));
       // Exit portal
-      Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(SiEPortalWorkflowResult.Exit), ExitState, onExitAsync));
+      Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
       //
       // Transitions from LoginState
       //
       // Show Data-View Data-View
-      Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(SiEPortalWorkflowResult.GoToDownloadOrderData), CreateRestorationDataState, onCreateRestorationData));
+      Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.CreateRestorationData), CreateRestorationDataState, onCreateRestorationData));
       // Exit portal
-      Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(SiEPortalWorkflowResult.Exit), ExitState, onExitAsync));
+      Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
       //
       // Transitions from OrderListState
       //
       // Exit portal
-      Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs(SiEPortalWorkflowResult.Exit), ExitState, onExitAsync));
+      Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
       //
       // Transitions from RestorationDataState
       //
       // Exit portal
-      Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs(SiEPortalWorkflowResult.Exit), ExitState, onExitAsync));
+      Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
       //
       // Transitions from EditOrderDataState
       //
       // Exit portal
-      Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs(SiEPortalWorkflowResult.Exit), ExitState, onExitAsync));
+      Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
       //
       // Transitions CheckOrderState
       //
       // Orderlist
-      Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs(SiEPortalWorkflowResult.ShowOrderList), OrderListState, onOrderListAsync));
+      Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
       // Exit portal
-      Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs(SiEPortalWorkflowResult.Exit), ExitState, onExitAsync));
+      Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
       // Cancel openOrder
-      Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs(SiEPortalWorkflowResult.Cancel), StartState, onStartAsync));
+      Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
       //
       // Transitions ViewWorkTicketState
       //
       // Orderlist
-      Transitions.Add(new Transition(ViewWorkTicketState, new StateEventArgs(SiEPortalWorkflowResult.ShowOrderList), OrderListState, onOrderListFromWorkticket));
+      Transitions.Add(new Transition(ViewWorkTicketState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListFromWorkticket));
       // Cancel openOrder
-      Transitions.Add(new AsyncTransition(ViewWorkTicketState, new StateEventArgs(SiEPortalWorkflowResult.Cancel), StartState, onStartAsync));
+      Transitions.Add(new AsyncTransition(ViewWorkTicketState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
       //
       // return Initial State
       //
@@ -729,7 +729,7 @@ namespace Evvovik.PortalClient.InfrastructureService
       if (closeForced)
       {
         // The portal was closed over the close-button of the dock-panel -> Forced
-        List<OrderUploadInfo> activeUploads = RuntimeData.OrderUploadInfoDictionary.Values.Where(ui => ui.UploadState == Domain.Model.Enum.FileState.Processing).ToList();
+        List<OrderUploadInfo> activeUploads = RuntimeData.OrderUploadInfoDictionary.Values.Where(ui => ui.UploadState == Domain.Model.Enum.FileState.Uploading).ToList();
 
         // Sollten DeliveryData geladen werden, werden diese abgebrochen
         if (activeUploads.Count > 0)
@@ -743,11 +743,11 @@ namespace Evvovik.PortalClient.InfrastructureService
         await portalManagerHub.CallClosePortalAsync(disconnectFromServer);
         result = RequestToDestroyResponse.ForceDestroy;
       }
-      else if (RuntimeData.CurrentOrder != null && RuntimeData.CurrentOrder.State == OrderState.New)
+      else if (RuntimeData.CurrentOrder != null && RuntimeData.CurrentOrder.State == OrderState.NotInCart)
       {
         result = RequestToDestroyResponse.CloseDenied;
       }
-      else if (RuntimeData.OrderUploadInfoDictionary.Values.Count(ui => ui.UploadState==Domain.Model.Enum.FileState.Processing)>0)
+      else if (RuntimeData.OrderUploadInfoDictionary.Values.Count(ui => ui.UploadState==Domain.Model.Enum.FileState.Uploading)>0)
       {
         result = RequestToDestroyResponse.UploadsRunning;
       }
@@ -761,11 +761,11 @@ namespace Evvovik.PortalClient.InfrastructureService
         case StateMachineActionRequest.CancelOrderRequest:
           // Check, ob Uploads laufen
           bool cancelOrder = true;
-          List<OrderUploadInfo> activeUploads = RuntimeData.OrderUploadInfoDictionary.Values.Where(uploadInfo => uploadInfo.UploadState == Domain.Model.Enum.FileState.Processing).ToList();
+          List<OrderUploadInfo> activeUploads = RuntimeData.OrderUploadInfoDictionary.Values.Where(uploadInfo => uploadInfo.UploadState == Domain.Model.Enum.FileState.Uploading).ToList();
 
           // This needs CurrentOrder to be non-null. A new order asks for confirmation first, and a
           // refusal keeps the order open.
-          if (RuntimeData.CurrentOrder.State == OrderState.New)
+          if (RuntimeData.CurrentOrder.State == OrderState.NotInCart)
           {
             if (MessageHandler.ShowYesNoMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.SirCEREC),
                                                    PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.OrderCancelForAbort)))

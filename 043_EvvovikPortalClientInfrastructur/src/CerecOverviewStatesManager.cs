@@ -1,7 +1,7 @@
 using AutoMapper;
-using Microsoft.Practices.Unity;
+using Unity;
 using SiCommonPortalInterface;
-using Evvovik.DentalPortal.Server.SoapService.Interface;
+using Evvovik.DentalPortal.Server.Interface;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
@@ -11,7 +11,6 @@ using Evvovik.PortalClient.Domain.RuntimeData;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
 using Evvovik.PortalClient.InfrastructureService.StateMachine;
-using Evvovik.PortalClient.InfrastructureService.TaskExtension;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
 using Evvovik.PortalClient.NavigationService.Views;
 using System;
@@ -21,6 +20,7 @@ using System.Runtime.Remoting.Channels;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 
 namespace Evvovik.PortalClient.InfrastructureService
@@ -80,11 +80,11 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception exception) //No cancellation token was used as message center account update is not possible in this overview
             {
-                MessageHandler.HandleException(exception, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.Warning, SiEStringResource.ErrorTitle, SiEStringResource.GetUserFailed, SiEStringResource.ButtonOk);
+                MessageHandler.HandleException(exception, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarningOk, SiEStringResource.ErrorTitle, SiEStringResource.GetUserFailed, SiEStringResource.ButtonOk);
             }
 
             // User and company are replaced together, and only on OK.
-            if (userResult.Status == GetUserResultCode.OK)
+            if (userResult.Status == GetUserResultCode.GetUserDetailSuccessful)
             {
                 RuntimeData.User = userResult.User;
                 RuntimeData.Company = userResult.User.Company;
@@ -103,7 +103,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         protected override bool checkLoggedInUserRole(Evvovik.PortalClient.Domain.Model.Enum.UserRole userRole)
         {
             //only supports Technicians
-            if (!userRole.HasFlag(UserRole.Technician))
+            if (!userRole.HasFlag(UserRole.Contractor))
                 return false;
 
             // True whenever the Technician flag is set, whatever other flags are present.
@@ -129,10 +129,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception exception) //No cancellation token was used as this method does not wait on momoko
             {
-                MessageHandler.HandleException(exception, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.Warning, SiEStringResource.ErrorTitle, SiEStringResource.GetCompanyFailed, SiEStringResource.ButtonOk);
+                MessageHandler.HandleException(exception, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarningOk, SiEStringResource.ErrorTitle, SiEStringResource.GetCompanyFailed, SiEStringResource.ButtonOk);
             }
 
-            if (result.Status == GetCompanyResultCode.OK)
+            if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
             {
                 await setSessionCultureAsync(RuntimeData.EnvironmentData.Culture);
 
@@ -148,9 +148,9 @@ namespace Evvovik.PortalClient.InfrastructureService
                     {
                         // Orders in New, ToBeApproved, Approved or Finalizing open straight into
                         // the read-only check view. Any other state lands on the order list.
-                        case OrderState.New:
+                        case OrderState.NotInCart:
                         case OrderState.ToBeApproved:
-                        case OrderState.Approved:
+                        case OrderState.Accepted:
                         case OrderState.Finalizing:
                             // openedRemotely makes onCheckOrder show CLOSE instead of BACK.
                             // Leaving the check view then exits the portal rather than returning
@@ -263,7 +263,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception exception)
                 {
-                    MessageHandler.HandleException(exception, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.Warning, SiEStringResource.ErrorTitle, SiEStringResource.GetCompanyFailed, SiEStringResource.ButtonOk);
+                    MessageHandler.HandleException(exception, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarningOk, SiEStringResource.ErrorTitle, SiEStringResource.GetCompanyFailed, SiEStringResource.ButtonOk);
                 }
 
                 // The message center starts whenever login succeeded and was not cancelled, even
@@ -273,10 +273,10 @@ namespace Evvovik.PortalClient.InfrastructureService
                     startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
                 }
 
-                if (result.Status == GetCompanyResultCode.OK && !loginCancellationSource.IsCancellationRequested)
+                if (result.Status == GetCompanyResultCode.GetCompanySuccessful && !loginCancellationSource.IsCancellationRequested)
                 {
                     RuntimeData.Company = result.Company;
-                    RuntimeData.UserRoleFilter = UserRole.Technician;
+                    RuntimeData.UserRoleFilter = UserRole.Contractor;
                     
                     await setSessionCultureAsync(RuntimeData.EnvironmentData.Culture, loginCancellationSource.Token);
 
@@ -336,7 +336,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
                 if (!loginCancellationSource.IsCancellationRequested)
                 {
-                    await orderListViewModel.LoadOrdersAsync(new List<OrderState> { OrderState.New }, loginCancellationSource.Token);
+                    await orderListViewModel.LoadOrdersAsync(new List<OrderState> { OrderState.NotInCart });
                 }
             }
             else
@@ -832,7 +832,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     // before minimising so a resume during the await still sees it.
                     isPortalInBackground = true;
 
-                    await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Minimized);
+                    await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Hidden);
 
                     // The portal is returned to the order list while minimised, so a later resume
                     // without an order finds the list. The list is what StartAsync re-adds and
@@ -909,7 +909,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     if (order != null)
                     {
                         overrideCursor(true);
-                        await portalManagerHub.CallShowOrderAsync(order, Domain.Model.Enum.PortalClientType.ChatPortalClient);
+                        await portalManagerHub.CallShowOrderAsync(order, Domain.Model.Enum.PortalClientType.Chat);
                     }
                     else
                     {
@@ -961,42 +961,42 @@ namespace Evvovik.PortalClient.InfrastructureService
             //clear all transition prior to build table. (this one is called two times (in StartAsync and onState(StartState)))
             Transitions.Clear();
 
-            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs((int)LanreLixPortalTriggerID.OnStart), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)LanreLixPortalTriggerID.OnLogin), LoginState, onLoginAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)LanreLixPortalTriggerID.OnOrderList), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)LanreLixPortalTriggerID.OnCheckOrder), CheckOrderState, onCheckOrder));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)LanreLixPortalTriggerID.OnExit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Login), LoginState, onLoginAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.CheckOrder), CheckOrderState, onCheckOrder));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)LanreLixPortalTriggerID.OnOrderList), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)LanreLixPortalTriggerID.OnExit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
             // SubmitCart and the work ticket return use the synchronous Transition type, matching
             // the void handlers onSubmitCart and onOrderListFromWorkticket.
-            Transitions.Add(new Transition(OrderListState, new StateEventArgs((int)LanreLixPortalTriggerID.OnSubmitCart), SubmitCartState, onSubmitCart));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)LanreLixPortalTriggerID.OnExit), ExitState, onExitAsync));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)LanreLixPortalTriggerID.OnCheckOrder), CheckOrderState, onCheckOrder));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)LanreLixPortalTriggerID.OnEditOrder), EditRestorationDataState, onEditRestorationDataAsync));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)LanreLixPortalTriggerID.OnViewWorkTicket), ViewWorkTicketState, onViewWorkTicketAsync));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)LanreLixPortalTriggerID.OnStart), StartState, onStartAsync));
+            Transitions.Add(new Transition(OrderListState, new StateEventArgs((int)States.SubmitCart), SubmitCartState, onSubmitCart));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.CheckOrder), CheckOrderState, onCheckOrder));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.EditRestorationData), EditRestorationDataState, onEditRestorationDataAsync));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.ViewWorkTicket), ViewWorkTicketState, onViewWorkTicketAsync));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
-            Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int)LanreLixPortalTriggerID.OnContinueOrder), EditOrderDataState, onEditOrderDataAsync));
-            Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int)LanreLixPortalTriggerID.OnOrderList), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int)LanreLixPortalTriggerID.OnStart), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int)States.EditOrderData), EditOrderDataState, onEditOrderDataAsync));
+            Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
-            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)LanreLixPortalTriggerID.OnOrderList), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)LanreLixPortalTriggerID.OnExit), ExitState, onExitAsync));
-            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)LanreLixPortalTriggerID.OnStart), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
             
-            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)LanreLixPortalTriggerID.OnEditOrder), EditRestorationDataState, onEditRestorationDataAsync));
-            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)LanreLixPortalTriggerID.OnOrderList), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)LanreLixPortalTriggerID.OnStart), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)States.EditRestorationData), EditRestorationDataState, onEditRestorationDataAsync));
+            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
-            Transitions.Add(new Transition(ViewWorkTicketState, new StateEventArgs((int)LanreLixPortalTriggerID.OnOrderList), OrderListState, onOrderListFromWorkticket));
-            Transitions.Add(new AsyncTransition(ViewWorkTicketState, new StateEventArgs((int)LanreLixPortalTriggerID.OnStart), StartState, onStartAsync));
+            Transitions.Add(new Transition(ViewWorkTicketState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListFromWorkticket));
+            Transitions.Add(new AsyncTransition(ViewWorkTicketState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
-            Transitions.Add(new AsyncTransition(SubmitCartState, new StateEventArgs((int)LanreLixPortalTriggerID.OnOrderList), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(SubmitCartState, new StateEventArgs((int)LanreLixPortalTriggerID.OnStart), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(SubmitCartState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(SubmitCartState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
             // Callers assign this return value to ActiveState. OnStart leads back to StartState
             // from every state except LoginState and ExitState.
@@ -1058,7 +1058,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             {
                 // ToList takes a snapshot, so the list handed to cancelUploads no longer depends
                 // on the dictionary.
-                var uploadingList = RuntimeData.OrderUploadInfoDictionary.Values.Where(ui => ui.UploadState == FileState.FileIsCurrentlyUploaded).ToList();
+                var uploadingList = RuntimeData.OrderUploadInfoDictionary.Values.Where(ui => ui.UploadState == FileState.Uploading).ToList();
                 if (uploadingList.Count > 0)
                 {
                     cancelUploads(uploadingList);
@@ -1071,7 +1071,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             else
             {
-                int cntUploadsRunning = RuntimeData.OrderUploadInfoDictionary.Values.Count(ui => ui.UploadState == FileState.FileIsCurrentlyUploaded);
+                int cntUploadsRunning = RuntimeData.OrderUploadInfoDictionary.Values.Count(ui => ui.UploadState == FileState.Uploading);
                 if (cntUploadsRunning > 0)
                 {
                     retVal = RequestToDestroyResponse.DestroyNotPossibleForNow;

@@ -2,17 +2,15 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Application = System.Windows.Application;
+using Unity;
 using FenraNo;
 using SiCommonPortalInterface;
-using Evvovik.DentalPortal.Server.SoapService.Interface;
-using Evvovik.DentalPortal.Server.SoapService.Interface.Model.Types;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Helper;
-using Evvovik.PortalClient.Domain.Messages;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.RuntimeData;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
@@ -158,7 +156,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 // does not contain "cerec".
                 if (RuntimeData.ControlData.ComProductInfo.Product.ToLower().Contains("inlab"))
                 {
-                    await portalManagerHub.CallShowOrderAsync(order, PortalClientType.InlabPortal);
+                    await portalManagerHub.CallShowOrderAsync(order, PortalClientType.InLab);
                 }
                 else
                 {
@@ -203,7 +201,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 // states the overview is shown without an open chat.
                 switch (RuntimeData.CurrentOrder.State)
                 {
-                    case OrderState.New:
+                    case OrderState.NotInCart:
                     case OrderState.InfoRequired:
                     case OrderState.Delivered:
                         // go to state chatOverview and open order
@@ -231,17 +229,17 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.OkInfo,
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                     PortalClientResourceManager.SiEStringResource.Error,
                     PortalClientResourceManager.SiEStringResource.WorkstationLoginFailed,
                     PortalClientResourceManager.SiEStringResource.ContactSupport,
                     true, true, LogType.Error, "", true);
             }
 
-            if (wsLoginResult.Status == WorkstationLoginResultCode.Ok)
+            if (wsLoginResult.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
             {
-                MessageHandler.LogDebugFormat("Workstation login successful, session id: {0}, client type: {1}", RuntimeData.SessionId,
-                    RuntimeData.ClientType);
+                MessageHandler.LogDebugFormat("Workstation login successful, session id: {0}, client type: {1}", LogHelper.Args(RuntimeData.SessionId,
+                    RuntimeData.ClientType));
 
                 await getServerSettingsAsync();
 
@@ -260,7 +258,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                             authenticationData = Container.Resolve<IAuthenticationData>();
                         }
                         userLoginResult = await authenticationData.CryptedUserLoginAsync(loginData.Username,
-                            loginData.PasswordHash, PortalClientType.ChatPortal);
+                            loginData.PasswordHash, PortalClientType.Chat);
                     }
                     catch (Exception ex)
                     {
@@ -268,7 +266,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     }
 
 
-                    if (userLoginResult.Status == UserLoginResultCode.Ok)
+                    if (userLoginResult.Status == UserLoginResultCode.UserAuthenticationSuccessful)
                     {
                         // On an Ok result, User and its Company are read without null checks.
                         RuntimeData.AnalyticsEnabled = userLoginResult.User.Company.AnalyticsEnabled;
@@ -329,20 +327,20 @@ namespace Evvovik.PortalClient.InfrastructureService
             Transitions.Clear();
 
             // Start by user
-            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs(StateCommand.Start), StartState,
+            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs((int)States.Start), StartState,
                 onStartAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateCommand.Login), LoginState,
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Login), LoginState,
                 onLoginAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateCommand.ChatOverview), ChatOverviewState,
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.ChatOverview), ChatOverviewState,
                 onChatOverviewAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateCommand.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(StateCommand.ChatOverview), ChatOverviewState,
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.ChatOverview), ChatOverviewState,
                 onChatOverviewAsync));
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(StateCommand.Start), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
-            Transitions.Add(new AsyncTransition(ChatOverviewState, new StateEventArgs(StateCommand.Exit), ExitState, onExitAsync));
-            Transitions.Add(new AsyncTransition(ChatOverviewState, new StateEventArgs(StateCommand.Start), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(ChatOverviewState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(ChatOverviewState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
             // The initialized state is what StartAsync installs as the active state.
             return InitializedState;
@@ -350,7 +348,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
         public override async Task HandleStateMachineActionRequestAsync(StateMachineActionRequest actionRequest, object arg = null)
         {
-            MessageHandler.LogDebugFormat("handling action: {0}", actionRequest.ToString());
+            MessageHandler.LogDebugFormat("handling action: {0}", LogHelper.Args(actionRequest.ToString()));
             switch (actionRequest)
             {
                 case StateMachineActionRequest.GoToLoginEvent:
@@ -371,7 +369,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     overrideCursor(false);
                     break;
                 case StateMachineActionRequest.ShowOrderListRequest:
-                    await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.ShowWindow);
+                    await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Visible);
                     break;
                 case StateMachineActionRequest.UpdateNovaBadgeValue:
                     if (arg != null)
@@ -431,7 +429,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         public override Task Preview3DModelStatusChangedAsync(ModelStatus status)
         {
             // InLab has no own preview OCX, therefore only update show order button
-            MessageHandler.LogInfoFormat("Preview3DModelStatus changing to {0}", status);
+            MessageHandler.LogInfoFormat("Preview3DModelStatus changing to {0}", LogHelper.Args(status));
 
             // Statuses other than Loading and Loaded leave the flag as it was.
             if (status == ModelStatus.Loading)
@@ -450,7 +448,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
         public override Task SetShowOrderFlagAsync(bool showOrderEnabled)
         {
-            MessageHandler.LogInfoFormat("SetShowOrderFlagAsync called with: {0}", showOrderEnabled);
+            MessageHandler.LogInfoFormat("SetShowOrderFlagAsync called with: {0}", LogHelper.Args(showOrderEnabled));
             currentShowOrderEnabledFlag = showOrderEnabled;
             overviewViewModel?.UpdateShowOrderEnabled(showOrderEnabled);
             return Task.FromResult<object>(null);

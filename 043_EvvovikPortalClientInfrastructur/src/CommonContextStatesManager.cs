@@ -7,7 +7,7 @@ namespace Evvovik.PortalClient.InfrastructureService
     using Domain.RuntimeData;
     using Domain.RuntimeData.Interface;
     using Domain.StateMachine;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Newtonsoft.Json;
     using SiCommonPortalInterface;
     using StateMachine;
@@ -32,19 +32,19 @@ namespace Evvovik.PortalClient.InfrastructureService
             GetDateTimeResult result = new GetDateTimeResult();
             // Starts as FAILED and becomes DONE only when the server reports DateTimeDone. Every
             // other path keeps FAILED.
-            CommonContextMessage message = CommonContextMessage.CH_GET_DATE_TIME_FAILED;
+            CommonContextMessage message = CommonContextMessage.ReceiveFailed;
             try
             {
                 IAuthenticationData authenticationData = Container.Resolve<IAuthenticationData>();
                 var loginResult = await authenticationData.WorkstationLoginPortalClientAsync(false);
-                if (loginResult != null && loginResult.Status == WorkstationLoginResultCode.WlrcLoginDone)
+                if (loginResult != null && loginResult.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
                 {
                     try
                     {
                         result = await authenticationData.GetDateTimeAsync();
-                        if (result.Status == GetDateTimeResultCode.GdtrcDateTimeDone)
+                        if (result.Status == GetDateTimeResultCode.GetDateTimeSuccessful)
                         {
-                            message = CommonContextMessage.CH_GET_DATE_TIME_DONE;
+                            message = CommonContextMessage.Received;
                             res = true;
                         }
 
@@ -91,7 +91,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             GetConnectDirectContextResult result = new GetConnectDirectContextResult();
             // Starts as FAILED and becomes DONE only when the server reports
             // ConnectDirectContextDone.
-            CommonContextMessage message = CommonContextMessage.CH_GET_CONNECT_DIRECT_CONTEXT_FAILED;
+            CommonContextMessage message = CommonContextMessage.ReceiveFailed;
             try
             {
                 IAuthenticationData authenticationData = Container.Resolve<IAuthenticationData>();
@@ -99,14 +99,14 @@ namespace Evvovik.PortalClient.InfrastructureService
                 // Both services are resolved before the login, so a resolve failure goes to the
                 // outer catch.
                 var loginResult = await authenticationData.WorkstationLoginPortalClientAsync(false);
-                if (loginResult != null && loginResult.Status == WorkstationLoginResultCode.WlrcLoginDone)
+                if (loginResult != null && loginResult.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
                 {
                     try
                     {
                         result = await commonContextData.GetConnectDirectContext();
-                        if (result.Status == GetConnectDirectContextResultCode.GcdcrcConnectDirectContextDone)
+                        if (result.Status == GetConnectDirectContextResultCode.GetWorkstationContextSuccessful)
                         {
-                            message = CommonContextMessage.CH_GET_CONNECT_DIRECT_CONTEXT_DONE;
+                            message = CommonContextMessage.Received;
                             res = true;
                         }
 

@@ -14,7 +14,9 @@ using Evvovik.PortalClient.NavigationService.ViewModels.Helper;
 using Evvovik.PortalClient.NavigationService.ViewModels.Helper.Interfaces;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
 using MefContrib.Integration.Unity;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using WcfClientFactory = Evvovik.PortalClient.DataService.RuntimeData.ClientFactory;
 
 using System.ComponentModel.Composition.Hosting;
@@ -87,6 +89,8 @@ namespace Evvovik.PortalClient.InfrastructureService
             container.RegisterType<IAuthenticationData, AuthenticationData>();
             container.RegisterType<SiICerecConnectOrderAsync>(new WcfClientLifetimeManager(), new InjectionFactory(x => WcfClientFactory.GetCerecConnectOrderClient(runtimeData, messageHandler)));
             container.RegisterType<ICerecConnectOrderRepository, CerecConnectOrderRepository>();
+            // The plugins' order data view models import it (MEF, through the Unity bridge).
+            container.RegisterType<ICerecConnectOrderData, CerecConnectOrderData>();
             container.RegisterType<IOrderData, OrderData>();
             container.RegisterType<SiICustomerAsync>(new WcfClientLifetimeManager(), new InjectionFactory(x => WcfClientFactory.GetCompanyClient(runtimeData, messageHandler)));
             container.RegisterType<ICompanyRepository, CompanyRepository>();

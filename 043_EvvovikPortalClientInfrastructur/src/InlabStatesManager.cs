@@ -7,18 +7,19 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using Microsoft.Practices.Unity;
+using Unity;
 using SiCommonPortalInterface;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.GoogleAnalytics;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Nova;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.RuntimeData;
@@ -40,6 +41,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         private readonly Panel guiContainer;
 
         protected IAcceptOrDeclineOrderViewModel acceptOrDeclineOrderViewModel;
+        private IPurchaseOrderModelViewModel purchaseOrderModelViewModel; // the order-model purchase, from InlabStatesManager.2.cs
         protected ICheckOrderViewModel checkOrderViewModel;
 
         private CancellationTokenSource lastCaseFileDownloadCancellationTokenSource;
@@ -143,9 +145,9 @@ namespace Evvovik.PortalClient.InfrastructureService
                     // the upload steps below.
                     if (fileInfo.Length > 2147483648)
                     {
-                        RuntimeData.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.WS_CAPTION_ERROR),
+                        MessageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.WS_CAPTION_ERROR),
                             PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.MO_TXT_MAXFILESIZELIMIT),
-                            SiEMessageBoxKind.mbkVisionNoYes, SiEMessageBoxIcon.mbiCross, SiEMessageBoxResult.mbrNo, 0, new[] {"jpeg", "bmp", "png"});
+                            PortalMessageBoxType.eMBT_YesNo | PortalMessageBoxType.eMBT_IconError);
                     }
                     else
                     {
@@ -166,7 +168,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             // The upload info is reset before starting so the UI does not show progress or
             // remaining time from an earlier attempt.
             currentOrder.OrderUploadInfo.UploadProgress = 0;
-            currentOrder.OrderUploadInfo.UploadState = FileState.BUSY;
+            currentOrder.OrderUploadInfo.UploadState = FileState.Uploading;
             currentOrder.OrderUploadInfo.UploadProgressStateString = string.Empty;
             currentOrder.OrderUploadInfo.RemainingTime = null;
             currentOrder.PropertyChanged += currentOrder_PropertyChanged;
@@ -204,7 +206,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
             // The accept or decline item appears only for submitted orders viewed as contractor.
             // It is enabled only when the user has both the accept and the reject workflow.
-            if (RuntimeData.CurrentOrder != null && RuntimeData.CurrentOrder.State == OrderState.Submitted && RuntimeData.UserRoleFilter.HasFlag(UserRole.Contractor))
+            if (RuntimeData.CurrentOrder != null && RuntimeData.CurrentOrder.State == OrderState.Ordered && RuntimeData.UserRoleFilter.HasFlag(UserRole.Contractor))
             {
                 portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.FUNCTION_ACCEPT,
                 ResourceManager.Instance.GetResourceString(SiEStringResource.MO_BT_ACCEPTORDECLINE), ResourceManager.GetResourceImageBrush(SiEImageBrushResource.br_com_btnmnu_accept),
@@ -233,10 +235,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_UPDATE_USER, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_UPDATE_USER, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
             }
 
-            if (userResult.Status == GetUserResultCode.Success)
+            if (userResult.Status == GetUserResultCode.GetUserDetailSuccessful)
             {
                 RuntimeData.User = userResult.User;
                 RuntimeData.Company = userResult.User.Company;
@@ -256,6 +258,11 @@ namespace Evvovik.PortalClient.InfrastructureService
             return new AcceptOrderView();
         }
 
+        protected virtual ContentControl getOrderModelView()
+        {
+            return new OrderModelView();
+        }
+
         #endregion
 
         protected virtual async Task<bool> addOrderAndSubmitCart(Order order)
@@ -271,10 +278,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADDCART, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADDCART, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
             }
 
-            if (addToCartResult.Status == AddOrderToCartResultCode.Success)
+            if (addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful)
             {
                 // The order is marked InCart as soon as adding succeeds. If the submit fails
                 // afterwards, it stays InCart.
@@ -288,12 +295,12 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception ex)
                 {
-                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADDCART, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADDCART, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
                 }
 
                 // Success needs both steps. An exception in either step leaves the default result
                 // and so reports failure.
-                success = submitResult.Status == SubmitCartResultCode.Success && addToCartResult.Status == AddOrderToCartResultCode.Success;
+                success = submitResult.Status == SubmitCartResultCode.SubmitCartSuccessful && addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful;
             }
             return success;
         }
@@ -358,7 +365,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
                         addToCartResult = await portalClientData.AddRedirectedOrderToCartAsync(order);
                         MessageHandler.LogDebug(string.Format("AddRedirectedToCart result: {0}", addToCartResult.Status));
-                        if (addToCartResult.Status == AddRedirectedOrderToCartResultCode.Success)
+                        if (addToCartResult.Status == AddRedirectedOrderToCartResultCode.AddRedirectedOrderToCartSuccessful)
                         {
                             order.State = OrderState.InCart;
                             await portalManagerHub.CallEnableShowOrderAsync(true);
@@ -370,7 +377,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                         var cerecConnectOrderData = Container.Resolve<IOrderData>();
                         addToCartResult = await cerecConnectOrderData.AddOrderToCartAsync(order);
                         MessageHandler.LogDebug(string.Format("AddToCart result: {0}", addToCartResult.Status));
-                        if (addToCartResult.Status == AddOrderToCartResultCode.Success)
+                        if (addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful)
                         {
                             order.State = OrderState.InCart;
                             await portalManagerHub.CallEnableShowOrderAsync(true);
@@ -391,7 +398,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception exception)
                 {
-                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADD_TO_CART, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADD_TO_CART, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
                 }
 
                 portalManagerHub.CallUpdateDockIcon(false, null, ResourceManager.Instance.GetResourceString(SiEStringResource.LB_WAITINDIGATOR_RESTORATIONDATASEND));
@@ -433,13 +440,13 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception ex)
                 {
-                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ACCOUNT_DATA, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ACCOUNT_DATA, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
                 }
 
                 // The message center is started even when fetching the company failed.
                 this.startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
 
-                if (getCompanyResult.Status == GetCompanyResultCode.Success)
+                if (getCompanyResult.Status == GetCompanyResultCode.GetCompanySuccessful)
                 {
                     RuntimeData.Company = getCompanyResult.Company;
 
@@ -483,7 +490,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                         }
                         catch (Exception exception)
                         {
-                            MessageHandler.HandleException(exception, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADD_ORDER, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                            MessageHandler.HandleException(exception, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADD_ORDER, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
                         }
 
                         await GoToStateCreateRestorationDataAsync(RuntimeData.CurrentOrder);
@@ -528,7 +535,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             if (purchaserOrderListView == null)
             {
                 viewModel = getViewModel<IInLabOrderListViewModel>();               
-                viewModel.InitializeStatesManagerCalls();
+                viewModel.Initialize();
                 purchaserOrderListView = getOrderListView();
                 purchaserOrderListView.DataContext = viewModel;
                 fullLoad = true; 
@@ -588,7 +595,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             if (contractorOrderListView == null)
             {
                 viewModel = getViewModel<IInLabOrderListViewModel>();
-                viewModel.InitializeStatesManagerCalls();
+                viewModel.Initialize();
                 contractorOrderListView = getOrderListView();
                 contractorOrderListView.DataContext = viewModel;
                 fullLoad = true;
@@ -604,7 +611,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
             if (fullLoad)
             {
-                await viewModel.LoadOrdersAsync(new List<OrderState> { OrderState.Submitted });
+                await viewModel.LoadOrdersAsync(new List<OrderState> { OrderState.Ordered });
             }
             else
             {
@@ -622,9 +629,9 @@ namespace Evvovik.PortalClient.InfrastructureService
             // the case file now, unless it is already downloading.
             if(ActiveState.ToString().Equals(CheckImpressionState.ToString()))
             {
-                portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Minimize, string.Empty);
+                portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Hidden, string.Empty);
             }
-            else if(this.RuntimeData.Company.DownloadCaseFileSpeculative && order != null  && order.DentalCaseFile.CurrentFileState != FileState.DOWNLOADING)
+            else if(this.RuntimeData.Company.DownloadCaseFileSpeculative && order != null  && order.DentalCaseFile.CurrentFileState != FileState.Downloading)
             {
                 //download case file in background
                 MessageHandler.LogDebug($"onRestorationData - DownloadCaseFileSpeculative enabled, start download for file {order.DentalCaseFile.Uid}");
@@ -687,10 +694,10 @@ namespace Evvovik.PortalClient.InfrastructureService
                 CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
                 await openCaseFileAsync(currentOrder, ResourceManager.Instance.GetResourceString(SiEStringResource.NI_INITIALIZE_3D_INUMERO), ResourceManager.Instance.GetResourceString(SiEStringResource.LB_WAITINDIGATOR_RESTORATIONDATAPREVIEW), cancellationTokenSource);
 
-                if (currentOrder.DentalCaseFile.CurrentFileState == FileState.DONE)
+                if (currentOrder.DentalCaseFile.CurrentFileState == FileState.DownloadCompleted)
                 {
                     AnalyticsHelper.TrackView("CheckImpression");
-                    portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Show, currentOrder.DentalCaseFile.LocalFileName);
+                    portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Visible, currentOrder.DentalCaseFile.LocalFileName);
                 }
                 else
                 {
@@ -733,6 +740,32 @@ namespace Evvovik.PortalClient.InfrastructureService
             acceptOrDeclineOrderViewModel.SetOrder(RuntimeData.CurrentOrder);
             AnalyticsHelper.TrackView("AcceptOrDeclineOrder");
         }
+
+        protected virtual void onOrderModel(object sender, StateEventArgs eventArgs)
+        {
+            portalManagerHub.DeleteStepMenu();
+
+            // A new view model on every visit, unlike accept/decline, so nothing carries over from
+            // the previous model purchase.
+            purchaseOrderModelViewModel = getViewModel<IPurchaseOrderModelViewModel>();
+            purchaseOrderModelViewModel.IsMarketUsaCanada = RuntimeData.UserHasNorthAmericaMarket;
+
+            Order order = eventArgs.Parameter as Order;
+            if (order != null)
+            {
+                RuntimeData.CurrentOrder = order;
+            }
+
+            purchaseOrderModelViewModel.SetOrder(RuntimeData.CurrentOrder);
+
+            var view = getOrderModelView();
+            if (view != null)
+            {
+                view.DataContext = purchaseOrderModelViewModel;
+                guiContainer.Children.Clear();
+                guiContainer.Children.Add(view);
+            }
+        }
         #endregion
 
         protected override async Task onExitAsync(object sender, StateEventArgs eventArgs)
@@ -752,7 +785,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 this.RuntimeData.CurrentOrder = order;
                 await openCaseFileAsync(order, ResourceManager.Instance.GetResourceString(SiEStringResource.NI_INITIALIZE_3D_INUMERO), ResourceManager.Instance.GetResourceString(SiEStringResource.LB_WAITINDIGATOR_RESTORATIONDATAPREVIEW), new CancellationTokenSource());
 
-                if (order.DentalCaseFile.CurrentFileState == FileState.DONE)
+                if (order.DentalCaseFile.CurrentFileState == FileState.DownloadCompleted)
                 {
                     AnalyticsHelper.TrackView("OpenDentalCaseFile");
                     portalManagerHub.CallOpenCaseFile(order.DentalCaseFile.LocalFileName, order.OrderNumber.ToString(CultureInfo.InvariantCulture));                   
@@ -801,13 +834,13 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_DOWNLOAD_CASEFILE, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_DOWNLOAD_CASEFILE, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
             }
 
             // Nothing is downloaded if preparation failed, threw, or was cancelled while it ran.
             // Size, checksum, id and name come from the server answer and replace the values held
             // on the order's file.
-            if (prepareDownloadResult.Status == PrepareDownloadResultCode.Success && !cancellationTokenSource.IsCancellationRequested)
+            if (prepareDownloadResult.Status == PrepareDownloadResultCode.PrepareDownloadSuccessful && !cancellationTokenSource.IsCancellationRequested)
             {
                 order.DentalCaseFile.FileSize = prepareDownloadResult.FileSize;
                 order.DentalCaseFile.Checksum = prepareDownloadResult.Checksum;
@@ -824,7 +857,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception exception)
                 {
-                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_DOWNLOAD_CASE_FILE, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_DOWNLOAD_CASE_FILE, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
                 }
             }
             // The source is always removed once the download ends, whether it succeeded, failed or
@@ -861,7 +894,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             // When a speculative download for this file is still pending or running, its task is
             // awaited instead of starting a second transfer. In that case the token source passed
             // in here is not the one attached to the file.
-            if ((order.DentalCaseFile.CurrentFileState == FileState.DOWNLOADING || order.DentalCaseFile.CurrentFileState == FileState.PENDING)
+            if ((order.DentalCaseFile.CurrentFileState == FileState.Downloading || order.DentalCaseFile.CurrentFileState == FileState.PENDING)
                 && order.DentalCaseFile.DownloadingTask != null)
             {
                 await order.DentalCaseFile.DownloadingTask; //should not be started more than one time
@@ -915,10 +948,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ACCOUNT_DATA, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ACCOUNT_DATA, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
             }
 
-            if (result.Status == GetCompanyResultCode.Success)
+            if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
             {
                 await setSessionCultureAsync(RuntimeData.EnvironmentData.Culture);
 
@@ -939,7 +972,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     {
                         case OrderState.InCart:
                         case OrderState.Canceled:
-                        case OrderState.Submitted:
+                        case OrderState.Ordered:
                         case OrderState.Processed:
 
                             //open order 
@@ -1129,11 +1162,11 @@ namespace Evvovik.PortalClient.InfrastructureService
                     {
                         response = RequestToDestroyResponse.OrderNotCreated;
                     }
-                    else if (caseFileState == FileState.BUSY)
+                    else if (caseFileState == FileState.Uploading)
                     {
                         response = RequestToDestroyResponse.UploadOfCaseFile;
                     }
-                    else if (caseFileState == FileState.DOWNLOADING || caseFileState == FileState.PENDING)
+                    else if (caseFileState == FileState.Downloading || caseFileState == FileState.PENDING)
                     {
                         response = RequestToDestroyResponse.DownloadOfCaseFile;
                         // Speculative downloads do not block closing unless the user is in the
@@ -1164,7 +1197,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                         {
                             switch (additionalFile.CurrentFileState)
                             {
-                                case FileState.DOWNLOADING:
+                                case FileState.Downloading:
                                     response = RequestToDestroyResponse.UploadOfFile;
                                     break;
                                 default:
@@ -1199,10 +1232,10 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception exception)
                 {
-                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADD_ORDER, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADD_ORDER, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
                 }
 
-                if (createOrderResult.Status == CreateOrderResultCode.Success)
+                if (createOrderResult.Status == CreateOrderResultCode.CreateOrderSuccessful)
                 {
                     MessageHandler.LogDebug($"CreateOrderAsync() - received order uid and order number, uid: {createOrderResult.OrderId}, number: {createOrderResult.OrderNumber}");
 
@@ -1217,7 +1250,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     }
                     catch (Exception exception)
                     {
-                        MessageHandler.HandleException(exception, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_CREATE_RESTORATION_COMPLETE, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                        MessageHandler.HandleException(exception, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_CREATE_RESTORATION_COMPLETE, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
                     }
 
                     // The upload is started only when a local case file was chosen, and it is
@@ -1250,10 +1283,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception exception)
             {
-                MessageHandler.HandleException(exception, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADD_ORDER, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                MessageHandler.HandleException(exception, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_ADD_ORDER, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
             }
 
-            if (createOrderResult.Status == CreateFollowUpOrderResultCode.Success)
+            if (createOrderResult.Status == CreateFollowUpOrderResultCode.CreateOrderSuccessful)
             {
                 MessageHandler.LogDebug($"CreateRedirectedOrderAsync() - received order uid and order number, uid: {createOrderResult.RedirectedOrderId}, number: {createOrderResult.OrderNumber}");
 
@@ -1292,10 +1325,10 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception exception)
                 {
-                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.Error, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_CREATE_RESTORATION_COMPLETE, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
+                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.WS_CAPTION_ERROR, SiEStringResource.MO_TXT_ERROR_CREATE_RESTORATION_COMPLETE, SiEStringResource.NI_ERROR_RESTART_CLIENT, true, true);
                 }
 
-                if (addRestorationResult.Status == AddRestorationResultCode.Success)
+                if (addRestorationResult.Status == AddRestorationResultCode.AddRestorationSuccessful)
                 {
                     restoration.Uid = addRestorationResult.RestorationId;
                 }
@@ -1312,7 +1345,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     portalManagerHub.DeleteStepMenu();
                     isPortalInBackground = true;
                     await portalManagerHub.CallEnableShowOrderAsync(true);             
-                    await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Minimize);
+                    await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Hidden);
                     // Resetting to StartState lets a later OpenOrderAsync or StartAsync move
                     // straight to CheckOrder through the Start transitions.
                     ActiveState = StartState;
@@ -1322,7 +1355,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
                     if (ActiveState.ToString().Equals(CheckImpressionState.ToString()))
                     {
-                        portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Minimize, string.Empty);
+                        portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Hidden, string.Empty);
                     }
 
                     acceptOrDeclineOrderViewModel.Comment = string.Empty;
@@ -1373,7 +1406,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
                     if (ActiveState.ToString().Equals(CheckImpressionState.ToString()))
                     {
-                        portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Minimize, string.Empty);
+                        portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Hidden, string.Empty);
                     }
 
                     await GoToStateAcceptOrderAsync(RuntimeData.CurrentOrder);
@@ -1385,9 +1418,9 @@ namespace Evvovik.PortalClient.InfrastructureService
                     RuntimeData.CurrentOrder.DentalCaseFile.CancellationTokenSource.Cancel();
                     // A file that already finished loading is also open in the 3D viewer, which is
                     // minimized before leaving.
-                    if (RuntimeData.CurrentOrder.DentalCaseFile.CurrentFileState == FileState.DONE)
+                    if (RuntimeData.CurrentOrder.DentalCaseFile.CurrentFileState == FileState.DownloadCompleted)
                     {                        
-                        portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Minimize, null);
+                        portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Hidden, null);
                     }
                     
                     // Only these three stored states lead somewhere. Any other remembered state
@@ -1424,7 +1457,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     }
                     else if (ActiveState.ToString().Equals(CheckImpressionState.ToString()))
                     {
-                        portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Minimize, string.Empty);
+                        portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Hidden, string.Empty);
                         await GoToStateCheckOrderAsync(RuntimeData.CurrentOrder);
                     }
                     else if (!ActiveState.ToString().Equals(EditRestorationDataState.ToString()) && !ActiveState.ToString().Equals(CreateRestorationDataState.ToString()))
@@ -1527,7 +1560,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     break;
 
                 case ModelStatus.LoadFinished:
-                    await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Show);
+                    await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Visible);
                     //back to checkorder
                     await GoToStateCheckOrderAsync(RuntimeData.CurrentOrder);
                     break;
@@ -1612,6 +1645,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             Transitions.Add(new AsyncTransition(AcceptOrderState, new StateEventArgs(9), CheckOrderState, onCheckOrder));
 
             Transitions.Add(new AsyncTransition(AcceptOrderState, new StateEventArgs(21), ExitState, onExitAsync));
+            // The order-model purchase (from InlabStatesManager.2.cs)
+            Transitions.Add(new Transition(OrderListState, new StateEventArgs(11), OrderModelState, onOrderModel));
+            Transitions.Add(new Transition(AcceptOrderState, new StateEventArgs(11), OrderModelState, onOrderModel));
+            Transitions.Add(new AsyncTransition(OrderModelState, new StateEventArgs(7), OrderListState, onOrderListAsync));
             Transitions.Add(new AsyncTransition(OpenDentalCaseFileState, new StateEventArgs(7), OrderListState, onOrderListAsync));
             Transitions.Add(new AsyncTransition(OpenDentalCaseFileState, new StateEventArgs(23), ContractorOrderListState, onContractorOrderListAsync));
             Transitions.Add(new AsyncTransition(OpenDentalCaseFileState, new StateEventArgs(9), CheckOrderState, onCheckOrder));
@@ -1634,6 +1671,20 @@ namespace Evvovik.PortalClient.InfrastructureService
 
             switch (actionRequest)
             {
+                case StateMachineActionRequest.OrderModelRequested: // from InlabStatesManager.2.cs
+                    if (order != null)
+                    {
+                        showWaitingIndicator();
+                        await GoToStateOrderModelAsync(order);
+                        hideWaitingIndicator();
+                    }
+                    else
+                    {
+                        MessageHandler.LogWarn("StateMachineActionRequest.OrderModelRequested - arg is null");
+                        throw new ArgumentNullException(nameof(arg));
+                    }
+                    break;
+
                 #region order list
 
                 case StateMachineActionRequest.ShowOrderList:
@@ -1645,7 +1696,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                         bool doExit = true;
                         // Only uploads still BUSY prompt the user. Agreeing cancels them before
                         // exiting.
-                        var uploadingTasksInfo = RuntimeData.OrderUploadInfoDictionary.Values.Where(uploadInfo => uploadInfo.UploadState == FileState.BUSY).ToList();
+                        var uploadingTasksInfo = RuntimeData.OrderUploadInfoDictionary.Values.Where(uploadInfo => uploadInfo.UploadState == FileState.Uploading).ToList();
                         if (uploadingTasksInfo.Count > 0)
                         {
                             doExit = MessageHandler.ShowYesNoMessageBox(string.Empty, ResourceManager.Instance.GetResourceString(SiEStringResource.MO_TXT_ORDER_ONLYSAVED_EDIT));
@@ -1663,7 +1714,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     else
                     {
                         isPortalInBackground = true;
-                        await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Minimize);
+                        await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Hidden);
                     }
                     break;
                 case StateMachineActionRequest.ClosePortal:
@@ -1753,7 +1804,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                         }
                         else if (orderList.Count > 1)
                         {
-                            availableStates = new List<OrderState> { OrderState.Canceled, OrderState.Processed, OrderState.Submitted };
+                            availableStates = new List<OrderState> { OrderState.Canceled, OrderState.Processed, OrderState.Ordered };
                         }
                     }
 

@@ -5,16 +5,17 @@ using System.Threading.Tasks;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.RuntimeData;
 using Evvovik.PortalClient.Domain;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.InfrastructureService.StateMachine;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using SiCommonPortalInterface;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.Model.Nova;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.StateMachine;
 using AutoMapper;
+using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using Newtonsoft.Json;
 using Evvovik.PortalClient.Domain.Model;
 
@@ -55,17 +56,13 @@ namespace Evvovik.PortalClient.InfrastructureService
             {
                 // The error is shown, but execution continues. The user login below runs only when
                 // Status is Success.
-                MessageHandler.HandleException(ex, showMessageBox: true, buttonType: PortalMessageBoxType.OK,
-                                             title: SiEStringResource.Error,
-                                             message: SiEStringResource.InfrastructureService_CouldNotCreateLabProfileMessage,
-                                             defaultResult: SiEStringResource.OK,
-                                             fileLog: true,
-                                             logType: LogType.Error,
-                                             showOverlay: true, performAction: false,
-                                             showAfterLongTask: true);
+                MessageHandler.HandleException(ex, msgShow: true, msgType: PortalMessageBoxType.eMBT_Ok,
+                                             msgHeadResource: SiEStringResource.Error,
+                                             problemResource: SiEStringResource.InfrastructureService_CouldNotCreateLabProfileMessage,
+                                             logType: LogType.Error);
             }
 
-            if (wsLoginResult.Status == WorkstationLoginResultCode.Success)
+            if (wsLoginResult.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
             {
                 // Initialised for the same reason as wsLoginResult above.
                 UserLoginResult userLoginResult = new UserLoginResult();
@@ -73,7 +70,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 {
                     userLoginResult = await authenticationData.CryptedUserLoginAsync(loginViewModel.Username, loginViewModel.Password, RuntimeData.ClientType, true);
 
-                    if (userLoginResult.Status == UserLoginResultCode.Success)
+                    if (userLoginResult.Status == UserLoginResultCode.UserAuthenticationSuccessful)
                     {
                         // IsUserLoggedIn is set before the stored copy is refreshed.
                         IsUserLoggedIn = true;
@@ -81,20 +78,16 @@ namespace Evvovik.PortalClient.InfrastructureService
                         // the role is stored before the copy is written, and its later exceptions
                         // never reach the catch below.
                         setLabProfileJsonInRegistry();
-                        lastLoggedInUserRole = userLoginResult.UserRole;
+                        lastLoggedInUserRole = userLoginResult.UserType;
                     }
                 }
                 catch (Exception ex)
                 {
                     // Don't show message box because of manual user cancel -> Popup exit and login success
-                    this.MessageHandler.HandleException(ex, showMessageBox: false, buttonType: PortalMessageBoxType.OK,
-                                             title: SiEStringResource.Error,
-                                             message: SiEStringResource.GENERAL_UnknownException,
-                                             defaultResult: SiEStringResource.OK,
-                                             fileLog: true,
-                                             logType: LogType.Error,
-                                             showOverlay: true, performAction: false,
-                                             showAfterLongTask: false);
+                    this.MessageHandler.HandleException(ex, msgShow: false, msgType: PortalMessageBoxType.eMBT_Ok,
+                                             msgHeadResource: SiEStringResource.Error,
+                                             problemResource: SiEStringResource.GENERAL_UnknownException,
+                                             logType: LogType.Error);
                 }
             }
         }
@@ -119,20 +112,20 @@ namespace Evvovik.PortalClient.InfrastructureService
                 // Any other status leaves usedDataFromServer false, so the stored copy is used.
                 switch (result.Status)
                 {
-                    case GetFavoriteLabsResultCode.Success:
+                    case GetFavoriteLabsResultCode.GetFavoriteLabsSuccessful:
                         // Mapping to FavoriteReceiversJso first means the stored JSON and the sent
                         // list come from the same objects. The fallback below deserializes that
                         // JSON back into this type.
-                        var objs = Mapper.Map<List<Evvovik.PortalClient.Domain.Model.Nova.FavoriteReceiversJso>>(result.ReceiverList);
+                        var objs = AutoMapperWrapper.Mapper.Map<List<Evvovik.PortalClient.Domain.Model.Nova.FavoriteReceiversJso>>(result.ReceiverList);
                         string objsString = JsonConvert.SerializeObject(objs);
-                        var favoriteLabs = Mapper.Map<List<LanreLixPortalFavoriteLab>>(objs);
+                        var favoriteLabs = AutoMapperWrapper.Mapper.Map<List<LanreLixPortalFavoriteLab>>(objs);
                         portalLabProfileData.FavoriteLabs = favoriteLabs;
                         // The stored copy is refreshed only on Success. NoFavLab leaves the
                         // previous copy untouched.
-                        portalManagerHub.CallSetPortalConfigString(ConfigScope.PortalConfigurationOfPractice, "FavoriteLabs", objsString);
+                        portalManagerHub.CallSetPortalConfigString(ConfigScope.System, "FavoriteLabs", objsString);
                         usedDataFromServer = true;
                         break;
-                    case GetFavoriteLabsResultCode.NoFavLab:
+                    case GetFavoriteLabsResultCode.GetFavoriteLabsFailed:
                         // NoFavLab counts as server data, so an empty list is sent rather than the
                         // stored copy.
                         portalLabProfileData.FavoriteLabs = new List<LanreLixPortalFavoriteLab>();
@@ -147,7 +140,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 // Didn't work, or no user is logged in
                 // Take backup of last favorite labs state
 
-                string favLabString = portalManagerHub.CallGetPortalConfigString(ConfigScope.PortalConfigurationOfPractice, "FavoriteLabs");
+                string favLabString = portalManagerHub.CallGetPortalConfigString(ConfigScope.System, "FavoriteLabs", null);
                 // A null or empty stored value yields an empty list.
                 if(!string.IsNullOrEmpty(favLabString)) {
 
@@ -155,18 +148,15 @@ namespace Evvovik.PortalClient.InfrastructureService
                     {
                         // On malformed JSON the catch sends an empty list and logs the raw string,
                         // without a message box.
-                        portalLabProfileData.FavoriteLabs = Mapper.Map<List<LanreLixPortalFavoriteLab>>(JsonConvert.DeserializeObject<List<FavoriteReceiversJso>>(favLabString));
+                        portalLabProfileData.FavoriteLabs = AutoMapperWrapper.Mapper.Map<List<LanreLixPortalFavoriteLab>>(JsonConvert.DeserializeObject<List<FavoriteReceiversJso>>(favLabString));
                     } 
                     catch (Exception ex)
                     {
                         portalLabProfileData.FavoriteLabs = new List<LanreLixPortalFavoriteLab>();
-                        MessageHandler.HandleException(ex, showMessageBox: false, buttonType: PortalMessageBoxType.OK,
-                                                 title: SiEStringResource.Error,
-                                                 message: SiEStringResource.GENERAL_UnknownException,
-                                                 defaultResult: SiEStringResource.OK,
-                                                 fileLog: true, logType: LogType.Error,
-                                                 exceptionMessage: $"Could not map string to json",
-                                                 showOverlay: true, performAction: false, additionalInformation: $"favLabString: {favLabString}");
+                        MessageHandler.HandleException(ex, msgShow: false, msgType: PortalMessageBoxType.eMBT_Ok,
+                                             msgHeadResource: SiEStringResource.Error,
+                                             problemResource: SiEStringResource.GENERAL_UnknownException,
+                                             logType: LogType.Error, logText: $"Could not map string to json", parameters: $"favLabString: {favLabString}");
                     }
                 } else
                 {
@@ -227,9 +217,9 @@ namespace Evvovik.PortalClient.InfrastructureService
             var orderData = Container.Resolve<IOrderData>();
             GetFavoriteReceiversSelectListResult result = await orderData.GetFavoriteReceiversSelectListAsync();
 
-            var objs = Mapper.Map<IList<Domain.Model.Nova.FavoriteReceiversJso>>(result.ReceiverList);
+            var objs = AutoMapperWrapper.Mapper.Map<IList<Domain.Model.Nova.FavoriteReceiversJso>>(result.ReceiverList);
             string objsString = JsonConvert.SerializeObject(objs);
-            portalManagerHub.CallSetPortalConfigString(ConfigScope.PortalConfigurationOfPractice, "FavoriteLabs", objsString);
+            portalManagerHub.CallSetPortalConfigString(ConfigScope.System, "FavoriteLabs", objsString);
         }
 
         public override Task HandleStateMachineActionRequestAsync(StateMachineActionRequest actionRequest, object arg = null)
@@ -245,10 +235,10 @@ namespace Evvovik.PortalClient.InfrastructureService
         public override State BuildTransitionsTable()
         {
             Transitions.Clear();
-            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs(Event.LoginRequestEvent), LoginState, onLoginAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(Event.LoginRequestEvent), LoginState, onLoginAsync));
-            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs(Event.StartEvent), StartState, (sender, eventArgs) => { return null; }));
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(Event.StartEvent), StartState, (sender, eventArgs) => { return null; }));
+            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs((int)States.Login), LoginState, onLoginAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Login), LoginState, onLoginAsync));
+            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs((int)States.Start), StartState, (sender, eventArgs) => { return null; }));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.Start), StartState, (sender, eventArgs) => { return null; }));
             return InitializedState;
         }
         

@@ -17,7 +17,7 @@ namespace Evvovik.PortalClient.InfrastructureService
     using Domain.RuntimeData;
     using Domain.RuntimeData.Interface;
     using Domain.StateMachine;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using NavigationService.ViewModels.Interfaces;
     using NavigationService.Views;
     using Polly;
@@ -32,6 +32,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         /// 2147483648 is 2^31, one more than int.MaxValue, so the constant needs uint.
         /// </summary>
         protected const uint maxDentalCaseFileSize = 2147483648;
+        protected System.Windows.Controls.ContentControl cerecConnectOrderListView; // from OrderSendingStatesManager.2.cs
 
         protected System.Windows.Controls.ContentControl purchaserOrderListView;
         protected bool exitRequested;
@@ -60,7 +61,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         {
             // Fixed at construction. A later change of ClientType does not change which states
             // show dock progress.
-            this.isInLab = runtimeData.ClientType == PortalClientType.InLAB;
+            this.isInLab = runtimeData.ClientType == PortalClientType.InLab;
             PortalClientResourceManager.SetMessageHandler(messageHandler);
         }
 
@@ -153,7 +154,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 switch (itemFunction)
                 {
                     case SiEPortalStepMenuItemFunction.CancelOrderDataInput:
-                        if (this.RuntimeData.CurrentOrder.State == OrderState.New)
+                        if (this.RuntimeData.CurrentOrder.State == OrderState.NotInCart)
                         {
                             if (this.MessageHandler.ShowYesNoMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.ds_string_Warning), PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.ds_string_ExitOrderCreation)))
                             {
@@ -179,7 +180,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                                 else
                                 {
                                     this.portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.CreateOrderData, true, true, true, false, false, false, null);
-                                    await this.orderDataViewModel.ValidateOrderDataAsync(false);
+                                    await this.orderDataViewModel.ValidateOrderDataAsync();
                                 }
                             }
                         }
@@ -377,7 +378,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     if (arg2 != null)
                     {
                         this.overrideCursor(true);
-                        await this.portalManagerHub.CallShowOrderAsync(arg2, PortalClientType.DramaChat);
+                        await this.portalManagerHub.CallShowOrderAsync(arg2, PortalClientType.Chat);
                     }
                     else
                     {
@@ -488,6 +489,25 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
         }
 
+        /// <summary>
+        /// Shows the indicator on the base view and on every view model created so far. View models
+        /// not yet created are skipped. (From OrderSendingStatesManager.2.cs.)
+        /// </summary>
+        protected override void showWaitingIndicator()
+        {
+            base.showWaitingIndicator();
+
+            orderDataViewModel?.ShowWaitingIndicator();
+            orderListViewModel?.ShowWaitingIndicator();
+        }
+
+        protected override void hideWaitingIndicator()
+        {
+            base.hideWaitingIndicator();
+            orderDataViewModel?.HideWaitingIndicator();
+            orderListViewModel?.HideWaitingIndicator();
+        }
+
         protected override async Task closePortalClientAsync()
         {
             // Only the upload of createdOrder is checked, not that of RuntimeData.CurrentOrder. No
@@ -577,7 +597,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             else
             {
-                await this.orderDataViewModel.ValidateOrderDataAsync(true);
+                await this.orderDataViewModel.ValidateOrderDataAsync();
             }
 
             this.orderDataViewModel.HideWaitingIndicator(true);
@@ -711,7 +731,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             System.Windows.Controls.ContentControl orderListView;
             // SirodentPortal and InLAB share one list view. Every other client type gets the other
             // view.
-            if (this.RuntimeData.ClientType == PortalClientType.SirodentPortal || this.RuntimeData.ClientType == PortalClientType.InLAB)
+            if (this.RuntimeData.ClientType == PortalClientType.SirodentPortal || this.RuntimeData.ClientType == PortalClientType.InLab)
             {
                 orderListView = new InLabOrderListView();
             }
@@ -735,49 +755,49 @@ namespace Evvovik.PortalClient.InfrastructureService
             // Every state but ExitState and CheckOrderState has a Started transition back to
             // StartState. Exit is only reachable from the two create states. An event with no
             // entry here has no transition.
-            this.Transitions.Add(new AsyncTransition(this.InitializedState, new StateEventArgs(StateEvent.Started), this.StartState, this.onStartAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs(StateEvent.CreateOrderData), this.CreateOrderDataState, this.onCreateOrderDataAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs(StateEvent.AddToCart), this.AddToCartState, this.onAddToCartAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs(StateEvent.AddToCartAndSubmit), this.OrderListState, this.onAddToCartAndSubmitAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs(StateEvent.OrderList), this.OrderListState, this.onOrderListAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs(StateEvent.ExitClicked), this.ExitState, this.onExitAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs(StateEvent.Started), this.StartState, this.onStartAsync));
+            this.Transitions.Add(new AsyncTransition(this.InitializedState, new StateEventArgs((int)States.Start), this.StartState, this.onStartAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs((int)States.CreateOrderData), this.CreateOrderDataState, this.onCreateOrderDataAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs((int)States.AddToCart), this.AddToCartState, this.onAddToCartAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs((int)States.SubmitCart), this.OrderListState, this.onAddToCartAndSubmitAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs((int)States.OrderList), this.OrderListState, this.onOrderListAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs((int)States.Exit), this.ExitState, this.onExitAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateRestorationDataState, new StateEventArgs((int)States.Start), this.StartState, this.onStartAsync));
             #endregion
             #region createOrderData actions
-            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs(StateEvent.AddToCart), this.AddToCartState, this.onAddToCartAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs(StateEvent.CreateRestorationData), this.CreateRestorationDataState, this.onCreateRestorationData));
-            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs(StateEvent.AddToCartAndSubmit), this.OrderListState, this.onAddToCartAndSubmitAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs(StateEvent.OrderList), this.OrderListState, this.onOrderListAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs(StateEvent.ExitClicked), this.ExitState, this.onExitAsync));
-            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs(StateEvent.Started), this.StartState, this.onStartAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs((int)States.AddToCart), this.AddToCartState, this.onAddToCartAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs((int)States.CreateRestorationData), this.CreateRestorationDataState, this.onCreateRestorationData));
+            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs((int)States.SubmitCart), this.OrderListState, this.onAddToCartAndSubmitAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs((int)States.OrderList), this.OrderListState, this.onOrderListAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs((int)States.Exit), this.ExitState, this.onExitAsync));
+            this.Transitions.Add(new AsyncTransition(this.CreateOrderDataState, new StateEventArgs((int)States.Start), this.StartState, this.onStartAsync));
             #endregion
             #region addToCart actions
-            this.Transitions.Add(new AsyncTransition(this.AddToCartState, new StateEventArgs(StateEvent.OrderList), this.OrderListState, this.onOrderListAsync));
-            this.Transitions.Add(new AsyncTransition(this.AddToCartState, new StateEventArgs(StateEvent.Started), this.StartState, this.onStartAsync));
+            this.Transitions.Add(new AsyncTransition(this.AddToCartState, new StateEventArgs((int)States.OrderList), this.OrderListState, this.onOrderListAsync));
+            this.Transitions.Add(new AsyncTransition(this.AddToCartState, new StateEventArgs((int)States.Start), this.StartState, this.onStartAsync));
             #endregion
             #region editRestorationData actions
-            this.Transitions.Add(new AsyncTransition(this.EditRestorationDataState, new StateEventArgs(StateEvent.EditOrderData), this.EditOrderDataState, this.onEditOrderDataAsync));
-            this.Transitions.Add(new AsyncTransition(this.EditRestorationDataState, new StateEventArgs(StateEvent.OrderList), this.OrderListState, this.onOrderListAsync));
-            this.Transitions.Add(new AsyncTransition(this.EditRestorationDataState, new StateEventArgs(StateEvent.Started), this.StartState, this.onStartAsync));
+            this.Transitions.Add(new AsyncTransition(this.EditRestorationDataState, new StateEventArgs((int)States.EditOrderData), this.EditOrderDataState, this.onEditOrderDataAsync));
+            this.Transitions.Add(new AsyncTransition(this.EditRestorationDataState, new StateEventArgs((int)States.OrderList), this.OrderListState, this.onOrderListAsync));
+            this.Transitions.Add(new AsyncTransition(this.EditRestorationDataState, new StateEventArgs((int)States.Start), this.StartState, this.onStartAsync));
             #endregion
             #region editOrderData actions
-            this.Transitions.Add(new AsyncTransition(this.EditOrderDataState, new StateEventArgs(StateEvent.EditRestorationData), this.EditRestorationDataState, this.onEditRestorationDataAsync));
-            this.Transitions.Add(new AsyncTransition(this.EditOrderDataState, new StateEventArgs(StateEvent.OrderList), this.OrderListState, this.onOrderListAsync));
+            this.Transitions.Add(new AsyncTransition(this.EditOrderDataState, new StateEventArgs((int)States.EditRestorationData), this.EditRestorationDataState, this.onEditRestorationDataAsync));
+            this.Transitions.Add(new AsyncTransition(this.EditOrderDataState, new StateEventArgs((int)States.OrderList), this.OrderListState, this.onOrderListAsync));
 
-            this.Transitions.Add(new AsyncTransition(this.EditOrderDataState, new StateEventArgs(StateEvent.Started), this.StartState, this.onStartAsync));
+            this.Transitions.Add(new AsyncTransition(this.EditOrderDataState, new StateEventArgs((int)States.Start), this.StartState, this.onStartAsync));
             #endregion
             #region orderlist actions
             // The only synchronous transition. onSubmitCart opens a window and returns at once.
-            this.Transitions.Add(new Transition(this.OrderListState, new StateEventArgs(StateEvent.SubmitCart), this.SubmitCartState, this.onSubmitCart));
-            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs(StateEvent.EditOrder), this.EditRestorationDataState, this.onEditRestorationDataAsync));
-            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs(StateEvent.CheckOrder), this.CheckOrderState, this.onCheckOrder));
-            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs(StateEvent.ViewWorkTicket), this.ViewWorkTicketState, this.onViewWorkTicketAsync));
-            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs(StateEvent.CreateRestorationData), this.CreateRestorationDataState, this.onCreateRestorationData));
-            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs(StateEvent.Started), this.StartState, this.onStartAsync));
+            this.Transitions.Add(new Transition(this.OrderListState, new StateEventArgs((int)States.SubmitCart), this.SubmitCartState, this.onSubmitCart));
+            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs((int)States.EditRestorationData), this.EditRestorationDataState, this.onEditRestorationDataAsync));
+            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs((int)States.CheckOrder), this.CheckOrderState, this.onCheckOrder));
+            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs((int)States.ViewWorkTicket), this.ViewWorkTicketState, this.onViewWorkTicketAsync));
+            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs((int)States.CreateRestorationData), this.CreateRestorationDataState, this.onCreateRestorationData));
+            this.Transitions.Add(new AsyncTransition(this.OrderListState, new StateEventArgs((int)States.Start), this.StartState, this.onStartAsync));
             #endregion
             #region sumbitCart actions
-            this.Transitions.Add(new AsyncTransition(this.SubmitCartState, new StateEventArgs(StateEvent.OrderList), this.OrderListState, this.onOrderListAsync));
-            this.Transitions.Add(new AsyncTransition(this.SubmitCartState, new StateEventArgs(StateEvent.Started), this.StartState, this.onStartAsync));
+            this.Transitions.Add(new AsyncTransition(this.SubmitCartState, new StateEventArgs((int)States.OrderList), this.OrderListState, this.onOrderListAsync));
+            this.Transitions.Add(new AsyncTransition(this.SubmitCartState, new StateEventArgs((int)States.Start), this.StartState, this.onStartAsync));
             #endregion
             // Returned as the initial ActiveState for StartAsync.
             return this.OrderListState;
@@ -844,11 +864,11 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                this.MessageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.ds_string_Warning, PortalClientResourceManager.SiEStringResource.ds_string_UploadCaseFileProblem, PortalClientResourceManager.SiEStringResource.ds_string_ContactSupport, true, true, LogType.Info, "", null, false, "");
+                this.MessageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarningOk, PortalClientResourceManager.SiEStringResource.ds_string_Warning, PortalClientResourceManager.SiEStringResource.ds_string_UploadCaseFileProblem, PortalClientResourceManager.SiEStringResource.ds_string_ContactSupport, true, true, LogType.Info, "", null, false, "");
             }
 
 
-            if (addFileResult.Status == AddFileResultCode.OK)
+            if (addFileResult.Status == AddFileResultCode.AddFileSuccessful)
             {
                 try
                 {
@@ -883,7 +903,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                             // If the check fails, the file is registered again and addFileResult
                             // is replaced. Later retries then check the new FileId.
                             var existsResult = await fileTransferData.GetFileAsync(addFileResult.FileId, false);
-                            if (existsResult.Status != GetFileResultCode.OK)
+                            if (existsResult.Status != GetFileResultCode.GetFileSuccessful)
                             {
                                 addFileResult = new Domain.Model.Results.AddFileResult();
                                 try
@@ -892,16 +912,16 @@ namespace Evvovik.PortalClient.InfrastructureService
                                 }
                                 catch (Exception ex)
                                 {
-                                    this.MessageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.ds_string_Warning, PortalClientResourceManager.SiEStringResource.ds_string_UploadCaseFileProblem, PortalClientResourceManager.SiEStringResource.ds_string_ContactSupport, true, true, LogType.Info, "", null, false, "");
+                                    this.MessageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarningOk, PortalClientResourceManager.SiEStringResource.ds_string_Warning, PortalClientResourceManager.SiEStringResource.ds_string_UploadCaseFileProblem, PortalClientResourceManager.SiEStringResource.ds_string_ContactSupport, true, true, LogType.Info, "", null, false, "");
                                 }
 
-                                if (addFileResult.Status == AddFileResultCode.OK)
+                                if (addFileResult.Status == AddFileResultCode.AddFileSuccessful)
                                 {
                                     return await this.streamingFileTransferData.UploadFileAsync(currentOrder.DentalCaseFile, currentOrder, cancellationToken, retryCount);
                                 }
                                 // Returning Error instead of throwing lets the policy count this
                                 // as a failed attempt and retry after the wait.
-                                return new Domain.Model.Results.UploadFileResult { Status = UploadFileResultCode.Error };
+                                return new Domain.Model.Results.UploadFileResult { Status = UploadFileResultCode.UploadFileFailed };
                             }
                         }
 
@@ -915,7 +935,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     // happens if cancellation exception of the memory stream is thrown -> ignore, since it is intentional
                     if (!(ex is TaskCanceledException && ((TaskCanceledException)ex).CancellationToken.IsCancellationRequested))
                     {
-                        this.MessageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.ds_string_Warning, PortalClientResourceManager.SiEStringResource.ds_string_UploadFileInvalid, PortalClientResourceManager.SiEStringResource.ds_string_ContactSupport, true, true, LogType.Info, "", null, false, "");
+                        this.MessageHandler.HandleException(ex, true, Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType.eMBT_IconWarningOk, PortalClientResourceManager.SiEStringResource.ds_string_Warning, PortalClientResourceManager.SiEStringResource.ds_string_UploadFileInvalid, PortalClientResourceManager.SiEStringResource.ds_string_ContactSupport, true, true, LogType.Info, "", null, false, "");
                     }
                 }
             }
@@ -930,10 +950,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             // run out, Polly returns the last handled result or rethrows the last exception.
             // onRetry writes the 1-based retry number into the context, which the upload delegate
             // reads as retryCount.
-            var retryPolicy = Policy.HandleResult<Domain.Model.Results.UploadFileResult>(r => r.Status == UploadFileResultCode.Error || r.Status == UploadFileResultCode.DownloadFileNotAvailable || r.Status == UploadFileResultCode.Unknown || r.Status == UploadFileResultCode.UnknownFile).Or<Exception>().WaitAndRetryAsync(RuntimeData.UploadRetries, (retry) => TimeSpan.FromSeconds(10), onRetry: (result, time, count, context) =>
+            var retryPolicy = Policy.HandleResult<Domain.Model.Results.UploadFileResult>(r => r.Status == UploadFileResultCode.UploadFileFailed || r.Status == UploadFileResultCode.DownloadFileNotAvailable || r.Status == UploadFileResultCode.Unknown || r.Status == UploadFileResultCode.UnknownFile).Or<Exception>().WaitAndRetryAsync(RuntimeData.UploadRetries, (retry) => TimeSpan.FromSeconds(10), onRetry: (result, time, count, context) =>
             {
                 context["retryCount"] = count;
-                this.MessageHandler.LogInfoFormat("Upload failed, Result: {0}. Retrying for the {1} time.", result, count);
+                this.MessageHandler.LogInfoFormat("Upload failed, Result: {0}. Retrying for the {1} time.", LogHelper.Args(result, count));
             });
             return retryPolicy;
         }
@@ -952,14 +972,14 @@ namespace Evvovik.PortalClient.InfrastructureService
             // normally arrive here after the last attempt.
             switch (uploadFileResult.Status)
             {
-                case UploadFileResultCode.OK:
+                case UploadFileResultCode.UploadFileSuccessful:
                     this.portalManagerHub.CallCaseFileUploaded(true, string.Empty);
                     break;
 
                 case UploadFileResultCode.DiskFull:
                 case UploadFileResultCode.FileSizeExceeded:
                 case UploadFileResultCode.NotReady:
-                case UploadFileResultCode.Error:
+                case UploadFileResultCode.UploadFileFailed:
                     this.portalManagerHub.CallCaseFileUploaded(false, hideUploadProgressDescription);
                     break;
 

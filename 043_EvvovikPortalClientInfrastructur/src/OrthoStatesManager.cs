@@ -1,14 +1,13 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using SiCommonPortalInterface;
 using FenraNo;
-using Evvovik.DentalPortal.Server.SoapService.Interface;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.GoogleAnalytics;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
@@ -23,6 +22,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 
 namespace Evvovik.PortalClient.InfrastructureService
@@ -69,13 +69,13 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception e)
                 {
-                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.ADD_RESTORATION_FAILED, SiEStringResource.OK);
+                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.ADD_RESTORATION_FAILED, SiEStringResource.OK);
                 }
 
                 // A restoration receives its server Uid only on SUCCESS. Any other result, or an
                 // exception, leaves the restoration unchanged, and the loop moves on to the next
                 // one.
-                if (addRestorationResult.Status == AddRestorationResultCode.SUCCESS)
+                if (addRestorationResult.Status == AddRestorationResultCode.AddRestorationSuccessful)
                     restoration.Uid = addRestorationResult.RestorationId;
             }
         }
@@ -94,7 +94,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception e)
                 {
-                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.FAILED_ADD_CATALOGS, SiEStringResource.OK);
+                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.FAILED_ADD_CATALOGS, SiEStringResource.OK);
                 }
             }
         }
@@ -121,12 +121,12 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception e)
             {
-                MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.ADD_TO_CART_FAILED, SiEStringResource.OK);
+                MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.ADD_TO_CART_FAILED, SiEStringResource.OK);
             }
 
             // The order is marked COMPLETE only on SUCCESS. The dock icon update and the return to
             // the order list below happen whatever the outcome.
-            if (addToCartResult.Status == AddOrderToCartResultCode.SUCCESS)
+            if (addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful)
             {
                 order.State = OrderState.COMPLETE;
                 await portalManagerHub.CallEnableShowOrderAsync(true);
@@ -257,7 +257,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     order.ReturnDate = DateTime.SpecifyKind(DateTime.Now.Date.Add(orderDataViewModel.DefaultTime), DateTimeKind.Unspecified);
                 }
 
-                await orderDataViewModel.SetOrderAsync(order, loginCancellationSource.Token);
+                await orderDataViewModel.SetOrderAsync(order);
 
                 orderDataViewModel.AnonymizeData = RuntimeData.User.Company.AnonymizePatientByDefault;
             }
@@ -268,7 +268,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     return;
                 }
 
-                await orderDataViewModel.ValidateOrderDataAsync(true);
+                await orderDataViewModel.ValidateOrderDataAsync();
             }
 
             var orderDataView = getEnterOrderDataView();
@@ -357,7 +357,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception e)
                 {
-                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.CREATE_ORDER_FAILED, SiEStringResource.OK);
+                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.CREATE_ORDER_FAILED, SiEStringResource.OK);
                 }
 
                 if (ct.IsCancellationRequested)
@@ -365,7 +365,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     return;
                 }
 
-                if (createOrderResult.Status == CreateOrderResultCode.SUCCESS)
+                if (createOrderResult.Status == CreateOrderResultCode.CreateOrderSuccessful)
                 {
                     MessageHandler.LogDebug(string.Format("CreateOrderAsync() - received order uid and order number, uid: {0}, number: {1}", createOrderResult.OrderId, createOrderResult.OrderNumber));
 
@@ -381,7 +381,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     }
                     catch (Exception e)
                     {
-                        MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.ADD_RESTORATION_FAILED, SiEStringResource.OK);
+                        MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.ADD_RESTORATION_FAILED, SiEStringResource.OK);
                     }
 
                     try
@@ -391,7 +391,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     }
                     catch (Exception e)
                     {
-                        MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.FAILED_ADD_CATALOGS, SiEStringResource.OK);
+                        MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.FAILED_ADD_CATALOGS, SiEStringResource.OK);
                     }
 
                     if (ct.IsCancellationRequested)
@@ -442,10 +442,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception e)
             {
-                MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.COMPANY_DATA_FAILED, SiEStringResource.OK);
+                MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.COMPANY_DATA_FAILED, SiEStringResource.OK);
             }
 
-            if (result.Status == GetCompanyResultCode.SUCCESS)
+            if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
             {
                 await setSessionCultureAsync(RuntimeData.EnvironmentData.Culture);
                 await loadTranslationListsAsync(RuntimeData);
@@ -464,9 +464,9 @@ namespace Evvovik.PortalClient.InfrastructureService
                         // Orders in these states are only shown in the check view, never edited.
                         // openedRemotely switches its back item to EXIT_BY_BACK_BUTTON.
                         case OrderState.ERROR:
-                        case OrderState.ADDED_TO_CART:
+                        case OrderState.InCart:
                         case OrderState.COMPLETE:
-                        case OrderState.SENT:
+                        case OrderState.Ordered:
                             openedRemotely = true;
                             await GoToStateCheckOrderAsync(RuntimeData.CurrentOrder);
                             break;
@@ -517,7 +517,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception e)
                 {
-                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.COMPANY_DATA_FAILED, SiEStringResource.OK);
+                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.COMPANY_DATA_FAILED, SiEStringResource.OK);
                 }
 
 
@@ -526,7 +526,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 if (!loginCancellationSource.IsCancellationRequested)
                     startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
 
-                if (result.Status == GetCompanyResultCode.SUCCESS && !loginCancellationSource.IsCancellationRequested)
+                if (result.Status == GetCompanyResultCode.GetCompanySuccessful && !loginCancellationSource.IsCancellationRequested)
                 {
                     RuntimeData.Company = result.Company;
                     RuntimeData.UserRoleFilter = UserRole.Purchaser;
@@ -552,7 +552,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                         }
                         catch (Exception e)
                         {
-                            MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.CREATE_ORDER_FAILED, SiEStringResource.OK);
+                            MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.CREATE_ORDER_FAILED, SiEStringResource.OK);
                         }
 
                         if (!loginCancellationSource.IsCancellationRequested)
@@ -694,10 +694,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception e)
             {
-                MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.ADD_TO_CART_AND_SEND_FAILED, SiEStringResource.OK);
+                MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.ADD_TO_CART_AND_SEND_FAILED, SiEStringResource.OK);
             }
 
-            if (atcResult.Status == AddOrderToCartResultCode.SUCCESS)
+            if (atcResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful)
             {
                 order.State = OrderState.COMPLETE;
                 await portalManagerHub.CallEnableShowOrderAsync(true);
@@ -711,12 +711,12 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception e)
                 {
-                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.ERROR, SiEStringResource.ERROR, SiEStringResource.ADD_TO_CART_AND_SEND_FAILED, SiEStringResource.OK);
+                    MessageHandler.HandleException(e, true, MessageBoxEnums.PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.ERROR, SiEStringResource.ADD_TO_CART_AND_SEND_FAILED, SiEStringResource.OK);
                 }
                 // The order is already marked COMPLETE after a successful add to cart. That stays
                 // even when the submit fails; the method returns true only when both calls report
                 // SUCCESS.
-                result = scResult.Status == SubmitCartResultCode.SUCCESS && atcResult.Status == AddOrderToCartResultCode.SUCCESS;
+                result = scResult.Status == SubmitCartResultCode.SubmitCartSuccessful && atcResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful;
             }
 
             return result;
@@ -748,29 +748,29 @@ namespace Evvovik.PortalClient.InfrastructureService
         {
             base.BuildTransitionsTable();
 
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateEventId.Login), LoginState, onLoginAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateEventId.ShowOrderList), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateEventId.CreateOrderData), CreateOrderDataState, onCreateOrderDataAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateEventId.CheckOrder), CheckOrderState, onCheckOrder));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateEventId.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Login), LoginState, onLoginAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.CreateOrderData), CreateOrderDataState, onCreateOrderDataAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.CheckOrder), CheckOrderState, onCheckOrder));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(StateEventId.CreateOrderData), CreateOrderDataState, onCreateOrderDataAsync));
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(StateEventId.Exit), ExitState, onExitAsync));
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(StateEventId.ShowOrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.CreateOrderData), CreateOrderDataState, onCreateOrderDataAsync));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
 
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs(StateEventId.OrderData), EditOrderDataState, onEditOrderDataAsync));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs(StateEventId.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.EditOrderData), EditOrderDataState, onEditOrderDataAsync));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs(StateEventId.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs(StateEventId.ShowOrderList), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs(StateEventId.Exit), ExitState, onExitAsync));
-            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs(StateEventId.Start), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
             // This is the only synchronous Transition in the table. It is kept next to the async
             // ones for the work-ticket view.
-            Transitions.Add(new Transition(ViewWorkTicketState, new StateEventArgs(StateEventId.ShowOrderList), OrderListState, onOrderListFromWorkticket));
-            Transitions.Add(new AsyncTransition(ViewWorkTicketState, new StateEventArgs(StateEventId.Start), StartState, onStartAsync));
+            Transitions.Add(new Transition(ViewWorkTicketState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListFromWorkticket));
+            Transitions.Add(new AsyncTransition(ViewWorkTicketState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
             return InitializedState;
         }
@@ -783,7 +783,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             {
                 // ToList takes a snapshot, so the in-progress filter is not evaluated again while
                 // cancelUploads runs.
-                var uploadingUis = RuntimeData.OrderUploadInfoDictionary.Values.Where(ui => ui.UploadState == FileState.IN_PROGRESS).ToList();
+                var uploadingUis = RuntimeData.OrderUploadInfoDictionary.Values.Where(ui => ui.UploadState == FileState.Uploading).ToList();
                 if (uploadingUis.Count > 0)
                 {
                     cancelUploads(uploadingUis);
@@ -807,7 +807,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 else
                 {
-                    if (RuntimeData.OrderUploadInfoDictionary.Values.Count(ui => ui.UploadState == FileState.IN_PROGRESS) > 0)
+                    if (RuntimeData.OrderUploadInfoDictionary.Values.Count(ui => ui.UploadState == FileState.Uploading) > 0)
                     {
                         requestResponse = RequestToDestroyResponse.WARN_CONFIRM;
                     }
@@ -822,7 +822,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
             // In the DentalPortal client this manager creates orders and defers entirely to the
             // base start. The remaining logic only serves the other client type.
-            isCreatingOrder = RuntimeData.ClientType == PortalClientType.DentalPortal;
+            isCreatingOrder = RuntimeData.ClientType == PortalClientType.CerecConnectOrder;
 
             if (isCreatingOrder)
             {
@@ -907,7 +907,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     if (isCreatingOrder)
                     {
                         var proceedWithStateChange = true;
-                        var uploadingUis = RuntimeData.OrderUploadInfoDictionary.Values.Where(uploadInfo => uploadInfo.UploadState == FileState.IN_PROGRESS).ToList();
+                        var uploadingUis = RuntimeData.OrderUploadInfoDictionary.Values.Where(uploadInfo => uploadInfo.UploadState == FileState.Uploading).ToList();
                         // The user is asked only when uploads are in progress. Declining keeps
                         // both the uploads and the current state.
                         if (uploadingUis.Count > 0)
@@ -929,7 +929,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                         // StartAsync reads this flag to decide whether an incoming order opens the
                         // check view.
                         isPortalInBackground = true;
-                        await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.IS_BACKGOUND);
+                        await portalManagerHub.CallRequestPortalVisibilityAsync(VisibilityMode.Hidden);
                         if (ActiveState == EditOrderDataState || ActiveState == CheckOrderState)
                         {
                             await GoToStateOrderlistAsync(null);
@@ -974,7 +974,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                             {
                                 // close the window of portal
                                 exitRequested = true;
-                                var uploadingUis = RuntimeData.OrderUploadInfoDictionary.Values.Where(ui => ui.UploadState == FileState.IN_PROGRESS).ToList();
+                                var uploadingUis = RuntimeData.OrderUploadInfoDictionary.Values.Where(ui => ui.UploadState == FileState.Uploading).ToList();
                                 cancelUploads(uploadingUis);
                                 portalManagerHub.CallChangeOrderStatus(OrderStatus.CANCELLING);
                                 await GoToStateExitAsync(null);

@@ -12,7 +12,7 @@ using Evvovik.PortalClient.Domain.Interfaces;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 
 using File = System.IO.File;
@@ -91,7 +91,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close);
+                messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close);
             }
             return result;
         }
@@ -144,11 +144,11 @@ namespace Evvovik.PortalClient.InfrastructureService
                     }
                     catch (Exception ex)
                     {
-                        messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Ok, SiEStringResource.PortalClient, SiEStringResource.PortalClientUpdateServiceNotAvailable, SiEStringResource.Close);
+                        messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, SiEStringResource.PortalClient, SiEStringResource.PortalClientUpdateServiceNotAvailable, SiEStringResource.Close);
                     }
 
                     // If update is needed, a download directory should have been sent other wise use the default folder
-                    if (updateResult.Status == UpdatePortalClientResultCode.UpdatePortalClient)
+                    if (updateResult.Status == UpdatePortalClientResultCode.UpdateNeeded)
                     {
                         // The download target is set up only when the server returned a real file
                         // id. Otherwise the status is returned without a path.
@@ -193,7 +193,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                                 if (serverVersion != updateMainVersion)
                                 {
                                     // other update than expected -> Abbruch
-                                    updateResult.Status = UpdatePortalClientResultCode.NothingUpdate;
+                                    updateResult.Status = UpdatePortalClientResultCode.LatestVersionInstalled;
                                 }
                             }
                         }
@@ -207,7 +207,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         {
             // Cancelling is only attempted while a transfer is in progress, and only for the file
             // most recently passed to DownloadAssemblyAsync.
-            if (updateAssemblyFile != null && updateAssemblyFile.CurrentFileState == FileState.TransferProgress)
+            if (updateAssemblyFile != null && updateAssemblyFile.CurrentFileState == FileState.Downloading)
             {
                 updateAssemblyFile.CancellationTokenSource.Cancel();
             }
@@ -274,7 +274,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 await streamingFileTransferData.DownloadFileAsync(assemblyToDownload);
 
                 // Delete Log file when done with order to not download the same thing again. The SiAuto when starting will look if log file is there if yes it will try to connect to Portal
-                if (assemblyToDownload.CurrentFileState == FileState.TransferCompleted)
+                if (assemblyToDownload.CurrentFileState == FileState.DownloadCompleted)
                 {
                     var downloadFolder = Directory.GetParent(assemblyToDownload.LocalFileName).FullName;
                     var logFile = ReadUserLogFile(downloadFolder);
@@ -289,7 +289,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                this.messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.Ok, SiEStringResource.PortalClient, SiEStringResource.CouldNotCopyFile, SiEStringResource.Close);
+                this.messageHandler.HandleException(ex, true, MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, SiEStringResource.PortalClient, SiEStringResource.CouldNotCopyFile, SiEStringResource.Close);
             }
         }
 
@@ -320,7 +320,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     }
                     catch (Exception ex)
                     {
-                        messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close, true, true, LogType.Info, string.Format("Versioning not correct: {0} or {1}", assemblyToDownload.Version, oldVersion));
+                        messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close, true, true, LogType.Info, string.Format("Versioning not correct: {0} or {1}", assemblyToDownload.Version, oldVersion));
                     }
                 }
             }
@@ -347,7 +347,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close, true, false, LogType.Info, "Error while reading userLogFile");
+                messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close, true, false, LogType.Info, "Error while reading userLogFile");
             }
             return info;
         }
@@ -468,7 +468,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception ex)
                 {
-                    messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close);
+                    messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close);
                 }
             }
             return deleted;
@@ -495,7 +495,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close);
+                messageHandler.HandleException(ex, false, MessageBoxEnums.PortalMessageBoxType.eMBT_Ok, SiEStringResource.PortalClient, SiEStringResource.ErrorWhileDeletingFile, SiEStringResource.Close);
             }
             return saved;
         }

@@ -5,7 +5,7 @@ using System;
 using System.Linq;
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.InfrastructureService.StateMachine;
 using Evvovik.PortalClient.Domain.StateMachine.Interface;

@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Evvovik.PortalClient.Domain;
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain.RuntimeData;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.Model.Nova;
 using SiCommonPortalInterface;
-using Evvovik.PortalClient.Domain.Model.Thrift;
+using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.InfrastructureService.StateMachine;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.DentalPortal.Server.SoapService.Interface;
+using Evvovik.DentalPortal.Server.Interface;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.StateMachine;
 
@@ -47,7 +47,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 // reported as Success.
                 DateTime? currentDateTime = result.DateTimeValue;
                 
-                DateTimeMessage returnMessage = DateTimeMessage.Success;
+                DateTimeMessage returnMessage = DateTimeMessage.Received;
 
                 // Logout happens before reporting. If it throws, the fetched time is discarded and
                 // Failed is sent instead.
@@ -60,7 +60,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             {
                 MessageHandler.LogInfo($"GetDateTime not possible: {ex.Message}");
                 // On failure the host receives DateTime.MinValue along with Failed.
-                portalManagerHub.CallSetDateTime(DateTimeMessage.Failed, new LanreLixPortalDateTimeData() { dateTimeUTC = new DateTime()});
+                portalManagerHub.CallSetDateTime(DateTimeMessage.ReceiveFailed, new LanreLixPortalDateTimeData() { dateTimeUTC = new DateTime()});
             }
             // True only when Success was reported.
             return retVal;

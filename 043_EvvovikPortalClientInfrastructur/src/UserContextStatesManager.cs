@@ -4,6 +4,7 @@ namespace Evvovik.PortalClient.InfrastructureService
     using SiCommonPortalInterface;
     using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
     using Evvovik.PortalClient.Domain;
+    using Evvovik.PortalClient.Domain.Helper;
     using Evvovik.PortalClient.Domain.Model;
     using Evvovik.PortalClient.Domain.Model.Enum;
     using Evvovik.PortalClient.Domain.Model.Nova;
@@ -16,7 +17,7 @@ namespace Evvovik.PortalClient.InfrastructureService
     using System.Collections.Generic;
     using System.Threading;
     using System.Threading.Tasks;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using PortalMessageBoxType = Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType;
     using SiEStringResource = Evvovik.PortalClient.Domain.PortalClientResourceManager.SiEStringResource;
 
@@ -54,10 +55,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, false, PortalMessageBoxType.Warning, SiEStringResource.Error, SiEStringResource.WorkstationLoginFailed);
+                MessageHandler.HandleException(ex, false, PortalMessageBoxType.eMBT_IconWarningOk, SiEStringResource.Error, SiEStringResource.WorkstationLoginFailed);
             }
 
-            if (wsLoginResult.Status == WorkstationLoginResultCode.OK)
+            if (wsLoginResult.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
             {
                 UserLoginResult result = new UserLoginResult();
                 try
@@ -65,7 +66,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     if (loginCancellationSource.IsCancellationRequested) { return; }
                     result = await authenticationData.CryptedUserLoginAsync(loginViewModel.Username, loginViewModel.Password, RuntimeData.ClientType, true,loginCancellationSource.Token);
 
-                    if (result.Status == UserLoginResultCode.OK)
+                    if (result.Status == UserLoginResultCode.UserAuthenticationSuccessful)
                     {
                         // The server session exists from here on, so the flag is set before the
                         // cancellation check that may log it out again.
@@ -84,7 +85,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                         // Runs without being awaited, so the login finishes while the favourites
                         // fetch and the write to the user configuration go on.
                         setLabProfileJsonInRegistry(loginCancellationSource.Token);
-                        lastLoggedInUserRole = result.UserRole;
+                        lastLoggedInUserRole = result.UserType;
 
                         messageCenter = Container.Resolve<IMessageCenter>();
 
@@ -92,12 +93,12 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 catch (Exception ex)
                 {
-                    MessageHandler.HandleException(ex, false, PortalMessageBoxType.Warning, SiEStringResource.Error, SiEStringResource.UserLoginFailed);
+                    MessageHandler.HandleException(ex, false, PortalMessageBoxType.eMBT_IconWarningOk, SiEStringResource.Error, SiEStringResource.UserLoginFailed);
                 }
             }
             else
             {
-                MessageHandler.LogWarnFormat("WorkstationLogin in UserContextStatesManager failed, result: {0}", wsLoginResult.Status.ToString());
+                MessageHandler.LogWarnFormat("WorkstationLogin in UserContextStatesManager failed, result: {0}", LogHelper.Args(wsLoginResult.Status.ToString()));
             }
         }
 
@@ -109,7 +110,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         {
             LanreLixPortalUserContextData data = new LanreLixPortalUserContextData();
             bool usedDataFromServer = false;
-            UserContextMessage userContextMessage = UserContextMessage.NoInformation;
+            UserContextMessage userContextMessage = UserContextMessage.None;
             if (IsUserLoggedIn)
             {
                 IOrderData orderData = Container.Resolve<IOrderData>();
@@ -118,7 +119,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 GetFavoriteReceiversSelectListResult result = await orderData.GetFavoriteReceiversSelectListAsync(loginCancellationSource.Token);
                 switch (result.Status)
                 {
-                    case GetFavoriteLabsResultCode.OK:
+                    case GetFavoriteLabsResultCode.GetFavoriteLabsSuccessful:
                         IList<Company> favoriteLabsResult = result.ReceiverList;
                         //Mapping of Company/Lab to JSON object
                         var favoriteJsonString = JsonConvert.SerializeObject(AutoMapperWrapper.Mapper.Map<List<Company>, List<FavoriteReceiversJso>>((List<Company>)favoriteLabsResult));
@@ -127,14 +128,14 @@ namespace Evvovik.PortalClient.InfrastructureService
                         // the fallback.
                         portalManagerHub.CallSetPortalConfigString(ConfigScope.User, "FavoriteLabs", favoriteJsonString);
                         usedDataFromServer = true;
-                        userContextMessage = UserContextMessage.LabFavoritesFetched;
+                        userContextMessage = UserContextMessage.DataFromServer;
                         break;
                     // NotFound counts as a server answer: an empty list is sent and the stored
                     // entry is neither used nor cleared.
-                    case GetFavoriteLabsResultCode.NotFound:
+                    case GetFavoriteLabsResultCode.GetFavoriteLabsFailed:
                         data.DataJson = JsonConvert.SerializeObject(new List<FavoriteReceiversJso>());
                         usedDataFromServer = true;
-                        userContextMessage = UserContextMessage.LabFavoritesCouldNotBeFetchedNoFavorites;
+                        userContextMessage = UserContextMessage.DataSelectionFailed;
                         break;
                     // Any other status leaves usedDataFromServer false, so the stored entry is
                     // used.
@@ -151,12 +152,12 @@ namespace Evvovik.PortalClient.InfrastructureService
                 if (!string.IsNullOrEmpty(favoritesInRegistry))
                 {
                     data.DataJson = favoritesInRegistry;
-                    userContextMessage = UserContextMessage.UsedLabFavoritesFromRegistry;
+                    userContextMessage = UserContextMessage.DataFromFileSystem;
                 }
                 else
                 {
                     data.DataJson = JsonConvert.SerializeObject(new List<FavoriteReceiversJso>());
-                    userContextMessage = UserContextMessage.LabFavoritesCouldNotBeFetchedNoFavorites;
+                    userContextMessage = UserContextMessage.DataSelectionFailed;
                 }
             }
 
@@ -226,19 +227,19 @@ namespace Evvovik.PortalClient.InfrastructureService
 
             // STARTED from Initialized or Start runs the login; INITIALIZED from Initialized or
             // Login returns to Start with no action.
-            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs(StateEvent.STARTED), LoginState,
+            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs((int)States.Login), LoginState,
                                                 new StateAsyncAction(onLoginAsync)));
 
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(StateEvent.STARTED), LoginState,
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Login), LoginState,
                                                 new StateAsyncAction(onLoginAsync)));
 
-            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs(StateEvent.INITIALIZED), StartState,
+            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs((int)States.Start), StartState,
                                                 new StateAsyncAction((sender, eventArgs) =>
                                                 {
                                                     return Task.CompletedTask;
                                                 })));
 
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(StateEvent.INITIALIZED), StartState,
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.Start), StartState,
                                                 new StateAsyncAction((sender, eventArgs) =>
                                                 {
                                                     return Task.CompletedTask;

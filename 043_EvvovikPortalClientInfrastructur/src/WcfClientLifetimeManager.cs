@@ -1,15 +1,16 @@
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using System;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 
 namespace Evvovik.PortalClient.InfrastructureService
 {
-    class WcfClientLifetimeManager : SynchronizedLifetimeManager, IDisposable
+    class WcfClientLifetimeManager : SynchronizedLifetimeManager, ITypeLifetimeManager, IFactoryLifetimeManager, IDisposable
     {
         ICommunicationObject client;
 
-        protected override object SynchronizedGetValue()
+        protected override object SynchronizedGetValue(ILifetimeContainer container = null)
         {
 
             // A client that is not open is reported as absent, so the container creates and stores
@@ -21,7 +22,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             return null;
         }
 
-        protected override void SynchronizedSetValue(object newValue)
+        protected override void SynchronizedSetValue(object newValue, ILifetimeContainer container = null)
         {
 
             client = newValue as ICommunicationObject;
@@ -45,9 +46,14 @@ namespace Evvovik.PortalClient.InfrastructureService
         /// <summary>
         /// Removing the value from the container releases the held client.
         /// </summary>
-        public override void RemoveValue()
+        public override void RemoveValue(ILifetimeContainer container = null)
         {
             Dispose();
+        }
+
+        protected override LifetimeManager OnCreateLifetimeManager()
+        {
+            return new WcfClientLifetimeManager();
         }
 
         public void Dispose()

@@ -99,5 +99,15 @@ namespace Evvovik.PortalClient.Domain.StateMachine
         WaitForUserRequest,
         WaitingForUpdateRequest,
         WorkstationLogoutEvent,
+        // Named by the portal client plugins (045, 046): the order data turned valid or invalid is
+        // what today's order data view model reports as enabling or disabling the order submit.
+        ValidOrderData = EnableSubmitOrder,
+        InvalidOrderData = DisableSubmitOrder,
+        DataComplete = EnableSubmitOrder,
+        DataIncomplete = DisableSubmitOrder,
+        // Requests the partner plugins (045, 046) handle themselves (user management and order
+        // history views adjust the cart and sending wizard items); no member means the same.
+        UserManagement = WorkstationLogoutEvent + 1,
+        OrderHistory,
     }
 }

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using SiCommonPortalInterface;
 using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
@@ -7,7 +7,7 @@ using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Interfaces;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Nova;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.RuntimeData;
@@ -25,6 +25,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -55,6 +56,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         private readonly State submitCartState;
         private readonly State exitState;
         private readonly State acceptOrderState;
+        private readonly State orderModelState; // the order-model purchase, from StatesManager.2.cs
         private readonly State checkImpressionState;
         private readonly State chatOverviewState;
         private readonly State checkOrderState;
@@ -326,6 +328,8 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
 
         public State AcceptOrderState => acceptOrderState;
 
+        public State OrderModelState => orderModelState;
+
         public State CheckImpressionState => checkImpressionState;
 
         public State ChatOverviewState => chatOverviewState;
@@ -397,17 +401,18 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             loginState = new State(States.Login.ToString());
             editRestorationDataState = new State(States.EditRestorationData.ToString());
             createRestorationDataState = new State(States.CreateRestorationData.ToString());
-            addToCartState = new State(States.AddToCartState.ToString());
-            orderListState = new State(States.OrderListState.ToString());
-            contractorOrderListState = new State(States.ContractorOrderListState.ToString());
+            addToCartState = new State(States.AddToCart.ToString());
+            orderListState = new State(States.OrderList.ToString());
+            contractorOrderListState = new State(States.ContractorOrderList.ToString());
             checkOrderState = new State(States.CheckOrder.ToString());
-            editOrderDataState = new State(States.EditOrderDataState.ToString());
+            editOrderDataState = new State(States.EditOrderData.ToString());
             createOrderDataState = new State(States.CreateOrderData.ToString());
             submitCartState = new State(States.SubmitCart.ToString());
-            exitState = new State(States.ExitState.ToString());
-            acceptOrderState = new State(States.AcceptOrderState.ToString());
-            checkImpressionState = new State(States.CheckImpressionState.ToString());
-            chatOverviewState = new State(States.ChatOverviewState.ToString());
+            exitState = new State(States.Exit.ToString());
+            acceptOrderState = new State(States.AcceptOrder.ToString());
+            orderModelState = new State(States.OrderModel.ToString());
+            checkImpressionState = new State(States.CheckImpression.ToString());
+            chatOverviewState = new State(States.ChatOverview.ToString());
             viewWorkTicketState = new State(States.ViewWorkTicket.ToString());
             openDentalCaseFileState = new State(States.OpenDentalCaseFile.ToString());
 
@@ -455,11 +460,11 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 }
                 catch (Exception ex)
                 {
-                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
+                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                         SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorWhileLoadingChatData);
                 }
 
-                if (resultCount.Status == GetUnreadMessagesResultCode.Success)
+                if (resultCount.Status == GetUnreadMessagesResultCode.GetUnreadMessagesSuccessful)
                 {
                     updateNovaChatBadgeValue(resultCount.Count);
                 }
@@ -486,11 +491,11 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                     SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorWhileGettingTheOrder);
             }
 
-            if (getOrderResult.Status == GetOrderResultCode.Success)
+            if (getOrderResult.Status == GetOrderResultCode.GetOrderSuccessful)
             {
                 retVal = getOrderResult.Order;
             }
@@ -533,6 +538,23 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         /// A null override restores the normal cursor. Setting the state that is already set only
         /// logs a debug line.
         /// </summary>
+        // From StatesManager.2.cs (CerecOrderStatesManager calls them).
+        protected virtual void showWaitingIndicator()
+        {
+            // OverrideCursor is application-wide, so the wait cursor covers every window until it is
+            // reset to null.
+            Mouse.OverrideCursor = Cursors.Wait;
+            isWaitingIndicatorVisible = true;
+        }
+
+        protected virtual void hideWaitingIndicator()
+        {
+            Mouse.OverrideCursor = null;
+            isWaitingIndicatorVisible = false;
+        }
+
+        protected virtual bool isWaitingIndicatorVisible { get; set; }
+
         protected virtual void overrideCursor(bool waiting)
         {
             Cursor cursor = waiting ? Cursors.Wait : null;
@@ -580,11 +602,11 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 }
                 catch (Exception ex)
                 {
-                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
+                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                         SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorWhileLoadingServerSetting);
                 }
             }
-            if (result.Status == GetUrlResultCode.Success)
+            if (result.Status == GetUrlResultCode.GetUrlSuccessful)
             {
                 mapServerSettingsToRuntimeData(result);
             }
@@ -869,7 +891,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                     SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorWhileSettingCulture);
             }
         }
@@ -895,15 +917,15 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             GetTranslationListResult designModesResult = new GetTranslationListResult();
             try
             {
-                designModesResult = await translationData.GetTranslationListAsync(TranslationListType.DesignMode, ct);
+                designModesResult = await translationData.GetTranslationListAsync(TranslationListType.designModes, ct);
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                     SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorDuringLoadTranslationListsAsync);
             }
 
-            if (designModesResult.Status == GetTranslationListResultCode.Success)
+            if (designModesResult.Status == GetTranslationListResultCode.GetTranslationListSuccessful)
             {
                 designModelsTranslationList = designModesResult.TranslationList;
             }
@@ -914,15 +936,15 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             GetTranslationListResult materialClassesResult = new GetTranslationListResult();
             try
             {
-                materialClassesResult = await translationData.GetTranslationListAsync(TranslationListType.MaterialClass, ct);
+                materialClassesResult = await translationData.GetTranslationListAsync(TranslationListType.materialClasses, ct);
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                     SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorDuringLoadTranslationListsAsync);
             }
 
-            if (materialClassesResult.Status == GetTranslationListResultCode.Success)
+            if (materialClassesResult.Status == GetTranslationListResultCode.GetTranslationListSuccessful)
             {
                 materialClassesTranslationList = materialClassesResult.TranslationList;
             }
@@ -932,15 +954,15 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             GetTranslationListResult restorationTypesResult = new GetTranslationListResult();
             try
             {
-                restorationTypesResult = await translationData.GetTranslationListAsync(TranslationListType.RestorationType, ct);
+                restorationTypesResult = await translationData.GetTranslationListAsync(TranslationListType.restorationTypes, ct);
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                     SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorDuringLoadTranslationListsAsync);
             }
 
-            if (restorationTypesResult.Status == GetTranslationListResultCode.Success)
+            if (restorationTypesResult.Status == GetTranslationListResultCode.GetTranslationListSuccessful)
             {
                 restorationTypesTranslationList = restorationTypesResult.TranslationList;
             }
@@ -1018,9 +1040,9 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 ActiveState = currentState;
                 string reason =
                     $"cannot transition from {ActiveState} to {transitionState}";
-                MessageHandler.HandleException(e, true, PortalMessageBoxType.Information,
+                MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_IconInformationOk,
                     SiEStringResource.CaptionErrorDuringOperation,
-                    SiEStringResource.MessageErrorWhileChangingState, logMessage: reason);
+                    SiEStringResource.MessageErrorWhileChangingState, logText: reason);
             }
         }
 
@@ -1104,12 +1126,11 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             }
             catch (Exception ex)
             {
-                MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
-                    SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorDuringLoginWorkStation,
-                    isAutomaticLogin: true);
+                MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
+                    SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorDuringLoginWorkStation);
             }
 
-            if (wsLoginResult.Status == WorkstationLoginResultCode.Success)
+            if (wsLoginResult.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
             {
                 MessageHandler.LogDebugFormat("Workstation login successful, session id: {0}, client type: {1}",
                     LogHelper.Args(RuntimeData.SessionId, RuntimeData.ClientType));
@@ -1149,13 +1170,13 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                         }
                         catch (Exception ex)
                         {
-                            MessageHandler.HandleException(ex, true, PortalMessageBoxType.Information,
+                            MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconInformationOk,
                                 SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorWhileUserLogin);
                         }
 
                         // A success that arrives after the dialog was cancelled is ignored, so the
                         // user is not treated as logged in.
-                        if (userLoginResult.Status == UserLoginResultCode.Success && !loginCancellationSource.IsCancellationRequested)
+                        if (userLoginResult.Status == UserLoginResultCode.UserAuthenticationSuccessful && !loginCancellationSource.IsCancellationRequested)
                         {
                             IsUserLoggedIn = true;
 
@@ -1168,7 +1189,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                                 // The chat status comes from the user config with Online as the
                                 // default, and the stored int is cast straight to OnlineStates.
                                 onlineState = (OnlineStates) RuntimeData.NovaConfigurationManager.CallGetPortalConfigInt(
-                                    ConfigScope.UserConfig, PortalClientConstants.ChatStatusKey, (int) OnlineStates.Online);
+                                    ConfigScope.User, PortalClientConstants.ChatStatusKey, (int) OnlineStates.Online);
                                 // set user online.
                                 await setOnlineState(onlineState.Value);
                                 // messages
@@ -1230,7 +1251,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             var retVal = new UpdatePortalClientResult();
             var softwareUpdateManager = Container.Resolve<ISoftwareUpdateManager>();
             string createUpdateFolder = portalManagerHub.CallGetPortalConfigString(
-                ConfigScope.ClientAssemblyLocal, "InstallUpdatesIfNeeded", "true");
+                ConfigScope.System, "InstallUpdatesIfNeeded", "true");
 
             if (!isUpdateForbidden && !string.IsNullOrWhiteSpace(createUpdateFolder) && createUpdateFolder.ToLower().Equals("true"))
             {
@@ -1240,7 +1261,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 }
                 catch (Exception ex)
                 {
-                    MessageHandler.HandleException(ex, false, PortalMessageBoxType.Information,
+                    MessageHandler.HandleException(ex, false, PortalMessageBoxType.eMBT_IconInformationOk,
                         SiEStringResource.CaptionErrorDuringOperation, SiEStringResource.MessageErrorWhileChangingState);
                 }
             }
@@ -1260,7 +1281,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             string assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly;
             var softwareUpdateManager = Container.Resolve<ISoftwareUpdateManager>();
             UpdatePortalClientResult updateResult = await checkUpdateAsync();
-            if (updateResult.Status == UpdatePortalClientResultCode.SuccessUpdateState)
+            if (updateResult.Status == UpdatePortalClientResultCode.UpdateNeeded)
             {
                 string[] assemblySplit = updateResult.PortalClientAssemblyFile.FileName.Split('@');
                 string[] labSplit = null;
@@ -1287,7 +1308,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                         updateMainSilent = !mainUpdateResult.UpdateIsCritical;
                         // A main result with any status other than SuccessUpdateState sets this to
                         // false, so none of the branches below runs and false is returned.
-                        updateMainFoundOrNotNeeded = mainUpdateResult.Status == UpdatePortalClientResultCode.SuccessUpdateState;
+                        updateMainFoundOrNotNeeded = mainUpdateResult.Status == UpdatePortalClientResultCode.UpdateNeeded;
                     }
                 }
                 // Nothing is downloaded yet and the main update needs no prompt. A critical plugin
@@ -1390,7 +1411,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
             var softwareUpdateManager = Container.Resolve<ISoftwareUpdateManager>();
             var updateResult = await checkUpdateAsync(true, updateMainVersion);
             UpdatePortalClientResult returnValue = null;
-            if (updateResult.Status == UpdatePortalClientResultCode.SuccessUpdateState && !softwareUpdateManager.UpdateHasBeenDownloaded(updateResult.PortalClientAssemblyFile))
+            if (updateResult.Status == UpdatePortalClientResultCode.UpdateNeeded && !softwareUpdateManager.UpdateHasBeenDownloaded(updateResult.PortalClientAssemblyFile))
             {
                 if (!updateResult.UpdateIsCritical && installDirectlyIfSilent)
                 {
@@ -1408,7 +1429,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                     returnValue = updateResult;
                 }
             }
-            else if (updateResult.Status == UpdatePortalClientResultCode.SuccessUpdateState && softwareUpdateManager.UpdateHasBeenDownloaded(updateResult.PortalClientAssemblyFile))
+            else if (updateResult.Status == UpdatePortalClientResultCode.UpdateNeeded && softwareUpdateManager.UpdateHasBeenDownloaded(updateResult.PortalClientAssemblyFile))
             {
                 // A silent update that is already downloaded has its log file removed and its
                 // folder added to the allowed list, but only if a log file existed.
@@ -1424,10 +1445,10 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 }
                 returnValue = updateResult;
             }
-            else if (updateMainVersion != 0 && updateResult.Status != UpdatePortalClientResultCode.SuccessUpdateState)
+            else if (updateMainVersion != 0 && updateResult.Status != UpdatePortalClientResultCode.UpdateNeeded)
             {
                 returnValue = updateResult;
-                returnValue.Status = UpdatePortalClientResultCode.NoUpdateNeeded;
+                returnValue.Status = UpdatePortalClientResultCode.LatestVersionInstalled;
             }
 
             return returnValue;
@@ -1784,7 +1805,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
 
                 portalManagerHub.CallLogInStartedAsync();
 
-                UserLoginResult userLoginResult = await currentLoginViewModel.Login(isAutomaticLogin, loginCancellationSource.Token);
+                UserLoginResult userLoginResult = await currentLoginViewModel.Login(isAutomaticLogin);
 
                 string username = currentLoginViewModel.Username;
                 string passwordHash = currentLoginViewModel.Password;
@@ -1797,11 +1818,11 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                     return retVal;
                 }
 
-                if (userLoginResult.Status == UserLoginResultCode.Success)
+                if (userLoginResult.Status == UserLoginResultCode.UserAuthenticationSuccessful)
                 {
                     IsUserLoggedIn = true;
 
-                    await portalManagerHub.CallUserLoggedInAsync(username, passwordHash, userLoginResult.UserRole, rememberPassword, null, loginCancellationSource.Token);
+                    await portalManagerHub.CallUserLoggedInAsync(username, passwordHash, userLoginResult.UserType, rememberPassword, null, loginCancellationSource.Token);
 
                     RuntimeData.UserPasswordHash = passwordHash;
 
@@ -1811,7 +1832,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                     {
                         await DoUserLogoutAsync();
 
-                        portalManagerHub.CallUserLoggedOut(true);
+                        portalManagerHub.CallUserLoggedOut(true, null);
 
                         await portalManagerHub.CallPortalCloseRequestAsync(true, true);
                         await portalManagerHub.CallClosePortalAsync(true);
@@ -1828,7 +1849,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                     // The error text has the form "Error during login: {Status}".
                     // OnLogInStateChanged compares against the same form, so both must stay in
                     // sync.
-                    await portalManagerHub.CallUserLoggedInAsync(username, passwordHash, userLoginResult.UserRole, rememberPassword,
+                    await portalManagerHub.CallUserLoggedInAsync(username, passwordHash, userLoginResult.UserType, rememberPassword,
                         $"{loginError} {userLoginResult.Status}", loginCancellationSource.Token);
                 }
 
@@ -1961,7 +1982,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         {
             if (messageCenter != null)
             {
-                await messageCenter.SetOnlineStateAsync(state, ct);
+                await messageCenter.SetOnlineStateAsync(state);
             }
         }
 
@@ -1980,7 +2001,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 && RuntimeData.User.IsChatUser())
             {
                 onlineState = (OnlineStates) portalManagerHub.CallGetPortalConfigInt(
-                    ConfigScope.UserConfig, PortalClientConstants.ChatStatusKey, (int) OnlineStates.Online);
+                    ConfigScope.User, PortalClientConstants.ChatStatusKey, (int) OnlineStates.Online);
                 await setOnlineState(onlineState.Value, ct);
             }
         }
@@ -2017,7 +2038,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 loginViewModel?.EnableControls(false);
                 loginViewModel?.ShowWaitingIndicator();
             }
-            else if (!loginData.Success && loginData.ErrorMessage != $"{loginError} {UserLoginResultCode.Unknown}")
+            else if (!loginData.Success && loginData.ErrorMessage != $"{loginError} {UserLoginResultCode.unknown}")
             {
                 loggingIn = false;
                 loginViewModel?.EnableControls(true);
@@ -2120,7 +2141,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 throw new ArgumentNullException(nameof(order));
             }
 
-            await changeStateAsync(States.EditOrderDataState, order);
+            await changeStateAsync(States.EditOrderData, order);
         }
 
         /// <summary>
@@ -2133,7 +2154,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 throw new ArgumentNullException(nameof(order));
             }
 
-            await changeStateAsync(States.AddToCartState, order);
+            await changeStateAsync(States.AddToCart, order);
         }
 
         /// <summary>
@@ -2141,7 +2162,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         /// </summary>
         public virtual async Task GoToStateExitAsync(object o = null)
         {
-            await changeStateAsync(States.ExitState, o);
+            await changeStateAsync(States.Exit, o);
         }
 
         /// <summary>
@@ -2157,7 +2178,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         /// </summary>
         public virtual async Task GoToStateOrderlistAsync(List<Order> submittedOrders = null)
         {
-            await changeStateAsync(States.OrderListState, submittedOrders);
+            await changeStateAsync(States.OrderList, submittedOrders);
         }
         public virtual async Task GoToStateOpenDentalCaseFileAsync(Order order)
         {
@@ -2202,7 +2223,20 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 throw new ArgumentNullException(nameof(order));
             }
 
-            await changeStateAsync(States.AcceptOrderState, order);
+            await changeStateAsync(States.AcceptOrder, order);
+        }
+
+        /// <summary>
+        ///   Goes to <see cref="OrderModelState" /> (from StatesManager.2.cs).
+        /// </summary>
+        public virtual async Task GoToStateOrderModelAsync(Order order)
+        {
+            if (order == null)
+            {
+                throw new ArgumentNullException(nameof(order));
+            }
+
+            await changeStateAsync(States.OrderModel, order);
         }
 
         /// <summary>
@@ -2215,7 +2249,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 throw new ArgumentNullException(nameof(order));
             }
 
-            await changeStateAsync(States.CheckImpressionState, order);
+            await changeStateAsync(States.CheckImpression, order);
         }
 
         /// <summary>
@@ -2223,7 +2257,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         /// </summary>
         public virtual async Task GoToStateChatOverviewAsync()
         {
-            await changeStateAsync(States.ChatOverviewState);
+            await changeStateAsync(States.ChatOverview);
         }
 
         public bool CheckState(object sender, States state)
@@ -2301,13 +2335,13 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                     {
                         UserLogoutResult userLogoutResult = await authenticationData.UserLogoutAsync();
 
-                        if (userLogoutResult.Status == UserLogoutResultCode.Success)
+                        if (userLogoutResult.Status == UserLogoutResultCode.UserLogoutSuccessful)
                         {
                             // The online state is set while RuntimeData.User is still set, because
                             // IsChatUser is read from it. The user is cleared only afterwards.
                             if (RuntimeData.User.IsChatUser())
                             {
-                                await setOnlineState(OnlineStates.LoggedOut);
+                                await setOnlineState(OnlineStates.Offline);
                             }
 
                             RuntimeData.User = null;
@@ -2366,7 +2400,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                 {
                     var workstationLogoutResult = await authenticationData.WorkstationLogoutAsync();
 
-                    if (workstationLogoutResult.Status == WorkstationLogoutResultCode.Success)
+                    if (workstationLogoutResult.Status == WorkstationLogoutResultCode.WorkstationLogoutSuccessful)
                     {
                         lastLoggedOutWorkstation = RuntimeData.SessionId;
                     }

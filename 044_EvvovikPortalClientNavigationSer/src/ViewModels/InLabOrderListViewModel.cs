@@ -446,6 +446,15 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         }
 
         /// <summary>
+        /// The views branch on the runtime data's UserRoleFilter, so this reads and sets it.
+        /// </summary>
+        public bool IsContractorViewActive
+        {
+            get { return runtimeData.UserRoleFilter == UserRole.Contractor; }
+            set { runtimeData.UserRoleFilter = value ? UserRole.Contractor : UserRole.Purchaser; }
+        }
+
+        /// <summary>
         /// Initializes this instance.
         /// </summary>
         public override void Initialize()

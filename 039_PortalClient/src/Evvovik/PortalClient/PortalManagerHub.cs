@@ -10,10 +10,11 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using SiCommonPortalInterface;
 using SiCommonPortalInterface.PortalOrder;
@@ -143,6 +144,12 @@ namespace Evvovik.PortalClient
 
         public event Action<SiEPortalCommonContextMessage, LanreLixPortalCommonContextData> SetCommonContextData;
         public event Action<SiEPortalUserContextMessage, LanreLixPortalUserContextData> SetUserContextData;
+        public event Action<SiEPortalDateTimeMessage, LanreLixPortalDateTimeData> SetDateTime;
+        /// <summary>
+        /// Raised with the lab profile that the lab-profile states manager built; the host interface
+        /// (016) has no event for it.
+        /// </summary>
+        public event Action<LabProfileMessage, LanreLixPortalLabProfileData> SetLabProfileData;
         public event Action<string, string> OpenCaseFile;
 
         public event Action<byte[], string> AddUpdateToInstall;
@@ -578,7 +585,7 @@ namespace Evvovik.PortalClient
             Initializer init = new Initializer();
             IUnityContainer con = init.CreateUnityContainer(runtimeData, messageHandler);
 
-            IStatesManager dateManager = new CommonContextStatesManager(runtimeData, messageHandler, con, this);
+            StatesManager dateManager = new CommonContextStatesManager(runtimeData, messageHandler, con, this);
 
             var result = await dateManager.StartAsync(null, null, null);
             return result;
@@ -1283,6 +1290,39 @@ namespace Evvovik.PortalClient
             }
         }
 
+
+        /// <summary>
+        /// Passes the server time that the time service fetched to the host (SetDateTime event).
+        /// </summary>
+        public void CallSetDateTime(DateTimeMessage message, LanreLixPortalDateTimeData dateTimeData)
+        {
+            CallLogDebug("calling SetDateTime");
+
+            if (null != SetDateTime)
+            {
+                // DateTimeMessage and the host's SiEPortalDateTimeMessage declare the same members
+                // in the same order.
+                SetDateTime((SiEPortalDateTimeMessage)message, dateTimeData);
+            }
+            else
+            {
+                CallLogWarn("Event SetDateTime is null");
+            }
+        }
+
+        public void CallSendLabProfileData(LabProfileMessage message, LanreLixPortalLabProfileData labProfileData)
+        {
+            CallLogDebug("calling SetLabProfileData");
+
+            if (null != SetLabProfileData)
+            {
+                SetLabProfileData(message, labProfileData);
+            }
+            else
+            {
+                CallLogWarn("Event SetLabProfileData is null");
+            }
+        }
 
         #endregion // Events to DateTimeView
 

@@ -62,7 +62,14 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
             eMBT_IconInformation = 0x0040,
             eMBT_DefaultButton2 = 0x0100,
             eMBT_DefaultButton3 = 0x0200,
-            eMBT_DefaultButton4 = 0x0300
+            eMBT_DefaultButton4 = 0x0300,
+
+            // Other names the portal client plugins (011, 014, 045, 046) give the same boxes.
+            Warning = eMBT_IconWarning,
+            Error = eMBT_IconError,
+            Information = eMBT_IconInformation,
+            OK_Warning = eMBT_IconWarningOk,
+            RetryCancel = eMBT_RetryCancel
         }
     }
 }

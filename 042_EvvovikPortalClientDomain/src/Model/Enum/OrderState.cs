@@ -25,5 +25,9 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         None,
         Processed,
         ToBeApproved,
+        // The plugins (045, 046) name the state of an order still being entered (not yet in the
+        // cart), which today's order data view model validates.
+        New = NotInCart,
+        Editable = NotInCart,
     }
 }

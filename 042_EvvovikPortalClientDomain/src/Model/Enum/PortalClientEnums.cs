@@ -32,5 +32,10 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         SirodentPortal,
         inConsoleWork,
         inModelProcess,
+        // The kinds the partner plugins (045, 046) check for; the same as 016's SiEPortalClientType
+        // aliases (046 names User where 045 names Melrora).
+        Melrora = CerecConnectOrder,
+        User = CerecConnectOrder,
+        Cerecondemand = CerecConfig,
     }
 }

@@ -10,5 +10,11 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         Unknown,
         Valid,
         Invalid,
+
+        // The plugins (014, 045, 046) mark the partners of the labs they list as connected under
+        // these names; each means a valid connection.
+        CommercialConnection = Valid,
+        Connected = Valid,
+        Registered = Valid,
     }
 }

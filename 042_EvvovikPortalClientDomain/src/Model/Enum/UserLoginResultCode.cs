@@ -26,5 +26,11 @@ namespace Evvovik.PortalClient.Domain.Model.Enum
         UserShouldResetPassword = 10,
         WorkstationUpdated = 11,
         WorkstationUpdateFailed = 12,
+
+        // Names the partner plugins' credential checks (045) give the codes that 046 sets by number.
+        Aborted = unknownError,
+        OK = unknown,
+        SynchronisationError = NoPermissionToLogin,
+        SessionIdInvalid = InvalidSession,
     }
 }

@@ -11,6 +11,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Interfaces
         /// <value><c>true</c> if this instance is in lab view; otherwise, <c>false</c>.</value>
         bool IsInLabView { get; set; }
 
+        /// <summary>Whether the declined orders checkbox is checked.</summary>
+        bool DeclinedOrdersIsChecked { get; set; }
+
+        /// <summary>Whether the list shows the orders of the lab (contractor) rather than of the purchaser.</summary>
+        bool IsContractorViewActive { get; set; }
+
         /// <summary>
         /// Gets or sets a value indicating whether the accepted inlab orders checkbox is checked.
         /// </summary>

@@ -12,5 +12,6 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels.Interfaces
         /// its own setter and can be assigned separately.
         /// </summary>
         Task SetOrderAsync(Order order);
+        void OnClose();
     }
 }
