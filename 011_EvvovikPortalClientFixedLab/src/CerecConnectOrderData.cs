@@ -6,8 +6,6 @@ using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
-using Evvovik.PortalClient.Domain.Services.Form.UI.Parameter;
-using Evvovik.PortalClient.Domain.Services.Order.UI.Parameter;
 
 namespace Evvovik.PortalClient.FixedLab
 {

@@ -17,7 +17,6 @@ namespace SiCommonPortalInterface
         LabProfile = 7,
         InLabOrder = 8,
         // Kinds the host (022), the hub (039) and 041's EnumConverter name that PortalClientType lacks.
-        User = 9,
         ConnectDirect = 10,
         ConnectCom = 11,
         ConnectLive = 12,
@@ -31,6 +30,9 @@ namespace SiCommonPortalInterface
 
         // Other spellings of the same kinds used by the states managers and the hub; 046 casts 1 and
         // 2 where 045 names Melrora and Cerecondemand (014: CEREC and ORTHO).
+        // 041's EnumConverter makes every portal client of a product other than inLab a User; 045
+        // and 046 handle it as their CEREC kind (046 checks PortalClientType.User, which is 1).
+        User = CerecConnectOrder,
         CerecConnect = CerecConnectOrder,
         cerec = CerecConnectOrder,
         CEREC = CerecConnectOrder,

@@ -4,7 +4,6 @@ using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Model.Results;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.DataService.Repository.Interface;
-using Evvovik.PortalClient.DataService.Model.DTO.NonORM;
 using Evvovik.PortalClient.Melrora.Repository;
 
 namespace Evvovik.PortalClient.Melrora

@@ -36,6 +36,21 @@ namespace Evvovik.Tests.ConnectCenter
         [Fact]
         public void EventManagerHandsTheStartNotificationsToItsListener()
         {
+            // Mono's service host leaves a completed TransactionScope on the thread that runs it,
+            // and later SQLite connections on that thread refuse to open: it gets a thread of its own.
+            System.Exception failure = null;
+            var thread = new System.Threading.Thread(() =>
+            {
+                try { HandsTheStartNotificationsToItsListener(); }
+                catch (System.Exception e) { failure = e; }
+            });
+            thread.Start();
+            thread.Join();
+            if (failure != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+        }
+
+        private static void HandsTheStartNotificationsToItsListener()
+        {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;

@@ -6,7 +6,7 @@ using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model.Enum;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.FixedLab.Repository.Interfaces;
 
 namespace Evvovik.PortalClient.FixedLab.Repository
@@ -57,17 +57,17 @@ namespace Evvovik.PortalClient.FixedLab.Repository
                     messageHandler.HandleResultSuccessful(SiEStringResource.OrderData_DataError_DataRetrieval, debugInfo);
                     break;
                 case GetFavoriteLabsResultCode.ErrorInvalidSession:
-                    await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.OrderData_DataError_DataRetrieval, handleDebugMessage: true, text: debugInfo);
+                    await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.OrderData_DataError_DataRetrieval, parameters: debugInfo);
                     break;
                 case GetFavoriteLabsResultCode.ErrorInsufficiantPermission:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.OrderData_DataError_DataRetrieval, handleDebugMessage: true, text: debugInfo);
+                    await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.OrderData_DataError_DataRetrieval, parameters: debugInfo);
                     break;
                 case GetFavoriteLabsResultCode.ResultFailed:
                     // Failures use the specific favourite-labs message and log to all targets.
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.OrderData_DataError_DataRetrieval, SiEStringResource.OrderData_DataError_GetFavoriteLabsFailed, true, true, LogType.ALL, text: debugInfo);
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.OrderData_DataError_DataRetrieval, SiEStringResource.OrderData_DataError_GetFavoriteLabsFailed, true, true, LogType.Error, parameters: debugInfo);
                     break;
                 case GetFavoriteLabsResultCode.ResultUnknown:
-                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.OrderData_DataError_DataRetrieval, true, true, handleDebugMessage: true, text: debugInfo);
+                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.OrderData_DataError_DataRetrieval, true, true, parameters: debugInfo);
                     break;
                 case GetFavoriteLabsResultCode.ErrorUnknown:
                     await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.OrderData_DataError_DataRetrieval, true, true, true, debugInfo);

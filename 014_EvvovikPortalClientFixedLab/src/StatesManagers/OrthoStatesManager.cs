@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;

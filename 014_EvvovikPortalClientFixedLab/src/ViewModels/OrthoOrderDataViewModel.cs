@@ -13,7 +13,7 @@ using Evvovik.PortalClient.NavigationService.ViewModels;
 using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
 using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using PortalMessageBoxType = Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType;
 
@@ -74,10 +74,9 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
         /// Selects the given receiver as order receiver.
         /// </summary>
         /// <param name="receiverToSelect">The receiver which will be selected as order receiver.</param>
-        /// <param name="withPartnerValidation"></param>
-        protected override async Task doSelectReceiverAsync(Company receiverToSelect, bool withPartnerValidation)
+        protected override async Task doSelectReceiverAsync(Company receiverToSelect)
         {
-            // Partner validation is skipped whatever withPartnerValidation says, since every
+            // Partner validation is skipped, since every
             // returned lab is marked valid in initFavouriteReceiverListAsync.
             await SelectReceiverAsync(receiverToSelect);
         }

@@ -8,7 +8,7 @@ namespace Evvovik.PortalClient.Melrora.Repository
     using Evvovik.PortalClient.Domain.Model.Results;
     using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
     using Evvovik.PortalClient.Domain.Model.Enum;
-    using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+    using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 
     using Evvovik.PortalClient.Melrora.Repository.Interfaces;
 
@@ -49,22 +49,22 @@ namespace Evvovik.PortalClient.Melrora.Repository
                     messageHandler.HandleResultSuccessful(SiEStringResource.TITLE_GetFavoriteLabs, logPrefix);
                     break;
                 case GetFavoriteLabsResultCode.UnknownError:
-                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.TITLE_GetFavoriteLabs, logPrefix: logPrefix);
+                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.TITLE_GetFavoriteLabs, parameters: logPrefix);
                     break;
                 case GetFavoriteLabsResultCode.Unknown:
-                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.TITLE_GetFavoriteLabs, logPrefix: logPrefix);
+                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.TITLE_GetFavoriteLabs, parameters: logPrefix);
                     break;
                 case GetFavoriteLabsResultCode.InvalidSession:
-                    await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.TITLE_GetFavoriteLabs, logPrefix: logPrefix);
+                    await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.TITLE_GetFavoriteLabs, parameters: logPrefix);
                     break;
                 case GetFavoriteLabsResultCode.InsufficientPermission:
-                    await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.TITLE_GetFavoriteLabs, logPrefix: logPrefix);
+                    await messageHandler.HandleResultInsufficientPermissionAsync(SiEStringResource.TITLE_GetFavoriteLabs, parameters: logPrefix);
                     break;
                 case GetFavoriteLabsResultCode.Failed:
                     // Failed is the only status that also passes a specific failure message to the
                     // handler.
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.TITLE_GetFavoriteLabs,
-                         SiEStringResource.MESSAGE_GetFavoriteLabsFailed, logPrefix: logPrefix);
+                         SiEStringResource.MESSAGE_GetFavoriteLabsFailed, parameters: logPrefix);
                     break;
             }
             return result;

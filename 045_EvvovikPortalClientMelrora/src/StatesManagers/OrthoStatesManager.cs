@@ -2,7 +2,7 @@ namespace Evvovik.PortalClient.Melrora.StatesManagers
 {
     using Melrora.ViewModels;
     using Melrora.Views;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Evvovik.DentalPortal.Server.WebService.SoapService;
     using Evvovik.PortalClient.Domain;
     using Evvovik.PortalClient.Domain.GoogleAnalytics;
@@ -106,35 +106,36 @@ namespace Evvovik.PortalClient.Melrora.StatesManagers
                 info.Append("credentialName = Align | ");
                 info.AppendFormat("result = {0} | ", CredentialsCheckResult.Status);
                 var infoString = info.ToString();
-                // INFO aborts the login. NOTFOUND and WARN let it continue. ERROR and DENIED
-                // report a synchronisation error. INVALIDSESSION marks the session invalid. Any
-                // other status leaves the incoming result unchanged.
+                // An unknown error aborts the login. Unknown and a failed external request let it
+                // continue. Expired or missing credentials report a synchronisation error. An
+                // invalid session marks the session invalid. Any other status (credentials found)
+                // leaves the incoming result unchanged.
                 switch (CredentialsCheckResult.Status)
                 {
-                    case DentalPortal.Server.Interface.wsSiERuntimeResult.INFO:
+                    case DentalPortal.Server.Interface.CheckExistingExternalCredentialsResultCode.UnknownError:
                         await this.MessageHandler.HandleResultUnknownErrorAsync(PortalClientResourceManager.SiEStringResource.MSG_INV_INTERNAL_POST_DATA_ERROR, true, false, false, infoString);
 
                         userLoginResult.Status = UserLoginResultCode.Aborted;
                         break;
-                    case DentalPortal.Server.Interface.wsSiERuntimeResult.NOTFOUND:
+                    case DentalPortal.Server.Interface.CheckExistingExternalCredentialsResultCode.Unknown:
                         await this.MessageHandler.HandleResultUnknownAsync(PortalClientResourceManager.SiEStringResource.MSG_INV_INTERNAL_POST_DATA_ERROR, true, false, false, infoString);
 
                         userLoginResult.Status = UserLoginResultCode.OK;
                         break;
-                    case DentalPortal.Server.Interface.wsSiERuntimeResult.WARN:
+                    case DentalPortal.Server.Interface.CheckExistingExternalCredentialsResultCode.ExternalRequestFailed:
                         this.MessageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Common_MsgBoxTitle_HINWEIS), string.Format(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.MSG_INV_ALIGN_CREDENTIAL_INVALID), this.currentPartnerName), MessageBoxEnums.PortalMessageBoxType.Information, "", "");
                         userLoginResult.Status = UserLoginResultCode.OK;
 
                         break;
-                    case DentalPortal.Server.Interface.wsSiERuntimeResult.ERROR:
+                    case DentalPortal.Server.Interface.CheckExistingExternalCredentialsResultCode.CredentialsExpired:
                         this.MessageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Common_MsgBoxTitle_HINWEIS), string.Format(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.MSG_INV_ALIGN_OTHER_ERROR), this.currentPartnerName), MessageBoxEnums.PortalMessageBoxType.Information, "", "");
                         userLoginResult.Status = UserLoginResultCode.SynchronisationError;
                         break;
-                    case DentalPortal.Server.Interface.wsSiERuntimeResult.DENIED:
+                    case DentalPortal.Server.Interface.CheckExistingExternalCredentialsResultCode.CredentialsNotFound:
                         this.MessageHandler.ShowMessageBox(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.Common_MsgBoxTitle_HINWEIS), string.Format(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.MSG_INV_ALIGN_ACCESS_DENIED), this.currentPartnerName), MessageBoxEnums.PortalMessageBoxType.Information, "", "");
                         userLoginResult.Status = UserLoginResultCode.SynchronisationError;
                         break;
-                    case DentalPortal.Server.Interface.wsSiERuntimeResult.INVALIDSESSION:
+                    case DentalPortal.Server.Interface.CheckExistingExternalCredentialsResultCode.InvalidSession:
                         await this.MessageHandler.HandleResultInvalidSessionAsync(PortalClientResourceManager.SiEStringResource.MSG_INV_INTERNAL_POST_DATA_ERROR, false, infoString);
 
                         userLoginResult.Status = UserLoginResultCode.SessionIdInvalid;
@@ -277,7 +278,7 @@ namespace Evvovik.PortalClient.Melrora.StatesManagers
             }
             else
             {
-                await this.orderDataViewModel.ValidateOrderDataAsync(false);
+                await this.orderDataViewModel.ValidateOrderDataAsync();
             }
 
             var orderDataView = this.getEnterOrderDataView();

@@ -9,9 +9,9 @@ using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Exceptions;
 using Evvovik.PortalClient.Domain.Model;
 using Evvovik.PortalClient.Domain.Model.Enum;
-using Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
+using static Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums;
 using Evvovik.PortalClient.Domain.Model.Results;
-using Evvovik.PortalClient.Domain.PortalClientResourceManager;
+using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using Evvovik.PortalClient.Domain.RuntimeData;
 using Evvovik.PortalClient.Domain.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain.StateMachine;
@@ -62,9 +62,9 @@ namespace Evvovik.PortalClient.Melrora.ViewModels
             OrderRepository = new OrthoOrderRepository(DataService.RuntimeData.ClientFactory.GetCerecConnectOrderClient(runtimeData, messageHandler), messageHandler);
         }
 
-        public override async Task InitializePropertiesAsync(CancellationToken ct = default)
+        public override async Task InitializePropertiesAsync()
         {
-            await base.InitializePropertiesAsync(ct);
+            await base.InitializePropertiesAsync();
             // Exposes the base field through a dependency property so the view can bind to the
             // instructions entry after base initialization has created it.
             AdditionalInstructionsViewModel = additionalInstructionsViewModel;
@@ -75,7 +75,7 @@ namespace Evvovik.PortalClient.Melrora.ViewModels
             return true;
         }
 
-        protected override async Task doSelectReceiverAsync(Company receiverToSelect, bool withPartnerValidation)
+        protected override async Task doSelectReceiverAsync(Company receiverToSelect)
         {
             await SelectReceiverAsync(receiverToSelect);
         }
@@ -142,7 +142,7 @@ namespace Evvovik.PortalClient.Melrora.ViewModels
             return res;
         }
 
-        public override async Task ValidateOrderDataAsync(bool resetStepMenu = false)
+        public override async Task ValidateOrderDataAsync()
         {
             var previousValidationState = dataIsValid;
             // Cleared first so the order stays invalid if any check below throws.
@@ -160,9 +160,8 @@ namespace Evvovik.PortalClient.Melrora.ViewModels
             {
                 dataIsValid = labSelected && genderSelected && orderUploaded && additionalInstructionsValid;
 
-                // The state machine is told only when validity changes, unless a reset of the step
-                // menu is asked for.
-                if (resetStepMenu || !Equals(previousValidationState, dataIsValid))
+                // The state machine is told only when validity changes.
+                if (!Equals(previousValidationState, dataIsValid))
                 {
                     await this.requestStateMachineActionAsync(dataIsValid ? StateMachineActionRequest.ValidOrderData : StateMachineActionRequest.InvalidOrderData);
                 }

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Evvovik.DentalPortal.Server.Interface;
 using Evvovik.DentalPortal.Server.WebService.SoapService;
 using Evvovik.PortalClient.Domain;
@@ -22,6 +22,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using SiCommonPortalInterface;
+using KeyValueContainer = Evvovik.PortalClient.Domain.Model.KeyValueContainer;
+using UserLoginResultCode = Evvovik.PortalClient.Domain.Model.Enum.UserLoginResultCode;
 
 namespace Evvovik.PortalClient.CysaRen.StatesManagers
 {
@@ -259,7 +261,7 @@ namespace Evvovik.PortalClient.CysaRen.StatesManagers
 			}
 			else
 			{
-				await orderDataViewModel.ValidateOrderDataAsync(false);
+				await orderDataViewModel.ValidateOrderDataAsync();
 			}
 
 			ContentControl view = getEnterOrderDataView();

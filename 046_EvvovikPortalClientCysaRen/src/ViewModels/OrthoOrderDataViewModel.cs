@@ -73,9 +73,9 @@ namespace Evvovik.PortalClient.CysaRen.ViewModels
         }
 
         /// <inheritdoc/>
-        public override async Task InitializePropertiesAsync(CancellationToken ct = default)
+        public override async Task InitializePropertiesAsync()
         {
-            await base.InitializePropertiesAsync(ct);
+            await base.InitializePropertiesAsync();
             // The field is filled during base initialization, so this copy must come after the
             // await for the dependency property to point at it.
             AdditionalInstructionsViewModel = additionalInstructionsViewModel;
@@ -89,7 +89,7 @@ namespace Evvovik.PortalClient.CysaRen.ViewModels
         }
 
         /// <inheritdoc/>
-        protected override async Task doSelectReceiverAsync(Company receiverToSelect, bool withPartnerValidation)
+        protected override async Task doSelectReceiverAsync(Company receiverToSelect)
         {
             // Partner validation is skipped for ortho receivers, because the preceding refresh
             // already marked external partners as valid.
@@ -174,10 +174,10 @@ namespace Evvovik.PortalClient.CysaRen.ViewModels
         }
 
         /// <inheritdoc/>
-        public override async Task ValidateOrderDataAsync(bool resetStepMenu = false)
+        public override async Task ValidateOrderDataAsync()
         {
             // The old value is kept so the state machine is told only when validity actually
-            // changes, unless resetStepMenu forces it.
+            // changes.
             bool oldValue = dataIsValid;
             dataIsValid = false;
             bool receiverIsValid = this.SelectedReceiver != null;
@@ -194,7 +194,7 @@ namespace Evvovik.PortalClient.CysaRen.ViewModels
                 dataIsValid = receiverIsValid && genderIsSelected && orderUploaded && instructionsValid && !PatientIdInputNeeded;
 
                 // set state from step menu depending on data validation
-                if (resetStepMenu || oldValue != dataIsValid)
+                if (oldValue != dataIsValid)
                 {
                     await this.requestStateMachineActionAsync(dataIsValid ? StateMachineActionRequest.DataComplete : StateMachineActionRequest.DataIncomplete, null);
                 }
