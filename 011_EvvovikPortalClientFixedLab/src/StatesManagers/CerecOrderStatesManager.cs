@@ -8,7 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.GoogleAnalytics;
@@ -25,6 +25,7 @@ using Evvovik.PortalClient.NavigationService.ViewModels.Interfaces;
 using Evvovik.PortalClient.NavigationService.Views;
 using SiCommonPortalInterface;
 using FenraNo.CustomControls;
+using Evvovik.PortalClient.FixedLab.ViewModels;
 using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 using PortalMessageBoxType = Evvovik.PortalClient.Domain.Model.Enum.MessageBoxEnums.PortalMessageBoxType;
 
@@ -50,11 +51,6 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
 
         protected ICerecConnectOrderDataViewModel cerecConnectOrderDataViewModel;
 
-        public override SiEPortalClientType ClientType
-        {
-            get { return SiEPortalClientType.CerecConnect; }
-        }
-
         public override string Product
         {
             get
@@ -66,6 +62,8 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
 
         private readonly object uploadLockObject = new object();
 
+        private static string GetResourceString(SiEStringResource resource) => PortalClientResourceManager.Instance.GetResourceString(resource);
+
         [ImportingConstructor]
         public CerecOrderStatesManager(
             [Import(typeof (IRuntimeData))] IRuntimeData runtimeData, 
@@ -75,6 +73,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
             [Import(typeof(IPortalManagerHub))] IPortalManagerHub portalManagerHub)
             : base(runtimeData, messageHandler, portalClientData, container, portalManagerHub)
         {
+            clientTypes = new List<SiEPortalClientType> { SiEPortalClientType.CerecConnect };
         }
 
         /// <summary>
@@ -104,7 +103,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                 // A failed or thrown add leaves the default result, so the restoration keeps its
                 // previous Uid. The loop continues with the remaining restorations instead of
                 // stopping at the first failure.
-                if (result.Status == AddRestorationResultCode.RestorationAdded)
+                if (result.Status == AddRestorationResultCode.AddRestorationSuccessful)
                 {
                     restoration.Uid = result.RestorationId;
                 }
@@ -177,7 +176,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                 // CreateOrderResult starts with a default status, so an exception from
                 // CreateOrderAsync lands in the else branch. There it is logged and rethrown as a
                 // plain Exception, which the login methods catch.
-                if (result.Status == CreateOrderResultCode.CreateOrderSuccess)
+                if (result.Status == CreateOrderResultCode.CreateOrderSuccessful)
                 {
                     MessageHandler.LogDebug(String.Format("CreateOrderAsync() - received order uid and order number, uid: {0}, number: {1}", result.OrderId, result.OrderNumber));
                     // The uid must be set before createRestorationsAsync, because every
@@ -223,13 +222,13 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
         }
 
         /// <summary>
-        /// Only users with EditOrders are allowed to use the portal client
+        /// Only users with the Purchaser role (who edit orders) are allowed to use the portal client
         /// </summary>
         /// <param name="userType"></param>
         /// <returns></returns>
-        protected override bool checkLoggedInUserType(UserType userType)
+        protected override bool checkLoggedInUserRole(UserRole userRole)
         {
-            return userType == UserType.RestorationEditor;
+            return userRole.HasFlag(UserRole.Purchaser);
         }
 
         /// <summary>
@@ -238,7 +237,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
         /// </summary>
         protected override async Task closePortalClientAsync()
         {
-            if (createdOrder.OrderUploadInfo.UploadState == FileState.Uploaded)
+            if (createdOrder.OrderUploadInfo.UploadState == FileState.UploadCompleted)
             {
                 await base.closePortalClientAsync();
             }
@@ -256,12 +255,12 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
         /// </summary>
         protected override async Task goToFirstStateAfterLoginAsync()
         {
-            var customerData = Container.Resolve<ICustomerData>();
-            var result = new GetDentistResult();
+            var customerData = Container.Resolve<ICompanyData>();
+            var result = new GetCompanyResult();
 
             try
             {
-                result = await customerData.GetDentistAsync();
+                result = await customerData.GetCompanyAsync();
             }
             catch (Exception exception)
             {
@@ -271,15 +270,15 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
             }
 
 
-            if (result.Status == GetDentistResultCode.GetDentistSuccess)
+            if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
             {
-                RuntimeData.Dentist = result.Dentist;
+                RuntimeData.Company = result.Company;
 
                 // The current order may not be set yet on this path, unlike in onLoginAsync, which
                 // assigns the dentist without a check.
                 if (RuntimeData.CurrentOrder != null)
                 {
-                    RuntimeData.CurrentOrder.Dentist = result.Dentist;
+                    RuntimeData.CurrentOrder.Purchaser = result.Company;
                 }
 
                 try
@@ -334,16 +333,16 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
 
             // Any failure to log in or to load the dentist returns to the start state. The waiting
             // indicator is hidden and the controls are enabled again on every path.
-            var isLoggedIn = await doUserLogin(loginViewModel);
+            var isLoggedIn = await doUserLogin(loginViewModel, false);
 
             if (isLoggedIn)
             {
-                var customerData = Container.Resolve<ICustomerData>();
-                var result = new GetDentistResult();
+                var customerData = Container.Resolve<ICompanyData>();
+                var result = new GetCompanyResult();
 
                 try
                 {
-                    result = await customerData.GetDentistAsync();
+                    result = await customerData.GetCompanyAsync();
                 }
                 catch (Exception exception)
                 {
@@ -356,10 +355,10 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                 // dentist fails afterwards.
                 startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
 
-                if (result.Status == GetDentistResultCode.GetDentistSuccess)
+                if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
                 {
-                    RuntimeData.Dentist = result.Dentist;
-                    RuntimeData.CurrentOrder.Dentist = result.Dentist;
+                    RuntimeData.Company = result.Company;
+                    RuntimeData.CurrentOrder.Purchaser = result.Company;
 
                     if (RuntimeData.AnalyticsEnabled)
                     {
@@ -427,7 +426,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
 
             // The order is marked InCart only on success, yet the dock message and the move to the
             // order list happen in either case.
-            if (addToCartResult.Status == AddOrderToCartResultCode.Success)
+            if (addToCartResult.Status == AddOrderToCartResultCode.AddOrderToCartSuccessful)
             {
                 order.State = OrderState.InCart;
                 await portalManagerHub.CallEnableShowOrderAsync(true);
@@ -491,13 +490,13 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
             // get needed view model
             var submitOrderCartViewModel = getViewModel<ISubmitCartViewModel>();
             submitOrderCartViewModel.SetSelectedOrders(eventArgs.Parameter as List<Order>);
-            submitOrderCartViewModel.DentistCompanyName = RuntimeData.Dentist.CompanyName; ;
-            submitOrderCartViewModel.DentistBillingAddress = RuntimeData.Dentist.BillingAddress;
-            submitOrderCartViewModel.DentistShippingAddress = RuntimeData.Dentist.ShippingAddress;
+            submitOrderCartViewModel.PurchaserCompanyName = RuntimeData.Company.Name; ;
+            submitOrderCartViewModel.PurchaserBillingAddress = RuntimeData.Company.BillingAddress;
+            submitOrderCartViewModel.PurchaserShippingAddress = RuntimeData.Company.ShippingAddress;
 
             submitOrderCartViewModel.RetrieveRememberedLoginData();
 
-            modalWindow = new ModalWindow {HasCloseButton = false, ViewModel = submitOrderCartViewModel};
+            modalWindow = new ModalWindow {ViewModel = submitOrderCartViewModel};
             modalWindow.Show();
             // The handler is attached after Show, and the move to the order list only happens when
             // the modal closes. Submitted orders are passed on so the list can show them.
@@ -523,7 +522,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
             portalManagerHub.DeleteStepMenu();
             guiContainerClient.Children.Clear();
 
-            portalManagerHub.CallChangeOrderStatus(OrderStatus.NoOrder);
+            portalManagerHub.CallChangeOrderStatus(OrderStatus.None);
             await portalManagerHub.CallEnableShowOrderAsync(true);
             await portalManagerHub.CallClosePortalAsync(true);
         }
@@ -552,34 +551,13 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
         }
 
         /// <summary>
-        /// A view model whose Product matches the running product, compared without case, is chosen
-        /// first. If several match, the last one wins. Only if none match does the fallback entry
-        /// apply. A null result is returned without the callbacks wired.
+        /// A null result is returned without the callbacks wired.
         /// </summary>
-        protected override IViewModelBase getViewModel<T>()
+        protected override T getViewModel<T>()
         {
-            IViewModelBase viewModel = null;
-            var viewModels = Container.Resolve<IEnumerable<T>>();
-
-            foreach (var entry in viewModels)
-            {
-                if (entry.Product.ToLower() == RuntimeData.ControlData.ComProductInfo.Product.ToLower())
-                {
-                    viewModel = entry;
-                }
-            }
-
-            if (viewModel == null)
-            {
-                foreach (var entry in viewModels)
-                {
-                    if (entry.Product == "OriginalPortalClient")
-                    {
-                        viewModel = entry;
-                    }
-                }
-            }
-
+            // Today's view models carry no Product: this plugin's order data view model is resolved by its
+            // type (as 014's OrthoStatesManager does), every other one as the base resolves it.
+            T viewModel = typeof(T).IsAssignableFrom(typeof(CerecConnectOrderDataViewModel)) ? (T)(object)Container.Resolve<CerecConnectOrderDataViewModel>() : Container.Resolve<T>();
 
             // These callbacks tie the view model back to this manager, so every view model coming
             // from here can drive navigation and the waiting indicator.
@@ -656,11 +634,11 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                                                             SiEStringResource.Warning, SiEStringResource.UploadDentalCaseFileFailed,
                                                             SiEStringResource.CerecOrderStatesManager, true);
                         }
-                        if (result.Status == AddFileResultCode.AddFileSuccess)
+                        if (result.Status == AddFileResultCode.AddFileSuccessful)
                         {
                             try
                             {
-                                await streamingFileTransferData.UploadFileAsync(currentOrder.DentalCaseFile, currentOrder);
+                                await streamingFileTransferData.UploadFileAsync(currentOrder.DentalCaseFile, currentOrder, System.Threading.CancellationToken.None);
                             }
                             catch (Exception exception)
                             {
@@ -709,7 +687,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
 
             //Enable StepMenuEntries for Wizard mode
             portalManagerHub.DeleteStepMenu();
-            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.Back, GetResourceString(SiEStringResource.Close), GetResourceImageBrush(SiEImageBrushResource.back),
+            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.Back, GetResourceString(SiEStringResource.Close), GetResourceImageBrush(SiEImageBrushResource.PortalStepMenu_Back),
                                              "0"); // 0
             portalManagerHub.AddConfirmableStepMenuItem(SiEPortalStepMenuItemFunction.SubmitCart,
                                                         GetResourceString(SiEStringResource.CerecConnectOrderData),
@@ -717,7 +695,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                                                         GetResourceString(SiEStringResource.Save),
                                                         SiEPortalStepMenuItemFunction.OrderCancel,
                                                         GetResourceString(SiEStringResource.Cancel),
-                                                        GetResourceImageBrush(SiEImageBrushResource.closeIconBlue),
+                                                        GetResourceImageBrush(SiEImageBrushResource.PortalStepMenu_Close),
                                                         "1", true, false, true, true, true, false, "", null,
                                                         false, false, false, true); // 1			
             AnalyticsHelper.TrackView("EditOrderData");
@@ -766,12 +744,12 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
 
             portalManagerHub.DeleteStepMenu();
             portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.Exit, GetResourceString(SiEStringResource.GoToChooseProduct),
-                                             GetResourceImageBrush(SiEImageBrushResource.back), "0");
+                                             GetResourceImageBrush(SiEImageBrushResource.PortalStepMenu_Back), "0");
 
-            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.SubmitCart, GetResourceString(SiEStringResource.CerecConnectOrderData), GetResourceImageBrush(SiEImageBrushResource.closeIconBlue),
+            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.SubmitCart, GetResourceString(SiEStringResource.CerecConnectOrderData), GetResourceImageBrush(SiEImageBrushResource.PortalStepMenu_Close),
                 "1", true, false, false, true); // 1
 
-            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.SaveSubmitCart, GetResourceString(SiEStringResource.StatusView), GetResourceImageBrush(SiEImageBrushResource.forward), "2",
+            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.SaveSubmitCart, GetResourceString(SiEStringResource.StatusView), GetResourceImageBrush(SiEImageBrushResource.PortalStepMenu_Next), "2",
                 false);
             AnalyticsHelper.TrackView("CreateOrderData");
         }
@@ -780,9 +758,9 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
         {
             //Enable StepMenuEntries for CheckOrder
             portalManagerHub.DeleteStepMenu();
-            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.Back, GetResourceString(SiEStringResource.Back), GetResourceImageBrush(SiEImageBrushResource.back), "0");
+            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.Back, GetResourceString(SiEStringResource.Back), GetResourceImageBrush(SiEImageBrushResource.PortalStepMenu_Back), "0");
 
-            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.OpenOrderInChat, GetResourceString(SiEStringResource.Review), GetResourceImageBrush(SiEImageBrushResource.Chat), "2", showCompletedStep: true);
+            portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.OpenOrderInChat, GetResourceString(SiEStringResource.Review), GetResourceImageBrush(SiEImageBrushResource.PortalStepMenu_ViewOrder), "2", isDone: true);
 
             var checkOrderView = getCheckOrderView();
 
@@ -818,39 +796,39 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
             // The table allows only the listed state and trigger pairs. Triggering anything else
             // throws KeyNotFoundException, which DoStepMenuItemFunctionAsync logs as a wrong
             // transition.
-            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs(EventTrigger.Initialized), StartState, onStartAsync));
+            Transitions.Add(new AsyncTransition(InitializedState, new StateEventArgs((int)States.Start), StartState, onStartAsync));
 
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(EventTrigger.LoginButtonPressed), LoginState, onLoginAsync));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(EventTrigger.AddNewOrderRequest), CreateOrderDataState, onCreateOrderDataAsync));
-            Transitions.Add(new Transition(StartState, new StateEventArgs(EventTrigger.CheckOrderRequest), CheckOrderState, onCheckOrder));
-            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs(EventTrigger.ExitRequested), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Login), LoginState, onLoginAsync));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.CreateOrderData), CreateOrderDataState, onCreateOrderDataAsync));
+            Transitions.Add(new Transition(StartState, new StateEventArgs((int)States.CheckOrder), CheckOrderState, onCheckOrder));
+            Transitions.Add(new AsyncTransition(StartState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(EventTrigger.AddNewOrderRequest), CreateOrderDataState, onCreateOrderDataAsync));
-            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs(EventTrigger.ExitRequested), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.CreateOrderData), CreateOrderDataState, onCreateOrderDataAsync));
+            Transitions.Add(new AsyncTransition(LoginState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(CreateOrderDataState, new StateEventArgs(EventTrigger.AddedToCartRequested), AddToCartState, onAddToCartAsync));
-            Transitions.Add(new AsyncTransition(CreateOrderDataState, new StateEventArgs(EventTrigger.BackFromDataView), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(CreateOrderDataState, new StateEventArgs(EventTrigger.ExitRequested), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(CreateOrderDataState, new StateEventArgs((int)States.AddToCart), AddToCartState, onAddToCartAsync));
+            Transitions.Add(new AsyncTransition(CreateOrderDataState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(CreateOrderDataState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(AddToCartState, new StateEventArgs(EventTrigger.ContinueNewOrderRequest), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(AddToCartState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
 
-            Transitions.Add(new Transition(OrderListState, new StateEventArgs(EventTrigger.SubmitCartRequest), SubmitCartState, onSubmitCart));
-            Transitions.Add(new Transition(OrderListState, new StateEventArgs(EventTrigger.CheckOrderRequest), CheckOrderState, onCheckOrder));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs(EventTrigger.EditOrderRequest), EditOrderDataState, onEditOrderDataAsync));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs(EventTrigger.ViewWorkTicket), ViewWorkTicketState, onViewWorkTicketAsync));
-            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs(EventTrigger.ExitRequested), ExitState, onExitAsync));
+            Transitions.Add(new Transition(OrderListState, new StateEventArgs((int)States.SubmitCart), SubmitCartState, onSubmitCart));
+            Transitions.Add(new Transition(OrderListState, new StateEventArgs((int)States.CheckOrder), CheckOrderState, onCheckOrder));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.EditOrderData), EditOrderDataState, onEditOrderDataAsync));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.ViewWorkTicket), ViewWorkTicketState, onViewWorkTicketAsync));
+            Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs(EventTrigger.BackFromDataView), OrderListState, onOrderListAsync));
-            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs(EventTrigger.ExitRequested), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(EditOrderDataState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs(EventTrigger.BackFromCheckOrder), OrderListState,
+            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.OrderList), OrderListState,
                                                 onOrderListAsync));
-            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs(EventTrigger.ExitRequested), ExitState, onExitAsync));
+            Transitions.Add(new AsyncTransition(CheckOrderState, new StateEventArgs((int)States.Exit), ExitState, onExitAsync));
 
-            Transitions.Add(new AsyncTransition(SubmitCartState, new StateEventArgs(EventTrigger.BackFromAddToCart), OrderListState, onOrderListAsync));
+            Transitions.Add(new AsyncTransition(SubmitCartState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListAsync));
             // Coming back from the work ticket uses a separate handler, so the step menu can be
             // set for a list entered from the work ticket.
-            Transitions.Add(new Transition(ViewWorkTicketState, new StateEventArgs(EventTrigger.BackFromWorkticket), OrderListState, onOrderListFromWorkticket));
+            Transitions.Add(new Transition(ViewWorkTicketState, new StateEventArgs((int)States.OrderList), OrderListState, onOrderListFromWorkticket));
 
             return InitializedState;
         }
@@ -972,15 +950,15 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
 
                 await portalManagerHub.CallEnableShowOrderAsync(true);
                 await portalManagerHub.CallClosePortalAsync(disconnectFromServer);
-                result = RequestToDestroyResponse.AlreadyClosedDown;
+                result = RequestToDestroyResponse.Destroyed;
             }
-            else if (RuntimeData.CurrentOrder.State == OrderState.NoOrder)
+            else if (RuntimeData.CurrentOrder.State == OrderState.None)
             {
-                result = RequestToDestroyResponse.NoCaseLoaded;
+                result = RequestToDestroyResponse.CanBeDestroyed;
             }
             else if (RuntimeData.OrderUploadInfoDictionary.Values.Count(ui => ui.UploadState == FileState.Uploading) > 0)
             {
-                result = RequestToDestroyResponse.ActiveUploads;
+                result = RequestToDestroyResponse.UploadsRunning;
             }
 
             return result;
@@ -1004,10 +982,10 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                 case StateMachineActionRequest.ClosePortalRequested:
                     await GoToStateExitAsync();
                     break;
-                case StateMachineActionRequest.LogoutPortalRequest:
+                case StateMachineActionRequest.LogoutRequested:
                     await logoutPortalAndClose();
                     break;
-                case StateMachineActionRequest.ForceClosePortalRequest:
+                case StateMachineActionRequest.PortalCloseForcedRequested:
                     {
                         var isContinueExit = true;
                         var activeUploads = RuntimeData.OrderUploadInfoDictionary.Values.Where(uploadInfo => uploadInfo.UploadState == FileState.Uploading).ToList();
@@ -1037,7 +1015,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                 case StateMachineActionRequest.CreateOrderDataStateEntered:
                     portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.SaveSubmitCart, false, false, true, false, false, false, false);
                     break;
-                case StateMachineActionRequest.GoToSubmitCart:
+                case StateMachineActionRequest.SubmitCartRequested:
                     // Also false for null, so a missing list throws as well.
                     if (arg is List<Order>)
                     {
@@ -1049,7 +1027,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                         throw new ArgumentException("arg");
                     }
                     break;
-                case StateMachineActionRequest.CloseModalWindowAsCanceled:
+                case StateMachineActionRequest.CloseModalWindow:
                     // modalWindow is only created in onSubmitCart, so these two requests assume
                     // the submit dialog was opened before.
                     if (modalWindow.IsVisible) { modalWindow.Close(); }
@@ -1061,7 +1039,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                     if (order != null)
                     {
                         showWaitingIndicator();
-                        await portalManagerHub.CallShowOrderAsync(order, PortalClientType.RestorationPortal);
+                        await portalManagerHub.CallShowOrderAsync(order, PortalClientType.Chat);
                     }
                     else
                     {
@@ -1143,7 +1121,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                         // Only exit with no order asks for confirmation. A declined exit restores
                         // the Exit and SubmitCart items. With an order, exit goes ahead without
                         // asking.
-                        if (RuntimeData.CurrentOrder.State == OrderState.NoOrder)
+                        if (RuntimeData.CurrentOrder.State == OrderState.None)
                         {
                             if (
                                 MessageHandler.ShowYesNoMessageBox(
@@ -1158,7 +1136,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                                 // running after the portal closes.
                                 cancelUploads(activeUploads);
 
-                                portalManagerHub.CallChangeOrderStatus(OrderStatus.NoOrder);
+                                portalManagerHub.CallChangeOrderStatus(OrderStatus.None);
                                 await GoToStateExitAsync();
                             }
                             else
@@ -1195,7 +1173,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                         // the cart step. The indicator is hidden first, because the add-to-cart
                         // step shows its own result in the dock.
                         portalManagerHub.CallCloseCase();
-                        portalManagerHub.CallChangeOrderStatus(OrderStatus.NoOrder);
+                        portalManagerHub.CallChangeOrderStatus(OrderStatus.None);
 
                         hideWaitingIndicator();
                         await GoToStateAddToCartAsync(RuntimeData.CurrentOrder);

@@ -14,7 +14,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Evvovik.PortalClient.DataService.RuntimeData;
-using Evvovik.PortalClient.DataService.RuntimeData.Interface;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Helper;
 using Evvovik.PortalClient.Domain.Model;
@@ -248,7 +247,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
 
         public ICommand DeleteAdditionalFileCommand => deleteAdditionalFileCommand ?? (deleteAdditionalFileCommand = new AsyncRelayCommand(DeleteAdditionalFileAsync));
         
-        public override string Product
+        public string Product
         {
             get
             {
@@ -268,7 +267,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
             // them.
             SetValue(AdditionalFilesProperty, new ObservableCollection<File>());
             SetValue(FavouriteLabListProperty, new ObservableCollection<Lab>());
-            ShownDeliveryTime = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Now);
+            ShownDeliveryTime = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Now);
             this.userData = userData;
             this.cerecConnectOrderData = new CerecConnectOrderData(new CerecConnectOrderRepository(ClientFactory.GetCerecConnectOrderClient(runtimeData, messageHandler), messageHandler), runtimeData);
             this.portalClientData = portalClientData;
@@ -283,16 +282,16 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
         }
 
         /// <summary>
-        /// The save button for an Available order depends on orderUploading, so every upload-state
+        /// The save button for an order in state None depends on orderUploading, so every upload-state
         /// change recomputes it and revalidates.
         /// </summary>
         private void orderUploadInfo_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            orderUploading = currentOrder.OrderUploadInfo.UploadState == FileState.Starting || currentOrder.OrderUploadInfo.UploadState == FileState.Uploading;
+            orderUploading = currentOrder.OrderUploadInfo.UploadState == FileState.Pending || currentOrder.OrderUploadInfo.UploadState == FileState.Uploading;
             // Upload-state events may arrive off the UI thread. Dependency properties and
             // state-machine requests must run on the application dispatcher, so validation is
             // posted there instead of being called directly.
-            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Func<Task>(ValidateOrderDataAsync));
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Func<Task>(ValidateOrderDataAsync));
         }
 
         /// <summary>
@@ -326,7 +325,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
             // Resets to optional on every order before scanning; an order without restorations
             // leaves it optional.
             additionalInstructionsAreMandatory = false;
-            AdditionalInstructionsHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_AdditionalInstructions);
+            AdditionalInstructionsHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_AdditionalInstructions);
 
             bool allMaterialInOrder = false;
 
@@ -350,7 +349,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
             if (allMaterialInOrder)
             {
                 additionalInstructionsAreMandatory = true;
-                AdditionalInstructionsHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_AdditionalInstructions_Mandatory);
+                AdditionalInstructionsHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_AdditionalInstructions_Mandatory);
             }
         }
 
@@ -388,37 +387,37 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
             // header is fixed.
             if (SelectedGender.Equals('\0'))
             {
-                GenderHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_GenderNotSelected);
+                GenderHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_GenderNotSelected);
             }
             else
             {
-                GenderHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Gender);
+                GenderHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Gender);
             }
 
             if (string.IsNullOrWhiteSpace(SelectedInsuranceType))
             {
-                InsuranceTypeHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelections_InsuranceNotSelected);
+                InsuranceTypeHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelections_InsuranceNotSelected);
             }
             else
             {
-                InsuranceTypeHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Insurance);
+                InsuranceTypeHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Insurance);
             }
 
-            LabHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_VitaOrder_Laboratory);
+            LabHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_VitaOrder_Laboratory);
 
             if (!DeliveryDate.HasValue)
             {
-                ReturnDateHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_ReturnDateNotSelected);
+                ReturnDateHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_ReturnDateNotSelected);
             }
             else
             {
-                ReturnDateHeader = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_ReturnDate);
+                ReturnDateHeader = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_ReturnDate);
             }
         }
 
         protected virtual void getSpecialLabIconAsync(Guid labId)
         {
-            BitmapImage defaultLabImage = PortalClientResourceManager.GetResourceImage(PortalClientResourceManager.ImageResource.CerecConnect_DefaultLabIcon);
+            BitmapImage defaultLabImage = PortalClientResourceManager.Instance.GetResourceImage(PortalClientResourceManager.ImageResource.PortalChat_AvatarCompany);
             DirectoryHelper.CheckPortalClientTempDirectory(runtimeData);
             string directory = DirectoryHelper.GetPortalClientTempDirectory(runtimeData);
             string fileName = Path.Combine(directory, $"{labId}.png");
@@ -449,7 +448,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                 }
             }).ContinueWith(assignThumbnailPreview =>
             {
-                if (getLabIconResult.Status == GetLabIconResultCode.Success)
+                if (getLabIconResult.Status == GetLabIconResultCode.GetLabIconSuccessful)
                 {
                     using (MemoryStream stream = new MemoryStream(getLabIconResult.Icon))
                     {
@@ -491,11 +490,11 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                 messageHandler.HandleException(ex, true, PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.ProductName, PortalClientResourceManager.SiEStringResource.PortalClient_Msg_InvalidFilePath, PortalClientResourceManager.SiEStringResource.CerecConnect_Msg_OK, true, true, LogType.Error, "", null, false, "", "addAdditionalFileAsync", "F:\\BuildAgent\\work\\a10ca86d82c6e878\\Plugins\\Evvovik.PortalClient@FixedLab\\ViewModels\\CerecConnectOrderDataViewModel.cs", 946);
             }
 
-            if (addFileResult.Status == AddFileResultCode.Success)
+            if (addFileResult.Status == AddFileResultCode.AddFileSuccessful)
             {
                 try
                 {
-                    await streamingFileTransferData.UploadFileAsync(file, currentOrder);
+                    await streamingFileTransferData.UploadFileAsync(file, currentOrder, System.Threading.CancellationToken.None);
                     // The order's own list gains the file only after the upload call returned
                     // without error.
                     currentOrder.AdditionalFiles.Add(file);
@@ -538,7 +537,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
 
         protected virtual async Task invalidateRequeryInDispatcher()
         {
-            await Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(CommandManager.InvalidateRequerySuggested));
+            await System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(CommandManager.InvalidateRequerySuggested));
         }
 
         protected virtual async Task checkInsuranceOptionsAsync()
@@ -610,20 +609,20 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
             {
                 labIdToSelected = addedLabIds.Last();
             }
-            else if (currentOrder.Lab != null)
+            else if (currentOrder.Contractor != null)
             {
-                labIdToSelected = currentOrder.Lab.Uid;
+                labIdToSelected = currentOrder.Contractor.Uid;
             }
-            else if (runtimeData.User.LastSelectedFavoriteLabId.HasValue && runtimeData.User.LastSelectedFavoriteLabId != Guid.Empty)
+            else if (runtimeData.User.LastSelectedFavoriteReceiverId.HasValue && runtimeData.User.LastSelectedFavoriteReceiverId != Guid.Empty)
             {
-                labIdToSelected = runtimeData.User.LastSelectedFavoriteLabId.Value;
+                labIdToSelected = runtimeData.User.LastSelectedFavoriteReceiverId.Value;
             }
 
-            if (currentOrder.Lab != null)
+            if (currentOrder.Contractor != null)
             {
                 // The order's lab is looked up in the server list first. Only if it is absent is
                 // it fetched individually, so a lab no longer in the favourites stays visible.
-                Lab lab = result.LabList.Find((Lab l) => l.Uid.Equals(currentOrder.Lab.Uid));
+                Lab lab = result.LabList.Find((Lab l) => l.Uid.Equals(currentOrder.Contractor.Uid));
                 if (lab != null)
                 {
                     FavouriteLabList.Add(lab);
@@ -641,7 +640,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                         messageHandler.HandleException(ex, true, PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.ProductName, PortalClientResourceManager.SiEStringResource.CerecConnect_ErrorLabelGet, PortalClientResourceManager.SiEStringResource.CerecConnect_Msg_OK, true, true, LogType.Error, "", null, false, "", "showLabSelectList", "F:\\BuildAgent\\work\\a10ca86d82c6e878\\Plugins\\Evvovik.PortalClient@FixedLab\\ViewModels\\CerecConnectOrderDataViewModel.cs", 1109);
                     }
 
-                    if (getLabResult.Status == GetLabResultCode.Success)
+                    if (getLabResult.Status == GetLabResultCode.GetLabSuccessful)
                     {
                         FavouriteLabList.Add(getLabResult.Lab);
                         await SelectLabAsync(getLabResult.Lab);
@@ -720,7 +719,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                     }
                     else
                     {
-                        ShownDeliveryTime = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Now);
+                        ShownDeliveryTime = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Now);
                     }
                 }
 
@@ -752,13 +751,13 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
 
             if (parameter is File file)
             {
-                // NotSet and Uploading are allowed as well as Available. The user must also have
-                // the CerecOrthoConnect workflow.
-                result = file.CurrentFileState == FileState.NotSet 
-                         || file.CurrentFileState == FileState.Available 
+                // None and Uploading are allowed as well as UploadCompleted. The user must also have
+                // the Dentist_Order_AdditionalFiles_Show workflow.
+                result = file.CurrentFileState == FileState.None 
+                         || file.CurrentFileState == FileState.UploadCompleted 
                          || file.CurrentFileState == FileState.Uploading;
 
-                result = result && runtimeData.UserWorkflows.Contains(Workflows.CerecOrthoConnect);
+                result = result && runtimeData.UserWorkflows.Contains(Workflows.Dentist_Order_AdditionalFiles_Show.ToString());
             }
 
             return result;
@@ -784,19 +783,19 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                 additionalInstructionsValid = !string.IsNullOrWhiteSpace(AdditionalInstructions);
             }
 
-            // Only Available and NotSent orders request a state-machine action; any other state
-            // leaves the save actions as they are. For Available orders, saving as new
+            // Only None and NotInCart orders request a state-machine action; any other state
+            // leaves the save actions as they are. For None orders, saving as new
             // additionally needs orderUploading.
-            if (currentOrder.State == OrderState.Available)
+            if (currentOrder.State == OrderState.None)
             {
                 enableSave = labSelected && genderSelected && insuranceSelected && deliveryDateSelected && orderUploading && additionalInstructionsValid;
-                await requestStateMachineActionAsync(enableSave ? StateMachineActionRequest.EnableSaveAsNewOrder : StateMachineActionRequest.DisableSaveAsNewOrder, null);
+                await requestStateMachineActionAsync(enableSave ? StateMachineActionRequest.EnableSubmitOrder : StateMachineActionRequest.DisableSubmitOrder, null);
             }
-            else if (currentOrder.State == OrderState.NotSent)
+            else if (currentOrder.State == OrderState.NotInCart)
             {
                 //You can only change the data if the order isn't already sent
                 enableSave = labSelected && genderSelected && insuranceSelected && deliveryDateSelected && additionalInstructionsValid;
-                await requestStateMachineActionAsync(enableSave ? StateMachineActionRequest.EnableSaveOrder : StateMachineActionRequest.DisableSaveOrder, null);
+                await requestStateMachineActionAsync(enableSave ? StateMachineActionRequest.EnableSubmitOrder : StateMachineActionRequest.DisableSubmitOrder, null);
             }
         }
 
@@ -804,20 +803,20 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
         {
             if (currentOrder != null)
             {
-                // Starting and Uploading both count as uploading, the same rule as
+                // Pending and Uploading both count as uploading, the same rule as
                 // orderUploadInfo_PropertyChanged.
-                if (currentOrder.OrderUploadInfo.UploadState == FileState.Starting || currentOrder.OrderUploadInfo.UploadState == FileState.Uploading)
+                if (currentOrder.OrderUploadInfo.UploadState == FileState.Pending || currentOrder.OrderUploadInfo.UploadState == FileState.Uploading)
                 {
                     orderUploading = true;
                 }
 
                 PatientName = currentOrder.PatientName;
-                string patientstringfull = PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Header);
+                string patientstringfull = PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_LabSelection_Header);
                 TitleText = patientstringfull.Replace("{PATIENTNAME}", PatientName);
-                SelectedLab = currentOrder.Lab;
+                SelectedLab = currentOrder.Contractor == null ? null : new Lab { Uid = currentOrder.Contractor.Uid, CompanyName = currentOrder.Contractor.Name };
                 SelectedGender = currentOrder.Patient.Gender;
                 SelectedInsuranceType = currentOrder.Patient.Insurance;
-                DentistName = currentOrder.Dentist.CompanyName;
+                DentistName = currentOrder.Purchaser.Name;
                 AdditionalInstructions = currentOrder.Instruction;
                 PatientAge = currentOrder.Patient.GetPatientAge();
                 // Awaited before the return date is applied, so lab selection happens first.
@@ -893,9 +892,9 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                     }
                 }
 
-                // The file is opened only if the download left it Available; a cancelled or failed
+                // The file is opened only if the download left it DownloadCompleted; a cancelled or failed
                 // download shows nothing.
-                if (file.CurrentFileState == FileState.Available)
+                if (file.CurrentFileState == FileState.DownloadCompleted)
                 {
                     showFile(file);
                 }
@@ -956,8 +955,8 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                             1444);
 
                         messageHandler.ShowInfoMessageBox(
-                            PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.ProductName),
-                            string.Format(PortalClientResourceManager.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_Msg_AddingMoreThanOneAdditionalFile), maximumNumberOfAdditionalFiles));
+                            PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.ProductName),
+                            string.Format(PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.CerecConnect_Msg_AddingMoreThanOneAdditionalFile), maximumNumberOfAdditionalFiles));
                     }
                 }
             }
@@ -980,7 +979,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
 
                 // Both lists lose the file only after the server confirms removal. A failed or
                 // thrown removal leaves it shown and only logs.
-                if (removeFileResult.Status == RemoveFileResultCode.Success)
+                if (removeFileResult.Status == RemoveFileResultCode.RemoveFileSuccessful)
                 {
                     AdditionalFiles.Remove(file);
                     currentOrder.AdditionalFiles.Remove(file);
@@ -1013,6 +1012,14 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
             }
         }
 
+        /// <summary>
+        /// Reloads the current order from the server; the order held stays when the reload fails.
+        /// </summary>
+        public async Task<Order> SetCurrentOrderToNewestVersion()
+        {
+            return currentOrder = await getOrderAsync(currentOrder.Uid) ?? currentOrder;
+        }
+
         public void AddLabToFavourits(object parameter)
         {
             string culture = runtimeData.EnvironmentData.Culture;
@@ -1038,22 +1045,22 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                 // The server is called only when the lab differs from the stored last selection.
                 // The local id is updated only after the server reports success, so a failure
                 // retries on the next selection.
-                if (!lab.Uid.Equals(runtimeData.User.LastSelectedFavoriteLabId))
+                if (!lab.Uid.Equals(runtimeData.User.LastSelectedFavoriteReceiverId))
                 {
                     SetLastSelectedFavoriteLabResult setLabResult = new SetLastSelectedFavoriteLabResult();
 
                     try
                     {
-                        setLabResult = await userData.SetLastSelectedFavoriteLabAsync(lab.Uid);
+                        setLabResult = await userData.SetLastSelectedFavoriteReceiverAsync(lab.Uid);
                     }
                     catch (Exception ex)
                     {
                         messageHandler.HandleException(ex, true, PortalMessageBoxType.Warning, PortalClientResourceManager.SiEStringResource.ProductName, PortalClientResourceManager.SiEStringResource.CerecConnect_ErrorMessage_SelectLabFailed, PortalClientResourceManager.SiEStringResource.CerecConnect_Msg_OK, true, true, LogType.Error, "", null, false, "", "SelectLabAsync", "F:\\BuildAgent\\work\\a10ca86d82c6e878\\Plugins\\Evvovik.PortalClient@FixedLab\\ViewModels\\CerecConnectOrderDataViewModel.cs", 1547);
                     }
 
-                    if (setLabResult.Status == SetLastSelectedFavoriteLabResultCode.Success)
+                    if (setLabResult.Status == SetLastSelectedFavoriteLabResultCode.SetLastSelectedFavoriteLabSuccesful)
                     {
-                        runtimeData.User.LastSelectedFavoriteLabId = new Guid?(lab.Uid);
+                        runtimeData.User.LastSelectedFavoriteReceiverId = new Guid?(lab.Uid);
                     }
                 }
             }
@@ -1072,7 +1079,7 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                 }
             }
             currentOrder.ReturnDate = DeliveryDate;
-            currentOrder.Lab = SelectedLab;
+            currentOrder.Contractor = SelectedLab == null ? null : new Company { Uid = SelectedLab.Uid, Name = SelectedLab.CompanyName };
             currentOrder.Patient.Gender = SelectedGender;
             currentOrder.Patient.Insurance = SelectedInsuranceType;
             // This uses the same 470-minute cut-off as the truncation above, so a date-only return

@@ -27,8 +27,8 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
                              [Import(typeof(IPortalManagerHub))] IPortalManagerHub portalManagerHub)
             : base(runtimeData, messageHandler, portalClientData, container, portalManagerHub)
         {
-            // This manager handles both ORTHO and CEREC client types.
-            clientTypes = new List<SiCommonPortalInterface.SiEPortalClientType>() { SiCommonPortalInterface.SiEPortalClientType.ORTHO, SiCommonPortalInterface.SiEPortalClientType.CEREC };
+            // This manager handles the ORTHO client type; 011's CerecOrderStatesManager handles CEREC (CerecConnect).
+            clientTypes = new List<SiCommonPortalInterface.SiEPortalClientType>() { SiCommonPortalInterface.SiEPortalClientType.ORTHO };
         }
         #endregion Members
 

@@ -109,5 +109,12 @@ namespace Evvovik.PortalClient.Domain.StateMachine
         // history views adjust the cart and sending wizard items); no member means the same.
         UserManagement = WorkstationLogoutEvent + 1,
         OrderHistory,
+        // Requests the FixedLab plugin's order workflow (011) handles itself (step menu items set as
+        // its order list, order data and work ticket views are entered); no member means the same.
+        OrderlistStateEntered,
+        CreateOrderDataStateEntered,
+        AddedOrderToCart,
+        WorkticketStateEntered,
+        OrderlistStateFromWorkticketEntered,
     }
 }

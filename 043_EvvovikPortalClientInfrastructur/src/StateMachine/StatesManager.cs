@@ -85,7 +85,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         /// save dialog. Anything else is started with the system's default handler. An extension in
         /// several lists takes the first match.
         /// </summary>
-        private void openFile(File file)
+        protected void openFile(File file)
         {
             if (isImageFile(file))
             {
