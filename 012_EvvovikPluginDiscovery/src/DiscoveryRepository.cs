@@ -94,8 +94,9 @@ namespace Evvovik.Plugin.Discovery
             {
                 // store discovery table content
                 var discovery = db.Discovery.FirstOrDefault();
-                // ctx.DiscoveryIp and ctx.Ip must be set, since both are written with ToString.
-                // Missing rows are added, and existing rows change only where a value differs.
+                // A missing row is added from ctx.DiscoveryIp, which must then be set; an existing
+                // row keeps its address when ctx.DiscoveryIp is null. ctx.Ip must always be set.
+                // Existing rows change only where a value differs.
                 if (discovery == null)
                 {
                     discovery = new Database.Discovery

@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
@@ -21,6 +22,9 @@ namespace Evvovik.Tests.Launcher
         public LauncherFixture()
         {
             Folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../005_EvvovikLauncher/bin/Debug/net48"));
+            // The server's address as a user sets it, without discovery: on this machine's own interfaces the
+            // launcher sends no multicast.
+            SetServerConfig(11010);
             var start = new ProcessStartInfo("mono", "Evvovik.Launcher.exe")
             {
                 WorkingDirectory = Folder,
@@ -55,6 +59,29 @@ namespace Evvovik.Tests.Launcher
 
         public static string LogFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
             "Evvovik Dental Systems", "EvvovikLauncher", "logs", "logfile.log");
+
+        /// <summary>
+        /// The launcher's stored server address (020's api/server/config) with discovery off, or with no port none
+        /// stored: discovery on, as shipped.
+        /// </summary>
+        public static void SetServerConfig(int? port)
+        {
+            var database = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Evvovik Dental Systems", "EvvovikLauncher", "Database");
+            var file = Path.Combine(database, "ServerController.sqlite");
+            Directory.CreateDirectory(database);
+            if (!File.Exists(file))
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../005_EvvovikLauncher/bin/Debug/net48/Plugins/Database/ServerController.sqlite"), file);
+            using (var connection = new SQLiteConnection("Data Source=" + file))
+            {
+                connection.Open();
+                using (var command = connection.CreateCommand())
+                {
+                    command.CommandText = "DELETE FROM Network;" + (port.HasValue ? " INSERT INTO Network (Ipaddress, Port, Discoveryautomode) VALUES ('127.0.0.1', @port, 0);" : "");
+                    command.Parameters.AddWithValue("@port", port);
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
 
         public void Dispose()
         {

@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Evvovik.Tests.Launcher;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -32,13 +34,17 @@ namespace Evvovik.Tests.RegistryServer
         }
 
         /// <summary>
-        /// A launcher on 127.0.0.1 with this server's address registers its plugin in the service registry, and
-        /// stopping its framework (what its Exit runs) unregisters it.
+        /// A launcher on 127.0.0.1 whose configured server port is wrong finds this server by discovery and registers its
+        /// plugin in the service registry, and stopping its framework (what its Exit runs) unregisters it.
         /// </summary>
         [Fact]
         public void LauncherRegistersItsPluginsAndIsRemovedWhenItStops()
         {
-            var folder = Path.GetFullPath(Path.Combine(_server.Folder, "../../../../005_EvvovikLauncher/bin/Debug/net48"));
+            var folder = Path.Combine(Path.GetTempPath(), "launcher-" + Guid.NewGuid().ToString("N"));
+            Process.Start("cp", "-r \"" + Path.GetFullPath(Path.Combine(_server.Folder, "../../../../005_EvvovikLauncher/bin/Debug/net48")) + "\" " + folder).WaitForExit();
+            var config = Path.Combine(folder, "Evvovik.Launcher.exe.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("\"Evvovik:ServerPort\" value=\"11010\"", "\"Evvovik:ServerPort\" value=\"11099\""));
+            LauncherFixture.SetServerConfig(null);
             var launcher = _server.Start(folder, "Evvovik.Launcher.exe");
             try
             {
@@ -54,6 +60,7 @@ namespace Evvovik.Tests.RegistryServer
             {
                 if (!launcher.HasExited) launcher.Kill();
                 launcher.WaitForExit(10000);
+                Directory.Delete(folder, true);
             }
         }
 
