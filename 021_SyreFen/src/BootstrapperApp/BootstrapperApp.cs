@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Threading;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 
@@ -37,6 +38,9 @@ namespace SyreFen
     {
         public static BootstrapperAppModel Model { get; private set; }
         public static Dispatcher Dispatcher { get; private set; }
+
+        /// <summary>Set once the view shows (in silent mode, which shows none, at once): the setup launcher (006) waits on it to close its splash.</summary>
+        public static EventWaitHandle VisibilityEvent { get; private set; }
 
         /// <summary>Burn runs the bundle without UI (/quiet, /silent) or passive.</summary>
         public static bool IsSilentMode
@@ -105,6 +109,8 @@ namespace SyreFen
             var view = new InstallationView(root);
             if (!IsSilentMode)
                 view.Show();
+            VisibilityEvent = new EventWaitHandle(false, EventResetMode.ManualReset, "SiBootstrapperVisibility");
+            VisibilityEvent.Set();
             Model.WindowHandle = new System.Windows.Interop.WindowInteropHelper(view).EnsureHandle();
 
             Engine.Detect();
