@@ -44,6 +44,12 @@ namespace Evvovik.PortalClient.DataService.Helper
                 case SiCommonPortalInterface.LanreLixPortalControlData.SiEPortalClientModus.InLab:
                     result = SiCommonPortalInterface.SiEPortalClientType.InLab;
                     break;
+                case SiCommonPortalInterface.LanreLixPortalControlData.SiEPortalClientModus.DateTime:
+                    result = SiCommonPortalInterface.SiEPortalClientType.DateTimeService;
+                    break;
+                case SiCommonPortalInterface.LanreLixPortalControlData.SiEPortalClientModus.Chat:
+                    result = SiCommonPortalInterface.SiEPortalClientType.Chat;
+                    break;
                 // A value outside the declared modes throws instead of mapping to Unknown.
                 default:
                     throw new ArgumentOutOfRangeException(nameof(modus));
