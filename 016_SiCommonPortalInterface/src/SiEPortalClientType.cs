@@ -29,9 +29,10 @@ namespace SiCommonPortalInterface
         WaitIndicator = 19,
 
         // Other spellings of the same kinds used by the states managers and the hub; 046 casts 1 and
-        // 2 where 045 names Melrora and Cerecondemand (014: CEREC and ORTHO).
-        // 041's EnumConverter makes every portal client of a product other than inLab a User; 045
-        // and 046 handle it as their CEREC kind (046 checks PortalClientType.User, which is 1).
+        // 2 where 045 names Melrora and Cerecondemand (014: `CEREC` and `ORTHO`).
+        // 041's EnumConverter makes every portal client of a product without "inlab" in its name a
+        // User; 045 and 046 handle it as their `CEREC` kind (046 checks PortalClientType.User, which
+        // is 1).
         User = CerecConnectOrder,
         CerecConnect = CerecConnectOrder,
         cerec = CerecConnectOrder,

@@ -12,7 +12,7 @@ using Evvovik.PortalClient.Domain.Model.Results;
 namespace Evvovik.PortalClient.FixedLab.Repository
 {
     /// <summary>
-    /// The CERECconnect order repository with the ortho-lab call, answered as a favourite-lab list.
+    /// 041's `CerecConnectOrderRepository` with the ortho-lab call, answered as a favourite-lab list.
     /// </summary>
     public class CerecConnectOrderRepository : DataService.Repository.CerecConnectOrderRepository
     {

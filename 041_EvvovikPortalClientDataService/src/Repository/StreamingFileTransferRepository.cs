@@ -179,8 +179,8 @@ namespace Evvovik.PortalClient.DataService.Repository
         }        
 
         /// <summary>
-        /// Uploads the file to the InfiniDent service, as UploadFileAsync does to the portal, but
-        /// without the cancellation handling: any exception propagates.
+        /// Uploads the file through the service's `UploadInfiniDentFileAsync`, as UploadFileAsync does
+        /// to the portal, but without the cancellation handling: any exception propagates.
         /// </summary>
         public async Task<UploadFileResult> UploadInfiniDentFileAsync(Guid sessionId, File file, Order order)
         {

@@ -223,7 +223,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                 throw new RepositoryException("portalclient");
             }
 
-            // The filter role is always UserRole.Dentist here, whatever the user's own
+            // The filter role is always UserRole.Purchaser here, whatever the user's own
             // UserRoleFilter is, while the user's actual role is still sent as the last argument.
             return await repository.GetFlatOrderListAsync(runtimeData.SessionId, this.baseAddress, filterStates, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, searchString, UserRole.Purchaser, runtimeData.UserRole);
         }

@@ -121,7 +121,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     string.Format("{0}_{1}{2}", runtimeData.SessionId, file.Uid,
                         Path.GetExtension(file.FileName))); //Uids aren't unique, but Sessions only have one session
             }
-            else if (file.FileType == FileType.AdditionalFile || file.FileType == FileType.AdditionalFile) // PREP-Files
+            else if (file.FileType == FileType.AdditionalFile) // PREP-Files
             {
                 var tempDirectory = DirectoryHelper.GetPortalClientTempDirectory(runtimeData);
                 // The Uid prefix keeps two files with the same FileName apart in the shared temp
@@ -461,8 +461,8 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
         }
     
         /// <summary>
-        /// Uploads a file of the order to the InfiniDent service. Progress is reported with retry
-        /// count 0; the repository's result is not inspected.
+        /// Uploads a file of the order through the repository's `UploadInfiniDentFileAsync`. Progress is
+        /// reported with retry count 0; the repository's result is not inspected.
         /// </summary>
         public async Task UploadInfiniDentFileAsync(Domain.Model.File file, Order order)
         {

@@ -768,7 +768,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // on an order in treatment; everyone else gets the read-only text. Exactly one of the
             // two visibilities is Visible at any time. This check reads PortalClientType, while
             // SetOrder reads runtimeData.ClientType.
-            if ((PortalClientType == PortalClientType.CerecConnectOrder || PortalClientType == PortalClientType.CerecConnectOrder) &&
+            if ((PortalClientType == PortalClientType.CerecConnectOrder) &&
                 (currentOrder.State == OrderState.Processing && runtimeData.UserRoleFilter == UserRole.Contractor))
             {
                 SetValue(CommentOfReceiverViewVisibilityProperty, Visibility.Collapsed);
@@ -935,7 +935,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // A dentist client viewing as recipient always gets the lab-treatment title, even
                 // for related orders. Every other combination gets the same related-or-plain
                 // choice as non-dentist clients.
-                if (runtimeData.ClientType == PortalClientType.CerecConnectOrder || runtimeData.ClientType == PortalClientType.CerecConnectOrder)
+                if (runtimeData.ClientType == PortalClientType.CerecConnectOrder)
                 {
                     if (runtimeData.UserRoleFilter == UserRole.Contractor)
                     {
@@ -1080,12 +1080,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                 // Files can be edited only while the order is still being created by a dentist or
                 // a specialist.
-                CanEditAdditionalFiles = currentOrder.State == OrderState.NotInCart || currentOrder.State == OrderState.NotInCart;
+                CanEditAdditionalFiles = currentOrder.State == OrderState.NotInCart;
 
                 // A dentist client viewing as recipient sees the treating-recommendation header;
                 // all others see the purchaser-comment header. This matches the title choice
                 // above.
-                CommentsHeader = (runtimeData.ClientType == PortalClientType.CerecConnectOrder || runtimeData.ClientType == PortalClientType.CerecConnectOrder) && runtimeData.UserRoleFilter == UserRole.Contractor
+                CommentsHeader = (runtimeData.ClientType == PortalClientType.CerecConnectOrder) && runtimeData.UserRoleFilter == UserRole.Contractor
                     ? PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.ResPortalCheckOrderViewTreatingRecommendationSectionHeader)
                     : PortalClientResourceManager.Instance.GetResourceString(PortalClientResourceManager.SiEStringResource.ResPortalCheckOrderViewCommentOfPurchaserHeader);
 

@@ -187,7 +187,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             Order order = parameter as Order;
             if (order != null && order.IsDentalCasefileArchived == false)
             {
-                canDownload = (order.State == OrderState.Processing || order.State == OrderState.Processing) && order.DentalCaseFile.CurrentFileState == FileState.UploadCompleted;
+                canDownload = (order.State == OrderState.Processing) && order.DentalCaseFile.CurrentFileState == FileState.UploadCompleted;
                 var userWorkflows = runtimeData.UserWorkflows;
                 canDownload = canDownload && userWorkflows.Contains("Lab_Order_Download");
             }
@@ -210,7 +210,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             Order order = parameter as Order;
             if (order != null)
             {
-                retVal = (order.State == OrderState.Processing || order.State == OrderState.Processing) && order.InfiniDentOrderId != "pending" &&
+                retVal = (order.State == OrderState.Processing) && order.InfiniDentOrderId != "pending" &&
                          runtimeData.UserWorkflows.Contains("Lab_Infinident_Order_Create");
             }
             return retVal;

@@ -14,7 +14,7 @@ namespace Evvovik.PortalClient.CysaRen.Repository
     using static Evvovik.PortalClient.Domain.PortalClientResourceManager;
 
     /// <summary>
-    /// Repository for ortho orders: the CERECconnect order repository with the ortho lab list.
+    /// Repository for ortho orders: `CerecConnectOrderRepository` with the ortho lab list.
     /// </summary>
     public class OrthoOrderRepository : CerecConnectOrderRepository, IOrthoOrderRepository
     {

@@ -1,8 +1,8 @@
 namespace Evvovik.PortalClient.Domain.Model.Enum
 {
     /// <summary>
-    /// The kind of workflow the client runs in; 044's order data reads it to treat redirected inLab
-    /// orders. No file held it.
+    /// The kind of workflow the client runs in; 044's order data reads it to treat redirected orders
+    /// of the `InLab` workflow. No file held it.
     /// </summary>
     public enum WorkflowType
     {

@@ -315,7 +315,8 @@ namespace Evvovik.PortalClient.Domain.RuntimeData.Interface
         void RefreshEnvironmentData(ModelNova.EnvironmentData environmentData);
 
         // The two members that IRuntimeData.2.cs (a whole older copy otherwise, left out of the
-        // build) adds; RuntimeData (041) implements them and 043's InlabStatesManager.2 reads them.
+        // build) adds; RuntimeData (041) implements them, 044's PurchaseOrderModelViewModel and 043's
+        // InlabStatesManager read them.
         string ServerUrlInfiniDentCredentials { get; set; }
 
         bool UserHasNorthAmericaMarket { get; set; }

@@ -8,7 +8,7 @@ namespace Evvovik.PortalClient.CysaRen.Repository.Interfaces
     using Evvovik.PortalClient.DataService.Repository.Interface;
 
     /// <summary>
-    /// Adds the ortho lab lookup to the CERECconnect order operations.
+    /// Adds the ortho lab lookup to the operations of `ICerecConnectOrderRepository`.
     /// </summary>
     public interface IOrthoOrderRepository : ICerecConnectOrderRepository
     {
