@@ -22,7 +22,7 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
     /// both directions; the pairs written out by hand in each direction are the ones whose member
     /// names or sets differ between the two sides.
     /// </summary>
-    public class SoapServiceInterfaceProfile : Profile
+    public partial class SoapServiceInterfaceProfile : Profile
     {
         public SoapServiceInterfaceProfile()
         {
