@@ -95,6 +95,8 @@ namespace Evvovik.PortalClient.InfrastructureService
             container.RegisterType<SiICustomerAsync>(new WcfClientLifetimeManager(), new InjectionFactory(x => WcfClientFactory.GetCompanyClient(runtimeData, messageHandler)));
             container.RegisterType<ICompanyRepository, CompanyRepository>();
             container.RegisterType<ICompanyData, CompanyData>();
+            container.RegisterType<ICustomerRepository, CustomerRepository>();
+            container.RegisterType<ICustomerData, CustomerData>();
             container.RegisterType<SiIFileTransferAsync>(new WcfClientLifetimeManager(), new InjectionFactory(x => WcfClientFactory.GetFileTransferClient(runtimeData, messageHandler)));
             container.RegisterType<IFileTransferRepository, FileTransferRepository>();
             container.RegisterType<IFileTransferData, FileTransferData>();

@@ -19,7 +19,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             {
                 return client;
             }
-            return null;
+            return NoValue;
         }
 
         protected override void SynchronizedSetValue(object newValue, ILifetimeContainer container = null)

@@ -13,7 +13,8 @@ namespace Evvovik.Tests.PortalController
     /// A portal client for 022 to load: Evvovik.PortalClient.dll holding Evvovik.PortalClient.PortalManagerHub,
     /// built at run time as a SiIPortalInterface whose members all go to FakePortalClient.Invoke. The interface
     /// names WPF's ResourceDictionary, which Mono lacks, so an empty PresentationFramework with that type is
-    /// handed to the loader while the tests run.
+    /// handed to the loader while the tests run (with the Window, Panel and ContentControl that the portal
+    /// client's runtime data and states managers name, for 043's tests).
     /// </summary>
     public class FakePortalClient
     {
@@ -59,7 +60,9 @@ namespace Evvovik.Tests.PortalController
             if (presentationFramework == null)
             {
                 var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("PresentationFramework"), AssemblyBuilderAccess.Run);
-                assembly.DefineDynamicModule("PresentationFramework").DefineType("System.Windows.ResourceDictionary", TypeAttributes.Public).CreateType();
+                var module = assembly.DefineDynamicModule("PresentationFramework");
+                foreach (string name in new[] { "System.Windows.ResourceDictionary", "System.Windows.Window", "System.Windows.Controls.Panel", "System.Windows.Controls.ContentControl" })
+                    module.DefineType(name, TypeAttributes.Public).CreateType();
                 presentationFramework = assembly;
             }
             return presentationFramework;

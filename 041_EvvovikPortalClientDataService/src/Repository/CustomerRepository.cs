@@ -39,14 +39,14 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 // Success is reported synchronously; every other outcome is awaited.
                 case Domain.Model.Enum.GetDentistResultCode.GetDentistSuccessful: this.messageHandler.HandleResultSuccessful(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, technicalInfo); break;
-                // Dentist failures are flagged as containing user data and are never sent to the
-                // server log. Both lab lookups treat a failure differently.
-                case Domain.Model.Enum.GetDentistResultCode.GetDentistFailed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.DDS_0593_DentistCouldNotBeLoaded, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: true, containsUserData: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetDentistResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, showRelogin: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetDentistResultCode.NotFound: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_002_DentistNotFound, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: true, containsUserData: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetDentistResultCode.NoPermissions: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, executedSuccessfully: true, ignorable: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetDentistResultCode.Undefined: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, executedSuccessfully: true, ignorable: true, neverLogToServer: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetDentistResultCode.unknown: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, executedSuccessfully: true, ignorable: true, neverLogToServer: true, technicalInfo: technicalInfo); break;
+                // Dentist failures are never sent to the server log. Both lab lookups treat a
+                // failure differently.
+                case Domain.Model.Enum.GetDentistResultCode.GetDentistFailed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.DDS_0593_DentistCouldNotBeLoaded, logServer: false, logType: Domain.Model.Enum.LogType.Error, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.InvalidDentistId: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_002_DentistNotFound, logServer: false, logType: Domain.Model.Enum.LogType.Error, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.InsufficientPermission: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.unknown: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetDentistResultCode.unknownError: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0592_DataDownloadFinished, parameters: technicalInfo); break;
             }
 
             return result;
@@ -60,22 +60,22 @@ namespace Evvovik.PortalClient.DataService.Repository
             switch (result.Status)
             {
                 case Domain.Model.Enum.GetLabResultCode.GetLabSuccessful: this.messageHandler.HandleResultSuccessful(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, technicalInfo); break;
-                // Unlike the dentist lookup, a failed lab fetch is shown as an internal error,
-                // marked as holding no user data, and may be logged to the server.
-                case Domain.Model.Enum.GetLabResultCode.GetLabFailed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_001_InternalError, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: false, containsUserData: false, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetLabResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, showRelogin: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetLabResultCode.NotFound: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_003_LabNotFound, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: true, containsUserData: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetLabResultCode.NoPermissions: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, executedSuccessfully: true, ignorable: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetLabResultCode.Undefined: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, executedSuccessfully: true, ignorable: true, neverLogToServer: true, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetLabResultCode.unknown: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, executedSuccessfully: true, ignorable: true, neverLogToServer: true, technicalInfo: technicalInfo); break;
+                // Unlike the dentist lookup, a failed lab fetch is shown as an internal error and
+                // may be logged to the server.
+                case Domain.Model.Enum.GetLabResultCode.GetLabFailed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_001_InternalError, logServer: true, logType: Domain.Model.Enum.LogType.Error, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.InvalidLabId: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_003_LabNotFound, logServer: false, logType: Domain.Model.Enum.LogType.Error, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.InsufficientPermission: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.unknown: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.unknownError: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0594_DataDownloadFinished, parameters: technicalInfo); break;
             }
 
             return result;
         }
 
         /// <summary>
-        /// Same flow as GetLabAsync, but technicalInfo includes labId and several outcomes are
-        /// handled more strictly.
+        /// Same flow as GetLabAsync, but technicalInfo includes labId and an invalid lab id may
+        /// reach the server log.
         /// </summary>
         public virtual async Task<GetLabResult> GetLabByIdAsync(Guid sessionId, Guid labId)
         {
@@ -91,17 +91,12 @@ namespace Evvovik.PortalClient.DataService.Repository
             switch (result.Status)
             {
                 case Domain.Model.Enum.GetLabResultCode.GetLabSuccessful: this.messageHandler.HandleResultSuccessful(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, technicalInfo); break;
-                case Domain.Model.Enum.GetLabResultCode.GetLabFailed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_001_InternalError, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: false, containsUserData: false, technicalInfo: technicalInfo); break;
-                // This lookup shows no relogin prompt on an expired session, unlike the other two.
-                case Domain.Model.Enum.GetLabResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, showRelogin: false, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetLabResultCode.NotFound: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_003_LabNotFound, executedSuccessfully: true, ignorable: true, logType: Domain.Model.Enum.LogType.Error, neverLogToServer: false, containsUserData: false, technicalInfo: technicalInfo); break;
-                // This is the only outcome in this class reported as not executed successfully,
-                // and it is not ignorable.
-                case Domain.Model.Enum.GetLabResultCode.NoPermissions: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, executedSuccessfully: false, ignorable: false, technicalInfo: technicalInfo); break;
-                // Here unknown outcomes are not ignorable and may reach the server log. The other
-                // two lookups keep them ignorable and local.
-                case Domain.Model.Enum.GetLabResultCode.Undefined: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, executedSuccessfully: true, ignorable: false, neverLogToServer: false, technicalInfo: technicalInfo); break;
-                case Domain.Model.Enum.GetLabResultCode.unknown: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, executedSuccessfully: true, ignorable: false, neverLogToServer: false, technicalInfo: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.GetLabFailed: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_001_InternalError, logServer: true, logType: Domain.Model.Enum.LogType.Error, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.InvalidSession: await this.messageHandler.HandleResultInvalidSessionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.InvalidLabId: await this.messageHandler.HandleResultFailedAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, Domain.PortalClientResourceManager.SiEStringResource.WS_003_LabNotFound, logServer: true, logType: Domain.Model.Enum.LogType.Error, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.InsufficientPermission: await this.messageHandler.HandleResultInsufficientPermissionAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.unknown: await this.messageHandler.HandleResultUnknownAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, parameters: technicalInfo); break;
+                case Domain.Model.Enum.GetLabResultCode.unknownError: await this.messageHandler.HandleResultUnknownErrorAsync(Domain.PortalClientResourceManager.SiEStringResource.DDS_0595_DataDownloadFinished, parameters: technicalInfo); break;
             }
 
             return result;
