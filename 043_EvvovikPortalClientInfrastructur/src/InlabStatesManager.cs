@@ -647,6 +647,10 @@ namespace Evvovik.PortalClient.InfrastructureService
             // every call.
             checkOrderViewModel = checkOrderViewModel ?? getViewModel<ICheckOrderViewModel>();
             acceptOrDeclineOrderViewModel = acceptOrDeclineOrderViewModel ?? getViewModel<IAcceptOrDeclineOrderViewModel>();
+            // The two comments are kept in step; the one saved on leaving (UpdateOrderCommentAsync) is
+            // the last one typed in either view.
+            checkOrderViewModel.CommentChanged = newValue => acceptOrDeclineOrderViewModel.Comment = newValue;
+            acceptOrDeclineOrderViewModel.CommentChanged = newValue => checkOrderViewModel.CommentOfReceiver = newValue;
 
             orderView.DataContext = checkOrderViewModel;
             checkOrderViewModel.ShowWaitingIndicator();
@@ -1341,6 +1345,8 @@ namespace Evvovik.PortalClient.InfrastructureService
             {
                 case SiEPortalStepMenuItemFunction.FUNCTION_CLOSE:
 
+                    // The comment is saved before leaving the check-order view.
+                    await UpdateOrderCommentAsync(checkOrderViewModel.CommentOfReceiver);
                     acceptOrDeclineOrderViewModel.Comment = string.Empty;
                     portalManagerHub.DeleteStepMenu();
                     isPortalInBackground = true;
@@ -1353,6 +1359,7 @@ namespace Evvovik.PortalClient.InfrastructureService
 
                 case SiEPortalStepMenuItemFunction.FUNCTION_HIDE:
 
+                    await UpdateOrderCommentAsync(checkOrderViewModel.CommentOfReceiver);
                     if (ActiveState.ToString().Equals(CheckImpressionState.ToString()))
                     {
                         portalManagerHub.CallRequest3DModelVisibility(VisibilityMode.Hidden, string.Empty);
@@ -1879,6 +1886,34 @@ namespace Evvovik.PortalClient.InfrastructureService
             else
             {
                 await changeStateAsync(States.ContractorOrderList, submittedOrders);
+            }
+        }
+
+        // The order comment save, from InlabStatesManager.2.cs.
+        public virtual async Task UpdateOrderCommentAsync(string newComment)
+        {
+            Order currentOrder = RuntimeData.CurrentOrder;
+            OrderComment currentComment = currentOrder?.OrderComments.FirstOrDefault();
+            // The comment is saved only when it changed. A null order or a comment with no change
+            // skips the server call.
+            if (currentOrder != null && currentComment?.Comment != newComment)
+            {
+                // The first comment is created locally and then kept on the order, even if the
+                // save later fails.
+                if (currentComment == null)
+                {
+                    currentComment = new OrderComment();
+                    currentOrder.OrderComments.Add(currentComment);
+                }
+                currentComment.Comment = newComment;
+                try
+                {
+                    await portalClientData.SaveOrderCommentAsync(currentOrder.Uid, newComment);
+                }
+                catch (Exception ex)
+                {
+                    MessageHandler.HandleException(ex, true, PortalMessageBoxType.eMBT_IconErrorOk, SiEStringResource.Caption_Error, SiEStringResource.SaveCommentHasFailed);
+                }
             }
         }
     }
