@@ -41,6 +41,12 @@ namespace Evvovik.Tests.Launcher
             Assert.Equal(HttpStatusCode.OK, _launcher.Client.GetAsync(LauncherFixture.AppDomainAddress).Result.StatusCode);
         }
 
+        [Fact]
+        public void ConfigurationPageIsServedAndReadsTheUiPlugins()
+        {
+            Assert.Contains("api/system/uiPlugins", _launcher.Client.GetStringAsync(LauncherFixture.AppDomainAddress + "configuration/").Result);
+        }
+
         private HttpStatusCode Get(string command)
         {
             return _launcher.Client.GetAsync(LauncherFixture.FrameworkAddress + command).Result.StatusCode;
