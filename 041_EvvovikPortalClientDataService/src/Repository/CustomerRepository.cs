@@ -1,5 +1,6 @@
 using Evvovik.DentalPortal.Server.WebService.SoapService;
 using Evvovik.PortalClient.DataService.Repository.Interface;
+using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
 using Evvovik.PortalClient.Domain;
 using Evvovik.PortalClient.Domain.Model.Results;
 using System;
@@ -26,9 +27,8 @@ namespace Evvovik.PortalClient.DataService.Repository
 
         public virtual async Task<GetDentistResult> GetDentistAsync(Guid sessionId)
         {
-            // Needs a map from the service reply to GetDentistResult in the static AutoMapper
-            // configuration. Mapping happens before any message is shown.
-            var result = AutoMapper.Mapper.Map<GetDentistResult>(await this.customerWcfClient.GetDentistAsync(sessionId));
+            // Mapping happens before any message is shown.
+            var result = AutoMapperWrapper.Mapper.Map<GetDentistResult>(await this.customerWcfClient.GetDentistAsync(sessionId));
             // The session id is deliberately kept out of technicalInfo; only the mapped result's
             // ToString text is added.
             var technicalInfo = $"no parameters | result = {result} | ";
@@ -54,7 +54,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 
         public virtual async Task<GetLabResult> GetLabAsync(Guid sessionId)
         {
-            var result = AutoMapper.Mapper.Map<GetLabResult>(await this.customerWcfClient.GetLabAsync(sessionId));
+            var result = AutoMapperWrapper.Mapper.Map<GetLabResult>(await this.customerWcfClient.GetLabAsync(sessionId));
             var technicalInfo = $"no parameters | result = {result} | ";
 
             switch (result.Status)
@@ -79,7 +79,7 @@ namespace Evvovik.PortalClient.DataService.Repository
         /// </summary>
         public virtual async Task<GetLabResult> GetLabByIdAsync(Guid sessionId, Guid labId)
         {
-            var result = AutoMapper.Mapper.Map<GetLabResult>(await this.customerWcfClient.GetLabByIdAsync(sessionId, labId));
+            var result = AutoMapperWrapper.Mapper.Map<GetLabResult>(await this.customerWcfClient.GetLabByIdAsync(sessionId, labId));
 
             // The builder yields "labId = <labId> | result = <result> | ", where labId uses the
             // Guid's default format and result its ToString text.

@@ -101,6 +101,12 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
             CreateMap<GetCustomerResultCode, GetCompanyResultCode>()
                 .ReverseMap();
 
+            CreateMap<Interface.GetDentistResultCode, Model.Enum.GetDentistResultCode>()
+                .ReverseMap();
+
+            CreateMap<Interface.GetLabResultCode, Model.Enum.GetLabResultCode>()
+                .ReverseMap();
+
             CreateMap<wsListrange, Listrange>()
                 .ReverseMap();
 
@@ -985,6 +991,41 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
                 .ForMember(dest => dest.Offerings, opt => opt.MapFrom(src => src.Offerings))
                 .ForMember(dest => dest.Services, opt => opt.MapFrom(src => src.Services))
                 .ForMember(dest => dest.AnonymizePatientByDefault, opt => opt.MapFrom(src => src.AlwaysAnonymize));
+
+            // The dentist and lab lookups of the customer service. The complete records carry no
+            // chat users, online state or analytics flag, so those stay unset; Lab's FavoriteLabs
+            // holds the distance.
+            CreateMap<wsGetDentistCompleteResult, GetDentistResult>();
+
+            CreateMap<wsGetLabCompleteResult, GetLabResult>();
+
+            CreateMap<wsDentistComplete, Dentist>()
+                .ForMember(dest => dest.ChatUserList, opt => opt.Ignore())
+                .ForMember(dest => dest.OnlineState, opt => opt.Ignore())
+                .ForMember(dest => dest.AnalyticsEnabled, opt => opt.Ignore())
+                .ForMember(dest => dest.InfiniDentUsername, opt => opt.Ignore())
+                .ForMember(dest => dest.InfiniDentPassword, opt => opt.Ignore());
+
+            CreateMap<wsLabComplete, Lab>()
+                .ForMember(dest => dest.FavoriteLabs, opt => opt.MapFrom(src => src.Distance))
+                .ForMember(dest => dest.CompanyImage, opt => opt.Ignore())
+                .ForMember(dest => dest.ChatUserList, opt => opt.Ignore())
+                .ForMember(dest => dest.OnlineState, opt => opt.Ignore())
+                .ForMember(dest => dest.AnalyticsEnabled, opt => opt.Ignore());
+
+            // A dentist's favorite labs come as customer records, without the lab profile lists
+            // and partner data.
+            CreateMap<wsCustomerComplete, Lab>()
+                .ForMember(dest => dest.FavoriteLabs, opt => opt.MapFrom(src => src.Distance))
+                .ForMember(dest => dest.CompanyImage, opt => opt.Ignore())
+                .ForMember(dest => dest.ChatUserList, opt => opt.Ignore())
+                .ForMember(dest => dest.OnlineState, opt => opt.Ignore())
+                .ForMember(dest => dest.AnalyticsEnabled, opt => opt.Ignore())
+                .ForMember(dest => dest.MaterialClasses, opt => opt.Ignore())
+                .ForMember(dest => dest.RestorationTypes, opt => opt.Ignore())
+                .ForMember(dest => dest.Shades, opt => opt.Ignore())
+                .ForMember(dest => dest.ExternalPartner, opt => opt.Ignore())
+                .ForMember(dest => dest.ExternalUid, opt => opt.Ignore());
 
             // The server's lab list fills the client's ReceiverList.
             CreateMap<wsGetFavoriteLabsSelectListResult, Model.Results.GetFavoriteReceiversSelectListResult>()
