@@ -40,7 +40,7 @@ namespace Evvovik.Tests.PortalClientInfrastructure
         /// body needs WPF's resources, which Mono lacks, so what the container hands it is resolved here.
         /// </summary>
         [Fact]
-        public void The_container_builds_what_the_FixedLab_order_data_view_model_takes()
+        public void TheContainerBuildsWhatTheFixedLabOrderDataViewModelTakes()
         {
             // As after login: a user is known.
             var runtimeData = new RuntimeData(null, null, null, "http://127.0.0.1:1/") { User = new User() };

@@ -45,7 +45,7 @@ namespace Evvovik.Tests.PortalClientInfrastructure
         public void Dispose() => AppDomain.CurrentDomain.AssemblyResolve -= FakePortalClient.ResolvePresentationFramework;
 
         [Fact]
-        public async Task The_comment_of_the_check_order_view_is_saved_on_the_order()
+        public async Task TheCommentOfTheCheckOrderViewIsSavedOnTheOrder()
         {
             var order = new Order { Uid = Guid.NewGuid() };
             var data = new PortalClientData();
