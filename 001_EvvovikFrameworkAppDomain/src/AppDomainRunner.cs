@@ -67,8 +67,8 @@ namespace Evvovik.Framework.AppDomain
 		public AppDomainRunnerStatus Status { get; private set; }
 
 		/// <summary>
-		/// Does anything only from Unknown or Stopped. A second call while Started, Starting,
-		/// Restarting or Updating is a no-op apart from refreshing the session fields above.
+		/// Does anything only from Unknown, Stopped or Restarting. A second call while Started,
+		/// Starting or Updating is a no-op apart from refreshing the session fields above.
 		/// </summary>
 		public void Start(IApplication application)
 		{
@@ -80,6 +80,7 @@ namespace Evvovik.Framework.AppDomain
 			{
 				case AppDomainRunnerStatus.Unknown:
 				case AppDomainRunnerStatus.Stopped:
+				case AppDomainRunnerStatus.Restarting:
 					Status = AppDomainRunnerStatus.Starting;
 					// The catalogs and containers must exist before Update, which refreshes and
 					// composes them.
@@ -160,7 +161,7 @@ namespace Evvovik.Framework.AppDomain
 
 		/// <summary>
 		/// Stop only acts on Started, so Restart must call it before changing Status to Restarting.
-		/// Because Stop sets Stopped, the following Start goes through its full path.
+		/// Start accepts Restarting, so the following Start goes through its full path.
 		/// </summary>
 		public void Restart()
 		{
@@ -170,8 +171,8 @@ namespace Evvovik.Framework.AppDomain
 				return;
 			}
 
-			Status = AppDomainRunnerStatus.Restarting;
 			Stop();
+			Status = AppDomainRunnerStatus.Restarting;
 			Start(_application);
 		}
 
