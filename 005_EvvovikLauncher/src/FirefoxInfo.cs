@@ -168,7 +168,7 @@ namespace Evvovik.Launcher
                         // Only readable subkeys advance the position, so trailing array slots stay
                         // null; callers must skip null entries.
                         using (var subkey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Clients\StartMenuInternet\" + subkey_name))
-                          if(subkey != null) browserNames[position++] = subkey.GetValue("").ToString();
+                          if(subkey != null) browserNames[position++] = subkey.GetValue("", "").ToString();
                     }
                     return browserNames;
                 }
