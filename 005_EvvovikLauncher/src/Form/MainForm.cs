@@ -313,6 +313,17 @@ namespace Evvovik.Launcher.Form
             {
                 _permanentLogin = true;
                 Logger.Info("Permanent login...");
+
+                ClientApplication = new ClientApplication( Application.ProductName, "evvovik.gc/launcher", AboutForm.AssemblyVersion )
+                                    {
+                                        StartInfo = { FrameworkHosting = true }
+                                    };
+                string language = Settings.Default.Language;
+                if ( !ChangeLanguage( language ) )
+                {
+                    Environment.Exit( -1 );
+                }
+                CheckLanguageItem( language );
             }
             else
             {
@@ -603,7 +614,7 @@ namespace Evvovik.Launcher.Form
         }
 
         /// <summary>
-        /// Assigned in StartServices.
+        /// Assigned in StartServices, or in MainForm_Load for permanent login.
         /// </summary>
         internal ClientApplication ClientApplication { get; private set; }
 
