@@ -48,7 +48,7 @@ namespace Brarario.Setup.Launcher
                 startInfo.FileName = "cmd.exe";
                 // The '>' redirect is handled by cmd.exe itself, which overwrites update2Cmd.log
                 // in the temp folder on each run.
-                string scriptpath = string.Concat("/c \"", setupPath, "\" > ", Update2LogFile);
+                string scriptpath = string.Concat("/c \"\"", setupPath, "\" > \"", Update2LogFile, "\"\"");
                 startInfo.Arguments = scriptpath;
 
                 try
