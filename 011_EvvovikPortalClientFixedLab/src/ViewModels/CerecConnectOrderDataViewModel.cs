@@ -578,9 +578,9 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                     await showLabSelectList(result, addedLabIds);
                 }
 
-                // This runs after showLabSelectList, so the first entry of the server list is what
-                // ends up in SelectedLab.
-                if (result.LabList.Count > 0)
+                // This runs after showLabSelectList; the first entry of the server list is selected
+                // only when no lab of the shown list is selected yet.
+                if (result.LabList.Count > 0 && !FavouriteLabList.Contains(SelectedLab))
                 {
                     await SelectLabAsync(result.LabList.First<Lab>());
                 }
