@@ -71,10 +71,8 @@ namespace Evvovik.Plugin.Discovery
             try {
                 _disc.Net = _net;
 
-                _disc.RaiseServerFoundEvent += RaiseServerFoundEvent;
                 _disc.RaiseServerFoundEvent += ServerFoundEvent;
 
-                _disc.RaiseServerLostEvent += RaiseServerLostEvent;
                 _disc.RaiseServerLostEvent += ServerLostEvent;
 
                 _disc.RaiseClientLostEvent += RaiseClientLostEvent;
