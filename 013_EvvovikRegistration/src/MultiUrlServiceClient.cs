@@ -92,9 +92,9 @@ namespace Evvovik.Registration
                 }
             }
 
-            // The remaining work runs synchronously and blocks the calling thread until the probe
-            // finishes.
-            return DoRequestWithAllAddresses(action, cancellationToken);
+            // The remaining work runs synchronously on a thread pool thread, so the calling
+            // context is not blocked while the probe runs.
+            return await Task.Run(() => DoRequestWithAllAddresses(action, cancellationToken));
         }
 
         private ServiceClientResult<T> DoRequestWithAllAddresses<T>(Func<Uri, Task<ServiceClientResult<T>>> action, CancellationToken cancellationToken)
@@ -125,7 +125,8 @@ namespace Evvovik.Registration
                                          // All addresses are probed at the same time. The first
                                          // reachable one wins, not the first in list order.
                                          return Observable.FromAsync(token => this._serviceConnectivity.IsReachable(url, this._serviceName, this._fingerprint, token))
-                                                          .Select(isReachable => new { Url = url, IsReachable = isReachable });
+                                                          .Select(isReachable => new { Url = url, IsReachable = isReachable })
+                                                          .Catch(Observable.Return(new { Url = url, IsReachable = false }));
                                      })
                                      .Merge()
                                      .Catch(Observable.Return(new { Url = (Uri)null, IsReachable = false })) //reachability check failed
