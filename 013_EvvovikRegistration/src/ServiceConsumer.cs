@@ -160,10 +160,9 @@ namespace Evvovik.Registration
                 },
                 cancellationToken);
 
-                // This blocks the calling thread until the pipeline finishes, or until the
-                // caller's token cancels the subscription. Nothing is awaited here, so the method
-                // does no asynchronous work after discovery.
-                cts.Token.WaitHandle.WaitOne();
+                // This waits, without blocking the calling thread, until the pipeline finishes,
+                // or until the caller's token cancels the subscription.
+                await Task.Delay(Timeout.Infinite, cts.Token).ContinueWith(_ => { }, TaskScheduler.Default);
                 cts.Cancel();
             }
 
