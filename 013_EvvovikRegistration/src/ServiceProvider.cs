@@ -70,6 +70,12 @@ namespace Evvovik.Registration
             HeartbeatInterval = heartbeatInterval ?? TimeSpan.FromSeconds(10);
             HardwareFingerprint = hardwareFingerprint.Fingerprint;
             _discoveryClient = discoveryClient;
+            _subscriptions = new List<IDisposable>
+            {
+                _registrationSubject.Delay(arguments => Observable.Timer(TimeSpan.FromSeconds(Math.Min(10 * arguments.RetryCount, 30))))
+                    .Subscribe(args => RegisterWithServerAndStartHeartbeat(args.EndPoint, args.CancellationToken, args.RetryCount, args.ReRegister).Wait(args.CancellationToken)),
+                nicAddressInfo.AddressesChanged.Subscribe(_ => RegisterWithExistingServers(_cancellationTokenSource.Token))
+            };
             // Handlers are attached before the first registration pass, so a server announced
             // during construction is not missed.
             _discoveryClient.ServerStarted += DiscoveryClient_OnServerStarted;
@@ -90,12 +96,6 @@ namespace Evvovik.Registration
             // Not awaited: the constructor returns while discovery runs, and a failure in this
             // pass is not observed here.
             RegisterWithExistingServers(_cancellationTokenSource.Token);
-            _subscriptions = new List<IDisposable>
-            {
-                nicAddressInfo.AddressesChanged.Subscribe(_ => RegisterWithExistingServers(_cancellationTokenSource.Token)),
-                _registrationSubject.Delay(arguments => Observable.Timer(TimeSpan.FromSeconds(Math.Min(10 * arguments.RetryCount, 30))))
-                    .Subscribe(args => RegisterWithServerAndStartHeartbeat(args.EndPoint, args.CancellationToken, args.RetryCount, args.ReRegister).Wait(args.CancellationToken))
-            };
         }
 
         private void OnDisplayNameChangeRequested(object sender, ServiceRegistrationClientMediatorDisplayNameEventArgs eventArgs)
@@ -230,6 +230,8 @@ namespace Evvovik.Registration
                         IObservable<Tuple<Guid?, UrlBuilder>> registrationOrDefault = registrationTask
                             .Where(t => t.Item1.HasValue);
 
+                        Exception registrationError = null;
+
                         registrationOrDefault
                             .FirstOrDefaultAsync()
                             .Finally(() => cts.Cancel())
@@ -244,12 +246,18 @@ namespace Evvovik.Registration
 
                                     StartHeartbeat(endPoint, t.Item2, t.Item1.Value, cancellationToken);
                                 },
+                                error => registrationError = error,
                                 cancellationToken);
 
                         // Blocks this worker until the pipeline has finished, so the queue does
                         // not move on before this server is handled.
                         cts.Token.WaitHandle.WaitOne();
                         cts.Cancel();
+
+                        if (registrationError != null)
+                        {
+                            throw registrationError;
+                        }
                     }
                 }
                 catch (Exception e)
@@ -331,6 +339,7 @@ namespace Evvovik.Registration
             catch (Exception e)
             {
                 Logger.LogError(e, "Error during registration: {Address}", urlBuilder.ApiBaseUrl);
+                throw;
             }
 
             return null;
