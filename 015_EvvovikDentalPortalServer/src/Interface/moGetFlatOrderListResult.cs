@@ -68,14 +68,15 @@ namespace Evvovik.DentalPortal.Server.Interface
     public class moGetFlatOrderListWithFinderResult : IResult
     {
         /// <summary>
-        /// CountOrderStates is not copied here and stays null until it is set, so the counts are
-        /// lost in this direction.
+        /// CountOrderStates is copied by reference, so the counts object is shared with the
+        /// source.
         /// </summary>
         public moGetFlatOrderListWithFinderResult(moGetFlatOrderListResult resultObject)
         {
             Status = resultObject.Status;
             // Shares the source list by reference, not a copy.
             Orders = resultObject.Orders;
+            CountOrderStates = resultObject.CountOrderStates;
             TotalCount = resultObject.TotalCount;
             SessionId = resultObject.SessionId;
         }
