@@ -83,7 +83,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy
 
         public System.Threading.Tasks.Task<Evvovik.DentalPortal.Server.Interface.WsValidateCredentialsDdxResult> ValidateCredentialsDdxForLabAsync(System.Guid sessionId, string publicKey, string privateKey)
         {
-            return base.Channel.ValidateCredentialsDdxForDentistAsync(sessionId, publicKey, privateKey);
+            return base.Channel.ValidateCredentialsDdxForLabAsync(sessionId, publicKey, privateKey);
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy
 
         public Evvovik.DentalPortal.Server.Interface.WsValidateCredentialsDdxResult ValidateCredentialsDdxForLab(System.Guid sessionId, string publicKey, string privateKey)
         {
-            return base.Channel.ValidateCredentialsDdxForDentist(sessionId, publicKey, privateKey);
+            return base.Channel.ValidateCredentialsDdxForLab(sessionId, publicKey, privateKey);
         }
 
         public Evvovik.DentalPortal.Server.Interface.WsValidateCredentialsDdxResult ValidateCredentialsDdxForDentist(System.Guid sessionId, string publicKey, string privateKey)
