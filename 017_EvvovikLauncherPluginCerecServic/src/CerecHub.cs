@@ -35,7 +35,10 @@ namespace Evvovik.Launcher.Plugin.CerecService
             {
                 Subscriptions.TryRemove(foundSubscription.Key, out var outValue);
                 Logger.Trace("Remove from Subscriptions list Key: {0}, Value: {1}", foundSubscription.Key, outValue);
-                _fileSystemWatcher.EnableRaisingEvents = false;
+                if (_fileSystemWatcher != null)
+                {
+                    _fileSystemWatcher.EnableRaisingEvents = false;
+                }
             }
 
             return base.OnDisconnected(true);
@@ -54,7 +57,7 @@ namespace Evvovik.Launcher.Plugin.CerecService
 
             Logger.Info("RequestScan: {0}", dto.ToString());
             Logger.Debug("Subscriptions {0}, ConnectionId {1}", dto.Id, Context.ConnectionId);
-            Subscriptions.TryAdd(dto.Id, Context.ConnectionId);
+            Subscriptions[dto.Id] = Context.ConnectionId;
 
             try
             {
