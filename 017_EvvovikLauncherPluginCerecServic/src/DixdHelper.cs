@@ -18,9 +18,10 @@ namespace Evvovik.Launcher.Plugin.CerecService
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private const string TransferFolder = "Transfer";
         /// <summary>
-        /// Shared static state, so overlapping calls from separate requests can overwrite each
-        /// other's values.
+        /// Shared static state; StartProcess holds StartLock while using it, so overlapping calls
+        /// from separate requests do not overwrite each other's values.
         /// </summary>
+        private static readonly object StartLock = new object();
         private static string _threadResult;
         private static IList<ProcessStruct> _startedProcesses;
         #endregion
@@ -88,12 +89,17 @@ namespace Evvovik.Launcher.Plugin.CerecService
             };
             
             // The launch runs on its own thread, but Join makes the call synchronous.
-            var thread = new Thread(StartByThread) { IsBackground = true };
-            thread.Start(processStructure);
-            thread.Join();
-            // A duplicate start leaves _threadResult empty, so it also returns true; errorMsg is
-            // never filled here.
-            if (string.IsNullOrEmpty(_threadResult)) { return true; }
+            bool started;
+            lock (StartLock)
+            {
+                var thread = new Thread(StartByThread) { IsBackground = true };
+                thread.Start(processStructure);
+                thread.Join();
+                // A duplicate start leaves _threadResult empty, so it also returns true; errorMsg is
+                // never filled here.
+                started = string.IsNullOrEmpty(_threadResult);
+            }
+            if (started) { return true; }
 
             return false;
         }
