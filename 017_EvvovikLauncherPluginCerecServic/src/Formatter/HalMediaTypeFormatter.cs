@@ -102,9 +102,22 @@ namespace Evvovik.Launcher.Plugin.CerecService.Formatter
                 Link item;
                 foreach (JProperty property in properties)
                 {
-                    // Templated, title and nested items are not read back, and a property with no
+                    // Templated and title are not read back, and a property with no
                     // child token makes First throw.
-                    item = new Link(property.Value.First().First().ToString(), property.Name);
+                    if (property.Value.Type == JTokenType.Array)
+                    {
+                        var nested = new System.Collections.Generic.List<Link>();
+                        foreach (JProperty innerProperty in ((JObject)property.Value.First()).Properties())
+                        {
+                            nested.Add(new Link(innerProperty.Value.First().First().ToString(), innerProperty.Name));
+                        }
+                        item = new Link(null, property.Name);
+                        item.Items = nested;
+                    }
+                    else
+                    {
+                        item = new Link(property.Value.First().First().ToString(), property.Name);
+                    }
                     innerLinks.Items.Add(item);
                 }
                 return innerLinks;
