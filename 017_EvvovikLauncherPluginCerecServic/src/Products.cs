@@ -234,9 +234,13 @@ namespace Evvovik.Launcher.Plugin.CerecService
                     Console.WriteLine("ApplicationPath: " + applicationPath);
                     Console.WriteLine("ReleaseType: " + ReleaseType);
                 }
+                else
+                {
+                    continue;
+                }
 
-                // This runs even when GetInstalledProductProperties fails. An empty versionMajor
-                // then makes Version.Parse throw.
+                // Entries whose properties cannot be read are skipped. A versionMajor without a
+                // major.minor form still makes Version.Parse throw.
                 configuration.VersionNumber = Version.Parse(versionMajor);
 
                 WebApiHelper.Logger.Trace("Installation path is found: {0}", applicationPath);
