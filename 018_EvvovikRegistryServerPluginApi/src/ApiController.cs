@@ -172,6 +172,7 @@ namespace Evvovik.Registry.Server.Plugin.Api
                 catch (Exception exception)
                 {
                     WebApiHelper.Logger.Fatal(exception);
+                    throw;
                 }
             }
         }
