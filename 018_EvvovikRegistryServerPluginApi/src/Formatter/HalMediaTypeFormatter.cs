@@ -22,7 +22,7 @@ namespace Evvovik.Registry.Server.Plugin.Api.Formatter
         {
             get
             {
-                return false;
+                return true;
             }
         }
 
