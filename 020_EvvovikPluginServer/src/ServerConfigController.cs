@@ -107,6 +107,7 @@ namespace Evvovik.Plugin.Server
             catch (Exception exception)
             {
                Logger.Fatal(exception);
+               return InternalServerError();
             }
 
             return Ok();
