@@ -82,7 +82,10 @@ namespace SyreFen
 
                         // Subfolders are moved depth-first into same-named folders below
                         // destFolder. Each level creates its destination folder if needed.
-                        MoveFolderRecursively(dirpath, destinationpath, filemask, overwriteexisting, recursive);
+                        if (!MoveFolderRecursively(dirpath, destinationpath, filemask, overwriteexisting, recursive))
+                        {
+                            retval = false;
+                        }
                     }
                 }
             }
@@ -507,7 +510,13 @@ namespace SyreFen
             if (m_bTakeOverConfigFiles == true
                 && !String.IsNullOrEmpty(m_DetectedAppRegionCode))
             {
-                AppRegionSelectionBox.SelectedItem = LanguageManager.GetNativeNameFromLangCode(m_DetectedAppRegionCode);
+                foreach (EvvovikRegion CurrRegion in EvvovikRegion.List)
+                {
+                    if (CurrRegion.NumericCode == m_DetectedAppRegionCode)
+                    {
+                        AppRegionSelectionBox.SelectedItem = CurrRegion.LocalizedName(m_InstallerLanguageCode);
+                    }
+                }
             }
 
             SetAppLanguageControls();
