@@ -357,7 +357,7 @@ namespace SyreFen
             {
                 ProcessStartInfo startInfo = new ProcessStartInfo(finalpath);
                 BootstrapperApp.Model.Engine.Log(LogLevel.Verbose, "IV: Executing: " + finalpath);
-                startInfo.RedirectStandardOutput = true;
+                startInfo.RedirectStandardOutput = waitforresult;
                 startInfo.UseShellExecute = false;
                 // With no redist folder, the process runs from %windir%\system32\.
                 if (string.IsNullOrEmpty(redistpath))
@@ -476,7 +476,7 @@ namespace SyreFen
             {
                 ProcessStartInfo procStartInfo = new ProcessStartInfo("cmd", args);
                 BootstrapperApp.Model.Engine.Log(LogLevel.Verbose, "IV: Executing: cmd " + args);
-                procStartInfo.RedirectStandardOutput = true;
+                procStartInfo.RedirectStandardOutput = false;
                 procStartInfo.UseShellExecute = false;
                 procStartInfo.WorkingDirectory = redistpath;
                 procStartInfo.CreateNoWindow = true;
