@@ -765,6 +765,7 @@ namespace SyreFen
             if (SCUtils.IsProcessOpen("CodeMeterCC.exe"))
             {
                 Engine.Log(LogLevel.Verbose, "IV: StartCodeMeterService CodeMeterCC.exe already running");
+                m_bStartCodeMeterServiceExecuting = false;
                 return;
             }
 
@@ -774,6 +775,7 @@ namespace SyreFen
             if (m_bUninstallmode)
             {
                 Engine.Log(LogLevel.Verbose, "IV: Uninstall mode, no CodeMeter start");
+                m_bStartCodeMeterServiceExecuting = false;
                 return;
             }
 
@@ -872,6 +874,7 @@ namespace SyreFen
             }
 
             Engine.Log(LogLevel.Verbose, "IV: StartCodeMeterService end");
+            m_bStartCodeMeterServiceExecuting = false;
 
         }
         #endregion
