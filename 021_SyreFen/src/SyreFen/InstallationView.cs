@@ -547,6 +547,8 @@ namespace SyreFen
                 Engine.Log(LogLevel.Verbose, "IV: MoveFolderRecursively - Multiple relvant fileextensions found!");
                 foreach (string s in words)
                 {
+                    if (!Directory.Exists(sourceFolder))
+                        break;
                     success = MoveFolderRecursively(sourceFolder, destFolder, s);
                 }
 
@@ -624,10 +626,14 @@ namespace SyreFen
                     return false;
                 }
 
-                Engine.Log(LogLevel.Verbose, "IV: MoveDataFolder - Deleting source patient: " + patient);
-                // Once one file is copied, the whole source folder two levels above it is deleted,
-                // along with everything else in that folder.
-                Directory.Delete(patient, true);
+                File.Delete(file);
+                // Once no matching file is left beneath it, the whole source folder two levels above
+                // the file is deleted, along with everything else in that folder.
+                if (Directory.GetFiles(patient, filemask, SearchOption.AllDirectories).Length == 0)
+                {
+                    Engine.Log(LogLevel.Verbose, "IV: MoveDataFolder - Deleting source patient: " + patient);
+                    Directory.Delete(patient, true);
+                }
            }
             return true;
         }
