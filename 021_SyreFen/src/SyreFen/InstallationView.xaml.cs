@@ -303,10 +303,10 @@ namespace SyreFen
                         SetAppRegion();
                     }
 
-                    // This is the version policy handling. For Obsolete and InformObsolete the
+                    // This is the version policy handling. For InformObsolete the
                     // replace choice is locked to m_bUpdatePreviousAllowed. Those installs are
                     // then stopped by the later InformObsolete check or by the error paths below.
-                    if (m_DetectedVersionPolicy == "Obsolete" || m_DetectedVersionPolicy == "InformObsolete")
+                    if (m_DetectedVersionPolicy == "InformObsolete")
                     {
                         //forcing no needed updates
                         ReplaceOldversionCheckBox.IsEnabled = false;
@@ -1011,8 +1011,8 @@ namespace SyreFen
                 }
                 //End of UNC path handling
 
-                if ((m_bUninstallTLib == true) || (m_bNoOtherEvvovikApps == true)) DeleteDirectory(m_DetectedTLibDir, true);
-                if ((m_bUninstallStackdata == true) || (m_bNoOtherEvvovikApps == true)) DeleteDirectory(m_DetectedStackdataDir, true);
+                if ((m_bUninstallTLib == true) && (m_bNoOtherEvvovikApps == true)) DeleteDirectory(m_DetectedTLibDir, true);
+                if ((m_bUninstallStackdata == true) && (m_bNoOtherEvvovikApps == true)) DeleteDirectory(m_DetectedStackdataDir, true);
                 if (m_bUninstallTLibBio == true) DeleteDirectory(m_DetectedTLibBioDir, true);
                 if (m_bUninstallData == true) DeleteDirectory(m_DetectedDataDir, true);
                 if (m_bUninstallCAMdata == true) DeleteDirectory(m_DetectedCAMdataDir, true);
