@@ -9,6 +9,7 @@ namespace WUApiLib
     /// IUpdateSearcher by GUID, so the GUID must stay unchanged.
     /// </summary>
     [ComImport, TypeIdentifier, Guid("8F45ABF1-F9AE-4B95-A933-F0F66E5056EA")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IUpdateSearcher
     {
         /// <summary>
