@@ -95,6 +95,7 @@ namespace SiCommonPortalController
                     SiCommonPortalInterface.LanreLixPortalEnvironmentData envData = new SiCommonPortalInterface.LanreLixPortalEnvironmentData();
 
                     LanreLixPortalClientData clientData = getOrCreatePortalClient(controlData);
+                    clientData.ClientType = SiEPortalClientType.DateTimeClient;
                     // The time-sync call runs on a worker thread so the constructor does not
                     // block; the continuation is posted to the captured synchronization context so
                     // the client list is only changed on that context's thread.
