@@ -131,11 +131,10 @@ namespace Evvovik.Framework.Plugin
 
             foreach (var folder in pathList)
             {
-                var folderName = new DirectoryInfo(folder).Name;
-                // Only the folder's own name is checked, so files directly in an nd_ folder are
-                // skipped, while its subfolders are listed unless their own names start with
-                // "nd_".
-                if (folderName.StartsWith(NonDeploymentPrefix))
+                var relativeFolder = folder.Substring(this._webPath.Length);
+                // Every folder name below the web folder is checked, so files in an nd_ folder
+                // and in all its subfolders are skipped.
+                if (relativeFolder.Split('/', '\\').Any(part => part.StartsWith(NonDeploymentPrefix)))
                 {
                     // nd_ prefix kennzeichnet dass in diesem Directory Dateien liegen die nicht in die
                     // UI-Liste aufgenommen werden sollte wie z.B. jsTree, welches durch ein RequireJS loadervon
@@ -166,7 +165,9 @@ namespace Evvovik.Framework.Plugin
             foreach (var forbiddenPath in this.ForbiddenPathElements)
             {
                 // do not allow path traversal
-                if (filename.Contains(forbiddenPath))
+                if (forbiddenPath == NonDeploymentPrefix
+                        ? path.Split('/', '\\').Any(part => part.StartsWith(NonDeploymentPrefix))
+                        : path.Contains(forbiddenPath))
                 {
                     return new HttpResponseMessage(HttpStatusCode.Forbidden);
                 }
@@ -190,10 +191,29 @@ namespace Evvovik.Framework.Plugin
             var fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read);
             var response = new HttpResponseMessage(HttpStatusCode.OK);
             response.Content = new StreamContent(fileStream);
-            response.Content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
+            response.Content.Headers.ContentType = new MediaTypeHeaderValue(GetContentType(extension));
             response.Content.Headers.ContentLength = fileStream.Length;
 
             return response;
+        }
+
+        private static string GetContentType(string extension)
+        {
+            switch (extension.ToLowerInvariant())
+            {
+                case "html":
+                    return "text/html";
+                case "js":
+                    return "application/javascript";
+                case "css":
+                    return "text/css";
+                case "jpg":
+                    return "image/jpeg";
+                case "png":
+                    return "image/png";
+                default:
+                    return "application/octet-stream";
+            }
         }
     }
 }
