@@ -156,6 +156,10 @@ namespace Evvovik.Framework.Plugin
                 {
                     Logger.Fatal(exception);
                 }
+                catch (TaskCanceledException exception)
+                {
+                    Logger.Fatal(exception);
+                }
             }
             Logger.Error("UnRegisterApiController");
             return false;
@@ -248,9 +252,8 @@ namespace Evvovik.Framework.Plugin
             var serverRequestUri = await GetServerRequestUri();
             if (string.IsNullOrEmpty(serverRequestUri))
             {
-                // There is one retry after half a second. Thread.Sleep blocks the calling thread
-                // for that time.
-                Thread.Sleep(500);
+                // There is one retry after half a second.
+                await Task.Delay(500);
                 serverRequestUri = await GetServerRequestUri();
             }
             if (string.IsNullOrEmpty(serverRequestUri))
@@ -258,8 +261,7 @@ namespace Evvovik.Framework.Plugin
                 Logger.Error("No Server request (uri)");
                 return false;
             }
-            // This blocks until the PUT finishes instead of awaiting it.
-            var result = PutHttpRequest(serverRequestUri, dto).Result;
+            var result = await PutHttpRequest(serverRequestUri, dto);
             if (result)
             {
                 Logger.Trace("RegisterRegistryController successful");
@@ -414,7 +416,7 @@ namespace Evvovik.Framework.Plugin
                     if (response.IsSuccessStatusCode)
                     {
                         var allPlugins = await response.Content.ReadAsAsync<ServiceRegisterDto>();
-                        if ((allPlugins != null) && (allPlugins.Embedded != null))
+                        if ((allPlugins != null) && (allPlugins.Embedded != null) && (allPlugins.Embedded.Plugins != null))
                         {
                             // The match is an exact, case-sensitive string comparison. If no
                             // plugin matches, the result is null.
@@ -423,6 +425,10 @@ namespace Evvovik.Framework.Plugin
                     }
                 }
                 catch (HttpRequestException exception)
+                {
+                    Logger.Fatal(exception);
+                }
+                catch (TaskCanceledException exception)
                 {
                     Logger.Fatal(exception);
                 }
