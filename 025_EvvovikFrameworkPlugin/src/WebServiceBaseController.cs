@@ -24,7 +24,8 @@ namespace Evvovik.Framework.Plugin
         private string _versionNumber;
         private DateTime? _modifiedDate;
         private string _description;
-        private static string _guid;
+        private string _guid;
+        private static string _registeredGuid;
 
         private readonly WebApiHelper _webService;
         public bool IsRegisteredRegistryController { get; private set; }
@@ -140,8 +141,9 @@ namespace Evvovik.Framework.Plugin
         }
 
         /// <summary>
-        /// The backing field is static, so every instance of every derived controller shares one
-        /// Guid value.
+        /// The backing field belongs to each instance, so every controller keeps its own
+        /// Guid value. A controller whose LoadConfig sets none reads the Guid its host
+        /// registered with the registry.
         /// </summary>
         protected string Guid
         {
@@ -152,7 +154,7 @@ namespace Evvovik.Framework.Plugin
                     LoadConfig();
                 }
 
-                return _guid;
+                return string.IsNullOrEmpty(_guid) ? _registeredGuid : _guid;
             }
             set { _guid = value; }
         }
@@ -264,6 +266,7 @@ namespace Evvovik.Framework.Plugin
                     }
                 }
             };
+            _registeredGuid = dto.Guid;
 
             if (!UpdateController(dto))
             {
