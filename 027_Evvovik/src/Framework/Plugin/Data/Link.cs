@@ -87,9 +87,9 @@ namespace Evvovik.Framework.Plugin.Data
 
             try
             {
-                // The Uri constructor rejects strings that are not absolute URIs. OriginalString
+                // The Uri constructor accepts both absolute and relative URIs here. OriginalString
                 // returns the text as given, unescaped.
-                var uriWithParams = new Uri(_hRef + paramString);
+                var uriWithParams = new Uri(_hRef + paramString, UriKind.RelativeOrAbsolute);
                 return uriWithParams.OriginalString;
             }
             catch (Exception e)
