@@ -128,9 +128,28 @@ namespace Evvovik.Framework.Plugin
 
             var result = new HttpResponseMessage(HttpStatusCode.OK);
             result.Content = new StreamContent(fileStream);
-            result.Content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
+            result.Content.Headers.ContentType = new MediaTypeHeaderValue(GetContentType(extension));
             result.Content.Headers.ContentLength = fileStream.Length;
             return result;
+        }
+
+        private static string GetContentType(string extension)
+        {
+            switch (extension.ToLowerInvariant())
+            {
+                case "html":
+                    return "text/html";
+                case "js":
+                    return "application/javascript";
+                case "css":
+                    return "text/css";
+                case "jpg":
+                    return "image/jpeg";
+                case "png":
+                    return "image/png";
+                default:
+                    return "application/octet-stream";
+            }
         }
     }
 }
