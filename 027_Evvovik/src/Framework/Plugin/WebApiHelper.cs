@@ -230,10 +230,10 @@ namespace Evvovik.Framework.Plugin
                 WebApiHelper.Logger.Error("No Server request (uri)");
                 return false;
             }
-            // Blocking on .Result inside an async method can deadlock if a synchronization context
-            // is captured, since PutHttpRequest does not use ConfigureAwait(false).
-            var result = PutHttpRequest(requestUri, dto);
-            if (result.Result)
+            // PutHttpRequest is awaited rather than blocked on, so a captured synchronization
+            // context stays free for its continuation.
+            var result = await PutHttpRequest(requestUri, dto);
+            if (result)
             {
                 WebApiHelper.Logger.Trace("RegisterRegistryController successful");
                 return (true);
