@@ -29,10 +29,11 @@ namespace Evvovik.Framework.Plugin
         private DateTime? _modifiedDate;
         private string _description;
         /// <summary>
-        /// Static, so one value is shared by every controller deriving from this class. Setting
-        /// Guid on any instance changes what all of them read.
+        /// Held per instance, so each controller deriving from this class keeps its own value.
+        /// A controller whose LoadConfig sets none reads the Guid its host registered.
         /// </summary>
-        private static string _guid;
+        private string _guid;
+        private static string _registeredGuid;
         private readonly WebApiHelper _webService;
 
         #endregion Fields
@@ -164,7 +165,7 @@ namespace Evvovik.Framework.Plugin
                 {
                     LoadConfig();
                 }
-                return _guid;
+                return string.IsNullOrEmpty(_guid) ? _registeredGuid : _guid;
             }
             set { _guid = value; }
         }
@@ -275,7 +276,7 @@ namespace Evvovik.Framework.Plugin
             var requestUri = String.Format("http://{0}:{1}/{2}/{3}", SessionData.ClientIpAddress, SessionData.ClientPort, SessionData.ApplicationName, RequestUri);
             var configurationUri = String.Format("http://{0}:{1}/{2}/{3}", SessionData.ClientIpAddress, SessionData.ClientPort, SessionData.ApplicationName, "configuration");
 
-            // Clearing the shared Guid makes the read in the initializer below call LoadConfig, so
+            // Clearing the Guid makes the read in the initializer below call LoadConfig, so
             // the registry receives whatever value LoadConfig assigns.
             Guid = string.Empty;
 
@@ -295,6 +296,7 @@ namespace Evvovik.Framework.Plugin
                                                                 }
                 }
             };
+            _registeredGuid = dto.Guid;
 
             // A faulted request surfaces here as an AggregateException, which leaves this method
             // and keeps the flag unchanged.
@@ -370,7 +372,7 @@ namespace Evvovik.Framework.Plugin
 
             WebApiHelper.Logger.Info("Stop MEF UnRegisterWebService: AppDomain: {0}", AppDomain.CurrentDomain.FriendlyName);
 
-            // Reads the shared Guid, which first calls LoadConfig if the value is empty.
+            // Reads the Guid, which first calls LoadConfig if the value is empty.
             var serviceRegisterTask = _webService.UnRegisterRegistryController(Guid);
 
             if (serviceRegisterTask.Result)
