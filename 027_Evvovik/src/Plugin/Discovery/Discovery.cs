@@ -156,7 +156,7 @@ namespace Evvovik.Plugin.Discovery
         {
             // Cleanup runs once; later calls return immediately.
             if (_disposed) return;
-            if (_disc != null)
+            if (disposing && _disc != null)
             {
                 _disc.RaiseServerFoundEvent -= RaiseServerFoundEvent;
                 _disc.RaiseServerFoundEvent -= ServerFoundEvent;
