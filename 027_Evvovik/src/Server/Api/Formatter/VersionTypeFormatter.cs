@@ -33,8 +33,12 @@ namespace Evvovik.Server.Api.Formatter
                 // because it needs at least major.minor.
                 return Version.Parse(token.ToString());
             }
-            // Non-string tokens are returned as the raw JToken.
-            return token;
+            // A null token reads as null; other non-string tokens cannot form a Version.
+            if (token.Type == JTokenType.Null) 
+            {
+                return null;
+            }
+            throw new JsonSerializationException("Unexpected token " + token.Type + " when reading Version.");
         }
     }
 }
