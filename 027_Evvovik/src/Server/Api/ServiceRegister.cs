@@ -256,7 +256,7 @@ namespace Evvovik.Server.Api
             {
                 // Properties are taken from the event only while ServerIpAddress is empty, and
                 // only when there is a subscriber.
-                if (string.IsNullOrWhiteSpace(ServerIpAddress))
+                if (e.ContextDto != null && string.IsNullOrWhiteSpace(ServerIpAddress))
                 {
                     UpdatePropertiesFromContextDto(e.ContextDto);
                 }
