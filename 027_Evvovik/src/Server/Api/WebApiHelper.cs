@@ -167,7 +167,7 @@ namespace Evvovik.Server.Api
                     LastResponseMessage = response;
                     return response.IsSuccessStatusCode;
                 }
-                catch (HttpRequestException e)
+                catch (Exception e)
                 {
                     LoggerFactory.Fatal(e);
                     LastError = e.Message;
@@ -201,7 +201,7 @@ namespace Evvovik.Server.Api
                     LastResponseMessage = response;
                     return response.IsSuccessStatusCode;
                 }
-                catch (HttpRequestException e)
+                catch (Exception e)
                 {
                     LoggerFactory.Fatal(e);
                     LastError = e.Message;
