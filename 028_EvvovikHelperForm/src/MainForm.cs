@@ -52,6 +52,8 @@ namespace Evvovik.Helper.Form
 
 			this._listView.Items.Clear();
 			Helper.Parent = this;
+			if (!this.IsHandleCreated)
+				this.CreateHandle();
 			Helper.StartByThread();
 
 			var thread = new Thread(this.ThreadToFinish) { IsBackground = true };
