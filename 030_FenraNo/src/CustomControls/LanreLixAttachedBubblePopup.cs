@@ -568,9 +568,9 @@ namespace FenraNo.CustomControls
                 else if (ConnectorDirection == SiEConnectorDirection.Up || ConnectorDirection == SiEConnectorDirection.Down)
                 {
                     double actualWidth = ActualWidth;
-                    // Example: a bubble 200 wide and a target 80 wide give +60. The sign is the
-                    // opposite of the vertical case for Left and Right.
-                    HorizontalOffset = -ConnectorOffset + PopupOffset + (actualWidth - PlacementTarget.ActualWidth) / 2;
+                    // Example: a bubble 200 wide and a target 80 wide give -60. The sign matches
+                    // the vertical case for Left and Right.
+                    HorizontalOffset = -ConnectorOffset + PopupOffset + (PlacementTarget.ActualWidth - actualWidth) / 2;
                     ConnectorPoint = new Point(ConnectorOffset + actualWidth / 2, 0);
                     // ConnectorPoint.Y is always 0 here, so Up and Down overwrite any
                     // VerticalOffset the caller set.
@@ -674,12 +674,26 @@ namespace FenraNo.CustomControls
             base.OnApplyTemplate();
 
             this.Unloaded += OnUnloaded;
+            this.Loaded -= OnLoaded;
+            this.Loaded += OnLoaded;
             this.CommandBindings.Add(
                 new CommandBinding(ClosedCommand, OnClosed, (o, e) => { e.CanExecute = true; }));
             this.CommandBindings.Add(
                 new CommandBinding(OpenedCommand, OnOpened, (o, e) => { e.CanExecute = true; }));
             SizeChanged += OnSizeChanged;
             Application.Current.MainWindow.Deactivated += MainWindow_OnDeactivated;
+            Application.Current.MainWindow.Activated += MainWindow_OnActivated;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs args)
+        {
+            this.Unloaded -= OnUnloaded;
+            this.Unloaded += OnUnloaded;
+            SizeChanged -= OnSizeChanged;
+            SizeChanged += OnSizeChanged;
+            Application.Current.MainWindow.Deactivated -= MainWindow_OnDeactivated;
+            Application.Current.MainWindow.Deactivated += MainWindow_OnDeactivated;
+            Application.Current.MainWindow.Activated -= MainWindow_OnActivated;
             Application.Current.MainWindow.Activated += MainWindow_OnActivated;
         }
 
