@@ -150,9 +150,9 @@ namespace FenraNo.CustomControls
         }
 
         /// <summary>
-        /// Sets the flag on the first item that is selected, has a selected sub-item, or is a
-        /// nested entry already flagged, then stops. If nothing matches, an earlier true value
-        /// stays as it is.
+        /// Sets the flag on the first item that is selected or checked, has a selected sub-item, or
+        /// is a nested entry still flagged after its own refresh, then stops. If nothing matches,
+        /// the flag is reset to false.
         /// </summary>
         private void RefreshSubItemSelection()
         {
@@ -163,7 +163,8 @@ namespace FenraNo.CustomControls
                     if (item != null)
                     {
                         if ((item is SiISelectable && (item as SiISelectable).IsSelected)
-                            || (item is SiISelectableSubItems && (item as SiISelectableSubItems).IsAnySubItemSelected))
+                            || (item is SiISelectableSubItems && (item as SiISelectableSubItems).IsAnySubItemSelected)
+                            || (item is MenuItem && (item as MenuItem).IsChecked))
                         {
                             SetCurrentValue(IsAnySubItemCheckedProperty, true);
                             return;
@@ -171,12 +172,16 @@ namespace FenraNo.CustomControls
                         else if (item is LanreLixContextMenuItem && (item as LanreLixContextMenuItem).IsAnySubItemChecked)
                         {
                             (item as LanreLixContextMenuItem).RefreshSubItemSelection();
-                            SetCurrentValue(IsAnySubItemCheckedProperty, true);
-                            return;
+                            if ((item as LanreLixContextMenuItem).IsAnySubItemChecked)
+                            {
+                                SetCurrentValue(IsAnySubItemCheckedProperty, true);
+                                return;
+                            }
                         }
                     }
                 }
             }
+            SetCurrentValue(IsAnySubItemCheckedProperty, false);
         }
         #endregion Protected Functions
     }
