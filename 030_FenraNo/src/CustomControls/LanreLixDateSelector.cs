@@ -530,7 +530,7 @@ namespace FenraNo.CustomControls
             // with "." gives "dd", "MM", "yyyy". The first character of each piece decides which
             // box gets day, month or year, so the pattern must yield at least three non-empty
             // pieces or the indexing below throws.
-            string[] dateSplit = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern.Split(CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator.ToCharArray());
+            string[] dateSplit = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern.Split(new[] { CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator }, StringSplitOptions.None);
 
             string vDay = LanreLixLanguageManager.TranslateString("IDS_Date_Day", "dd");
             string vMonth = LanreLixLanguageManager.TranslateString("IDS_Date_Month", "MM");
@@ -642,7 +642,7 @@ namespace FenraNo.CustomControls
             if (DateTime.TryParse(DateValue, out parsedDate))
             {
                 string[] cbText = new string[3];
-                string[] coSplit = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern.Split(CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator.ToCharArray());
+                string[] coSplit = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern.Split(new[] { CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator }, StringSplitOptions.None);
 
                 for (int i = 0; i < 3; i++)
                 {
@@ -925,10 +925,12 @@ namespace FenraNo.CustomControls
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             // The text-changed handler is attached on Loaded with AddHandler rather than in
-            // OnApplyTemplate. Each Loaded event adds it again, and OnApplyTemplate never removes
-            // it.
+            // OnApplyTemplate. Each Loaded event removes it first, so it is attached only once.
+            _dateBox1?.RemoveHandler(TextBox.TextChangedEvent, new TextChangedEventHandler(DateBox_TextChanged));
             _dateBox1?.AddHandler(TextBox.TextChangedEvent, new TextChangedEventHandler(DateBox_TextChanged));
+            _dateBox2?.RemoveHandler(TextBox.TextChangedEvent, new TextChangedEventHandler(DateBox_TextChanged));
             _dateBox2?.AddHandler(TextBox.TextChangedEvent, new TextChangedEventHandler(DateBox_TextChanged));
+            _dateBox3?.RemoveHandler(TextBox.TextChangedEvent, new TextChangedEventHandler(DateBox_TextChanged));
             _dateBox3?.AddHandler(TextBox.TextChangedEvent, new TextChangedEventHandler(DateBox_TextChanged));
         }
 
