@@ -814,7 +814,7 @@ namespace FenraNo.CustomControls
                                 }
                                 else
                                 {
-                                    _presentHyperlinks.Add(new HyperLinkdData(posInText, word, word, hyperLink, false));
+                                    _presentHyperlinks.Add(new HyperLinkdData(posInText, word.Length > maxTextLenght ? word.Substring(0, maxTextLenght - 1) + "..." : word, word, hyperLink, false));
                                     // The caret correction of 3 is added only once per plain link
                                     // found beyond those already counted in
                                     // numberOfFoundLinksWithoutLabel.
@@ -1064,7 +1064,7 @@ namespace FenraNo.CustomControls
 
                 linkWindow.Title = "Edit Hyperlink";
                 linkWindow.Label = hyperlinkLabel;
-                linkWindow.Address = data.Address;
+                if (data != null) linkWindow.Address = data.Address;
 
 
             }
@@ -1173,10 +1173,16 @@ namespace FenraNo.CustomControls
                     if (hyperData.IsWithLabel)
                     {
                         // Only labelled links are rewritten back to the "[[address|label]]"
-                        // markup; plain links stay as their visible text, yet are still counted in
+                        // markup; plain links stay as their visible text, or get their full
+                        // address back when shown shortened, yet are still counted in
                         // numberHyperLinks.
                         actualText = actualText.Remove(stylePos, hyperData.Label.Length);
                         actualText = actualText.Insert(stylePos, newStyledHyperlink);
+                    }
+                    else if (hyperData.Label != hyperData.Address)
+                    {
+                        actualText = actualText.Remove(stylePos, hyperData.Label.Length);
+                        actualText = actualText.Insert(stylePos, hyperData.Address);
                     }
                     numberHyperLinks = numberHyperLinks + 1;
                 }
@@ -1205,7 +1211,7 @@ namespace FenraNo.CustomControls
                     else
                     {
                         etf = hyperLinkData.Label;
-                        posIndex = startPos;
+                        posIndex = startPos + match.Index;
                         numberOfFoundLinksWithoutLabel++;
                     }
                     return etf;
@@ -1214,8 +1220,8 @@ namespace FenraNo.CustomControls
                 {
                     // On a position mismatch the search resumes after this occurrence; e.g. label
                     // "abc" found at 2 moves the next search start to 5 and adds 5 to the offset.
-                    int newstartPos = match.Index + hyperLinkData.Label.Length;
-                    posOffset += newstartPos;
+                    int newstartPos = startPos + match.Index + hyperLinkData.Label.Length;
+                    posOffset += match.Index + hyperLinkData.Label.Length;
                     etf = MatchHyperlink(runIndex, text, hyperLinkData, newstartPos, posOffset, out posIndex);
                 }
             }
@@ -1255,8 +1261,8 @@ namespace FenraNo.CustomControls
 
             // Ascii-Wert für ein Leerzeichen
             byte asciiSpace = 32;
-            byte asciiBefore = Convert.ToByte(cBeforePos);
-            byte asciiAfter = Convert.ToByte(cAfterPos);
+            byte asciiBefore = ToAsciiByte(cBeforePos);
+            byte asciiAfter = ToAsciiByte(cAfterPos);
 
             // Wort in Mitte
             if ((asciiBefore > asciiSpace) && (asciiAfter > (byte)asciiSpace))
@@ -1272,7 +1278,7 @@ namespace FenraNo.CustomControls
                         fail = true;
                         break;
                     }
-                    ascii = Convert.ToByte(trDocument.Text.ElementAt(--searchBeginPosition));
+                    ascii = ToAsciiByte(trDocument.Text.ElementAt(--searchBeginPosition));
                 }
 
                 int endPos = caretPos;
@@ -1280,7 +1286,7 @@ namespace FenraNo.CustomControls
                 ascii = asciiAfter;
                 while (ascii > asciiSpace)
                 {
-                    ascii = Convert.ToByte(trDocument.Text.ElementAt(++endPos));
+                    ascii = ToAsciiByte(trDocument.Text.ElementAt(++endPos));
                 }
 
                 // When the backward scan stopped on a separator, the start moves one past it; when
@@ -1306,7 +1312,7 @@ namespace FenraNo.CustomControls
                 while (ascii > asciiSpace)
                 {
 
-                    ascii = Convert.ToByte(trDocument.Text.ElementAt(++endPos));
+                    ascii = ToAsciiByte(trDocument.Text.ElementAt(++endPos));
                 }
 
                 actionText = trDocument.Text.Substring(caretPos, endPos - caretPos);
@@ -1322,7 +1328,7 @@ namespace FenraNo.CustomControls
                     {
                         break;
                     }
-                    ascii = Convert.ToByte(trDocument.Text.ElementAt(--searchBeginPosition));
+                    ascii = ToAsciiByte(trDocument.Text.ElementAt(--searchBeginPosition));
                 }
 
                 if (searchBeginPosition > 0)
@@ -1353,6 +1359,11 @@ namespace FenraNo.CustomControls
         private int CountHyperlinksWithoutlabel()
         {
             return _presentHyperlinks.Where(x => x.IsWithLabel == false).Count();
+        }
+
+        private static byte ToAsciiByte(char c)
+        {
+            return (byte)Math.Min((int)c, 255);
         }
 
         /// <summary>
