@@ -287,6 +287,8 @@ namespace FenraNo
         /// </summary>
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
+
             // The handlers are removed from the old buttons before new ones are looked up. Without
             // this, reapplying a template would keep the old buttons subscribed and alive.
             if (_toLeftButton != null)
