@@ -56,12 +56,12 @@ namespace FenraNo.Manager
 
         private static void OnHintIdChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // The default value is string.Empty, so clearing the binding to null would throw here.
+            // The default value is string.Empty; a null id, from a cleared binding, is skipped.
             // An empty id still goes through the lookup and the creation path.
-            var id   = e.NewValue.ToString();
+            var id   = e.NewValue as string;
             var item = sender as FrameworkElement;
 
-            if (item != null)
+            if (item != null && id != null)
             {
                 // Lookup creates the hint when needed. A null result means no translated header or
                 // text was found, or a CreateFeatureHint handler redirected the id; in that case
@@ -78,7 +78,7 @@ namespace FenraNo.Manager
 
                 // GetValue returns the registered default when nothing is set, and the defaults
                 // are never null, so each branch below always applies; NaN and 120 defaults
-                // therefore overwrite the hint's own values. HorizontalOffset is not copied here.
+                // therefore overwrite the hint's own values.
                 var direction = item.GetValue(ConnectorDirectionProperty);
                 if (direction != null)
                 {
@@ -107,6 +107,12 @@ namespace FenraNo.Manager
                 if (popupOffset != null)
                 {
                     hint.Popup.PopupOffset = (double)popupOffset;
+                }
+
+                var horizontalOffset = item.GetValue(HorizontalOffsetProperty);
+                if (horizontalOffset != null)
+                {
+                    hint.Popup.HorizontalOffset = (double)horizontalOffset;
                 }
 
                 var imageWidth = item.GetValue(ImageWidthProperty);
@@ -315,8 +321,7 @@ namespace FenraNo.Manager
             new FrameworkPropertyMetadata(.0, OnHorizontalOffsetChanged));
 
         /// <summary>
-        /// Unlike the other properties, this one is shown in the designer for child elements, and
-        /// OnHintIdChanged does not copy it.
+        /// Unlike the other properties, this one is shown in the designer for child elements.
         /// </summary>
         [AttachedPropertyBrowsableForChildren]
         public static double GetHorizontalOffset(DependencyObject obj)
