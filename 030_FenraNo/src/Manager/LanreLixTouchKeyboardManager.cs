@@ -289,6 +289,7 @@ namespace FenraNo.Manager
             if (!isMaximized || ((hasBorder) && !SupportMaximizedWithBorderMode))
             {
                 // Normal TouchKeyboard workflow in Windows
+                UndoTouchKeyboardPopOut();
                 IsTouchKeyboardVisible = false;
                 return;
             }
@@ -307,6 +308,7 @@ namespace FenraNo.Manager
                 // if the TabTip element is not found, mark the touch keyboard as hidden
                 if (tabTipWindowHandle.ToInt32() == 0)
                 {
+                    UndoTouchKeyboardPopOut();
                     IsTouchKeyboardVisible = false;
                     return;
                 }
@@ -325,6 +327,7 @@ namespace FenraNo.Manager
             // the touch keyboard is marked as visible
             if (Math.Abs(mainWindowRect.Width - tabTipSystemWindowsRect.Width) > CoordsTolerance || Math.Abs(mainWindowRect.Left - tabTipSystemWindowsRect.Left) > CoordsTolerance)
             {
+                UndoTouchKeyboardPopOut();
                 IsTouchKeyboardVisible = false;
                 return;
             }
@@ -340,6 +343,7 @@ namespace FenraNo.Manager
 
             // Substract 1 to ensure correct touch keyboard state after Windows keyboard close animation
             TouchKeyboardHeight = tabTipSystemWindowsRect.Height - borderOffset - CoordsTolerance;
+            HandleTouchKeyboardPopOut((int)TouchKeyboardHeight);
 
             IsTouchKeyboardVisible = true;
             return;
