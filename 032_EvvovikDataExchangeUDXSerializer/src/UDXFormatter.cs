@@ -435,7 +435,7 @@ namespace Evvovik.DataExchange.UDXSerializer
 			List<ToothData> dxdDataList = new List<ToothData>();
 
 			// Keys are probed in ascending order, so both lists come out sorted by tooth number.
-			for (int i = 1; i < 32; i++)
+			for (int i = 1; i <= 32; i++)
 			{
 				if (odontogramTree.Data.Contains(i))
 				{
