@@ -350,7 +350,7 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
 
             if (ext == ".exe")
             {
-                return this.ExecuteExeFile(fileInfo);
+                return this.ExecuteExeFile(fileInfo, processExited);
             }
 
             if (ext == ".zip")
@@ -368,7 +368,7 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
                     return ExecuteDownloadedFileResultCode.FileNotFound;
                 }
 
-                return this.ExecuteExeFile(exeFileInfo);
+                return this.ExecuteExeFile(exeFileInfo, processExited);
             }
 
             return ExecuteDownloadedFileResultCode.NotSupported;
@@ -415,6 +415,11 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
 
         internal ExecuteDownloadedFileResultCode ExecuteExeFile(FileInfo exeFile)
         {
+            return this.ExecuteExeFile(exeFile, null);
+        }
+
+        private ExecuteDownloadedFileResultCode ExecuteExeFile(FileInfo exeFile, EventHandler processExited)
+        {
             try
             {
                 var pi = new ProcessStartInfo(exeFile.FullName);
@@ -428,7 +433,13 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
                     Log.Log.Error("Cannot set working directory before executing file: " + exeFile.FullName);
                 }
 
-                Process.Start(pi);
+                Process process = Process.Start(pi);
+
+                if (processExited != null && process != null)
+                {
+                    process.Exited += processExited;
+                    process.EnableRaisingEvents = true;
+                }
             }
             catch (Exception ex)
             {
@@ -628,6 +639,20 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
                     Log.Log.ErrorFormat("Error while deleting file \"{0}\"", ex, filePath);
                 }
             }
+            else if (e.Error != null)
+            {
+                Log.Log.ErrorFormat("Error while downloading file \"{0}\". Exception={1}", filePath, e.Error);
+                progresss = 0;
+                status = DownloadStatus.Error;
+                try
+                {
+                    File.Delete(filePath);
+                }
+                catch (Exception ex)
+                {
+                    Log.Log.ErrorFormat("Error while deleting file \"{0}\"", ex, filePath);
+                }
+            }
             else
             {
                 string directoryPath = Path.GetDirectoryName(filePath);
@@ -648,6 +673,8 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
                     status = DownloadStatus.Error;
                 }
             }
+
+            HttpDownloadDictionary.Remove(fileName);
 
             UpdateDownloadJob(fileName, progresss, status);
         }
@@ -996,6 +1023,12 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
         {
             if (disposed)
             {
+                return;
+            }
+
+            if (!disposing)
+            {
+                disposed = true;
                 return;
             }
 
