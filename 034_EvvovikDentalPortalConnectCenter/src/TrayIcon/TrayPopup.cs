@@ -159,6 +159,10 @@ namespace Evvovik.DentalPortal.ConnectCenter.GuiPrototype.TrayIcon
             {
                 Log.Log.ErrorFormat("Could not open info url in popup of software update after user clicked it. Url={0}, Exception={1}", hyperLink.NavigateUri, invOpEx);
             }
+            catch (Win32Exception win32Ex)
+            {
+                Log.Log.ErrorFormat("Could not open info url in popup of software update after user clicked it. Url={0}, Exception={1}", hyperLink.NavigateUri, win32Ex);
+            }
         }
     }
 }
