@@ -89,11 +89,11 @@ namespace Evvovik.DentalPortal.ConnectCenter.GuiPrototype.ViewModel
             // Items that arrive already ReadyForInstallation never raise ItemChanged for that
             // status, so this separate subscription is what notifies for them.
             UpdateList.ItemsAdded.Where(x => x.DownloadStatus == DownloadStatus.ReadyForInstallation).Subscribe(NewUpdateReadyForInstallation);
-            // Throttle passes only the last change after 2 seconds of quiet, so a burst of
+            // Throttle passes, per item, only the last change after 2 seconds of quiet, so a burst of
             // progress updates yields at most one ready-for-installation check, and only if the
             // item's final state is ReadyForInstallation. Throttle emits off the UI thread, which
             // is why the handler marshals to the dispatcher.
-            UpdateList.ItemChanged.Throttle(TimeSpan.FromSeconds(2)).Where(x => x.Sender.DownloadStatus == DownloadStatus.ReadyForInstallation).Subscribe(UpdateListItemBecameReadyForInstallation);
+            UpdateList.ItemChanged.GroupBy(x => x.Sender).SelectMany(g => g.Throttle(TimeSpan.FromSeconds(2))).Where(x => x.Sender.DownloadStatus == DownloadStatus.ReadyForInstallation).Subscribe(UpdateListItemBecameReadyForInstallation);
 
             var cmdDeleteUpdate = ReactiveCommand.Create();
             cmdDeleteUpdate.Subscribe(DoDeleteUpdate);
@@ -276,13 +276,6 @@ namespace Evvovik.DentalPortal.ConnectCenter.GuiPrototype.ViewModel
         {
             foreach (var job in downloadJobs.ToList())
             {
-                // The job is removed from the download manager but its list item is still created
-                // below; removal raises ItemsRemoved, which looks the item up in UpdateList.
-                if (_softwareUpdatesManager.IsAlreadyInstalled(job.SoftwareUpdate.SoftwareProduct))
-                {
-                    _downloadManager.RemoveJobAndMoveFileToTrash(job.SoftwareUpdate);
-                }
-
                 var item = new SoftwareUpdateListItem(job.SoftwareUpdate, job.SoftwareProductClient, job.SessionId)
                 {
                     DownloadProgress = job.Progress,
@@ -291,6 +284,14 @@ namespace Evvovik.DentalPortal.ConnectCenter.GuiPrototype.ViewModel
                 // UpdateList is bound to the view, so it is only changed on the dispatcher thread;
                 // Invoke blocks until the item is added.
                 Application.Current.Dispatcher.Invoke(() => UpdateList.Add(item));
+
+                // The job is removed from the download manager after its list item is created;
+                // removal raises ItemsRemoved, which looks the item up in UpdateList.
+                if (_softwareUpdatesManager.IsAlreadyInstalled(job.SoftwareUpdate.SoftwareProduct))
+                {
+                    _downloadManager.RemoveJobAndMoveFileToTrash(job.SoftwareUpdate);
+                    continue;
+                }
 
                 // A job left in InstallationStarted is checked in the background and dropped once
                 // the product is installed at this or a newer version.
