@@ -543,7 +543,7 @@ namespace Evvovik.PortalClient
 
             Order tmpOrder = order as Order;
 
-            if (null != order)
+            if (null != tmpOrder)
             {
                 result = await statesManager.OpenOrderAsync(tmpOrder);
             }
@@ -640,7 +640,7 @@ namespace Evvovik.PortalClient
             }
 
             // Any failure while starting is logged, and then a forced close request with server
-            // disconnect is sent. This blocks until the host answers, and the method still returns
+            // disconnect is sent. This waits until the host answers, and the method still returns
             // true afterwards.
             try
             {
@@ -652,7 +652,7 @@ namespace Evvovik.PortalClient
             {
                 CallLogError($"Client could not be started: {ex}");
                 var t = CallPortalCloseRequestAsync(true, true);
-                t.Wait();
+                await t;
             }
             // Always true. Start failures reach the host only through the close request above.
             return true;
