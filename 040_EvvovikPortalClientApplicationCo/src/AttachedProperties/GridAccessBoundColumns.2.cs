@@ -27,6 +27,15 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.AttachedProperties
                 var newColumns = (ObservableCollection<DataGridColumn>)args.NewValue;
                 if (newColumns != null)
                 {
+                    var oldColumns = args.OldValue as ObservableCollection<DataGridColumn>;
+                    if (oldColumns != null)
+                    {
+                        foreach (var oldColumn in oldColumns)
+                        {
+                            grid.Columns.Remove(oldColumn);
+                        }
+                    }
+
                     // Only the collection present at assignment is copied in; later adds or
                     // removes in it are not tracked.
                     foreach (var column in newColumns)
