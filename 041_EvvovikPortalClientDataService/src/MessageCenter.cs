@@ -896,6 +896,7 @@ namespace Evvovik.PortalClient.DataService
 			if (!this.openRequested)
 			{
 				this.openRequested = true;
+				var retryStarted = false;
 				try {
 					await hubConnection.Start();
 					var clientId = await this.chatHubProxy.Invoke<Guid>("Subscribe", this.sessionId, runtimeData.ClientType.ToString());
@@ -913,8 +914,8 @@ namespace Evvovik.PortalClient.DataService
 					{
 						// reconnect increments the counter and calls Open again, so this retry
 						// runs inside the catch block of the outer call. The outer call then
-						// carries on with its own callbackConnectionOpened check and clears
-						// openRequested when it finishes.
+						// leaves the connection and openRequested to the retry.
+						retryStarted = true;
 						this.reconnect();
 					}
 					else {
@@ -933,6 +934,11 @@ namespace Evvovik.PortalClient.DataService
 								true, true, LogType.Error, "", isCerec);
 						}
 					}
+				}
+
+				// A started retry owns the connection and openRequested from here on.
+				if (retryStarted) {
+					return;
 				}
 
 				// The counter is reset only after a successful subscribe, so a later drop gets the
@@ -954,8 +960,7 @@ namespace Evvovik.PortalClient.DataService
 					this.hubConnection.Stop();
 				}
 
-				// Listeners are told the final result of this attempt, even if a nested retry has
-				// already reported its own result.
+				// Listeners are told the final result of this attempt.
 				callbackConnectionStateHasChanged(this.callbackConnectionOpened);
 				this.openRequested = false;
 			}
