@@ -554,9 +554,9 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var restContent = await response.Content.ReadAsAsync<Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.UserLoginResult>();
-                // Mapping happens before the null check, so a null rest result still replaces the
-                // Unknown default with whatever the mapper produces for null.
-                result = AutoMapperWrapper.Mapper.Map<UserLoginResult>(restContent);
+                // Mapping happens before the null check; a null mapped result keeps the Unknown
+                // default.
+                result = AutoMapperWrapper.Mapper.Map<UserLoginResult>(restContent) ?? result;
 
                 // A body that deserializes to null returns early with no log entry and no user
                 // message.
