@@ -65,7 +65,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 			if(response.Content != null)
 			{
 				var customerCompleteResult = await response.Content.ReadAsAsync<Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.GetCustomerCompleteResult>(ct);
-				result = AutoMapperWrapper.Mapper.Map<GetCompanyResult>(customerCompleteResult);
+				result = customerCompleteResult != null ? AutoMapperWrapper.Mapper.Map<GetCompanyResult>(customerCompleteResult) : result;
 				
 				// Checked after mapping but before any handler runs, so a cancelled call raises no
 				// user message.
@@ -127,6 +127,14 @@ namespace Evvovik.PortalClient.DataService.Repository
 							await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_COMPANY, SiEStringResource.Service_COMMON_TECHNICAL_AUTHENTICATION_PROBLEM, true, true, LogType.Error, true, true, getCompanyDataResultLogText);
 						}
 					}
+				}
+				else if (((int)response.StatusCode).ToString().StartsWith("4"))
+				{
+					await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_COMPANY, SiEStringResource.Service_COMMON_TECHNICAL_PROBLEM_4XX, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
+				}
+				else
+				{
+					await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_COMPANY, SiEStringResource.Service_COMMON_TECHNICAL_PROBLEM_5XX, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
 				}
 			}
 			else
