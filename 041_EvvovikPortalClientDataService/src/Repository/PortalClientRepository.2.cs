@@ -91,12 +91,12 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // explains the failure.
                 var resultRest = await response.Content.ReadAsAsync<Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.GetFlatPortalClientOrderListResult>();
 
-                // The mapped value replaces the Undefined default as soon as content exists, even
-                // before the null check below.
-                result = AutoMapperWrapper.Mapper.Map<GetFlatPortalClientOrderListResult>(resultRest);
+                // The mapped value replaces the Undefined default only when the body deserialised
+                // to an object.
+                result = resultRest != null ? AutoMapperWrapper.Mapper.Map<GetFlatPortalClientOrderListResult>(resultRest) : result;
 
-                // Messages are only produced when the body deserialised to an object. An empty or
-                // unreadable body returns the mapped result silently.
+                // Detailed messages are only produced when the body deserialised to an object. An
+                // empty or unreadable body keeps the Undefined default and reports a generic failure.
                 if (resultRest != null)
                 {
                     StringBuilder logParameters = new StringBuilder();
@@ -152,6 +152,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(PortalClientResources.GetOrderListLog, ((int)response.StatusCode).ToString().StartsWith("4") ? PortalClientResources.DefaultResult_ClientError : PortalClientResources.DefaultResult_Failed, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else if (((int)response.StatusCode).ToString().StartsWith("4"))
             {
@@ -192,9 +196,9 @@ namespace Evvovik.PortalClient.DataService.Repository
                 var resultRest = await response.Content.ReadAsAsync<
                     Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.CreateRedirectedOrderResult>();
 
-                result = AutoMapperWrapper.Mapper.Map<CreateRedirectedOrderResult>(resultRest);
+                result = resultRest != null ? AutoMapperWrapper.Mapper.Map<CreateRedirectedOrderResult>(resultRest) : result;
 
-                // Nothing is reported when the body is missing or empty.
+                // An empty body keeps the Undefined default and reports a generic failure.
                 if (resultRest != null)
                 {
                     string logParameters = string.Format("no parameters | result = {0} | ", result);
@@ -237,6 +241,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         await messageHandler.HandleResultOrderNotAccepted(PortalClientResources.CreateRedirectedOrderLog, true, true, logParameters);
 
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(PortalClientResources.CreateRedirectedOrderLog, ((int)response.StatusCode).ToString().StartsWith("4") ? PortalClientResources.DefaultResult_ClientError : PortalClientResources.DefaultResult_Failed, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else if (((int)response.StatusCode).ToString().StartsWith("4"))
