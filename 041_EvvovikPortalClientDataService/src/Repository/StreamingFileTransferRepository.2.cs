@@ -17,8 +17,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 {
     /// <summary>
     /// Moves order and assembly files to and from the server as WCF streams. One instance tracks
-    /// one active client and a single closed flag that is never reset, so after CloseConnection
-    /// every later upload exception on this instance is swallowed.
+    /// one active client and a single closed flag, which UploadFileAsync clears when it starts.
     /// </summary>
     public class StreamingFileTransferRepository : IStreamingFileTransferRepository
     {
@@ -97,6 +96,7 @@ namespace Evvovik.PortalClient.DataService.Repository
         /// <returns>UploadResult which indicates whether the upload was sucessul or not. If the upload was not sucessful, indicates failure details</returns>
         public async Task<UploadFileResult> UploadFileAsync(Guid sessionId, Domain.Model.File file, Guid orderId, System.IO.Stream stream)
         {
+            communicationClosed = false;
             streamingFileTransferWcfClient = unityContainer.Resolve<SiIStreamingFileTransferAsync>();
             var request = getUploadFileRequest(sessionId, file, orderId, stream);
 
