@@ -924,14 +924,17 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         {
                             // A file that cannot be decoded as an image is reported through the
                             // handler and leaves the current thumbnail unchanged.
-                            System.Drawing.Image image = System.Drawing.Image.FromFile(file.LocalFileName);
+                            using (System.Drawing.Image image = System.Drawing.Image.FromFile(file.LocalFileName))
+                            {
+                                int width = maxThumbnailWidth;
+                                int height = maxThumbnailHeight;
+                                calcThumbnailDimensions(ref width, ref height, maxThumbnailWidth, maxThumbnailHeight, image.Width, image.Height);
 
-                            int width = maxThumbnailWidth;
-                            int height = maxThumbnailHeight;
-                            calcThumbnailDimensions(ref width, ref height, maxThumbnailWidth, maxThumbnailHeight, image.Width, image.Height);
-
-                            var thumbnailimage = image.GetThumbnailImage(width, height, null, IntPtr.Zero);
-                            file.Thumbnail = thumbnailimage.ToBitmapImage();
+                                using (var thumbnailimage = image.GetThumbnailImage(width, height, null, IntPtr.Zero))
+                                {
+                                    file.Thumbnail = thumbnailimage.ToBitmapImage();
+                                }
+                            }
                         }
                         catch (Exception ex)
                         {
