@@ -71,13 +71,16 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
                         datamodelOrder.ImageCatalogs.Add(lanrelix);
                     }
 
-                    // If m_infoPatient is null the patient converter returns null, and the next
-                    // line then throws.
+                    // If m_infoPatient is null the patient converter returns null, and the patient
+                    // name and internal id are left unset.
                     datamodelOrder.Patient = AutoMapperWrapper.Mapper.Map<Patient>(sourceValue.m_infoPatient);
 
-                    datamodelOrder.PatientName = datamodelOrder.Patient.GetName(false);
+                    if (datamodelOrder.Patient != null)
+                    {
+                        datamodelOrder.PatientName = datamodelOrder.Patient.GetName(false);
 
-                    datamodelOrder.PatientInternalId = datamodelOrder.Patient.PatientInternalId;
+                        datamodelOrder.PatientInternalId = datamodelOrder.Patient.PatientInternalId;
+                    }
 
                     datamodelOrder.DentalCaseFile = AutoMapperWrapper.Mapper.Map<File>(sourceValue.m_infoFile);
 
