@@ -10,17 +10,18 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
     /// </summary>
     class SiEPortalUserTypeToUserTypeTypeConverter : ITypeConverter<SiEPortalUserType, UserType>
     {
-        public UserType Convert(ResolutionContext context)
+        public UserType Convert(SiEPortalUserType source, UserType destination, ResolutionContext context)
         {
             UserType Transformation = UserType.None;
+            object sourceValue = source;
 
-            if (context.IsSourceValueNull)
+            if (sourceValue == null)
                 return Transformation;
 
             // This check guards the cast below; a source of any other type also yields None.
-            if (context.SourceType == typeof(SiEPortalUserType))
+            if (sourceValue is SiEPortalUserType)
             {
-                switch ((SiEPortalUserType)context.SourceValue)
+                switch ((SiEPortalUserType)sourceValue)
                 {
                     case SiEPortalUserType.Customer:
                         Transformation = UserType.Dentist;
