@@ -232,6 +232,9 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             {
                 tryCount++;      
 
+                // Each try starts as running again, so an error from the previous try is retried.
+                file.CurrentFileState = FileState.Running;
+
                 // The size of the existing file is the resume offset passed to the repository.
                 if (System.IO.File.Exists(file.LocalFileName))
                 {
@@ -259,8 +262,8 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     }
                 }
 
-                // A file already verified above, or marked Error by an exception, skips the
-                // request for this try.
+                // A file already verified above, or marked Error by an exception in this try,
+                // skips the request for this try.
                 if (file.CurrentFileState == FileState.Running)
                 {
                     result = new DownloadFileResult();
@@ -301,9 +304,12 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         // reset state if download is not OK
                         bytesLoaded = 0;
                         file.TransferProgress = 0;
-                        // File.Delete does not throw when the file is missing, so this is harmless
+                        // The file is only deleted when it exists, so this is harmless
                         // when nothing was written yet.
-                        System.IO.File.Delete(file.LocalFileName);
+                        if (System.IO.File.Exists(file.LocalFileName))
+                        {
+                            System.IO.File.Delete(file.LocalFileName);
+                        }
                     }
 
                     if (result.Status == DownloadFileResultCode.Success)
@@ -483,8 +489,11 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                         file.TransferredBytes = file.FileSize;
 
                         // Update order upload progress form local file
-                        order.OrderUploadInfo.UpdateProgressForFile(file.Uid, file.TransferProgress, file.TransferredBytes, file.FileSize, retryCount);
-                        order.OrderUploadInfo.UploadState = FileState.Uploaded;
+                        if (order.OrderUploadInfo != null)
+                        {
+                            order.OrderUploadInfo.UpdateProgressForFile(file.Uid, file.TransferProgress, file.TransferredBytes, file.FileSize, retryCount);
+                            order.OrderUploadInfo.UploadState = FileState.Uploaded;
+                        }
                     }
                 }
                 finally
