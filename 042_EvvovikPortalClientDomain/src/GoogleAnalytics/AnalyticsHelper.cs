@@ -36,9 +36,7 @@ namespace Evvovik.PortalClient.Domain.GoogleAnalytics
         {
             if (tracker != null)
             {
-                // The action, label and value arguments are not sent; viewName is passed in the
-                // action position.
-                Task.Run(async () => await tracker.TrackEventAsync(category, viewName, null, null));
+                Task.Run(async () => await tracker.TrackEventAsync(category, action, label, value));
             }
         }
     }
