@@ -30,11 +30,11 @@ namespace Evvovik.PortalClient.Domain.Helper
                     // localized short units.
                     var remainingTimeSpan = new TimeSpan(forOnePercent.Ticks * progressLeft);
 
-                    // Only the Minutes and Seconds components are used, so any whole hours in the
-                    // remaining time are dropped from the text.
-                    if (remainingTimeSpan.Minutes > 0)
+                    // The total minutes and the Seconds component are used, so any whole hours in the
+                    // remaining time are counted in the minutes shown.
+                    if ((int)remainingTimeSpan.TotalMinutes > 0)
                     {
-                        remainingTimeText = $"{getRemainingMinutesString(remainingTimeSpan.Minutes)} {getRemainingSecondsString(remainingTimeSpan.Seconds)}";
+                        remainingTimeText = $"{getRemainingMinutesString((int)remainingTimeSpan.TotalMinutes)} {getRemainingSecondsString(remainingTimeSpan.Seconds)}";
                     }
                     else
                     {
