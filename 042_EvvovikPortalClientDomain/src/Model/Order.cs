@@ -532,9 +532,9 @@ namespace Evvovik.PortalClient.Domain.Model
                 {
                     if(remainingTime.Days >= 2)
                     {
-                        // Shows the day difference plus one. A return date 3 calendar days ahead
-                        // is shown as 4.
-                        remainingTimeString = System.String.Format(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.DaysRemain), remainingTime.Days + 1);
+                        // Shows the day difference. A return date 3 calendar days ahead
+                        // is shown as 3.
+                        remainingTimeString = System.String.Format(PortalClientResourceManager.Instance.GetResourceString(SiEStringResource.DaysRemain), remainingTime.Days);
                     }
                     else if (remainingTime.Days == 1)
                     {
