@@ -613,7 +613,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                     showWaitingIndicator();
                     //IOrderDataViewModelWindow interfaces are called internally
                     await orderDataViewModel.UpdateOrderAsync();
-                    await GoToStateOrderlistAsync();
+                    await GoToStateEditRestorationDataAsync(RuntimeData.CurrentOrder);
                     hideWaitingIndicator();
                     break;
                 default:
