@@ -172,10 +172,13 @@ namespace Evvovik.PortalClient.InfrastructureService
 
         protected override Task prepareClosingAsync()
         {
-            // This assumes messageCenter and overviewViewModel exist, that is, that a user login
-            // has run startMessageCenter and the overview state was entered.
-            messageCenter.SendMessageSuccess -= chat_SendMessageSuccess;
-            overviewViewModel.CleanUp();
+            // messageCenter and overviewViewModel exist only after a user login has run
+            // startMessageCenter and the overview state was entered.
+            if (messageCenter != null)
+            {
+                messageCenter.SendMessageSuccess -= chat_SendMessageSuccess;
+            }
+            overviewViewModel?.CleanUp();
             guiContainerChat.DataContext = null;
             return base.prepareClosingAsync();
         }
