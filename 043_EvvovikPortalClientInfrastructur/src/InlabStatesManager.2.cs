@@ -211,7 +211,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             }
             // If GetUserAsync throws, userResult stays a fresh default result. Its status then
             // decides whether RuntimeData is updated.
-            if(userResult.Status == GetUserResultCode.Ok)
+            if(userResult.Status == GetUserResultCode.Ok && userResult.User != null)
             {
                 RuntimeData.User = userResult.User;
 
@@ -219,11 +219,13 @@ namespace Evvovik.PortalClient.InfrastructureService
                 RuntimeData.Company = userResult.User.Company;
             }
             else
+            {
                 MessageHandler.LogWarn($"OnCompanyAccountUpdated  - GetCompanyAsync failed: {userResult.Status}");
+                return;
+            }
 
-            // This reads userResult.User even when the status was not Ok, so it relies on the user
-            // and company being set in that case too. The account counts as usable only when both
-            // the user name and the password are filled.
+            // This is reached only with a user, and relies on its company being set. The account
+            // counts as usable only when both the user name and the password are filled.
             bool infiniDentAllowed = !string.IsNullOrWhiteSpace(userResult.User.Company.InfiniDentUsername) && !string.IsNullOrWhiteSpace(userResult.User.Company.InfiniDentPassword);
 
             if (this.ActiveState == this.AcceptOrderState)
@@ -912,6 +914,10 @@ namespace Evvovik.PortalClient.InfrastructureService
                 if (order.DentalCaseFile.DownloadingTask != null)
                 {
                     await order.DentalCaseFile.DownloadingTask;
+                    if (order.DentalCaseFile.CancellationTokenSource != null && order.DentalCaseFile.CancellationTokenSource.IsCancellationRequested)
+                    {
+                        cancellationTokenSource.Cancel();
+                    }
                 }
                 else
                 {
@@ -1094,7 +1100,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 {
                     // Puts the list view back when the host has emptied the container.
                     // orderListView may still be null here if the list was never opened.
-                    if (this.guiContainerClient != null && this.guiContainerClient.Children.Count == 0)//Only the case in advanced-client
+                    if (this.guiContainerClient != null && this.guiContainerClient.Children.Count == 0 && this.orderListView != null)//Only the case in advanced-client
                     {
                         this.guiContainerClient.Children.Add(this.orderListView);
                     }
