@@ -1084,7 +1084,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 }
                 else
                 {
-                    if (guiContainerClient != null && guiContainerClient.Children.Count == 0) //no other control on
+                    if (guiContainerClient != null && guiContainerClient.Children.Count == 0 && contractorOrderListView != null) //no other control on
                     {
                         guiContainerClient.Children.Add(contractorOrderListView);
                     }
@@ -1502,11 +1502,11 @@ namespace Evvovik.PortalClient.InfrastructureService
                 if (RuntimeData.CurrentOrder.Contractor?.Uid == RuntimeData.User.Company.Uid)
                 {
                    await createRedirectedOrderAsync(RuntimeData.CurrentOrder);
+                   // From here on the view works on createdOrder, which createRedirectedOrderAsync
+                   // sets.
+                   RuntimeData.CurrentOrder = createdOrder;
                 }
-                // From here on the view works on createdOrder, which createRedirectedOrderAsync
-                // sets.
-                RuntimeData.CurrentOrder = createdOrder;
-                createRestorationDataViewModel.SetOrder(createdOrder);
+                createRestorationDataViewModel.SetOrder(RuntimeData.CurrentOrder);
             }
             else
             {
