@@ -650,9 +650,9 @@ namespace Evvovik.PortalClient.InfrastructureService
         protected override async Task closePortalClientAsync()
         {
 
-            // Closing goes ahead without asking only after the upload has finished. Any other
-            // upload state asks the user first.
-            if (createdOrder.OrderUploadInfo.UploadState == FileState.Uploaded)
+            // Closing goes ahead without asking when no order was created here or after the upload
+            // has finished. Any other upload state asks the user first.
+            if (createdOrder == null || createdOrder.OrderUploadInfo.UploadState == FileState.Uploaded)
             {
                 await base.closePortalClientAsync();
             }
