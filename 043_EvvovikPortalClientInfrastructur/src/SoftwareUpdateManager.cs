@@ -117,9 +117,8 @@ namespace Evvovik.PortalClient.InfrastructureService
                 currentAssemblyName = dllParts[0] + "." + dllParts[1] + "@" + pluginName + "." + dllParts[2];
             }
 
-            // The path is built from the configured folder directly, not from the fallback above.
-            // A null folder makes Path.Combine throw.
-            var pathToFile = Path.Combine(runtimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly, currentAssemblyName);
+            // The path is built from the configured folder, or from the fallback above when none is configured.
+            var pathToFile = Path.Combine(runtimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly ?? DownloadDictionary, currentAssemblyName);
             if (doesFileExist(pathToFile))
             {
                 // On a hashing failure the error is reported and the empty result skips the server
