@@ -386,7 +386,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
                var saveFileName = saveFileDialog.FileName;
                if (!string.IsNullOrWhiteSpace(saveFileName))
                {
-                  System.IO.File.Copy(file.LocalFileName, saveFileName);
+                  System.IO.File.Copy(file.LocalFileName, saveFileName, true);
                }
             }
          }
