@@ -140,7 +140,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
 
                     if (!string.IsNullOrWhiteSpace(targetFile))
                     {
-                        System.IO.File.Copy(file.LocalFileName, targetFile);
+                        System.IO.File.Copy(file.LocalFileName, targetFile, true);
                     }
                 }
             }
