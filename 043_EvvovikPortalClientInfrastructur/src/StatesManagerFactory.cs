@@ -95,7 +95,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         private static StatesManager LoadPlugins(SiEPortalClientType clientType, RuntimeData runtimeData, IMessageHandler messageHandler, IUnityContainer container, IPortalManagerHub portalManagerHub)
         {
             StatesManager result = null;
-            var directoryCatalog = container.Resolve<DirectoryCatalog>();
+            var directoryCatalog = container.IsRegistered<DirectoryCatalog>() ? container.Resolve<DirectoryCatalog>() : null;
             // With no catalog registered, plugin loading is skipped and the built-in managers are
             // used.
             if (directoryCatalog == null)
