@@ -155,11 +155,18 @@ namespace Evvovik.PortalClient.InfrastructureService
     /// </summary>
     protected virtual async void setLabProfileJsonInRegistry()
     {
-      IOrderData orderData = Container.Resolve<IOrderData>();
-      GetFavoriteReceiversSelectListResult getFavoriteReceiversSelectListResult = await orderData.GetFavoriteReceiversSelectListAsync();
-      // Unlike sendLabProfile, this stores the mapped ReceiverList whatever the result status is.
-      string text = JsonConvert.SerializeObject( AutoMapperWrapper.Mapper.Map<IList<Company>, IList<FavoriteReceiversJso>>( getFavoriteReceiversSelectListResult.ReceiverList ) );
-      portalManagerHub.CallSetPortalConfigString( ConfigScope.User, "FavoriteLabs", text );
+      try
+      {
+        IOrderData orderData = Container.Resolve<IOrderData>();
+        GetFavoriteReceiversSelectListResult getFavoriteReceiversSelectListResult = await orderData.GetFavoriteReceiversSelectListAsync();
+        // Unlike sendLabProfile, this stores the mapped ReceiverList whatever the result status is.
+        string text = JsonConvert.SerializeObject( AutoMapperWrapper.Mapper.Map<IList<Company>, IList<FavoriteReceiversJso>>( getFavoriteReceiversSelectListResult.ReceiverList ) );
+        portalManagerHub.CallSetPortalConfigString( ConfigScope.User, "FavoriteLabs", text );
+      }
+      catch ( Exception ex )
+      {
+        MessageHandler.LogWarnFormat( "setLabProfileJsonInRegistry in UserContextStatesManager failed: {0}", new object[] { ex.Message }, null, "setLabProfileJsonInRegistry", "C:\\BuildAgent\\work\\20c96cfed8a4403c\\InfrastructureService\\UserContextStatesManager.cs", 165 );
+      }
     }
 
     /// <summary>
