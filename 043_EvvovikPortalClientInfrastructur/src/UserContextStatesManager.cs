@@ -188,12 +188,23 @@ namespace Evvovik.PortalClient.InfrastructureService
             {
                 return;
             }
-            IOrderData orderData = Container.Resolve<IOrderData>();
-            GetFavoriteReceiversSelectListResult result = await orderData.GetFavoriteReceiversSelectListAsync(ct);
+            try
+            {
+                IOrderData orderData = Container.Resolve<IOrderData>();
+                GetFavoriteReceiversSelectListResult result = await orderData.GetFavoriteReceiversSelectListAsync(ct);
+                if (result.Status != GetFavoriteLabsResultCode.GetFavoriteLabsSuccessful)
+                {
+                    return;
+                }
 
-            // Uses the same FavoriteLabs key that sendLabProfile reads as its fallback.
-            string favoriteReceiversJso = JsonConvert.SerializeObject(AutoMapperWrapper.Mapper.Map<IList<Company>, IList<FavoriteReceiversJso>>(result.ReceiverList));
-            portalManagerHub.CallSetPortalConfigString(ConfigScope.User, "FavoriteLabs", favoriteReceiversJso);
+                // Uses the same FavoriteLabs key that sendLabProfile reads as its fallback.
+                string favoriteReceiversJso = JsonConvert.SerializeObject(AutoMapperWrapper.Mapper.Map<IList<Company>, IList<FavoriteReceiversJso>>(result.ReceiverList));
+                portalManagerHub.CallSetPortalConfigString(ConfigScope.User, "FavoriteLabs", favoriteReceiversJso);
+            }
+            catch (Exception ex)
+            {
+                MessageHandler.LogWarnFormat("Storing favourite labs in UserContextStatesManager failed: {0}", LogHelper.Args(ex.Message));
+            }
         }
 
         public override async Task<RequestToDestroyResponse> RequestToDestroyAsync(bool closeForced, bool disconnectFromServer)
