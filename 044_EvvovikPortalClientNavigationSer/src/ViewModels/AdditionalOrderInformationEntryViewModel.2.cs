@@ -415,6 +415,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 case AdditionalOrderInformationType.ConnectedTiles:
                 case AdditionalOrderInformationType.RadioButtons:
                 case AdditionalOrderInformationType.Calendar:
+                case AdditionalOrderInformationType.Contact:
                     SubsidiaryText = SelectedValue;
                     break;
             }
