@@ -649,7 +649,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// The DependencyProperty of the CanEditAdditonalFiles.
         /// </summary>        
         public static readonly DependencyProperty CanEditAdditionalFilesProperty =
-            DependencyProperty.Register("CanEditAdditionalFilesProperty", typeof(bool), typeof(CheckOrderViewModel), new PropertyMetadata(false));
+            DependencyProperty.Register("CanEditAdditionalFiles", typeof(bool), typeof(CheckOrderViewModel), new PropertyMetadata(false));
 
         /// <summary>
         /// The DependencyProperty of the AddtionalFIles.
@@ -748,9 +748,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         private async void getThumbnailsAsync()
         {
             // Thumbnails are fetched one at a time in list order, each awaited before the next
-            // starts. If SetOrder runs again and clears the collection while this loop is
-            // suspended, the next step of the foreach throws because the collection was modified.
-            foreach (var viewModel in AdditionalFileViewModels)
+            // starts. The loop runs over a snapshot, so SetOrder may clear the collection while
+            // this loop is suspended.
+            foreach (var viewModel in AdditionalFileViewModels.ToList())
             {
                 // Every thumbnail is requested at 50 by 50 regardless of the original file size.
                 var bitmapImage = await fileTransferData.DownloadThumbnailPreviewAsync(viewModel.File, thumbnailWidth, thumbnailHeight);
@@ -1016,20 +1016,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 PurchaserAddress = currentOrder.Purchaser.GetAddressString();
                 RecipientAddress = currentOrder.Contractor.GetAddressString();
                 Insurance = currentOrder.Patient.Insurance;
-                // When the order has no return date, ReturnDate keeps the value from the
-                // previously shown order.
+                // When the order has no return date, ReturnDate is cleared.
                 if (currentOrder.ReturnDate != null)
                 {
                     // With a mandatory return time, the general "g" pattern shows date and time;
                     // otherwise only the culture's short date is shown.
                     ReturnDate = currentOrder.ReturnDate.Value.ToString(currentOrder.ReturnTimeIsMandatory ? "g" : culture.DateTimeFormat.ShortDatePattern, culture.DateTimeFormat);
                 }
+                else
+                {
+                    ReturnDate = string.Empty;
+                }
                 RemainingTime = currentOrder.CreateRemainingTime();
                 CommentOfPurchaser = currentOrder.Instruction;
 
                 // This is cleared before the null check so that entries from a previously shown
                 // order never remain. AdditionalOrderInfos and AdditionalOrderInfosLongText are
-                // only replaced when the new order has an entries list.
+                // reset to null when the new order has no entries list.
                 CurrentAdditionalOrderInfoViewModels.Clear();
                 if (currentOrder.AdditionalOrderInformationEntries != null)
                 {
@@ -1069,11 +1072,16 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
                     // The AdditionalOrderInfosLongText setter already sets this visibility, so
                     // this only repeats the Visible case. If the order has no entries list at all,
-                    // the previous long-text visibility is left unchanged.
+                    // the long-text section is hidden.
                     if (AdditionalOrderInfosLongText.Count > 0)
                     {
                         AdditionalOrderInformationLongTextVisibility = Visibility.Visible;
                     }
+                }
+                else
+                {
+                    AdditionalOrderInfos = null;
+                    AdditionalOrderInfosLongText = null;
                 }
 
                 setLabCommentVisibility();
