@@ -225,7 +225,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             this.skipDateValidation = true;
             // The blackout date is lowered first so that a confirmed date before the current
             // earliest day stays selectable; a null date keeps the old blackout date.
-            BlackoutDate = date ?? BlackoutDate;
+            BlackoutDate = date.HasValue && date.Value < BlackoutDate ? date.Value : BlackoutDate;
             DeliveryDate = date;
             this.skipDateValidation = false;
         }
