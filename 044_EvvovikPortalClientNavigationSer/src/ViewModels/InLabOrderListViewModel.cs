@@ -442,6 +442,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // Delegates are wired again on every call, because generateSubmittedOrderListViewModel
             // may have replaced the child view model.
             setStateMachineActionRequested(StateMachineActionRequested);
+            setUpdateStepMenuItemActionRequested(UpdateStepMenuItemActionRequested);
             Initialize();
         }
 
@@ -487,12 +488,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// <param name="submittedOrderList">The submitted order list.</param>
         public override async Task ShowSubmittedOrdersAsync(List<Order> submittedOrderList)
         {
-            // Loads the Ordered list first, then highlights the submitted orders in the practice
-            // list.
+            // Loads the Ordered list in the practice view first, then highlights the submitted
+            // orders in the practice list.
+            runtimeData.UserRoleFilter = UserRole.Purchaser;
             await LoadOrdersAsync(new List<OrderState>() { OrderState.Ordered });
 
-            // The practice list may not exist yet if the instance was only ever in the lab view.
-            // In that case it is created and shown here so the highlight has a target.
+            // The load above normally creates the practice list. If it is still missing, it is
+            // created and shown here so the highlight has a target.
             if (cerecSubmittedViewModel == null)
             {
                 var newCerecViewModel = new InLabCerecViewSubmittedOrderListViewModel(runtimeData, messageHandler, unityContainer, portalClientData, orderListHelper);
