@@ -595,7 +595,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					   PatientId != currentOrder.Patient.PatientInternalId ||
 					   SelectedGender != currentOrder.Patient.Gender ||
 					   SelectedInsuranceType != currentOrder.Patient.Insurance ||
-					   SelectedReceiver?.Uid != currentOrder.Contractor.Uid;
+					   SelectedReceiver?.Uid != currentOrder.Contractor?.Uid;
 			}
 		}
 
@@ -1067,7 +1067,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					{
 						// An instruction entry from the order is not added here; the shared
 						// instructions view model is inserted by the caller instead.
-						await checkIfAdditionalInstructionsAreMandatory(aoiList);
+						checkIfAdditionalInstructionsAreMandatory(vmList);
 
 						updateOrCreateAdditionalInstructionsViewModel(false);
 
@@ -1485,7 +1485,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				{
 					// Each external partner is checked against the current order; the checks run
 					// one after another.
-					partner.ValidForOrder = await orderData.ValidateOrderForPartnerAsync(currentOrder.Uid, partner.InternalPartnerName);
+					partner.ValidForOrder = currentOrder != null && await orderData.ValidateOrderForPartnerAsync(currentOrder.Uid, partner.InternalPartnerName);
 					partner.UserAllowedToLink = runtimeData.UserWorkflows.Any(x => x.Contains(partner.InternalPartnerName));
 				}
 
@@ -1526,13 +1526,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 			Guid receiverIdToSelect = Guid.Empty;
 
 			// A newly added favourite is taken when it can be selected; otherwise the current
-			// selection stays. SelectedReceiver must not be null on that path.
+			// selection stays. Without a current selection no lab is chosen on that path.
 			if (addedLabIds != null && addedLabIds.Any())
 			{
 				var lab = result.ReceiverList.Find(l => l.Uid.Equals(addedLabIds.Last()));
 				receiverIdToSelect = CanSelectFavoriteReceiver(lab) ?
 											addedLabIds.Last() :
-											SelectedReceiver.Uid;
+											(SelectedReceiver?.Uid ?? Guid.Empty);
 			}
 			else
 			{
@@ -2482,12 +2482,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 					}
 					else
 					{
-						// The lab cache holds this key after the lab was selected above; it may be
-						// null when its fetch failed.
-						List<AdditionalOrderInformationEntryViewModel> cachedList = labsAdditionalInfos[SelectedReceiver.Uid];
+						// The lab cache usually holds this key after the lab was selected above; it
+						// may be missing or null when a fetch failed.
+						List<AdditionalOrderInformationEntryViewModel> cachedList;
+						labsAdditionalInfos.TryGetValue(SelectedReceiver.Uid, out cachedList);
 
 						updateAdditionalInstructions(cachedList, true);
-						await updateOrCreateDeliveryDateTimeViewModel(cachedList.Count, true);
+						await updateOrCreateDeliveryDateTimeViewModel(cachedList?.Count ?? 0, true);
 					}
 
 				}
