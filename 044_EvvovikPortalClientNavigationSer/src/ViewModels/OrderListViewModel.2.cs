@@ -305,18 +305,23 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             {
                 this.searchActive = true;
 
-                if (CartOrdersIsChecked)
+                try
                 {
-                    await this.loadOrdersInCartAsync(parameter);
+                    if (CartOrdersIsChecked)
+                    {
+                        await this.loadOrdersInCartAsync(parameter);
+                    }
+                    else
+                    {
+                        await this.loadOrdersAccordingToFilterSettingsAsync(parameter);
+                    }
                 }
-                else
+                finally
                 {
-                    await this.loadOrdersAccordingToFilterSettingsAsync(parameter);
+                    // Cleared even when a load throws, so later searches are not blocked through
+                    // canStartSearch.
+                    this.searchActive = false;
                 }
-
-                // If a load throws, this line is skipped and searchActive stays true, which blocks
-                // later searches through canStartSearch.
-                this.searchActive = false;
             }
         }
 
