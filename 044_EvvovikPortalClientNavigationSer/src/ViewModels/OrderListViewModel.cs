@@ -72,7 +72,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                new PropertyMetadata(null));
 
         public static readonly DependencyProperty SubmittedOrderListViewModelProperty =
-            DependencyProperty.Register("SubmittedOrderListViewModelProperty", typeof(ISubmittedOrderListViewModel), typeof(OrderListViewModel),
+            DependencyProperty.Register("SubmittedOrderListViewModel", typeof(ISubmittedOrderListViewModel), typeof(OrderListViewModel),
                new PropertyMetadata(null));
 
         public static readonly DependencyProperty CartOrderListViewModelProperty =
@@ -390,6 +390,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             if (!searchActive)
             {
                 searchActive = true;
+                try
+                {
                 if (CartOrdersIsChecked)
                 {
                     // im Warenkorb wird nur per Backend-Search sortiert wenn man auf Suche drückt (und nicht bei jeder Eingabe eines Suchbuchstabens)
@@ -399,7 +401,11 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 {
                     await loadOrdersAccordingToFilterSettingsAsync(parameter);
                 }
-                searchActive = false;
+                }
+                finally
+                {
+                    searchActive = false;
+                }
             }
 
         }
