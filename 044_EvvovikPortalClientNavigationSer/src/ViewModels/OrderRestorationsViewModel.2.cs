@@ -64,8 +64,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
         public OrderRestorationsViewModel(IRuntimeData runtimeData, IMessageHandler messageHandler, IUnityContainer unityContainer) :base(runtimeData, messageHandler) 
         {
-            // The list is created once here and filled in place by setOrder, so a binding to
-            // OrderRestorations keeps the same instance and is not told about added entries.
+            // An empty list is set here; setOrder replaces it with a new filled list for each
+            // order, so a binding to OrderRestorations is told about the change.
             SetValue(OrderRestorationsProperty, new List<IRestorationEntryViewModel>());
             this.unityContainer = unityContainer;
         }
@@ -75,8 +75,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             base.setOrder(newValue);
             if (base.currentOrder != null)
             {
-                // Entries are added to the existing list without clearing it first, so setting a
-                // second order appends its restorations after those already shown.
+                // Entries are added to a new list, which replaces the shown list once filled.
+                List<IRestorationEntryViewModel> restorations = new List<IRestorationEntryViewModel>();
                 foreach(Restoration r in base.currentOrder.Restorations.OrderBy(r => r.SortOrder))
                 {
                     // Each entry is resolved from the container and then initialised with its
@@ -84,11 +84,16 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                     // configured.
                     IRestorationEntryViewModel entryVM = unityContainer.Resolve<IRestorationEntryViewModel>();
                     entryVM.InitWithRestoration(r);
-                    OrderRestorations.Add(entryVM);
+                    restorations.Add(entryVM);
                 }
+                OrderRestorations = restorations;
                 // Selects the first entry, or null when the order has no restorations, which
                 // raises SelectedRestorationChanged through the property callback.
                 SelectedRestoration = OrderRestorations.FirstOrDefault();
+            }
+            else
+            {
+                OrderRestorations = new List<IRestorationEntryViewModel>();
             }
         }
 
