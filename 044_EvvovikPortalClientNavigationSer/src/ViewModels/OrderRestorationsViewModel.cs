@@ -80,6 +80,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 
             if( currentOrder != null )
             {
+                OrderRestorations = new List<IRestorationEntryViewModel>();
                 foreach ( var restoration in currentOrder.Restorations.OrderBy( r => r.SortOrder ) )
                 {
                     // A new entry is resolved from the container for every restoration, so entries
