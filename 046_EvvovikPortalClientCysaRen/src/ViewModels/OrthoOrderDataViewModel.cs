@@ -140,10 +140,10 @@ namespace Evvovik.PortalClient.CysaRen.ViewModels
                 }
 
                 // in case that optimal preferred receiver is not filled at all, we need to set new preselected company here (marked as preferred receiver in list)
-                if (result.ReceiverList.Count > 0)
+                if (result.ReceiverList.Count > 0 && this.SelectedReceiver == null)
                 {
-                    // The first lab in the service's order becomes the selected receiver on every
-                    // successful refresh, replacing any earlier choice.
+                    // The first lab in the service's order becomes the selected receiver only when
+                    // no receiver is selected yet.
                     await this.SelectReceiverAsync(result.ReceiverList.First()!);
                 }
             }
