@@ -165,7 +165,7 @@ namespace Evvovik.Registry.Server
                         {
                             // The default value of each browser key holds its display name, which
                             // IsFireFoxInstalled searches for "Mozilla Firefox".
-                            array[i++] = key.GetValue("").ToString();
+                            array[i++] = key.GetValue("")?.ToString();
                             key.Close();
                         }
                     }
