@@ -137,7 +137,9 @@ namespace Evvovik.Framework.Plugin.Formatter
                  var subValue = prop.Value.First().First();
                  // This goes through the params constructor with no parameters, so Templated
                  // remains null.
-                 var item = new Link(subValue.ToString(), prop.Name);
+                 var item = prop.Value.Type == Newtonsoft.Json.Linq.JTokenType.Array
+                     ? new Link(prop.Name, ((Newtonsoft.Json.Linq.JObject)prop.Value.First()).Properties().Select(inner => new Link(inner.Value.First().First().ToString(), inner.Name)).ToList())
+                     : new Link(subValue.ToString(), prop.Name);
                  dto.Items.Add(item);
               }
 
