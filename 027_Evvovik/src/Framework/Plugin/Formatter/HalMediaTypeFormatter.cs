@@ -113,7 +113,9 @@ namespace Evvovik.Framework.Plugin.Formatter
                 {
                     // For {"self":{"href":"/x"}}, the first child's value gives Href "/x" and Name
                     // "self". Templated stays null.
-                    var link = new Link(item.Value.First.First.ToString(), item.Name);
+                    var link = item.Value.Type == JTokenType.Array
+                        ? new Link(item.Name, ((JObject)item.Value.First).Properties().Select(inner => new Link(inner.Value.First.First.ToString(), inner.Name)).ToList())
+                        : new Link(item.Value.First.First.ToString(), item.Name);
                     linkDto.Items.Add(link);
 
                 }
