@@ -301,6 +301,10 @@ namespace Evvovik.Framework.Plugin
                 {
                     Logger.Fatal(exception);
                 }
+                catch (TaskCanceledException exception)
+                {
+                    Logger.Fatal(exception);
+                }
             }
             Logger.Error("UnRegisterRegistryController NOT successful");
             return false;
