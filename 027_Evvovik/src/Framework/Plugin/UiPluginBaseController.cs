@@ -79,8 +79,8 @@ namespace Evvovik.Framework.Plugin
             var fileList = new List<string>();
             foreach (var folder in folders)
             {
-                var foldername = new DirectoryInfo(folder).Name;
-                if (foldername.StartsWith(NonDeploymentPrefix))
+                var relativeFolder = folder.Substring(_webPath.Length);
+                if (relativeFolder.Split('/', '\\').Any(part => part.StartsWith(NonDeploymentPrefix)))
                 {
                     continue;
                 }
@@ -108,7 +108,9 @@ namespace Evvovik.Framework.Plugin
 
             foreach (var forbiddenElement in ForbiddenPathElements)
             {
-                if (filename.Contains(forbiddenElement))
+                if (forbiddenElement == NonDeploymentPrefix
+                        ? path.Split('/', '\\').Any(part => part.StartsWith(NonDeploymentPrefix))
+                        : path.Contains(forbiddenElement))
                 {
                     return new HttpResponseMessage(HttpStatusCode.Forbidden);
                 }
