@@ -48,5 +48,27 @@ namespace Evvovik.Tests.CerecService
                 Assert.IsType<HubException>(error.InnerException);
             }
         }
+
+        [Fact]
+        public void ALaterRequestForTheSameIdFromAnotherConnectionIsToldWhenTheFileComes()
+        {
+            var program = new ScanProgram(_launcher.Client);
+            using (var first = new HubConnection(LauncherFixture.AppDomainAddress))
+            using (var second = new HubConnection(LauncherFixture.AppDomainAddress))
+            {
+                var firstHub = first.CreateHubProxy("cerecHub");
+                var secondHub = second.CreateHubProxy("cerecHub");
+                var available = new TaskCompletionSource<string>();
+                secondHub.On<string>("DxdFileAvailable", s => available.TrySetResult(s));
+                first.Start().Wait();
+                second.Start().Wait();
+
+                firstHub.Invoke("RequestScan", program.Patient("4810")).Wait();
+                secondHub.Invoke("RequestScan", program.Patient("4810")).Wait();
+                File.WriteAllText(Path.Combine(program.Transfer, "4810.dixd"), "scan");
+                Assert.True(available.Task.Wait(10000));
+                Assert.Equal(Path.Combine(program.Transfer, "4810.dixd"), available.Task.Result);
+            }
+        }
     }
 }
