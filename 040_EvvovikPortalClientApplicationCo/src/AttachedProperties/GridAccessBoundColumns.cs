@@ -22,6 +22,16 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.AttachedProperties
             {
                 if (args.NewValue is ObservableCollection<DataGridColumn> columns)
                 {
+                    // The columns of the previous collection are taken out first, so a new
+                    // collection replaces them instead of adding to them.
+                    if (args.OldValue is ObservableCollection<DataGridColumn> oldColumns)
+                    {
+                        foreach (var oldColumn in oldColumns)
+                        {
+                            grid.Columns.Remove(oldColumn);
+                        }
+                    }
+
                     // Columns are appended after any the grid already holds, in collection order.
                     foreach (var column in columns)
                     {
