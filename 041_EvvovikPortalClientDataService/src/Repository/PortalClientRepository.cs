@@ -116,10 +116,9 @@ namespace Evvovik.PortalClient.DataService.Repository
                         var jsonResult = await response.Content.ReadAsAsync<RestModels.GetFlatPortalClientOrderListResult>(ct);
                         if (!ct.IsCancellationRequested)
                         {
-                            // Mapping runs before the null check, so once the body has been read
-                            // the returned result always comes from the mapper. The reporting
-                            // below runs only for a non-null body.
-                            result = AutoMapperWrapper.Mapper.Map<GetFlatPortalClientOrderListResult>(jsonResult);
+                            // A body that deserialises to null keeps the Unknown default. The
+                            // detailed reporting below runs only for a non-null body.
+                            result = AutoMapperWrapper.Mapper.Map<GetFlatPortalClientOrderListResult>(jsonResult) ?? result;
 
                             if (jsonResult != null)
                             {
@@ -183,6 +182,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                                             break;
                                     }
                                 }
+                            }
+                            else
+                            {
+                                await messageHandler.HandleResultFailedAsync(
+                                    SiEStringResource.PortalClientService_GetFlatPortalClientOrderListAsync_MethodNameResultSuccessful,
+                                    ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.PortalClientService_Http400BadRequest : SiEStringResource.PortalClientService_Http500InternalServerError,
+                                    true, true, Domain.Model.Enum.LogType.Info,
+                                    true, true, "reasonPhrase: " + response.ReasonPhrase);
                             }
                         }
                         else
@@ -255,7 +262,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var jsonResult = await response.Content.ReadAsAsync<RestModels.CreateRedirectedOrderResult>();
-                result = AutoMapperWrapper.Mapper.Map<CreateRedirectedOrderResult>(jsonResult);
+                result = AutoMapperWrapper.Mapper.Map<CreateRedirectedOrderResult>(jsonResult) ?? result;
 
                 if (jsonResult != null)
                 {
@@ -308,6 +315,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                         await messageHandler.HandleResultOrderNotAccepted(
                             SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful, true, true, param);
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(
+                        SiEStringResource.PortalClientService_CreateRedirectedOrderAsync_MethodNameResultSuccessful,
+                        ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.PortalClientService_Http400BadRequest : SiEStringResource.PortalClientService_Http500InternalServerError,
+                        true, true, Domain.Model.Enum.LogType.Info,
+                        true, true, "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else if (((int)response.StatusCode).ToString().StartsWith("4"))
