@@ -280,14 +280,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                     // The body is read as the server's REST model type and then mapped to the
                     // domain UserLoginResult.
                     var userLoginResult = await response.Content.ReadAsAsync<Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.UserLoginResult>();
-                    result = AutoMapperWrapper.Mapper.Map<UserLoginResult>(userLoginResult);
+                    result = AutoMapperWrapper.Mapper.Map<UserLoginResult>(userLoginResult) ?? result;
 
                     // This check comes after mapping but before any handling, so a cancelled login
                     // never reaches the credentials hook or the message handler.
                     if (ct.IsCancellationRequested)
                         return new UserLoginResult() { Status = UserLoginResultCode.unknown };
 
-                    // When the body deserializes to null, the mapped result is returned with no
+                    // When the body deserializes to null, the Unknown default is returned with no
                     // log entry and no message to the user.
                     if (!(userLoginResult is null))
                     {
