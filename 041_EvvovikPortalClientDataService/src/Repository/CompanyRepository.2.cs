@@ -59,12 +59,11 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (source.Content != null)
             {
                 GetCustomerCompleteResult getCustomerResult = await source.Content.ReadAsAsync<GetCustomerCompleteResult>();
-                // The mapped value replaces the Unknown default before the null check below, so
-                // when the body deserializes to null the caller receives whatever the mapper
-                // yields for a null source.
-                result = AutoMapperWrapper.Mapper.Map<GetCompanyResult>(getCustomerResult);
+                // When the body deserializes to null the Unknown default is kept.
+                result = getCustomerResult != null ? AutoMapperWrapper.Mapper.Map<GetCompanyResult>(getCustomerResult) : result;
 
-                // Messages are raised only for a non-null reply; a null one is returned silently.
+                // Detailed messages are raised only for a non-null reply; a null one gets the
+                // generic failure below.
                 if (getCustomerResult != null)
                 {
                     string resultInformation = $"no parameters | result = {result} | ";
@@ -117,6 +116,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         await this.messageHandler.HandleResultFailedAsync(SiEStringResource.COMPANYREPOSITORY_GETCOMPANTY_UNKNOWNERROR_01, SiEStringResource.COMPANYREPOSITORY_GETCOMPANTY_GENERALFAILED_02, true, true, LogType.Exception, true, true, resultInformation);
                     }
+                }
+                else
+                {
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.COMPANYREPOSITORY_GETCOMPANTY_UNKNOWNERROR_01, ((int)source.StatusCode).ToString().StartsWith("4") ? SiEStringResource.COMPANYREPOSITORY_GETCOMPANTY_UNKNOWNERROR_03 : SiEStringResource.COMPANYREPOSITORY_GETCOMPANTY_UNKNOWNERROR_04, true, true, LogType.Exception, true, true, "reasonPhrase: " + source.ReasonPhrase);
                 }
             }
             else
