@@ -71,8 +71,11 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
                 }
 
                 ret.Patient = AutoMapperWrapper.Mapper.Map<Patient>(sourceValue.m_infoPatient);
-                ret.PatientName = ret.Patient.GetName(false);
-                ret.PatientInternalId = ret.Patient.PatientInternalId;
+                if (ret.Patient != null)
+                {
+                    ret.PatientName = ret.Patient.GetName(false);
+                    ret.PatientInternalId = ret.Patient.PatientInternalId;
+                }
 
                 ret.DentalCaseFile = AutoMapperWrapper.Mapper.Map<File>(sourceValue.m_infoFile);
 
