@@ -197,6 +197,8 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             do
             {
                 tryCount++;
+                // Each pass starts in Startup again, so an error of the previous pass is retried.
+                file.CurrentFileState = FileState.PreparingDownload;
 
                 // already downloaded - set state to downloaded
                 if (System.IO.File.Exists(file.LocalFileName))
@@ -224,8 +226,8 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     }
                 }
 
-                // Only a file still in Startup is requested. Once a pass ends in Error or
-                // Downloaded, the remaining passes skip the request and only count out the tries.
+                // Only a file still in Startup is requested, so a file found complete on disk
+                // is not requested again.
                 if (file.CurrentFileState == FileState.PreparingDownload)
                 {
                     response = new DownloadFileResult();
@@ -267,7 +269,10 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
                     {
                         bytesLoaded = 0;
                         file.TransferProgress = 0;
-                        System.IO.File.Delete(file.LocalFileName);
+                        if (System.IO.File.Exists(file.LocalFileName))
+                        {
+                            System.IO.File.Delete(file.LocalFileName);
+                        }
                     }
 
                     if (response.Status == DownloadFileResultCode.DownloadFileSuccessful)
