@@ -11,17 +11,18 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
     /// </summary>
     class UserTypeToSiEPortalUserTypeConverter : ITypeConverter<UserType, SiEPortalUserType>
     {
-        public SiEPortalUserType Convert(ResolutionContext context)
+        public SiEPortalUserType Convert(UserType source, SiEPortalUserType destination, ResolutionContext context)
         {
             SiEPortalUserType Transformation = SiEPortalUserType.none;
+            object sourceValue = source;
 
-            if (context.IsSourceValueNull)
+            if (sourceValue == null)
                 return Transformation;
 
             // This check guards the cast below; a source of any other type also yields none.
-            if (context.SourceType == typeof(UserType))
+            if (sourceValue is UserType)
             {
-                switch ((UserType)context.SourceValue)
+                switch ((UserType)sourceValue)
                 {
                     case UserType.Dentist:
                         Transformation = SiEPortalUserType.Customer;
