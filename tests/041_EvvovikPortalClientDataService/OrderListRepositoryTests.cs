@@ -106,5 +106,18 @@ namespace Evvovik.Tests.PortalClientDataService
             Assert.Empty(result.Orders);
             Assert.StartsWith(handlerCalled + " ", Assert.Single(handler.Calls));
         }
+
+        [Fact]
+        public async Task AnErrorWithAnEmptyBodyStaysUnknownAndIsReported()
+        {
+            var handler = new RecordingMessageHandler();
+            var served = answer(HttpStatusCode.InternalServerError, "");
+
+            var result = await getList(handler, Guid.NewGuid());
+            await served;
+
+            Assert.Equal(GetOrderListResultCode.unknown, result.Status);
+            Assert.StartsWith("Failed ", Assert.Single(handler.Calls));
+        }
     }
 }
