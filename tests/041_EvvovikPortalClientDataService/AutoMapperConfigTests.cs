@@ -1,4 +1,7 @@
 using Evvovik.PortalClient.DataService.RuntimeData.Mapping;
+using Evvovik.PortalClient.Domain.Model;
+using Evvovik.PortalClient.Domain.Model.Enum;
+using SiCommonPortalInterface.PortalOrder;
 using Xunit;
 
 namespace Evvovik.Tests.PortalClientDataService
@@ -12,6 +15,17 @@ namespace Evvovik.Tests.PortalClientDataService
 
             Assert.True(wrapper.Configure());
             AutoMapperWrapper.Mapper.ConfigurationProvider.AssertConfigurationIsValid();
+        }
+
+        [Fact]
+        public void AHostOrderWithoutPatientInfoIsMapped()
+        {
+            new AutoMapperWrapper().Configure();
+
+            var order = AutoMapperWrapper.Mapper.Map<LanreLixPortalOrder, Order>(new LanreLixPortalOrder());
+
+            Assert.Null(order.Patient);
+            Assert.Equal(OrderState.NotInCart, order.State);
         }
     }
 }
