@@ -632,7 +632,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 
                 // An empty container means the screen was cleared, for example by onExitAsync. The
                 // cached list view is put back without reloading orders.
-                if (guiContainerClient != null && guiContainerClient.Children.Count == 0)
+                if (guiContainerClient != null && guiContainerClient.Children.Count == 0 && cerecConnectOrderListView != null)
                 {
                     //Reload main order list 
                     guiContainerClient.Children.Add(cerecConnectOrderListView);
