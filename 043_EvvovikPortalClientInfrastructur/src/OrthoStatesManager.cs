@@ -855,7 +855,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             {
                 // After the portal has been in the background the container can be empty, so the
                 // cached order list view is put back.
-                if (guiContainerClient != null && guiContainerClient.Children.Count == 0)
+                if (guiContainerClient != null && guiContainerClient.Children.Count == 0 && purchaserOrderListView != null)
                 {
                     guiContainerClient.Children.Add(purchaserOrderListView);
                 }
