@@ -520,7 +520,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 //in this case only show available order
                 MessageHandler.LogDebug("onStart called again in CerecOverviewStatesManager");
                 //may be called when all state views are unmounted. this should not happen
-                if (guiContainerClient != null && guiContainerClient.Children.Count == 0)
+                if (guiContainerClient != null && guiContainerClient.Children.Count == 0 && cerecConnectOrderListView != null)
                 {
                     guiContainerClient.Children.Add(cerecConnectOrderListView);
                 }
