@@ -894,7 +894,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                 {
                     // An empty container gets the cached list view back, which is null if the list
                     // was never shown.
-                    if (guiContainerClient != null && guiContainerClient.Children.Count == 0)
+                    if (guiContainerClient != null && guiContainerClient.Children.Count == 0 && cerecConnectOrderListView != null)
                         guiContainerClient.Children.Add(cerecConnectOrderListView);
 
                     // if there was an open order_request, we have to check it out immediatly
