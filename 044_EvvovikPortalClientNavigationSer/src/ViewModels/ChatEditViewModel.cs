@@ -1182,8 +1182,8 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         }
 
         /// <summary>
-        /// File.Copy doesn't overwrite, so picking a file that already exists throws. The filter
-        /// only offers the extension of the local file name.
+        /// A file that already exists is overwritten once the dialog's prompt is confirmed. The
+        /// filter only offers the extension of the local file name.
         /// </summary>
         protected virtual void saveFile(File file)
         {
@@ -1193,7 +1193,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             {
                 string filePath = saveDialog.FileName;
                 if (!string.IsNullOrWhiteSpace(filePath))
-                    System.IO.File.Copy(file.LocalFileName, filePath);
+                    System.IO.File.Copy(file.LocalFileName, filePath, true);
             }
         }
         #endregion
