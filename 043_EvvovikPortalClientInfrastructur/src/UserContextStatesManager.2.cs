@@ -159,7 +159,11 @@ namespace Evvovik.PortalClient.InfrastructureService
       {
         IOrderData orderData = Container.Resolve<IOrderData>();
         GetFavoriteReceiversSelectListResult getFavoriteReceiversSelectListResult = await orderData.GetFavoriteReceiversSelectListAsync();
-        // Unlike sendLabProfile, this stores the mapped ReceiverList whatever the result status is.
+        // Like sendLabProfile, this stores the mapped ReceiverList only on OK.
+        if ( getFavoriteReceiversSelectListResult.Status != GetFavoriteLabsResultCode.OK )
+        {
+          return;
+        }
         string text = JsonConvert.SerializeObject( AutoMapperWrapper.Mapper.Map<IList<Company>, IList<FavoriteReceiversJso>>( getFavoriteReceiversSelectListResult.ReceiverList ) );
         portalManagerHub.CallSetPortalConfigString( ConfigScope.User, "FavoriteLabs", text );
       }
