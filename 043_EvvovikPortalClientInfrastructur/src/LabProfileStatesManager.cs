@@ -209,17 +209,29 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
 
         /// <summary>
-        /// Writes the FavoriteLabs key that sendLabProfile reads as its fallback. This is async
-        /// void, so callers cannot await it or observe its exceptions.
+        /// Writes the FavoriteLabs key that sendLabProfile reads as its fallback, only on Success
+        /// as sendLabProfile does. This is async void, so callers cannot await it; its exceptions
+        /// are logged here.
         /// </summary>
         protected virtual async void setLabProfileJsonInRegistry()
         {
-            var orderData = Container.Resolve<IOrderData>();
-            GetFavoriteReceiversSelectListResult result = await orderData.GetFavoriteReceiversSelectListAsync();
+            try
+            {
+                var orderData = Container.Resolve<IOrderData>();
+                GetFavoriteReceiversSelectListResult result = await orderData.GetFavoriteReceiversSelectListAsync();
+                if (result.Status != GetFavoriteLabsResultCode.GetFavoriteLabsSuccessful)
+                {
+                    return;
+                }
 
-            var objs = AutoMapperWrapper.Mapper.Map<IList<Domain.Model.Nova.FavoriteReceiversJso>>(result.ReceiverList);
-            string objsString = JsonConvert.SerializeObject(objs);
-            portalManagerHub.CallSetPortalConfigString(ConfigScope.System, "FavoriteLabs", objsString);
+                var objs = AutoMapperWrapper.Mapper.Map<IList<Domain.Model.Nova.FavoriteReceiversJso>>(result.ReceiverList);
+                string objsString = JsonConvert.SerializeObject(objs);
+                portalManagerHub.CallSetPortalConfigString(ConfigScope.System, "FavoriteLabs", objsString);
+            }
+            catch (Exception ex)
+            {
+                MessageHandler.LogWarn($"Storing favourite labs in LabProfileStatesManager failed: {ex.Message}");
+            }
         }
 
         public override Task HandleStateMachineActionRequestAsync(StateMachineActionRequest actionRequest, object arg = null)
