@@ -1278,7 +1278,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         protected virtual async Task<bool> updateClientAsync()
         {
             var retVal = false;
-            string assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly;
+            string assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly ?? Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
             var softwareUpdateManager = Container.Resolve<ISoftwareUpdateManager>();
             UpdatePortalClientResult updateResult = await checkUpdateAsync();
             if (updateResult.Status == UpdatePortalClientResultCode.UpdateNeeded)
@@ -1407,7 +1407,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
         /// </summary>
         protected virtual async Task<UpdatePortalClientResult> updateMainClientAsync(bool installDirectlyIfSilent, int updateMainVersion = 0)
         {
-            string assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly;
+            string assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly ?? Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
             var softwareUpdateManager = Container.Resolve<ISoftwareUpdateManager>();
             var updateResult = await checkUpdateAsync(true, updateMainVersion);
             UpdatePortalClientResult returnValue = null;
