@@ -1261,7 +1261,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
       protected virtual async Task<bool> updateClientAsync()
       {
          bool retVal = false;
-         var assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly;
+         var assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly ?? Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
 
          var softwareUpdateManager = Container.Resolve<ISoftwareUpdateManager>();
 
@@ -1440,7 +1440,7 @@ namespace Evvovik.PortalClient.InfrastructureService.StateMachine
       /// <returns>UpdatePorteClientResult if an update of main is needed. Else any value</returns>
       protected virtual async Task<UpdatePortalClientResult> updateMainClientAsync(bool installDirectlyIfSilent, int updateMainVersion = 0)
       {
-         var assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly;
+         var assemblyPath = RuntimeData.ControlData.GuiConfigurationInfo.DownloadFolderAssembly ?? Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
          var softwareUpdateManager = Container.Resolve<ISoftwareUpdateManager>();
 
          // get checkupdate with true to check if any main update is available
