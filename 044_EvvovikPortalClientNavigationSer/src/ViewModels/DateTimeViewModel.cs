@@ -153,9 +153,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         public virtual void UpdateDateWithoutCheck(DateTime? date)
         {
             skipDateValidation = true;
-            // BlackoutDate moves first so it already matches the new date when DeliveryDate is
-            // assigned. A null date keeps the old BlackoutDate.
-            BlackoutDate = date ?? BlackoutDate;
+            // BlackoutDate is lowered first so that a confirmed date before it stays selectable.
+            // A null or later date keeps the old BlackoutDate.
+            BlackoutDate = date.HasValue && date.Value < BlackoutDate ? date.Value : BlackoutDate;
             DeliveryDate = date;
             skipDateValidation = false;
         }
