@@ -99,12 +99,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             set { SetValue(CurrentOrderListViewModelProperty, value); }
         }
 
-        /// <summary>
-        /// The property is registered under the name "SubmittedOrderListViewModelProperty", not
-        /// "SubmittedOrderListViewModel", so XAML bindings by property name go through the CLR
-        /// wrapper and not this registration.
-        /// </summary>
-        public static readonly DependencyProperty SubmittedOrderListViewModelProperty = DependencyProperty.Register("SubmittedOrderListViewModelProperty", typeof(ISubmittedOrderListViewModel), typeof(OrderListViewModel));
+        public static readonly DependencyProperty SubmittedOrderListViewModelProperty = DependencyProperty.Register("SubmittedOrderListViewModel", typeof(ISubmittedOrderListViewModel), typeof(OrderListViewModel));
 
         public ISubmittedOrderListViewModel SubmittedOrderListViewModel
         {
