@@ -93,6 +93,10 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 // Selects the lowest SortOrder entry. An order without restorations yields null.
                 SelectedRestoration = OrderRestorations.FirstOrDefault();
             }
+            else
+            {
+                OrderRestorations = new List<IRestorationEntryViewModel>();
+            }
         }
 
         public Action<IRestorationEntryViewModel> SelectedRestorationChanged { get; set; }
