@@ -122,9 +122,9 @@ namespace Evvovik.PortalClient.FixedLab.ViewModels
                 // If an order is in progress, show the receiver selection.
                 if (currentOrder != null)
                     await showReceiverSelectList(getFavoriteReceiversResult, addedLabIds);
-                // The first lab is preselected even when no order is in progress; an empty list
-                // selects nothing.
-                if (getFavoriteReceiversResult.ReceiverList.Count > 0)
+                // The first lab is preselected, even when no order is in progress, only when no
+                // receiver is selected yet; an empty list selects nothing.
+                if (getFavoriteReceiversResult.ReceiverList.Count > 0 && SelectedReceiver == null)
                     await SelectReceiverAsync(getFavoriteReceiversResult.ReceiverList.First());
             }
         }
