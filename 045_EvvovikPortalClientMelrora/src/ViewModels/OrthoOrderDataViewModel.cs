@@ -116,10 +116,10 @@ namespace Evvovik.PortalClient.Melrora.ViewModels
                     await showReceiverSelectList(result, addedLabIds);
                 }
 
-                if (result.ReceiverList.Count > 0)
+                if (result.ReceiverList.Count > 0 && SelectedReceiver == null)
                 {
-                    // The first lab returned is always preselected; an empty list leaves the
-                    // current receiver unchanged.
+                    // The first lab returned is preselected only when no receiver is selected yet;
+                    // an empty list leaves the current receiver unchanged.
                     await SelectReceiverAsync(result.ReceiverList.First());
                 }
             }
