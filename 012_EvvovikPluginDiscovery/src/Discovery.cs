@@ -195,7 +195,7 @@ namespace Evvovik.Plugin.Discovery
                 return;
             }
 
-            if (_disc != null)
+            if (disposing && _disc != null)
             {
                 _disc.RaiseServerFoundEvent -= RaiseServerFoundEvent;
                 _disc.RaiseServerFoundEvent -= ServerFoundEvent;
