@@ -192,13 +192,13 @@ namespace Evvovik.Plugin.Discovery
         }
 
         /// <summary>
-        /// Both Dispose and the finalizer run the same teardown, and later calls do nothing.
+        /// Only Dispose runs the teardown; the finalizer touches no managed object. Later calls do nothing.
         /// </summary>
         private void Dispose(bool disposing)
         {
             if (_disposed) return;
 
-            if (_rules != null)
+            if (disposing && _rules != null)
             {
                 _rules.RaiseServerFoundEvent -= RaiseServerFoundEventHandler;
                 _rules.RaiseServerLostEvent -= RaiseServerLostEventHandler;
