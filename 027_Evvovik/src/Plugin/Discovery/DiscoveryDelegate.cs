@@ -245,7 +245,7 @@ namespace Evvovik.Plugin.Discovery
             }
 
             // Dispose managed resources.
-            if (this._rules != null)
+            if (disposing && this._rules != null)
             {
                 // Handlers are detached before the rule is stopped. Stop gets an empty context
                 // because none is kept here.
