@@ -133,6 +133,33 @@ namespace Evvovik.Tests.Registration
         }
 
         [Fact]
+        public void Provider_RegistersAgain_WhenTheReachableServerFailsTheRegistration()
+        {
+            var port = Ports.Free();
+            var clients = new RecordingClientFactory();
+            // the server's port is open, but while it starts up it answers 503
+            var starting = new HttpListener();
+            starting.Prefixes.Add($"http://127.0.0.1:{port}/");
+            starting.Start();
+            var answered = starting.GetContextAsync().ContinueWith(t => { t.Result.Response.StatusCode = 503; t.Result.Response.Close(); });
+            StubServer server = null;
+            try
+            {
+                using (StartProvider(new OneServerDiscovery(Endpoint(port)), clients))
+                {
+                    Assert.True(answered.Wait(TimeSpan.FromSeconds(20)));
+                    starting.Close();
+                    server = StartServer(port);
+                    WaitUntil(() => server.Registrations.Count == 1 && Succeeded(clients, server.Registrations[0].UniqueId), clients);
+                }
+            }
+            finally
+            {
+                server?.Dispose();
+            }
+        }
+
+        [Fact]
         public async Task Consumer_ListsTheServicesOfTheReachableServer_AndServiceClientResolvesTheReachableUrl()
         {
             var port = Ports.Free();
