@@ -113,5 +113,32 @@ namespace Evvovik.Tests.UdxExport
             Assert.Equal(new[] { "0", "1" }, margin.Select(p => (string)p.Attribute("SeqId")));
             Assert.Empty(scanTeeth[1].Elements(Udx + "MarginLine"));
         }
+
+        [Fact]
+        public void ExportsACrownOnTheLastLowerMolar()
+        {
+            // FDI 48 is universal 32, the last tooth number.
+            var caseId = Guid.NewGuid();
+            var dentalCase = new DxdModel { Ref = new DentalCaseType { Patient = new PatientType { LastName = "Lee" }, Restorations = new[] { Crown("t48", 48) } } };
+            var data = Tuple.Create(dentalCase, new Dictionary<string, object> { { "LowerJaw", Triangle(0) } }, new Dictionary<string, object>());
+            var formatter = new UDXFormatter();
+            formatter.CollectRequiredData(caseId, CadCamFormatItem.Metadata, data, new RecordedProgress());
+            formatter.CollectRequiredData(caseId, CadCamFormatItem.LowerJaw, data, new RecordedProgress());
+            formatter.CollectRequiredData(caseId, CadCamFormatItem.MarginLine, data, new RecordedProgress());
+            var output = new MemoryStream();
+            formatter.SerializeData(output, caseId, new RecordedProgress());
+
+            XElement udx = null;
+            using (var zip = new ZipInputStream(new MemoryStream(output.ToArray())))
+            {
+                ZipEntry entry;
+                while ((entry = zip.GetNextEntry()) != null)
+                {
+                    if (entry.Name.EndsWith(".UDX")) udx = XDocument.Load(zip).Root;
+                }
+            }
+            var scanTeeth = udx.Element(Udx + "Catalogs").Element(Udx + "CadDataCatalog").Descendants(Udx + "Tooth");
+            Assert.Equal(new[] { "32" }, scanTeeth.Select(t => (string)t.Attribute("Number")));
+        }
     }
 }
