@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Evvovik.DentalPortal.ConnectCenter.InterfacesClient;
 using Evvovik.DentalPortal.ConnectCenter.InterfacesClient.Messages;
+using Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager;
+using Evvovik.Toolbox.Xml;
 using Xunit;
 
 namespace Evvovik.Tests.ConnectCenter
@@ -79,6 +82,23 @@ namespace Evvovik.Tests.ConnectCenter
                 Assert.False(File.Exists(Path.Combine(env.DownloadDirectory.FullName, name)));
                 Assert.True(File.Exists(trashed));
                 File.Delete(trashed);
+            }
+        }
+
+        [Fact]
+        public void AFinishedDownloadIsStillListedWhenTheProgramStartsAgain()
+        {
+            using (var env = new ConnectCenterEnvironment())
+            {
+                var found = env.Search(env.AddZipUpdate("cc_1.3.zip", 1, 3).FileName);
+                env.Download(found);
+                var state = new FileInfo(Path.Combine(env.DownloadDirectory.FullName, env.SccDownloadManagerStateFilename));
+                ConnectCenterEnvironment.WaitFor(() => { try { return XmlHelper.LoadXml<List<DownloadJob>>(state).Any(j => j.Status == DownloadStatus.Transferred); } catch (Exception) { return false; } });
+
+                env.DownloadManager.Dispose();
+
+                var restarted = new DownloadManager(env);
+                Assert.Equal(found.Update.Uid, restarted.DownloadJobs.Single().SoftwareUpdate.Uid);
             }
         }
 
