@@ -134,6 +134,24 @@ namespace Evvovik.Tests.PortalController
             Assert.Single(hub.FirstArgsOf("Initialize"));
         }
 
+        [Fact]
+        public void Initialize_GivesTheHostAnInLabClientOfItsOwnBesideTheBackgroundTimeClient()
+        {
+            // The client is in place before the controller is made, so the constructor loads its
+            // background date-time client.
+            Directory.CreateDirectory(connectPortalFolder);
+            File.WriteAllBytes(Path.Combine(connectPortalFolder, ClientDll), fakeClientAssembly.Value);
+            var controller = new LanreLixPortalController(new LanreLixPortalControlData.SiSPortalComProductInfo { m_sProduct = "inLab", m_sVersion = "5.0" });
+            FakePortalClient background = FakePortalClient.Last;
+            var data = controlData(LanreLixPortalControlData.SiEPortalClientModus.EPCM_INLAB, "inLab", connectPortalFolder);
+
+            Assert.Equal(SiEPortalControlMessage.OK, controller.Initialize(data, new LanreLixPortalEnvironmentData(), null));
+
+            Assert.NotNull(background);
+            Assert.NotSame(background, FakePortalClient.Last);
+            Assert.Same(data, FakePortalClient.Last.ArgsOf("Initialize")[0]);
+        }
+
         /// <summary>Needs MONO_IOMAP=all (as .ci/run sets): the controller deletes the download by a backslash path.</summary>
         [Fact]
         public void Initialize_DeletesABrokenDownloadAndStartsTheLastKnownClientWithoutUpdate()
