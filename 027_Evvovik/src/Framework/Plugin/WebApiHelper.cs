@@ -146,6 +146,10 @@ namespace Evvovik.Framework.Plugin
                     {
                         WebApiHelper.Logger.Fatal(hre);
                     }
+                    catch (TaskCanceledException tce)
+                    {
+                        WebApiHelper.Logger.Fatal(tce);
+                    }
                 }
             }
             WebApiHelper.Logger.Error("UnRegisterApiController");
@@ -217,12 +221,11 @@ namespace Evvovik.Framework.Plugin
         public async Task<bool> RegisterRegistryController(object dto)
         {
             WebApiHelper.Logger.Trace("RegisterRegistryController");
-            // One retry after 500 ms covers a server that is still starting. Thread.Sleep blocks
-            // the calling thread rather than yielding.
+            // One retry after 500 ms covers a server that is still starting.
             var requestUri = await GetServerRequestUri();
             if (string.IsNullOrEmpty(requestUri))
             {
-                Thread.Sleep(500);
+                await Task.Delay(500);
                 requestUri = await GetServerRequestUri();
             }
             if (string.IsNullOrEmpty(requestUri))
@@ -269,6 +272,10 @@ namespace Evvovik.Framework.Plugin
                     catch (HttpRequestException hre)
                     {
                         WebApiHelper.Logger.Fatal(hre);
+                    }
+                    catch (TaskCanceledException tce)
+                    {
+                        WebApiHelper.Logger.Fatal(tce);
                     }
                 }
             }
@@ -338,15 +345,19 @@ namespace Evvovik.Framework.Plugin
                         if (response.IsSuccessStatusCode)
                         {
                             var serviceList = await response.Content.ReadAsAsync<ServiceRegisterDto>();
-                            // Plugins is not null-checked, unlike in GetServerRequestUri. The name
+                            // Plugins is null-checked, as in GetServerRequestUri. The name
                             // serviceList holds the whole DTO, and the result is the single plugin
                             // whose Guid matches, or null.
-                            return (serviceList != null) && (serviceList.Embedded != null) ? serviceList.Embedded.Plugins.FirstOrDefault(s => s.Guid.Equals(guid)) : null;
+                            return (serviceList != null) && (serviceList.Embedded != null) && (serviceList.Embedded.Plugins != null) ? serviceList.Embedded.Plugins.FirstOrDefault(s => s.Guid.Equals(guid)) : null;
                         }
                     }
                     catch (HttpRequestException hre)
                     {
                         WebApiHelper.Logger.Fatal(hre);
+                    }
+                    catch (TaskCanceledException tce)
+                    {
+                        WebApiHelper.Logger.Fatal(tce);
                     }
                 }
             }
