@@ -66,7 +66,8 @@ namespace Evvovik.Server.Api
                 LoggerFactory.Fatal(LastError);
                 return false;
             }
-            var taskPutRegisterController = PutHttpRequest(requestUri, dto);
+            // Task.Run keeps a caller's synchronization context free for the PUT's continuation.
+            var taskPutRegisterController = Task.Run(() => PutHttpRequest(requestUri, dto));
             // Blocks the caller until the PUT completes. This client has no explicit timeout, so
             // the HttpClient default applies.
             return taskPutRegisterController.Result;
@@ -291,9 +292,9 @@ namespace Evvovik.Server.Api
             // "?registered=False".
             requestUri += string.Format("?registered={0}", registered);
             var registerdto = GetAnswerFromServer<ServiceRegisterDto>(requestUri);
-            // Returns null when the answer has no Embedded part. A null or empty guid returns all
+            // Returns null when the answer has no Embedded or Plugins. A null or empty guid returns all
             // plugins, otherwise only those whose Guid matches exactly.
-            return registerdto?.Embedded == null ? null : string.IsNullOrEmpty(guid) ? 
+            return registerdto?.Embedded?.Plugins == null ? null : string.IsNullOrEmpty(guid) ? 
                 registerdto.Embedded.Plugins.ToList() : registerdto.Embedded.Plugins.Where(s=>s.Guid.Equals(guid)).ToList();
         }
 
