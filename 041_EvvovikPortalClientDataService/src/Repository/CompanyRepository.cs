@@ -171,7 +171,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 			if (response.Content != null)
 			{
 				var customerCompleteResult = await response.Content.ReadAsAsync<Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.GetCustomerCompleteResult>();
-				result = AutoMapperWrapper.Mapper.Map<GetCompanyResult>(customerCompleteResult);
+				result = customerCompleteResult != null ? AutoMapperWrapper.Mapper.Map<GetCompanyResult>(customerCompleteResult) : result;
 				if (customerCompleteResult != null)
 				{
 					StringBuilder sb = new StringBuilder();
@@ -222,6 +222,14 @@ namespace Evvovik.PortalClient.DataService.Repository
 					{
 						await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_LAB, SiEStringResource.Service_COMMON_TECHNICAL_PROBLEM, true, true, LogType.Error, false, false, getLabDataResultLogText);
 					}
+				}
+				else if (((int)response.StatusCode).ToString().StartsWith("4"))
+				{
+					await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_LAB, SiEStringResource.Service_COMMON_TECHNICAL_PROBLEM_4XX, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
+				}
+				else
+				{
+					await messageHandler.HandleResultFailedAsync(SiEStringResource.Service_GET_LAB, SiEStringResource.Service_COMMON_TECHNICAL_PROBLEM_5XX, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
 				}
 			}
 			else
