@@ -444,7 +444,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var restResult = await response.Content.ReadAsAsync<RestModels.AddRedirectedOrderToCartResult>();
-                result = AutoMapperWrapper.Mapper.Map<AddRedirectedOrderToCartResult>(restResult);
+                result = AutoMapperWrapper.Mapper.Map<AddRedirectedOrderToCartResult>(restResult) ?? result;
 
                 if (restResult != null)
                 {
@@ -507,6 +507,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(
+                        SiEStringResource.PortalClientService_AddRedirectedOrderToCartAsync_MethodNameResultSuccessful,
+                        ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.PortalClientService_Http400BadRequest : SiEStringResource.PortalClientService_Http500InternalServerError,
+                        true, true, Domain.Model.Enum.LogType.Info,
+                        true, true, "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else if (((int)response.StatusCode).ToString().StartsWith("4"))
             {
@@ -547,7 +555,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var restResult = await response.Content.ReadAsAsync<RestModels.GetOrderResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetOrderResult>(restResult);
+                result = AutoMapperWrapper.Mapper.Map<GetOrderResult>(restResult) ?? result;
 
                 if (restResult != null)
                 {
@@ -603,6 +611,14 @@ namespace Evvovik.PortalClient.DataService.Repository
                             SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful, SiEStringResource.PortalClientService_Order_MandatoryFieldsMissing_Error,
                             true, true, Domain.Model.Enum.LogType.Info, false, false, text);
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(
+                        SiEStringResource.PortalClientService_GetOrderAsync_MethodNameResultSuccessful,
+                        ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.PortalClientService_Http400BadRequest : SiEStringResource.PortalClientService_Http500InternalServerError,
+                        true, true, Domain.Model.Enum.LogType.Info,
+                        true, true, "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else if (((int)response.StatusCode).ToString().StartsWith("4"))
