@@ -40,7 +40,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.GetConnectDirectContextResult restResult =
                     await resultMessage.Content.ReadAsAsync<Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.GetConnectDirectContextResult>();
-                result = AutoMapperWrapper.Mapper.Map<Evvovik.PortalClient.Domain.Model.Results.GetConnectDirectContextResult>(restResult);
+                result = AutoMapperWrapper.Mapper.Map<Evvovik.PortalClient.Domain.Model.Results.GetConnectDirectContextResult>(restResult) ?? result;
 
                 switch (result.Status)
                 {
