@@ -886,10 +886,9 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 RestModels.GetOrderResult containerResult =
                     await response.Content.ReadAsAsync<RestModels.GetOrderResult>();
-                // Mapping runs before the null check, so whatever the mapper yields for the body
-                // replaces the Unknown default. When the body is null, no branch below reports
-                // anything and that mapped value is returned.
-                repositoryResult = AutoMapperWrapper.Mapper.Map<GetOrderResult>(containerResult);
+                // A body that deserialises to null keeps the Unknown default and gets the
+                // generic failure below.
+                repositoryResult = AutoMapperWrapper.Mapper.Map<GetOrderResult>(containerResult) ?? repositoryResult;
 
                 if (containerResult != null)
                 {
@@ -982,6 +981,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                             message);
                     }
                 }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(
+                        SiEStringResource.GetOrderFailed,
+                        ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.HttpRequestResultClientError : SiEStringResource.HttpRequestResultServerError,
+                        true,
+                        true,
+                        LogType.Warn,
+                        true,
+                        true,
+                        "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else
             {
@@ -1045,7 +1056,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 RestModels.GetReceiverIconResult containerResult = await response.Content
                     .ReadAsAsync<RestModels.GetReceiverIconResult>();
-                repositoryResult = AutoMapperWrapper.Mapper.Map<GetReceiverIconResult>(containerResult);
+                repositoryResult = AutoMapperWrapper.Mapper.Map<GetReceiverIconResult>(containerResult) ?? repositoryResult;
 
                 if (containerResult != null)
                 {
@@ -1125,6 +1136,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(
+                        SiEStringResource.GetReceiverIconFailed,
+                        ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.HttpRequestResultClientError : SiEStringResource.HttpRequestResultServerError,
+                        true,
+                        true,
+                        LogType.Warn,
+                        true,
+                        true,
+                        "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
@@ -1286,7 +1309,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                 RestModels.GetFavoriteReceiversSelectListResult containerResult = await response.Content
                     .ReadAsAsync<RestModels.GetFavoriteReceiversSelectListResult>(ct);
                 repositoryResult =
-                    AutoMapperWrapper.Mapper.Map<GetFavoriteReceiversSelectListResult>(containerResult);
+                    AutoMapperWrapper.Mapper.Map<GetFavoriteReceiversSelectListResult>(containerResult) ?? repositoryResult;
 
                 // A cancel seen after mapping discards the mapped result and returns a new Unknown
                 // result, so callers never receive partial data after cancelling.
@@ -1365,6 +1388,18 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(
+                        SiEStringResource.GetFavoriteLabsListFailed,
+                        ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.HttpRequestResultClientError : SiEStringResource.HttpRequestResultServerError,
+                        true,
+                        true,
+                        LogType.Warn,
+                        true,
+                        true,
+                        "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
