@@ -203,16 +203,15 @@ namespace Evvovik.PortalClient.DataService.Repository
             var response = await postContentAsync($"{baseAddress}Message/GetChatHistory", wsGetListParameters);
 
             var result = new GetChatOrdersResult { Status = GetChatOrdersResultCode.unknown };
-            // When a body is present, the Unknown default is overwritten by whatever the mapper
-            // yields, even if the body deserializes to null. The Unknown default survives only on
-            // the no-body path.
+            // When a body is present, the Unknown default is overwritten by the mapped body; a body
+            // that deserializes to null keeps it.
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatOrdersResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(wsResult);
+                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(wsResult) ?? result;
 
-                // Nothing is reported when the body deserializes to null. The text for the handler
-                // is built only inside this block.
+                // A body that deserializes to null gets the generic failure below. The text for the
+                // handler is built only inside this block.
                 if (wsResult != null)
                 {
                     // Example for pageIndex 2, resultsPerPage 25, onlyTotalCount false and a null
@@ -280,6 +279,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatGetHistory, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.LoginFailed : SiEStringResource.UnhandledWebException, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
@@ -363,13 +366,13 @@ namespace Evvovik.PortalClient.DataService.Repository
             var response = await getAsync(baseAddress + "Message/GetMessagingUser", parameters);
 
             var result = new GetMessagingUserResult { Status = GetMessagingUserResultCode.unknown };
-            // Same rules as the other HTTP reads: a missing body is classified by the first digit
-            // of the status code, and a body that deserializes to null is not reported. Otherwise
-            // the result is returned as mapped.
+            // Same rules as the other HTTP reads: a missing body or one that deserializes to null
+            // is classified by the first digit of the status code. Otherwise the result is
+            // returned as mapped.
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetMessagingUserResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetMessagingUserResult>(wsResult);
+                result = AutoMapperWrapper.Mapper.Map<GetMessagingUserResult>(wsResult) ?? result;
 
                 if (wsResult != null)
                 {
@@ -417,6 +420,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_PortalClientGetLoginSettings, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.LoginFailed : SiEStringResource.UnhandledWebException, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
@@ -608,11 +615,11 @@ namespace Evvovik.PortalClient.DataService.Repository
             var response = await getAsync(baseAddress + "Message/GetChatByOrder", parameters);
             var result = new GetChatResult { Status = GetChatResultCode.unknown };
             // Same body and null handling as the other HTTP reads. The Unknown default survives
-            // only when there is no body.
+            // when there is no body or it deserializes to null.
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetChatResult>(wsResult);
+                result = AutoMapperWrapper.Mapper.Map<GetChatResult>(wsResult) ?? result;
 
                 if (wsResult != null)
                 {
@@ -668,6 +675,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetChatByOrder, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.LoginFailed : SiEStringResource.UnhandledWebException, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else
             {
@@ -711,7 +722,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatOrdersResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(wsResult);
+                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(wsResult) ?? result;
 
                 if (wsResult != null)
                 {
@@ -772,6 +783,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatsGetForRole, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.LoginFailed : SiEStringResource.UnhandledWebException, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else
             {
@@ -812,7 +827,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetChatResult>(wsResult);
+                result = AutoMapperWrapper.Mapper.Map<GetChatResult>(wsResult) ?? result;
 
                 if (wsResult != null)
                 {
@@ -869,6 +884,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_GetChat, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.LoginFailed : SiEStringResource.UnhandledWebException, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
@@ -1009,7 +1028,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatOrdersResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(wsResult);
+                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(wsResult) ?? result;
 
                 if (wsResult != null)
                 {
@@ -1071,6 +1090,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatsGetForRole, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.LoginFailed : SiEStringResource.UnhandledWebException, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else
             {
@@ -1113,7 +1136,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var wsResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetChatOrdersResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(wsResult);
+                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(wsResult) ?? result;
 
                 if (wsResult != null)
                 {
@@ -1171,6 +1194,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Message_ChatsGetForClient, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.LoginFailed : SiEStringResource.UnhandledWebException, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
