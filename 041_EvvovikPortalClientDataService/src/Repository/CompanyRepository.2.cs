@@ -163,7 +163,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (source.Content != null)
             {
                 GetCustomerCompleteResult getCustomerResult = await source.Content.ReadAsAsync<GetCustomerCompleteResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetCompanyResult>(getCustomerResult);
+                result = getCustomerResult != null ? AutoMapperWrapper.Mapper.Map<GetCompanyResult>(getCustomerResult) : result;
 
                 if (getCustomerResult != null)
                 {
@@ -215,6 +215,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         await this.messageHandler.HandleResultFailedAsync(SiEStringResource.COMPANYREPOSITORY_GETCOMPANTYBYID_UNKNOWNERROR_01, SiEStringResource.COMPANYREPOSITORY_GETCOMPANTYBYID_GENERALFAILED_02, true, true, LogType.Exception, false, false, resultInformation);
                     }
+                }
+                else
+                {
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.COMPANYREPOSITORY_GETCOMPANTYBYID_UNKNOWNERROR_01, ((int)source.StatusCode).ToString().StartsWith("4") ? SiEStringResource.COMPANYREPOSITORY_GETCOMPANTY_UNKNOWNERROR_03 : SiEStringResource.COMPANYREPOSITORY_GETCOMPANTY_UNKNOWNERROR_04, true, true, LogType.Exception, true, true, "reasonPhrase: " + source.ReasonPhrase);
                 }
             }
             else
