@@ -363,10 +363,10 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 var resultRest = await response.Content.ReadAsAsync<Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.AddRedirectedOrderToCartResult>();
 
-                result = AutoMapperWrapper.Mapper.Map<AddRedirectedOrderToCartResult>(resultRest);
+                result = resultRest != null ? AutoMapperWrapper.Mapper.Map<AddRedirectedOrderToCartResult>(resultRest) : result;
 
 
-                // Nothing is reported when the body is missing or empty.
+                // An empty body keeps the Undefined default and reports a generic failure.
                 if (resultRest != null)
                 {
                     var logParameters = new StringBuilder();
@@ -437,6 +437,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(PortalClientResources.AddRedirectedOrderToCartLog, ((int)response.StatusCode).ToString().StartsWith("4") ? PortalClientResources.DefaultResult_ClientError : PortalClientResources.DefaultResult_Failed, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else if (((int)response.StatusCode).ToString().StartsWith("4"))
             {
@@ -471,8 +475,8 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 var orderResultRest = await response.Content.ReadAsAsync<Evvovik.DentalPortal.Server.WebService.SoapService.RestModels.GetOrderResult>();
 
-                result = AutoMapperWrapper.Mapper.Map<GetOrderResult>(orderResultRest);
-                // Nothing is reported when the body is missing or empty.
+                result = orderResultRest != null ? AutoMapperWrapper.Mapper.Map<GetOrderResult>(orderResultRest) : result;
+                // An empty body keeps the Undefined default and reports a generic failure.
                 if (orderResultRest != null)
                 {
                     StringBuilder logParameters = new StringBuilder();
@@ -519,6 +523,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                     {
                         await messageHandler.HandleResultFailedAsync(PortalClientResources.GetOrderLog, PortalClientResources.GetOrderLog_OrderNotFound, true, true, LogType.Error, false, false, logParametersResult);
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(PortalClientResources.GetOrderLog, ((int)response.StatusCode).ToString().StartsWith("4") ? PortalClientResources.DefaultResult_ClientError : PortalClientResources.DefaultResult_Failed, true, true, LogType.Error, true, true, "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else if (((int)response.StatusCode).ToString().StartsWith("4"))
