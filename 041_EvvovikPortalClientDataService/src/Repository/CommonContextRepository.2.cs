@@ -37,7 +37,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // result type, so both models must stay in step through the AutoMapper
                 // configuration.
                 var restResult = await response.Content.ReadAsAsync<DentalPortal.Server.WebService.SoapService.RestModels.GetConnectDirectContextResult>();
-                retVal = AutoMapperWrapper.Mapper.Map<GetConnectDirectContextResult>(restResult);
+                retVal = AutoMapperWrapper.Mapper.Map<GetConnectDirectContextResult>(restResult) ?? retVal;
 
                 switch (retVal.Status)
                 {
