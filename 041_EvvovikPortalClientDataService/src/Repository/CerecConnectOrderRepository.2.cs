@@ -514,10 +514,10 @@ namespace Evvovik.PortalClient.DataService.Repository
 			if (response.Content != null)
 			{
 				Wsmodels.GetOrderResult wsResult = await response.Content.ReadAsAsync<Wsmodels.GetOrderResult>();
-				result = AutoMapperWrapper.Mapper.Map<GetOrderResult>(wsResult);
+				result = wsResult != null ? AutoMapperWrapper.Mapper.Map<GetOrderResult>(wsResult) : result;
 
 				// Messages are built only when the body deserialised to an object. If it did not,
-				// the mapped result is returned and nothing is reported.
+				// the Unknown result is kept and a generic failure is reported.
 				if (wsResult != null)
 				{
 					StringBuilder sbResultInfo = new StringBuilder();
@@ -568,6 +568,10 @@ namespace Evvovik.PortalClient.DataService.Repository
 						}
 					}
 				}
+				else
+				{
+					await messageHandler.HandleResultFailedAsync(SiEStringResource.wsGetOrder, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.httpErrorPleaseUpdateLastDesigns : SiEStringResource.httpErrorCheckConfigPortalSettingsBaseAddress, true, true, LogType.File, true, true, "reasonPhrase: " + response.ReasonPhrase);
+				}
 			}
 			else
 			{
@@ -615,7 +619,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 				// The body is parsed as the web model, then mapped to the domain result.
 				Wsmodels.GetReceiverIconResult wsResult = await response.Content.ReadAsAsync<Wsmodels.GetReceiverIconResult>();
 
-				result = AutoMapperWrapper.Mapper.Map<GetReceiverIconResult>(wsResult);
+				result = wsResult != null ? AutoMapperWrapper.Mapper.Map<GetReceiverIconResult>(wsResult) : result;
 
 				if (wsResult != null)
 				{
@@ -664,6 +668,10 @@ namespace Evvovik.PortalClient.DataService.Repository
 								break;
 						}
 					}
+				}
+				else
+				{
+					await messageHandler.HandleResultFailedAsync(SiEStringResource.wsGetReceiverIcon, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.httpErrorPleaseUpdateLastDesigns : SiEStringResource.httpErrorCheckConfigPortalSettingsBaseAddress, true, true, LogType.File, true, true, "reasonPhrase: " + response.ReasonPhrase);
 				}
 			}
 			else
@@ -759,7 +767,7 @@ namespace Evvovik.PortalClient.DataService.Repository
 			if (response.Content != null)
 			{
 				Wsmodels.GetFavoriteReceiversSelectListResult wsResult = await response.Content.ReadAsAsync<Wsmodels.GetFavoriteReceiversSelectListResult>();
-				result = AutoMapperWrapper.Mapper.Map<GetFavoriteReceiversSelectListResult>(wsResult);
+				result = wsResult != null ? AutoMapperWrapper.Mapper.Map<GetFavoriteReceiversSelectListResult>(wsResult) : result;
 
 				if (wsResult != null)
 				{
@@ -798,6 +806,10 @@ namespace Evvovik.PortalClient.DataService.Repository
 								break;
 						}
 					}
+				}
+				else
+				{
+					await messageHandler.HandleResultFailedAsync(SiEStringResource.wsGetFavoriteReceiversSelectList, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.httpErrorPleaseUpdateLastDesigns : SiEStringResource.httpErrorCheckConfigPortalSettingsBaseAddress, true, true, LogType.File, true, true, "reasonPhrase: " + response.ReasonPhrase);
 				}
 			}
 			else
