@@ -204,10 +204,9 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 var responseResult = await response.Content.ReadAsAsync<RestModels.GetChatOrdersResult>();
 
-                // The mapped result replaces the Unknown default before the null check below, so
-                // the returned value always reflects the deserialized body. The handler is only
-                // called when that body is not null.
-                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(responseResult);
+                // The mapped result replaces the Unknown default only when the body deserialized to
+                // an object; a null body keeps it and gets the generic failure below.
+                result = responseResult != null ? AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(responseResult) : result;
 
                 // Any HTTP status other than 200, 500 or 401 that comes with a body gets no
                 // handler call, and the mapped result is returned as it is.
@@ -259,6 +258,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.Task_MessageRepository_GetChatHistoryAsync, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.WcfCaller_Unknown : SiEStringResource.WcfCaller_Unhandled_HttpStatus, true, true, LogType.Error, logCommunicationErrorAsWarning: true, logAsWarning: true, logText: "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
@@ -336,7 +339,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             if (response.Content != null)
             {
                 var responseResult = await response.Content.ReadAsAsync<RestModels.GetMessagingUserResult>();
-                result = AutoMapperWrapper.Mapper.Map<GetMessagingUserResult>(responseResult);
+                result = responseResult != null ? AutoMapperWrapper.Mapper.Map<GetMessagingUserResult>(responseResult) : result;
 
                 if (responseResult != null)
                 {
@@ -380,6 +383,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Task_MessageRepository_GetMessagingUserAsync, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.WcfCaller_Unknown : SiEStringResource.WcfCaller_Unhandled_HttpStatus, true, true, LogType.Error, logCommunicationErrorAsWarning: true, logAsWarning: true, logText: "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
@@ -543,7 +550,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 var responseResult = await response.Content.ReadAsAsync<RestModels.GetChatResult>();
 
-                result = AutoMapperWrapper.Mapper.Map<GetChatResult>(responseResult);
+                result = responseResult != null ? AutoMapperWrapper.Mapper.Map<GetChatResult>(responseResult) : result;
 
                 if (responseResult != null)
                 {
@@ -591,6 +598,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.Task_MessageRepository_GetChatByOrderAsync, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.WcfCaller_Unknown : SiEStringResource.WcfCaller_Unhandled_HttpStatus, true, true, LogType.Error, logCommunicationErrorAsWarning: true, logAsWarning: true, logText: "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else
             {
@@ -632,7 +643,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 var responseResult = await response.Content.ReadAsAsync<RestModels.GetChatOrdersResult>();
 
-                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(responseResult);
+                result = responseResult != null ? AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(responseResult) : result;
 
                 if (responseResult != null)
                 {
@@ -681,6 +692,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.Task_MessageRepository_GetCompanyChatsAsync, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.WcfCaller_Unknown : SiEStringResource.WcfCaller_Unhandled_HttpStatus, true, true, LogType.Error, logCommunicationErrorAsWarning: true, logAsWarning: true, logText: "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else
             {
@@ -715,7 +730,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 var responseResult = await response.Content.ReadAsAsync<RestModels.GetChatResult>();
 
-                result = AutoMapperWrapper.Mapper.Map<GetChatResult>(responseResult);
+                result = responseResult != null ? AutoMapperWrapper.Mapper.Map<GetChatResult>(responseResult) : result;
 
                 if (responseResult != null)
                 {
@@ -759,6 +774,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.Task_MessageRepository_GetChatAsync, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.WcfCaller_Unknown : SiEStringResource.WcfCaller_Unhandled_HttpStatus, true, true, LogType.Error, logCommunicationErrorAsWarning: true, logAsWarning: true, logText: "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
@@ -881,7 +900,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 var responseResult = await response.Content.ReadAsAsync<RestModels.GetChatOrdersResult>();
 
-                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(responseResult);
+                result = responseResult != null ? AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(responseResult) : result;
 
                 if (responseResult != null)
                 {
@@ -930,6 +949,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                         }
                     }
                 }
+                else
+                {
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.Task_MessageRepository_GetNewlyReceivedInLabChatsAsync, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.WcfCaller_Unknown : SiEStringResource.WcfCaller_Unhandled_HttpStatus, true, true, LogType.Error, logCommunicationErrorAsWarning: true, logAsWarning: true, logText: "reasonPhrase: " + response.ReasonPhrase);
+                }
             }
             else
             {
@@ -970,7 +993,7 @@ namespace Evvovik.PortalClient.DataService.Repository
             {
                 var responseResult = await response.Content.ReadAsAsync<RestModels.GetChatOrdersResult>();
 
-                result = AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(responseResult);
+                result = responseResult != null ? AutoMapperWrapper.Mapper.Map<GetChatOrdersResult>(responseResult) : result;
 
                 if (responseResult != null)
                 {
@@ -1016,6 +1039,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 break;
                         }
                     }
+                }
+                else
+                {
+                    await this.messageHandler.HandleResultFailedAsync(SiEStringResource.Task_MessageRepository_GetCurrentUserChatsAsync, ((int)response.StatusCode).ToString().StartsWith("4") ? SiEStringResource.WcfCaller_Unknown : SiEStringResource.WcfCaller_Unhandled_HttpStatus, true, true, LogType.Error, logCommunicationErrorAsWarning: true, logAsWarning: true, logText: "reasonPhrase: " + response.ReasonPhrase);
                 }
             }
             else
