@@ -1451,11 +1451,11 @@ namespace Evvovik.PortalClient.InfrastructureService
                 if (this.RuntimeData.CurrentOrder.Contractor?.Uid == this.RuntimeData.User.Company.Uid)
                 {
                     await this.createRedirectedOrderAsync(this.RuntimeData.CurrentOrder);
+                    // From here on the view works on createdOrder, which createRedirectedOrderAsync
+                    // sets.
+                    this.RuntimeData.CurrentOrder = this.createdOrder;
                 }
-                // createdOrder is used even when no redirect happened, so it has to be set by an
-                // earlier step.
-                this.RuntimeData.CurrentOrder = this.createdOrder;
-                createRestorationDataViewModel.SetOrder(this.createdOrder);
+                createRestorationDataViewModel.SetOrder(this.RuntimeData.CurrentOrder);
             }
             else
             {
