@@ -40,10 +40,7 @@ namespace Evvovik.Tests.RegistryServer
         [Fact]
         public void LauncherRegistersItsPluginsAndIsRemovedWhenItStops()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "launcher-" + Guid.NewGuid().ToString("N"));
-            Process.Start("cp", "-r \"" + Path.GetFullPath(Path.Combine(_server.Folder, "../../../../005_EvvovikLauncher/bin/Debug/net48")) + "\" " + folder).WaitForExit();
-            var config = Path.Combine(folder, "Evvovik.Launcher.exe.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("\"Evvovik:ServerPort\" value=\"11010\"", "\"Evvovik:ServerPort\" value=\"11099\""));
+            var folder = CopyLauncher("\"Evvovik:ServerPort\" value=\"11010\"", "\"Evvovik:ServerPort\" value=\"11099\"");
             LauncherFixture.SetServerConfig(null);
             var launcher = _server.Start(folder, "Evvovik.Launcher.exe");
             try
@@ -62,6 +59,36 @@ namespace Evvovik.Tests.RegistryServer
                 launcher.WaitForExit(10000);
                 Directory.Delete(folder, true);
             }
+        }
+
+        /// <summary>A launcher set to permanent login starts its framework from its login loop and keeps running.</summary>
+        [Fact]
+        public void LauncherWithPermanentLoginStartsItsFrameworkAndKeepsRunning()
+        {
+            var folder = CopyLauncher("\"Evvovik:PermanentLogin\" value=\"false\"", "\"Evvovik:PermanentLogin\" value=\"true\"");
+            var launcher = _server.Start(folder, "Evvovik.Launcher.exe");
+            try
+            {
+                Assert.True(_server.WaitFor(LauncherFramework, launcher), "The launcher's framework did not start.");
+                Thread.Sleep(5000);
+                Assert.False(launcher.HasExited, "The launcher ended.");
+            }
+            finally
+            {
+                if (!launcher.HasExited) launcher.Kill();
+                launcher.WaitForExit(10000);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>A copy of the launcher's build folder with one setting changed.</summary>
+        private string CopyLauncher(string setting, string changed)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "launcher-" + Guid.NewGuid().ToString("N"));
+            Process.Start("cp", "-r \"" + Path.GetFullPath(Path.Combine(_server.Folder, "../../../../005_EvvovikLauncher/bin/Debug/net48")) + "\" " + folder).WaitForExit();
+            var config = Path.Combine(folder, "Evvovik.Launcher.exe.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace(setting, changed));
+            return folder;
         }
 
         private JToken[] LauncherEntries()
