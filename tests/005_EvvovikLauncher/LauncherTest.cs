@@ -45,6 +45,8 @@ namespace Evvovik.Tests.Launcher
         public void ConfigurationPageIsServedAndReadsTheUiPlugins()
         {
             Assert.Contains("api/system/uiPlugins", _launcher.Client.GetStringAsync(LauncherFixture.AppDomainAddress + "configuration/").Result);
+            var systemPage = _launcher.Client.GetAsync(LauncherFixture.AppDomainAddress + "api/system/file?path=system.html").Result;
+            Assert.Equal("text/html", systemPage.Content.Headers.ContentType.MediaType);
         }
 
         private HttpStatusCode Get(string command)
