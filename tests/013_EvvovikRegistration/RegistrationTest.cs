@@ -198,6 +198,21 @@ namespace Evvovik.Tests.Registration
         }
 
         [Fact]
+        public async Task ServiceClient_UsesTheReachableUrl_WhenTheCheckOfAnotherAddressThrows()
+        {
+            var port = Ports.Free();
+            using (StartServer(port))
+            {
+                // no port and a scheme without a default one: the connectivity check throws (not a SocketException)
+                var serviceClient = new MultiUrlServiceClient(NullLogger.Instance, new TcpConnectivity(), new HttpClientFactory(), "RegistrationService", "*",
+                    new List<Uri> { new Uri("tcp://127.0.0.1/api/v2/RegistrationService"), new Uri($"http://127.0.0.1:{port}/api/v2/RegistrationService") });
+
+                var list = await Task.Run(() => serviceClient.Get("ListServices", c => c.ReadAsJsonAsync<List<RegisteredServiceDto>>(), CancellationToken.None));
+                Assert.Empty(list);
+            }
+        }
+
+        [Fact]
         public async Task ServiceClient_Throws_WhenNoAddressIsReachable()
         {
             var serviceClient = new MultiUrlServiceClient(NullLogger.Instance, new TcpConnectivity(), new HttpClientFactory(), "RegistrationService", "*",
