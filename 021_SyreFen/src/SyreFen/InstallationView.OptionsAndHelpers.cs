@@ -301,7 +301,7 @@ namespace SyreFen
             return retval;
         }
 
-        public bool IsWindowsUpdateInstalled2(string kbname)
+        public bool IsWindowsUpdateInHistory(string kbname)
         {
             bool retval = false;
 

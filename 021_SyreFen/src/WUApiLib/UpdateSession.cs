@@ -1,4 +1,4 @@
-// The rest of the Windows Update Agent COM types that IsWindowsUpdateInstalled2 uses (see
+// The rest of the Windows Update Agent COM types that IsWindowsUpdateInHistory uses (see
 // WUApiLib.cs): the UpdateSession class interface and the history entry's Title. Equivalent by
 // GUID (TypeIdentifier); the vtable gaps stand for the members not called.
 namespace WUApiLib
