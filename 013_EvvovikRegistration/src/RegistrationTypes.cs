@@ -1,4 +1,4 @@
-// Added: types of the registration protocol that the build names and the code base does not hold,
+// Types of the registration protocol that the build names and the code base does not hold,
 // written from the calls of RegistrationClient, Heartbeat, ServiceProvider and ServiceInfo.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Added: the base of SingleUrlServiceClient and MultiUrlServiceClient is not in the code base; written
+// The base of SingleUrlServiceClient and MultiUrlServiceClient is not in the code base; written
 // from IServiceClient (whose members it implements) and the calls of its subclasses and RegistrationClient.
 using System;
 using System.Collections.Generic;

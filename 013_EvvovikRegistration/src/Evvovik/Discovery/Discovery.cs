@@ -1,4 +1,4 @@
-// Added: Evvovik.Discovery is not in the code base; written from the calls of ServiceProvider,
+// Evvovik.Discovery is not in the code base; written from the calls of ServiceProvider,
 // ServiceConsumer and RegisteredServices. The discovery client itself (finding registry servers)
 // belongs to that library and is supplied by the host.
 using System;

@@ -1,4 +1,4 @@
-// Added: Evvovik.HardwareInfo is not in the code base; written from ServiceProvider's call.
+// Evvovik.HardwareInfo is not in the code base; written from ServiceProvider's call.
 namespace Evvovik.HardwareInfo
 {
     public interface IHardwareFingerprint

@@ -1,4 +1,4 @@
-// Added: Evvovik.Net is not in the code base; written from the calls of ServiceProvider,
+// Evvovik.Net is not in the code base; written from the calls of ServiceProvider,
 // ServiceConsumer and MultiUrlServiceClient. The implementations (network interfaces, reachability
 // probes) belong to that library and are supplied by the host.
 using System;

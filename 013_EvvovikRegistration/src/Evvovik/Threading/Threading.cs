@@ -1,4 +1,4 @@
-// Added: Evvovik.Threading is not in the code base; written from the calls of Heartbeat and ServiceProvider.
+// Evvovik.Threading is not in the code base; written from the calls of Heartbeat and ServiceProvider.
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,4 +1,4 @@
-// Added: Evvovik.Net.Http is not in the code base; written from the calls of RegistrationClient,
+// Evvovik.Net.Http is not in the code base; written from the calls of RegistrationClient,
 // ServiceClientBase's users and MultiUrlServiceClient.
 using System;
 using System.Net;
