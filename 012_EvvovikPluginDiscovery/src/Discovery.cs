@@ -154,10 +154,8 @@ namespace Evvovik.Plugin.Discovery
                 return false;
             }
 
-            _disc.RaiseServerFoundEvent -= RaiseServerFoundEvent;
             _disc.RaiseServerFoundEvent -= ServerFoundEvent;
 
-            _disc.RaiseServerLostEvent -= RaiseServerLostEvent;
             _disc.RaiseServerLostEvent -= ServerLostEvent;
 
             _disc.RaiseClientLostEvent -= RaiseClientLostEvent;
@@ -197,10 +195,8 @@ namespace Evvovik.Plugin.Discovery
 
             if (disposing && _disc != null)
             {
-                _disc.RaiseServerFoundEvent -= RaiseServerFoundEvent;
                 _disc.RaiseServerFoundEvent -= ServerFoundEvent;
 
-                _disc.RaiseServerLostEvent -= RaiseServerLostEvent;
                 _disc.RaiseClientLostEvent -= RaiseClientLostEvent;
                 _disc.RaiseServerLostEvent -= ServerLostEvent;
 
