@@ -534,7 +534,7 @@ namespace Evvovik.DataExchange.UDXSerializer
 							// the earlier margin line.
 							udxSchema.Catalogs.CadDataCatalog.Scans[meshNumber].Teeth[j].MarginLine = new OrderedPoint3DTypeDef[dotData.HermiteSplineVertexCount];
 							// SeqId keeps the vertex order of the spline, starting at 0.
-							for (int n = 0; n < (long) dotData.HermiteSplineVertexCount; n++)
+							for (int n = 0; n < dotData.HermiteSplineVertexCount; n++)
 							{
 								udxSchema.Catalogs.CadDataCatalog.Scans[meshNumber].Teeth[j].MarginLine[n] = new OrderedPoint3DTypeDef()
 								{

@@ -181,7 +181,7 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
 
                     JobProgress progress = job.Progress;
 
-                    double progres = Math.Round(((float)progress.BytesTransferred / (float)progress.BytesTotal) * 100f);
+                    double progres = Math.Round(((float)progress.BytesTransferred / progress.BytesTotal) * 100f);
 
                     DownloadStatus status = ConvertDownloadStatus(job.State);
 

@@ -234,7 +234,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                     ProgressAction = (transferredBytes, totalSize) =>
                     {
                         file.TransferredBytes = transferredBytes;
-                        var currentProgress = Convert.ToInt32((double)transferredBytes / (double)totalSize * 100);
+                        var currentProgress = Convert.ToInt32((double)transferredBytes / totalSize * 100);
                         // Progress only moves forward and is pushed to the order only when the
                         // whole percentage rises. For example, 512 of 2048 bytes gives 25; further
                         // bytes that still round to 25 update TransferredBytes alone.

@@ -227,12 +227,12 @@ namespace Evvovik.PortalClient.DataService.RuntimeData
             if (maxThumbWidth < maxThumbHeight)
             {
                 // calc thumbnail dimension by height
-                factor = ((double)maxThumbHeight / (double)Math.Min(imgWidth, imgHeight));
+                factor = ((double)maxThumbHeight / Math.Min(imgWidth, imgHeight));
             }
             else
             {
                 // calc thumbnail dimension by width
-                factor = ((double)maxThumbWidth / (double)Math.Min(imgWidth, imgHeight));
+                factor = ((double)maxThumbWidth / Math.Min(imgWidth, imgHeight));
             }
             // Convert.ToInt32 rounds half to even, so 12.5 becomes 12 and 13.5 becomes 14.
             height = Convert.ToInt32(imgHeight * factor);
