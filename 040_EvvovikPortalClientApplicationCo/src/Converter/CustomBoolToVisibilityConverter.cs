@@ -21,15 +21,13 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter
             // parameter throws here.
             if (((string)parameter).ToLower() == "true")
             {
-                var temp = ((bool)value);
-                if (temp)
+                if ((bool)value)
                 {
                     return Visibility.Collapsed;
                 }
                 return Visibility.Visible;
             }
-            var temp2 = ((bool) value);
-            if (temp2)
+            if ((bool) value)
             {
                 return Visibility.Visible;
             }
