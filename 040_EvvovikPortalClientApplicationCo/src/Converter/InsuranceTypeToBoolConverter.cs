@@ -14,9 +14,9 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var currentGenderButtonName = (string)parameter;
+            var currentInsuranceButtonName = (string)parameter;
             var insuranceType = (string)value;
-            switch (currentGenderButtonName)
+            switch (currentInsuranceButtonName)
             {
                 case "ToggleButtonStatutoryInsurance":
                     return insuranceType == "GKV";
@@ -34,15 +34,15 @@ namespace Evvovik.PortalClient.ApplicationControlLibrary.Converter
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var currentGenderButtonName = (string)parameter;
-            switch (currentGenderButtonName)
+            var currentInsuranceButtonName = (string)parameter;
+            switch (currentInsuranceButtonName)
             {
                 case "ToggleButtonStatutoryInsurance":
                     return "GKV";
                 case "ToggleButtonPrivateInsurance":
                     return "PKV";
                 default:
-                    throw new Exception(string.Format("Unknown currentGenderButtonName: {0}", currentGenderButtonName));
+                    throw new Exception(string.Format("Unknown currentInsuranceButtonName: {0}", currentInsuranceButtonName));
             }
         }
 
