@@ -181,9 +181,9 @@ namespace Evvovik.DentalPortal.ConnectCenter.SoftwareUpdates
 
         internal string GetAppVersion()
         {
-            var ex = Assembly.GetAssembly(typeof(DataManager));
+            var assembly = Assembly.GetAssembly(typeof(DataManager));
             // Reports the product version from the file's version resource.
-            return FileVersionInfo.GetVersionInfo(ex.Location).ProductVersion;
+            return FileVersionInfo.GetVersionInfo(assembly.Location).ProductVersion;
         }
 
         internal static string GetMacAddress()
