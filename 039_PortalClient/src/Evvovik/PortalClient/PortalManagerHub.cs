@@ -321,7 +321,7 @@ namespace Evvovik.PortalClient
             var si = controlData.m_infoConfig.m_infoSystem;
             var ci = controlData.m_infoConfig.m_infoCamera;
             var pi = controlData.m_infoProduct;
-            var log = controlData.m_infoLogin;
+            var login = controlData.m_infoLogin;
             var ci2 = controlData.m_infoConfig;
             var dp = controlData.m_infoConfig.m_lstInfoDongle;
 
@@ -332,9 +332,9 @@ namespace Evvovik.PortalClient
             // Stays null when the host sends no login info, and PortalControlData receives it that
             // way.
             ComLoginInfo loginInfo = null;
-            if(null != log)
+            if(null != login)
             {
-                loginInfo = new ComLoginInfo(log.m_sUserGUID, log.m_sUserName, log.m_sWorkstationSessionGUID);
+                loginInfo = new ComLoginInfo(login.m_sUserGUID, login.m_sUserName, login.m_sWorkstationSessionGUID);
             }
 
             var lstDongles = new List<DongleInfo>();
