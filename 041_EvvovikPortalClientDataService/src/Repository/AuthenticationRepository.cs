@@ -124,22 +124,22 @@ namespace Evvovik.PortalClient.DataService.Repository
                 // formats.
                 stringBuilder.AppendFormat("result = {0} | ", result);
 
-                var o = stringBuilder.ToString();
+                var logMessage = stringBuilder.ToString();
 
                 // The chat sign-in always notifies the user on a negative result. The PortalClient
                 // sign-in leaves that choice to its caller.
                 if (result.Status == WorkstationLoginResultCode.unknownError)
-                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLoginChat, true, true, false, o);
+                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLoginChat, true, true, false, logMessage);
                 else if (result.Status == WorkstationLoginResultCode.unknown)
-                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLoginChat, true, true, false, o);
+                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLoginChat, true, true, false, logMessage);
                 else if (result.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
-                    messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLoginChat, o);
+                    messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLoginChat, logMessage);
                 else if (result.Status == WorkstationLoginResultCode.WorkstationLoginFailed)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLoginChat, SiEStringResource.Wcf_WorkstationLoginChat_ResultCode_Failed,
-                        true, true, LogType.Warn, true, false, o);
+                        true, true, LogType.Warn, true, false, logMessage);
                 else if (result.Status == WorkstationLoginResultCode.WrongWebserviceVersion)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLoginChat, SiEStringResource.Wcf_WorkstationLoginPortal_ResultCode_FailedVersionMismatch,
-                        true, true, LogType.Warn, true, false, o);
+                        true, true, LogType.Warn, true, false, logMessage);
 
                 return result;
             }
@@ -185,22 +185,22 @@ namespace Evvovik.PortalClient.DataService.Repository
                 stringBuilder.AppendFormat("hwInfoIdentifyingNumber = {0} | ", hwInfoIdentifyingNumber);
                 stringBuilder.AppendFormat("result = {0} | ", result);
 
-                var o = stringBuilder.ToString();
+                var logMessage = stringBuilder.ToString();
 
                 // Unknown, UnknownError and both failure codes are reported only as far as
                 // notifyUserOnNegativeResult allows. Success is logged either way.
                 if (result.Status == WorkstationLoginResultCode.unknownError)
-                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLoginPortal, notifyUserOnNegativeResult, true, true, o);
+                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLoginPortal, notifyUserOnNegativeResult, true, true, logMessage);
                 else if (result.Status == WorkstationLoginResultCode.unknown)
-                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLoginPortal, notifyUserOnNegativeResult, true, true, o);
+                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLoginPortal, notifyUserOnNegativeResult, true, true, logMessage);
                 else if (result.Status == WorkstationLoginResultCode.WorkstationLoginSuccessful)
-                    messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLoginPortal, o);
+                    messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLoginPortal, logMessage);
                 else if (result.Status == WorkstationLoginResultCode.WorkstationLoginFailed)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLoginPortal, SiEStringResource.Wcf_WorkstationLoginPortal_ResultCode_Failed,
-                        notifyUserOnNegativeResult, true, LogType.Warn, true, true, o);
+                        notifyUserOnNegativeResult, true, LogType.Warn, true, true, logMessage);
                 else if (result.Status == WorkstationLoginResultCode.WrongWebserviceVersion)
                     await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLoginPortal, SiEStringResource.Wcf_WorkstationLoginPortal_ResultCode_FailedVersionMismatch,
-                        notifyUserOnNegativeResult, true, LogType.Warn, true, true, o);
+                        notifyUserOnNegativeResult, true, LogType.Warn, true, true, logMessage);
 
                 return result;
             }
@@ -222,16 +222,16 @@ namespace Evvovik.PortalClient.DataService.Repository
                 var result = AutoMapperWrapper.Mapper.Map<WorkstationLogoutResult>(wcfResult);
 
                 // The session id is passed to the server but is not written into the log text.
-                var o = string.Format("no parameters | result = {0} | ", result);
+                var logMessage = string.Format("no parameters | result = {0} | ", result);
 
                 if (result.Status == WorkstationLogoutResultCode.unknownError)
-                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLogout, true, false, false, o);
+                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_WorkstationLogout, true, false, false, logMessage);
                 else if (result.Status == WorkstationLogoutResultCode.unknown)
-                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLogout, true, false, false, o);
+                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_WorkstationLogout, true, false, false, logMessage);
                 else if (result.Status == WorkstationLogoutResultCode.WorkstationLogoutSuccessful)
-                    messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLogout, o);
+                    messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_WorkstationLogout, logMessage);
                 else if (result.Status == WorkstationLogoutResultCode.WorkstationLogoutFailed)
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLogout, false, LogType.Error, false, false, o);
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_WorkstationLogout, false, LogType.Error, false, false, logMessage);
 
                 return result;
             }
@@ -297,7 +297,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                         // appears in the log text.
                         stringBuilder.AppendFormat("cryptedPassword = {0} | ", "***");
                         stringBuilder.AppendFormat("result = {0} | ", result);
-                        var o = stringBuilder.ToString();
+                        var logMessage = stringBuilder.ToString();
 
                         // The outcome is chosen by the HTTP status first and the result code
                         // second. A code sent with a different status than the one it is listed
@@ -308,7 +308,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                             switch (result.Status)
                             {
                                 case UserLoginResultCode.UserAuthenticationSuccessful:
-                                    messageHandler.HandleResultSuccessful(SiEStringResource.UserLogin, o);
+                                    messageHandler.HandleResultSuccessful(SiEStringResource.UserLogin, logMessage);
                                     // The hook runs only for 200 with Successful, and only after
                                     // success has been logged. Its return value replaces the
                                     // result handed back to the caller. A null hook leaves the
@@ -319,7 +319,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                                 case UserLoginResultCode.UsernameOrPasswordIncorrect:
                                     await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_IllegalUserCredentials,
                                         true,
-                                        false, LogType.Info, false, false, false, o);
+                                        false, LogType.Info, false, false, false, logMessage);
                                     break;
                                 default:
                                     break;
@@ -330,10 +330,10 @@ namespace Evvovik.PortalClient.DataService.Repository
                             switch (result.Status)
                             {
                                 case UserLoginResultCode.unknownError:
-                                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.UserLogin,  true, false, false, o);
+                                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.UserLogin,  true, false, false, logMessage);
                                     break;
                                 case UserLoginResultCode.unknown:
-                                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.UserLogin, true, false, false, o);
+                                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.UserLogin, true, false, false, logMessage);
                                     break;
                                 // With a 500 status this code is returned with no log entry and no
                                 // message to the user.
@@ -341,7 +341,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                                     break;
                                 case UserLoginResultCode.NoPermissionToLogin:
                                     await messageHandler.HandleResultMessageAsync(SiEStringResource.UserLogin, SiEStringResource.Wcf_UserLogin_ResultCode_AdministratorRightsRequired, true,
-                                        false, LogType.Info, false, false, false, o);
+                                        false, LogType.Info, false, false, false, logMessage);
                                     break;
                                 default:
                                     break;
@@ -353,7 +353,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                             {
                                 case UserLoginResultCode.InvalidSession:
                                     // An invalid session is handled without notifying the user.
-                                    await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.UserLogin, false, o);
+                                    await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.UserLogin, false, logMessage);
                                     break;
                                 default:
                                     break;
@@ -393,16 +393,16 @@ namespace Evvovik.PortalClient.DataService.Repository
                 var wcfResult = await authenticationWcfClient.UserLogoutAsync(sessionId);
                 var result = AutoMapperWrapper.Mapper.Map<UserLogoutResult>(wcfResult);
 
-                var o = string.Format("no parameters | result = {0} | ", result);
+                var logMessage = string.Format("no parameters | result = {0} | ", result);
 
                 if (result.Status == UserLogoutResultCode.unknownError)
-                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_UserLogout, true, false, false, o);
+                    await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_UserLogout, true, false, false, logMessage);
                 else if (result.Status == UserLogoutResultCode.unknown)
-                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_UserLogout, true, false, false, o);
+                    await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_UserLogout, true, false, false, logMessage);
                 else if (result.Status == UserLogoutResultCode.UserLogoutSuccessful)
-                    messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_UserLogout, o);
+                    messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_UserLogout, logMessage);
                 else if (result.Status == UserLogoutResultCode.UserLogoutFailed)
-                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_UserLogout, false, LogType.Error, false, false, o);
+                    await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_UserLogout, false, LogType.Error, false, false, logMessage);
 
                 return result;
             }
@@ -432,7 +432,7 @@ namespace Evvovik.PortalClient.DataService.Repository
                 stringBuilder.AppendFormat("cultureCode = {0} | ", cultureCode);
                 stringBuilder.AppendFormat("result = {0} | ", result);
 
-                var o = stringBuilder.ToString();
+                var logMessage = stringBuilder.ToString();
 
                 // This check runs after the server call has completed, so a null here does not
                 // mean the culture was left unchanged on the server.
@@ -442,20 +442,20 @@ namespace Evvovik.PortalClient.DataService.Repository
                 switch (result.Status)
                 {
                     case SetSessionCultureResultCode.unknownError:
-                        await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_SetSessionCulture, true, false, false, o);
+                        await messageHandler.HandleResultUnknownErrorAsync(SiEStringResource.Wcf_SetSessionCulture, true, false, false, logMessage);
                         break;
                     case SetSessionCultureResultCode.unknown:
-                        await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_SetSessionCulture, true, false, false, o);
+                        await messageHandler.HandleResultUnknownAsync(SiEStringResource.Wcf_SetSessionCulture, true, false, false, logMessage);
                         break;
                     case SetSessionCultureResultCode.SetSessionCultureSuccessful:
-                        messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_SetSessionCulture, o);
+                        messageHandler.HandleResultSuccessful(SiEStringResource.Wcf_SetSessionCulture, logMessage);
                         break;
                     case SetSessionCultureResultCode.SetSessionCultureFailed:
-                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_SetSessionCulture, SiEStringResource.Wcf_SetSessionCulture_ResultCode_Failed, true, true, LogType.Error, false, false, o);
+                        await messageHandler.HandleResultFailedAsync(SiEStringResource.Wcf_SetSessionCulture, SiEStringResource.Wcf_SetSessionCulture_ResultCode_Failed, true, true, LogType.Error, false, false, logMessage);
                         break;
                     // An invalid session is handled without notifying the user.
                     case SetSessionCultureResultCode.InvalidSession:
-                        await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.Wcf_SetSessionCulture, false, o);
+                        await messageHandler.HandleResultInvalidSessionAsync(SiEStringResource.Wcf_SetSessionCulture, false, logMessage);
                         break;
                     default:
                         break;
@@ -489,26 +489,26 @@ namespace Evvovik.PortalClient.DataService.Repository
                 stringBuilder.AppendFormat("timestamp = {0} | ", timestamp);
                 stringBuilder.AppendFormat("result = {0} | ", result);
 
-                var o = stringBuilder.ToString();
+                var logMessage = stringBuilder.ToString();
 
                 // Remote logging only writes to the local log and never notifies the user. A
                 // status outside these five is returned without a log line.
                 switch (result.Status)
                 {
                     case AddLogEntryResultCode.UnknownError:
-                        messageHandler.LogWarn(string.Format("Method: AddLogEntry returns UnknownError | {0}", o));
+                        messageHandler.LogWarn(string.Format("Method: AddLogEntry returns UnknownError | {0}", logMessage));
                         break;
                     case AddLogEntryResultCode.Unknown:
-                        messageHandler.LogWarn(string.Format("Method: AddLogEntry returns Unknown | {0}", o));
+                        messageHandler.LogWarn(string.Format("Method: AddLogEntry returns Unknown | {0}", logMessage));
                         break;
                     case AddLogEntryResultCode.AddLogEntrySuccessful:
-                        messageHandler.LogInfo(string.Format("Method: AddLogEntry returns successful | {0}", o));
+                        messageHandler.LogInfo(string.Format("Method: AddLogEntry returns successful | {0}", logMessage));
                         break;
                     case AddLogEntryResultCode.AddLogEntryFailed:
-                        messageHandler.LogWarn(string.Format("Method: AddLogEntry returns failed | {0}", o));
+                        messageHandler.LogWarn(string.Format("Method: AddLogEntry returns failed | {0}", logMessage));
                         break;
                     case AddLogEntryResultCode.InvalidSession:
-                        messageHandler.LogWarn(string.Format("Method: AddLogEntry returns InvalidSession | {0}", o));
+                        messageHandler.LogWarn(string.Format("Method: AddLogEntry returns InvalidSession | {0}", logMessage));
                         break;
                     default:
                         break;
