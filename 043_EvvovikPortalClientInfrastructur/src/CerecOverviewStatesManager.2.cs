@@ -866,7 +866,6 @@ namespace Evvovik.PortalClient.InfrastructureService
             Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int) ApplicationState.GoToStateEditRestorationDataAsync), EditRestorationDataState, onEditRestorationDataAsync));
             Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int) ApplicationState.GoToStateViewWorkticketAsync), ViewWorkTicketState, onViewWorkTicketAsync));
             Transitions.Add(new AsyncTransition(OrderListState, new StateEventArgs((int) ApplicationState.GoToStateStartAsync), StartState, onStartAsync));
-            // issue 4946
             Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int) ApplicationState.GoToStateEditOrderDataAsync), EditOrderDataState, onEditOrderDataAsync));
             Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int) ApplicationState.GoToStateOrderListAsync), OrderListState, onOrderListAsync));
             Transitions.Add(new AsyncTransition(EditRestorationDataState, new StateEventArgs((int) ApplicationState.GoToStateStartAsync), StartState, onStartAsync));
