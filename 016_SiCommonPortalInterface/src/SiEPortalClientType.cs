@@ -28,8 +28,8 @@ namespace SiCommonPortalInterface
         ExecuteCase = 18,
         WaitIndicator = 19,
 
-        // Other spellings of the same kinds used by the states managers and the hub; 046 casts 1 and
-        // 2 where 045 names Melrora and Cerecondemand (014: `CEREC` and `ORTHO`).
+        // Other spellings of the same kinds used by the states managers and the hub; 1 and 2 are
+        // Melrora and Cerecondemand in 045, `CEREC` and `ORTHO` in 014 and 046.
         // 041's EnumConverter makes every portal client of a product without "inlab" in its name a
         // User; 045 and 046 handle it as their `CEREC` kind (046 checks PortalClientType.User, which
         // is 1).

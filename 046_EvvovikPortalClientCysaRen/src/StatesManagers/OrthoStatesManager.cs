@@ -55,8 +55,8 @@ namespace Evvovik.PortalClient.CysaRen.StatesManagers
 			clientTypes =
 				new List<SiEPortalClientType>
 				{
-					(SiEPortalClientType)2,
-					(SiEPortalClientType)1
+					SiEPortalClientType.ORTHO,
+					SiEPortalClientType.CEREC
 				};
 		}
 
@@ -64,17 +64,17 @@ namespace Evvovik.PortalClient.CysaRen.StatesManagers
 		{
 			StateMachineActionRequest stateMachineActionRequest = actionRequest;
 			StateMachineActionRequest stateMachineActionRequest2 = stateMachineActionRequest;
-			// Requests 33 and 34 are handled entirely here and never reach the base
+			// DataComplete and DataIncomplete are handled entirely here and never reach the base
 			// implementation.
-			if (stateMachineActionRequest2 == (StateMachineActionRequest)33)
+			if (stateMachineActionRequest2 == StateMachineActionRequest.DataComplete)
 			{
-				portalManagerHub.UpdateStepMenuItem((SiEPortalStepMenuItemFunction)1006, true, true, true, false, false, false, true);
-				portalManagerHub.UpdateStepMenuItem((SiEPortalStepMenuItemFunction)1009, true, false, true, false, false, false, false);
+				portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.OrderCart, true, true, true, false, false, false, true);
+				portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.OrderSendingWizard, true, false, true, false, false, false, false);
 			}
-			else if (stateMachineActionRequest2 == (StateMachineActionRequest)34)
+			else if (stateMachineActionRequest2 == StateMachineActionRequest.DataIncomplete)
 			{
-				portalManagerHub.UpdateStepMenuItem((SiEPortalStepMenuItemFunction)1006, true, true, true, false, false, false, false);
-				portalManagerHub.UpdateStepMenuItem((SiEPortalStepMenuItemFunction)1009, false, false, true, false, false, false, false);
+				portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.OrderCart, true, true, true, false, false, false, false);
+				portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.OrderSendingWizard, false, false, true, false, false, false, false);
 			}
 			else
 			{
@@ -234,7 +234,7 @@ namespace Evvovik.PortalClient.CysaRen.StatesManagers
 
 		protected override async Task onCreateOrderDataAsync(object sender, StateEventArgs args)
 		{
-			portalManagerHub.UpdateStepMenuItem((SiEPortalStepMenuItemFunction)1008, false, false, true, false, false, false, false);
+			portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.AddToCart, false, false, true, false, false, false, false);
 			if (orderDataViewModel == null)
 			{
 				orderDataViewModel = getViewModel<IOrderDataViewModel>();
@@ -276,15 +276,15 @@ namespace Evvovik.PortalClient.CysaRen.StatesManagers
 			// The step menu is rebuilt from scratch, so items from the previous state do not
 			// remain.
 			portalManagerHub.DeleteStepMenu();
-			portalManagerHub.AddStepmenuItem((SiEPortalStepMenuItemFunction)1018,
+			portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.SubMenuHeader,
 				PortalClientResourceManager.Instance.GetResourceString((PortalClientResourceManager.SiEStringResource)12),
 				PortalClientResourceManager.GetResourceImageBrush((PortalClientResourceManager.SiEImageBrushResource)21),
 				"0", true, false, false, false, true, "");
-			portalManagerHub.AddStepmenuItem((SiEPortalStepMenuItemFunction)1006,
+			portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.OrderCart,
 				PortalClientResourceManager.Instance.GetResourceString((PortalClientResourceManager.SiEStringResource)219),
 				PortalClientResourceManager.GetResourceImageBrush((PortalClientResourceManager.SiEImageBrushResource)3),
 				"1", true, false, false, true, true, "");
-			portalManagerHub.AddStepmenuItem((SiEPortalStepMenuItemFunction)1009,
+			portalManagerHub.AddStepmenuItem(SiEPortalStepMenuItemFunction.OrderSendingWizard,
 				PortalClientResourceManager.Instance.GetResourceString((PortalClientResourceManager.SiEStringResource)225),
 				PortalClientResourceManager.GetResourceImageBrush((PortalClientResourceManager.SiEImageBrushResource)7),
 				"1", false, false, false, false, true, "");
