@@ -62,16 +62,14 @@ namespace Evvovik.PortalClient.CysaRen.StatesManagers
 
 		public override async Task HandleStateMachineActionRequestAsync(StateMachineActionRequest actionRequest, object arg = null)
 		{
-			StateMachineActionRequest stateMachineActionRequest = actionRequest;
-			StateMachineActionRequest stateMachineActionRequest2 = stateMachineActionRequest;
 			// DataComplete and DataIncomplete are handled entirely here and never reach the base
 			// implementation.
-			if (stateMachineActionRequest2 == StateMachineActionRequest.DataComplete)
+			if (actionRequest == StateMachineActionRequest.DataComplete)
 			{
 				portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.OrderCart, true, true, true, false, false, false, true);
 				portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.OrderSendingWizard, true, false, true, false, false, false, false);
 			}
-			else if (stateMachineActionRequest2 == StateMachineActionRequest.DataIncomplete)
+			else if (actionRequest == StateMachineActionRequest.DataIncomplete)
 			{
 				portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.OrderCart, true, true, true, false, false, false, false);
 				portalManagerHub.UpdateStepMenuItem(SiEPortalStepMenuItemFunction.OrderSendingWizard, false, false, true, false, false, false, false);
