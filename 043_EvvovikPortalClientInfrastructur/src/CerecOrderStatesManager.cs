@@ -177,7 +177,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         {
           cerecConnectOrderListView = getOrderListView();
           guiContainerClient.Children.Clear();
-          guiContainerClient.Children.Add(cerecConnectOrderListView as UIElement);
+          guiContainerClient.Children.Add(cerecConnectOrderListView);
           orderListViewModel = getViewModel<ICerecConnectOrderListViewModel>();
           orderListViewModel.Initialize();
           // set the data context for the view
@@ -192,7 +192,7 @@ namespace Evvovik.PortalClient.InfrastructureService
           if (guiMainMenu == null || guiMainMenu.GetType() != typeof(CerecConnectOrderListView))
           {
             guiContainerClient.Children.Clear();
-            guiContainerClient.Children.Add(cerecConnectOrderListView as UIElement);
+            guiContainerClient.Children.Add(cerecConnectOrderListView);
           }
         }
 
@@ -251,14 +251,14 @@ namespace Evvovik.PortalClient.InfrastructureService
 
       ICheckOrderViewModel currentViewModel = getViewModel<ICheckOrderViewModel>();
       checkOrderView.DataContext = currentViewModel;
-      ((IViewModelBase)currentViewModel).ShowWaitingIndicator();
+      currentViewModel.ShowWaitingIndicator();
       guiContainerClient.Children.Clear();
       guiContainerClient.Children.Add(checkOrderView);
       // A parameter that is not an Order sets CurrentOrder to null.
       Order order = eventArgs.Parameter as Order;
       RuntimeData.CurrentOrder = order;
       await currentViewModel.SetOrder(order);
-      ((IViewModelBase)currentViewModel).HideWaitingIndicator();
+      currentViewModel.HideWaitingIndicator();
     }
 
     protected override async Task createOrderAsync(Order order, System.Threading.CancellationToken ct = default)
@@ -540,7 +540,7 @@ namespace Evvovik.PortalClient.InfrastructureService
       {
         cerecConnectOrderListView = getOrderListView();
         guiContainerClient.Children.Clear();
-        guiContainerClient.Children.Add(cerecConnectOrderListView as UIElement);
+        guiContainerClient.Children.Add(cerecConnectOrderListView);
         orderListViewModel = getViewModel<ICerecConnectOrderListViewModel>();
         orderListViewModel.Initialize();
         // set the data context for the view
@@ -556,7 +556,7 @@ namespace Evvovik.PortalClient.InfrastructureService
         if (guiMainMenu == null || guiMainMenu.GetType() != typeof(CerecConnectOrderListView))
         {
           guiContainerClient.Children.Clear();
-          guiContainerClient.Children.Add(cerecConnectOrderListView as UIElement);
+          guiContainerClient.Children.Add(cerecConnectOrderListView);
         }
 
         // Erstellen von oneClick-submittedOrders

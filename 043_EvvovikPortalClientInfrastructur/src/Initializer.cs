@@ -58,7 +58,7 @@ namespace Evvovik.PortalClient.InfrastructureService
             // The same handler object is registered under two interfaces. The cast throws
             // InvalidCastException at startup if the handler does not also implement
             // INotifyManager.
-            container.RegisterInstance<INotifyManager>((INotifyManager)messageHandler);
+            container.RegisterInstance<INotifyManager>(messageHandler);
             // The property is read now, not when something is resolved. A null runtimeData
             // therefore fails at this line, and later replacing the configuration manager on
             // runtimeData does not update the registered instance.

@@ -414,7 +414,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                             }
                             catch (Exception ex)
                             {
-                                ((INotifyManager)messageHandler).LogWarn("Error while parsing Version number", ex);
+                                messageHandler.LogWarn("Error while parsing Version number", ex);
                             }
                         }
                     }
@@ -444,7 +444,7 @@ namespace Evvovik.PortalClient.InfrastructureService
                                 }
                                 catch (Exception ex)
                                 {
-                                    ((INotifyManager)messageHandler).LogWarn("Error while parsing Version number", ex);
+                                    messageHandler.LogWarn("Error while parsing Version number", ex);
                                 }
                             }
                         }

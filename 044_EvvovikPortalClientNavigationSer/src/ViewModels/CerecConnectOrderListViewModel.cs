@@ -117,7 +117,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             // Undefined is included only for the count text. The cart load itself is filtered by
             // the search string alone.
             List<OrderState> selectedOrderStates = new List<OrderState>() { OrderState.InCart, OrderState.NotInCart };
-            var count = await ((ICartOrderListViewModel)cerecConnectCartOrderListViewModel).LoadCartOrderListAsync(SearchString);
+            var count = await cerecConnectCartOrderListViewModel.LoadCartOrderListAsync(SearchString);
             OrderCountWithListRangeText = orderListHelper.CreateOrderCountWithListRangeText(count, selectedOrderStates, runtimeData.User?.GetListrange() ?? Listrange.all, PortalClientType.CerecConnectOrder);
 
 

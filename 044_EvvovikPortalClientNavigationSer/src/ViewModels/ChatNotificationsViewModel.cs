@@ -324,7 +324,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				try
 				{
 					// The cast is covered by the null check above.
-					order = await orderData.GetOrderAsync((Guid)SelectedNotification.ChatMessage.ConnectedOrderUid);
+					order = await orderData.GetOrderAsync(SelectedNotification.ChatMessage.ConnectedOrderUid);
 				}
 				catch (Exception e)
 				{
@@ -368,7 +368,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
 				{
 					//Chat liegt hier vor have to combine it to an existing order
 					//let OrderPage grab the chat on opening the page
-					await ShowChatEdit.Invoke((Guid)SelectedNotification.ChatMessage.ConnectedOrderUid);
+					await ShowChatEdit.Invoke(SelectedNotification.ChatMessage.ConnectedOrderUid);
 					resultChat.Chat.UserHasSeenChat = true;
 				}
 				resultChat = null;

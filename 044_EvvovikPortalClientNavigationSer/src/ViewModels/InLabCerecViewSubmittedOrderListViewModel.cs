@@ -34,7 +34,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
     private async Task<GetFlatPortalClientOrderListResult> loadCartOrderList(int tmpPageIndex, int tmpOrdersPerRequest)
     {
       List<OrderState> states = new List<OrderState>() { OrderState.InCart };
-      return await portalClientData.GetFollowUpOrderListAsync(states, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, (List<WhereFilter>) null, currentSearchString);
+      return await portalClientData.GetFollowUpOrderListAsync(states, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(CurrentSortColumn), CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, null, currentSearchString);
     }
 
     protected override async Task<int> loadOrderListAsync(List<OrderState> selectedStates)
@@ -66,9 +66,9 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         else
         {
           if (this.CurrentSortColumn != OrderListColumn.Purchaser)
-            orderListResult = await this.portalClientData.GetFollowUpOrderListAsync(selectedStates, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(this.CurrentSortColumn), this.CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, (List<WhereFilter>) null, this.currentSearchString);
+            orderListResult = await this.portalClientData.GetFollowUpOrderListAsync(selectedStates, false, tmpPageIndex, tmpOrdersPerRequest, orderListHelper.GetSortParameterString(this.CurrentSortColumn), this.CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, null, this.currentSearchString);
           else
-            orderListResult = await this.portalClientData.GetFollowUpOrderListAsync(selectedStates, false, tmpPageIndex, int.MaxValue, orderListHelper.GetSortParameterString(OrderListColumn.Purchaser), this.CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, (List<WhereFilter>) null, this.currentSearchString);
+            orderListResult = await this.portalClientData.GetFollowUpOrderListAsync(selectedStates, false, tmpPageIndex, int.MaxValue, orderListHelper.GetSortParameterString(OrderListColumn.Purchaser), this.CurrentListSortDirection == ListSortDirection.Descending ? SortDirection.descending : SortDirection.ascending, null, this.currentSearchString);
         }
       }
       catch (System.Exception ex)
@@ -94,13 +94,13 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             patientOrders.Add(order);
           }
           if (this.CurrentListSortDirection == ListSortDirection.Descending)
-            orderListResult.Orders = orderListResult.Orders.Join((IEnumerable<Order>) patientOrders, order => order.OrderNumber, sOrder => sOrder.OrderNumber, (order, sOrder) => new
+            orderListResult.Orders = orderListResult.Orders.Join(patientOrders, order => order.OrderNumber, sOrder => sOrder.OrderNumber, (order, sOrder) => new
             {
               order = order,
               sOrder = sOrder
             }).OrderByDescending(c => c.sOrder.Purchaser.Name).Select(c => c.order).ToList();
           else
-            orderListResult.Orders = orderListResult.Orders.Join((IEnumerable<Order>) patientOrders, order => order.OrderNumber, sOrder => sOrder.OrderNumber, (order, sOrder) => new
+            orderListResult.Orders = orderListResult.Orders.Join(patientOrders, order => order.OrderNumber, sOrder => sOrder.OrderNumber, (order, sOrder) => new
             {
               order = order,
               sOrder = sOrder

@@ -336,7 +336,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception)
             {
-                ((INotifyManager)messageHandler).LogWarn("ConfigString could not be retreived from Nova", null);
+                messageHandler.LogWarn("ConfigString could not be retreived from Nova", null);
             }
 
             if (!string.IsNullOrWhiteSpace(runtimeData.ServerUrlForgotPassword))
@@ -430,7 +430,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
                 }
                 catch
                 {
-                    ((INotifyManager)messageHandler).LogInfo("Could not write AutoLogon Value to Registry.", null);
+                    messageHandler.LogInfo("Could not write AutoLogon Value to Registry.", null);
                 }
             }
         }
@@ -529,7 +529,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception ex)
             {
-                ((INotifyManager)messageHandler).LogWarn(string.Format("Could not execute Register action: {0}", ex.Message));
+                messageHandler.LogWarn(string.Format("Could not execute Register action: {0}", ex.Message));
             }
         }
 
@@ -544,7 +544,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception ex)
             {
-                ((INotifyManager)messageHandler).LogWarn(string.Format("Could not execute ForgotPassword action: {0}", ex.Message));
+                messageHandler.LogWarn(string.Format("Could not execute ForgotPassword action: {0}", ex.Message));
             }
         }
 
@@ -598,7 +598,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception ex)
             {
-                ((INotifyManager)messageHandler).LogWarn(string.Format("Could not execute ResetPassword action: {0}", ex.Message));
+                messageHandler.LogWarn(string.Format("Could not execute ResetPassword action: {0}", ex.Message));
             }
         }
 
@@ -852,7 +852,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
             }
             catch (Exception e)
             {
-                ((INotifyManager)messageHandler).LogWarn(string.Format("Error during Login: {0}", e.Message));
+                messageHandler.LogWarn(string.Format("Error during Login: {0}", e.Message));
                 throw;
             }
 
