@@ -301,10 +301,10 @@ namespace Evvovik.PortalClient.CysaRen.StatesManagers
 			// Both values are checked for null before the casts to bool.
 			if (e.OldValue != null && e.NewValue != null)
 			{
-				bool flag = (bool)e.OldValue;
+				bool wasVisible = (bool)e.OldValue;
 				// Downloads are cancelled only on a visible-to-hidden transition. Becoming visible
 				// does nothing.
-				if (!((bool)e.NewValue) && flag)
+				if (!((bool)e.NewValue) && wasVisible)
 				{
 					orderDataViewModel.CancelFileDownloads();
 				}
