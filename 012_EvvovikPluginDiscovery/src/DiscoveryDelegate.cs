@@ -83,7 +83,7 @@ namespace Evvovik.Plugin.Discovery
                 {
                     // A server context gets a ServerRule with its own Sender. Any other context
                     // gets a ClientRule that sends through the receiver.
-                    _rules = ctx.IsServer ? new ServerRule(_net) as IRule : new ClientRule(_net);
+                    _rules = ctx.IsServer ? new ServerRule(_net) : new ClientRule(_net);
                     _rules.RaiseServerFoundEvent += RaiseServerFoundEventHandler;
                     _rules.RaiseServerLostEvent += RaiseServerLostEventHandler;
                     _rules.RaiseClientLostEvent += RaiseClientLostEventHandler;

@@ -62,7 +62,7 @@ namespace Evvovik.DentalPortal.ConnectCenter.NovaEventManager
         public void Start()
         {
             var baseUri = new Uri(_serviceUri);
-            Binding binding = baseUri.Scheme == Uri.UriSchemeNetPipe ? (Binding)new NetNamedPipeBinding() : new BasicHttpBinding();
+            Binding binding = baseUri.Scheme == Uri.UriSchemeNetPipe ? new NetNamedPipeBinding() : new BasicHttpBinding();
             _host = new ServiceHost(this, baseUri);
             _host.AddServiceEndpoint(typeof(IConnectCenterNotificationController), binding, _serviceName);
             try
