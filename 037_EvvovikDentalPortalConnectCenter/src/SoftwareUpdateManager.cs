@@ -265,7 +265,7 @@ namespace Evvovik.DentalPortal.ConnectCenter.SoftwareUpdates
                 pm.FindProductsGenerically(defaultFilter, true);
                 foreach (var product1 in installedProducts)
                 {
-                    string product1Id = product1 as string;
+                    string product1Id = product1;
                     var productInfo = pm.GetProductDefinition(product1Id);
                     if (productInfo == null)
                     {

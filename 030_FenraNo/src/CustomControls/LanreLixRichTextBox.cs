@@ -1265,7 +1265,7 @@ namespace FenraNo.CustomControls
             byte asciiAfter = ToAsciiByte(cAfterPos);
 
             // Wort in Mitte
-            if ((asciiBefore > asciiSpace) && (asciiAfter > (byte)asciiSpace))
+            if ((asciiBefore > asciiSpace) && (asciiAfter > asciiSpace))
             {
                 int searchBeginPosition = caretPos;
                 byte ascii = asciiAfter;
@@ -1303,7 +1303,7 @@ namespace FenraNo.CustomControls
             }
 
             // Wort am Ende oder am Anfang
-            else if ((asciiBefore <= asciiSpace) && (asciiAfter > (byte)asciiSpace))
+            else if ((asciiBefore <= asciiSpace) && (asciiAfter > asciiSpace))
             {
                 wordStartPostion = position;
                 int endPos = caretPos;
