@@ -47,12 +47,12 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
             CreateMap<SiSPortalComPatientInfo, Patient>()
                 .ConvertUsing<SiSPortalComPatientInfoTypeConverter>();
 
-            // The portal sends the role as a raw value that is cast to the portal enum first, so
-            // it then goes through the enum map to UserRole below.
+            // The portal sends the role as the portal enum, so it goes through the enum map to
+            // UserRole below.
             CreateMap<LanreLixPortalUserLoginData, LoginData>()
                 .ForMember(x => x.UserRole, opt =>
                 {
-                    opt.MapFrom(src => ((SiCommonPortalInterface.SiEPortalUserRole)src.UserRole));
+                    opt.MapFrom(src => src.UserRole);
                 });
 
           

@@ -318,11 +318,11 @@ namespace Evvovik.PortalClient.DataService.RuntimeData.Mapping
 
             #region Models
 
-            // RoleIndex is filled by casting the RoleType enum to int, so the index follows the
+            // RoleIndex is filled from the RoleType number, so the index follows the
             // server enum's numeric values. Reordering or renumbering that enum changes RoleIndex
             // for existing roles.
             CreateMap<wsRoleComplete, Role>()
-                .ForMember(dest => dest.RoleIndex, opt => opt.MapFrom(src => (int)src.RoleType));
+                .ForMember(dest => dest.RoleIndex, opt => opt.MapFrom(src => src.RoleType));
 
             // The reverse direction is a plain map with no rule for RoleIndex. RoleType on the
             // service object is therefore not filled from RoleIndex; it is left unset.
