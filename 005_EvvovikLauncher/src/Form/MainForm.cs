@@ -139,7 +139,10 @@ namespace Evvovik.Launcher.Form
             _notifyIcon.Text = value.Substring( 0, length );
         }
 
-        private void StartServices()
+        /// <summary>
+        /// Used by StartServices, and by MainForm_Load for permanent login.
+        /// </summary>
+        private void CreateClientApplication()
         {
             // ClientApplication must exist before ChangeLanguage, because FormChangeLanguage
             // writes localized strings into it.
@@ -157,6 +160,11 @@ namespace Evvovik.Launcher.Form
                 Environment.Exit( -1 );
             }
             CheckLanguageItem( language );
+        }
+
+        private void StartServices()
+        {
+            CreateClientApplication();
 
             _notifyIcon.BalloonTipText = ClientApplication.StartingText;
             _notifyIcon.BalloonTipIcon = ToolTipIcon.Info;
@@ -314,16 +322,7 @@ namespace Evvovik.Launcher.Form
                 _permanentLogin = true;
                 Logger.Info("Permanent login...");
 
-                ClientApplication = new ClientApplication( Application.ProductName, "evvovik.gc/launcher", AboutForm.AssemblyVersion )
-                                    {
-                                        StartInfo = { FrameworkHosting = true }
-                                    };
-                string language = Settings.Default.Language;
-                if ( !ChangeLanguage( language ) )
-                {
-                    Environment.Exit( -1 );
-                }
-                CheckLanguageItem( language );
+                CreateClientApplication();
             }
             else
             {
@@ -614,7 +613,7 @@ namespace Evvovik.Launcher.Form
         }
 
         /// <summary>
-        /// Assigned in StartServices, or in MainForm_Load for permanent login.
+        /// Assigned in CreateClientApplication (from StartServices, or from MainForm_Load for permanent login).
         /// </summary>
         internal ClientApplication ClientApplication { get; private set; }
 
