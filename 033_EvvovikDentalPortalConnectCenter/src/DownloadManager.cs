@@ -626,24 +626,14 @@ namespace Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager
             double progresss;
             DownloadStatus status;
 
-            if (e.Cancelled)
+            if (e.Cancelled || e.Error != null)
             {
-                progresss = 0;
-                status = DownloadStatus.Cancelled;
-                try
+                if (!e.Cancelled)
                 {
-                    File.Delete(filePath);
+                    Log.Log.ErrorFormat("Error while downloading file \"{0}\". Exception={1}", filePath, e.Error);
                 }
-                catch (Exception ex)
-                {
-                    Log.Log.ErrorFormat("Error while deleting file \"{0}\"", ex, filePath);
-                }
-            }
-            else if (e.Error != null)
-            {
-                Log.Log.ErrorFormat("Error while downloading file \"{0}\". Exception={1}", filePath, e.Error);
                 progresss = 0;
-                status = DownloadStatus.Error;
+                status = e.Cancelled ? DownloadStatus.Cancelled : DownloadStatus.Error;
                 try
                 {
                     File.Delete(filePath);
