@@ -35,6 +35,11 @@ namespace Evvovik.Framework
 
         [Route("start")] [HttpGet] public IHttpActionResult Start()
         {
+            if (!Request.IsLocal())
+            {
+                return StatusCode(HttpStatusCode.Forbidden);
+            }
+
             if (Request.Headers.Referrer != null && Request.Headers.Referrer.AbsoluteUri.Contains("swagger"))
             {
                 return StatusCode(HttpStatusCode.MethodNotAllowed);
@@ -50,12 +55,22 @@ namespace Evvovik.Framework
 
         [Route("stop")] [HttpGet] public IHttpActionResult Stop()
         {
+            if (!Request.IsLocal())
+            {
+                return StatusCode(HttpStatusCode.Forbidden);
+            }
+
             Domain.Instance().Stop();
             return Ok();
         }
 
         [Route("update")] [HttpGet] public IHttpActionResult Update()
         {
+            if (!Request.IsLocal())
+            {
+                return StatusCode(HttpStatusCode.Forbidden);
+            }
+
             var updated = Domain.Instance().Update();
             if (updated)
             {
@@ -67,6 +82,11 @@ namespace Evvovik.Framework
 
         [Route("restart")] [HttpGet] public IHttpActionResult Restart()
         {
+            if (!Request.IsLocal())
+            {
+                return StatusCode(HttpStatusCode.Forbidden);
+            }
+
             Domain.Instance().Logger.Trace("Restart");
 
             Domain.Instance().Stop();
