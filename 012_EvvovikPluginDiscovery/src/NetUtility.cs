@@ -82,11 +82,11 @@ namespace Evvovik.Plugin.Discovery
         public virtual UdpClient GetIpMulticastReceiver(IPAddress localIpAddr, IPAddress discIp, int discPort)
         {
             var receiveSocket = new UdpClient();
-            receiveSocket.JoinMulticastGroup(discIp, localIpAddr);
             receiveSocket.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
 
             var localLocal = new IPEndPoint(IPAddress.Any, discPort); // a socket bound to a unicast address gets no multicast on Linux
             receiveSocket.Client.Bind(localLocal);
+            receiveSocket.JoinMulticastGroup(discIp, localIpAddr);
 
             return receiveSocket;
         }

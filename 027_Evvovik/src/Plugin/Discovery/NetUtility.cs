@@ -145,13 +145,13 @@ namespace Evvovik.Plugin.Discovery
         public virtual UdpClient GetIpMulticastReceiver(IPAddress localIpAddr, IPAddress discIp, int discPort)
         {
             var udp = new UdpClient();
-            // Joining on localIpAddr picks which interface receives the group traffic.
-            udp.JoinMulticastGroup(discIp, localIpAddr);
             // ReuseAddress must be set before Bind, or it has no effect. It lets several processes
             // share the discovery port.
             udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
             var rcvEp = new IPEndPoint(localIpAddr, discPort);
             udp.Client.Bind(rcvEp);
+            // Joining on localIpAddr picks which interface receives the group traffic.
+            udp.JoinMulticastGroup(discIp, localIpAddr);
 
             return udp;
         }
