@@ -153,6 +153,9 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService {
         
         [System.ServiceModel.OperationContractAttribute()]
         Evvovik.DentalPortal.Server.Interface.wsGetAdditionalOrderInformationTemplateListResult GetAdditionalOrderInformationTemplateList(System.Guid sessionId, System.Guid labUid);
+
+        [System.ServiceModel.OperationContractAttribute()]
+        Evvovik.DentalPortal.Server.Interface.wsGetFlatPortalClientOrderListResult GetFollowUpOrderList(System.Guid sessionId, System.Collections.Generic.List<Evvovik.DentalPortal.Server.Interface.wsOrderState> filterStates, bool onlyTotalCount, int pageIndex, int resultsPerPage, string orderBy, Evvovik.DentalPortal.Server.Interface.wsSortDirection sortDirection, System.Collections.Generic.List<Evvovik.DentalPortal.Server.Interface.wsWhereFilter> whereFilter, string searchString);
         
         [System.ServiceModel.OperationContractAttribute()]
         Evvovik.DentalPortal.Server.Interface.wsUpdateOrderResult UpdateOrder(System.Guid sessionId, System.Guid orderId, System.Guid labId, System.DateTime returnDate, bool returnTimeIsMandatory, string instruction, string patientNumber, string firstName, string lastName, string patientInternalId, char gender, System.DateTime dateOfBirth, string insurance, bool anonymizePatientData);

@@ -54,6 +54,11 @@ namespace Evvovik.DentalPortal.Server.WebService.SoapService.ServiceProxy
             return base.Channel.GetFlatOrderList(sessionId, filterStates, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, searchstring);
         }
 
+        public wsGetFlatPortalClientOrderListResult GetFollowUpOrderList(Guid sessionId, List<wsOrderState> filterStates, bool onlyTotalCount, int pageIndex, int resultsPerPage, string orderBy, wsSortDirection sortDirection, List<wsWhereFilter> whereFilter, String searchstring)
+        {
+            return base.Channel.GetFollowUpOrderList(sessionId, filterStates, onlyTotalCount, pageIndex, resultsPerPage, orderBy, sortDirection, whereFilter, searchstring);
+        }
+
         /// <summary>
         /// This returns a bare bool with no result envelope. A failure therefore surfaces as a
         /// fault or exception, never as false.
