@@ -1292,7 +1292,7 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// <returns>true, if its able to send a screenshot</returns>
         public bool CanSendScreenshot(object parameter)
         {
-            return (IsChatLoaded && callbackConnectionOpened && !messageSendingInProgress);
+            return (ChatHasSubscribers && IsChatLoaded && callbackConnectionOpened && !messageSendingInProgress);
         }
         #endregion
 
