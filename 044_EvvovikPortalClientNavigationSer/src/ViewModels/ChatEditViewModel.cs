@@ -570,10 +570,12 @@ namespace Evvovik.PortalClient.NavigationService.ViewModels
         /// <param name="chat">selected chat</param>
         private async Task fillChat(Chat chat)
         {
-            // The member list is rebuilt for each chat and always starts with the current user.
-            // setMemberInfo counts that user as well.
+            // The member list is rebuilt for each chat and starts with the current user, if that
+            // user could be loaded. setMemberInfo counts that user as well.
             currentMembers.Clear();
-            currentMembers.Add(await getUserAsync(runtimeData.User.Uid));
+            MessagingUser currentUserMember = await getUserAsync(runtimeData.User.Uid);
+            if (currentUserMember != null)
+                currentMembers.Add(currentUserMember);
 
             doShowNotifications =
                 Convert.ToBoolean(
