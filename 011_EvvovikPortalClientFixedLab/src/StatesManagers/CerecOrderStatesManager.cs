@@ -232,12 +232,13 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
         }
 
         /// <summary>
-        /// createdOrder is set only in StartAsync when an order is received. Closing without a
-        /// finished upload asks the user before the base close runs.
+        /// createdOrder is set only in StartAsync when an order is received. Closing without an
+        /// order or with a finished upload goes ahead; otherwise the user is asked before the base
+        /// close runs.
         /// </summary>
         protected override async Task closePortalClientAsync()
         {
-            if (createdOrder.OrderUploadInfo.UploadState == FileState.UploadCompleted)
+            if (createdOrder == null || createdOrder.OrderUploadInfo.UploadState == FileState.UploadCompleted)
             {
                 await base.closePortalClientAsync();
             }
@@ -274,8 +275,7 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
             {
                 RuntimeData.Company = result.Company;
 
-                // The current order may not be set yet on this path, unlike in onLoginAsync, which
-                // assigns the dentist without a check.
+                // The current order may not be set yet on this path, as in onLoginAsync.
                 if (RuntimeData.CurrentOrder != null)
                 {
                     RuntimeData.CurrentOrder.Purchaser = result.Company;
@@ -333,69 +333,78 @@ namespace Evvovik.PortalClient.FixedLab.StatesManagers
 
             // Any failure to log in or to load the dentist returns to the start state. The waiting
             // indicator is hidden and the controls are enabled again on every path.
-            var isLoggedIn = await doUserLogin(loginViewModel, false);
-
-            if (isLoggedIn)
+            try
             {
-                var customerData = Container.Resolve<ICompanyData>();
-                var result = new GetCompanyResult();
+                var isLoggedIn = await doUserLogin(loginViewModel, false);
 
-                try
+                if (isLoggedIn)
                 {
-                    result = await customerData.GetCompanyAsync();
-                }
-                catch (Exception exception)
-                {
-                    MessageHandler.HandleException(exception, true, PortalMessageBoxType.Warning,
-                                                   SiEStringResource.Warning, SiEStringResource.GetDentistFailed,
-                                                   SiEStringResource.CerecOrderStatesManager, true);
-                }
+                    var customerData = Container.Resolve<ICompanyData>();
+                    var result = new GetCompanyResult();
 
-                // The message center starts right after a successful login, even if loading the
-                // dentist fails afterwards.
-                startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
-
-                if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
-                {
-                    RuntimeData.Company = result.Company;
-                    RuntimeData.CurrentOrder.Purchaser = result.Company;
-
-                    if (RuntimeData.AnalyticsEnabled)
-                    {
-                        portalManagerHub.CallLogDebug("Starting Analytics session");
-                        AnalyticsHelper.StartSession(RuntimeData.AnalyticsId, RuntimeData.AnalyticsWebsiteUrl, portalManagerHub, RuntimeData);
-                    }
-
-                    // Unlike goToFirstStateAfterLoginAsync, culture and translation errors are not
-                    // caught here and leave the method before the indicator is hidden.
-                    await setSessionCultureAsync(RuntimeData.EnvironmentData.Culture);
-
-                    await loadTranslationListsAsync(RuntimeData);
-                    
                     try
                     {
-                        await createOrderAsync(RuntimeData.CurrentOrder);
+                        result = await customerData.GetCompanyAsync();
                     }
                     catch (Exception exception)
                     {
                         MessageHandler.HandleException(exception, true, PortalMessageBoxType.Warning,
-                                                        SiEStringResource.Warning, SiEStringResource.CreateOrderFailed,
-                                                        SiEStringResource.CerecOrderStatesManager, true);
+                                                       SiEStringResource.Warning, SiEStringResource.GetDentistFailed,
+                                                       SiEStringResource.CerecOrderStatesManager, true);
                     }
 
-                    await GoToStateCreateOrderDataAsync(RuntimeData.CurrentOrder);
+                    // The message center starts right after a successful login, even if loading the
+                    // dentist fails afterwards.
+                    startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
+
+                    if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
+                    {
+                        RuntimeData.Company = result.Company;
+                        if (RuntimeData.CurrentOrder != null)
+                        {
+                            RuntimeData.CurrentOrder.Purchaser = result.Company;
+                        }
+
+                        if (RuntimeData.AnalyticsEnabled)
+                        {
+                            portalManagerHub.CallLogDebug("Starting Analytics session");
+                            AnalyticsHelper.StartSession(RuntimeData.AnalyticsId, RuntimeData.AnalyticsWebsiteUrl, portalManagerHub, RuntimeData);
+                        }
+
+                        // Unlike goToFirstStateAfterLoginAsync, culture and translation errors are not
+                        // caught here; they leave the method after the finally below.
+                        await setSessionCultureAsync(RuntimeData.EnvironmentData.Culture);
+
+                        await loadTranslationListsAsync(RuntimeData);
+                    
+                        try
+                        {
+                            await createOrderAsync(RuntimeData.CurrentOrder);
+                        }
+                        catch (Exception exception)
+                        {
+                            MessageHandler.HandleException(exception, true, PortalMessageBoxType.Warning,
+                                                            SiEStringResource.Warning, SiEStringResource.CreateOrderFailed,
+                                                            SiEStringResource.CerecOrderStatesManager, true);
+                        }
+
+                        await GoToStateCreateOrderDataAsync(RuntimeData.CurrentOrder);
+                    }
+                    else
+                    {
+                        ActiveState = StartState;
+                    }
                 }
                 else
                 {
                     ActiveState = StartState;
                 }
             }
-            else
+            finally
             {
-                ActiveState = StartState;
+                loginViewModel.HideWaitingIndicator();
+                loginViewModel.EnableControls(true);
             }
-            loginViewModel.HideWaitingIndicator();
-            loginViewModel.EnableControls(true);
         }
 
         /// <summary>
