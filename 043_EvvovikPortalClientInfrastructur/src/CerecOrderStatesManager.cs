@@ -462,73 +462,82 @@ namespace Evvovik.PortalClient.InfrastructureService
         // non-bool one throws.
         userIsRemembered = (eventArgs.Parameter != null) && (bool)eventArgs.Parameter;
       }
-      //do Login with user given by loginViewModel, userIsRemembered, true
-      if (await doUserLogin(loginViewModel, userIsRemembered))
+      try
       {
-        ICompanyData cerecConnectCompanyData = Container.Resolve<ICompanyData>();
-        var result = new GetCompanyResult();
-
-        // get company and save to RuntimeData
-        try
+        //do Login with user given by loginViewModel, userIsRemembered, true
+        if (await doUserLogin(loginViewModel, userIsRemembered))
         {
-          result = await cerecConnectCompanyData.GetCompanyAsync();
-        }
-        catch (Exception e)
-        {
-          MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToGetCompanyData, SiEStringResource.ErrorContactTechnician);
-        }
+          ICompanyData cerecConnectCompanyData = Container.Resolve<ICompanyData>();
+          var result = new GetCompanyResult();
 
-        //Start messageCenter after login
-        startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
-
-        if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
-        {
-          // Save current User information
-          RuntimeData.Company = result.Company;
-          // Beim Start und falls der Nutzer sich wechselt, muss der CurrentOrder ebenfalls auf den aktuellen Besitzer umgemappt werden
-          RuntimeData.CurrentOrder.Purchaser = result.Company;
-
-          RuntimeData.UserRoleFilter = UserRole.Purchaser;
-
-          if (RuntimeData.AnalyticsEnabled)
-          {
-            portalManagerHub.CallLogDebug("Starting Analytics session");
-            AnalyticsHelper.StartSession(RuntimeData.AnalyticsId, RuntimeData.AnalyticsWebsiteUrl, portalManagerHub, RuntimeData);
-          }
-          //Now do languageselection
-          await setSessionCultureAsync(RuntimeData.EnvironmentData.Culture);
-
-          //Now do TranslationLists
-          await loadTranslationListsAsync(RuntimeData);
-
-          //Now set Last-Online
-          await setLastOnlineState();
-
+          // get company and save to RuntimeData
           try
           {
-            await createOrderAsync(RuntimeData.CurrentOrder);
+            result = await cerecConnectCompanyData.GetCompanyAsync();
           }
           catch (Exception e)
           {
-            MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorCreateOrder, SiEStringResource.ErrorContactTechnician);
+            MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorFailedToGetCompanyData, SiEStringResource.ErrorContactTechnician);
           }
 
-          await GoToStateCreateRestorationDataAsync(RuntimeData.CurrentOrder);
+          //Start messageCenter after login
+          startMessageCenter(RuntimeData.User.Uid, RuntimeData.SessionId);
+
+          if (result.Status == GetCompanyResultCode.GetCompanySuccessful)
+          {
+            // Save current User information
+            RuntimeData.Company = result.Company;
+            // Beim Start und falls der Nutzer sich wechselt, muss der CurrentOrder ebenfalls auf den aktuellen Besitzer umgemappt werden
+            if (RuntimeData.CurrentOrder != null)
+            {
+              RuntimeData.CurrentOrder.Purchaser = result.Company;
+            }
+
+            RuntimeData.UserRoleFilter = UserRole.Purchaser;
+
+            if (RuntimeData.AnalyticsEnabled)
+            {
+              portalManagerHub.CallLogDebug("Starting Analytics session");
+              AnalyticsHelper.StartSession(RuntimeData.AnalyticsId, RuntimeData.AnalyticsWebsiteUrl, portalManagerHub, RuntimeData);
+            }
+            //Now do languageselection
+            await setSessionCultureAsync(RuntimeData.EnvironmentData.Culture);
+
+            //Now do TranslationLists
+            await loadTranslationListsAsync(RuntimeData);
+
+            //Now set Last-Online
+            await setLastOnlineState();
+
+            try
+            {
+              await createOrderAsync(RuntimeData.CurrentOrder);
+            }
+            catch (Exception e)
+            {
+              MessageHandler.HandleException(e, true, PortalMessageBoxType.eMBT_OkCancel, SiEStringResource.SirCEREC, SiEStringResource.CerecConnectErrorCreateOrder, SiEStringResource.ErrorContactTechnician);
+            }
+
+            await GoToStateCreateRestorationDataAsync(RuntimeData.CurrentOrder);
+          }
+          else
+          {
+            // When the company data cannot be loaded, the workflow falls back to the start state
+            // without moving on.
+            ActiveState = StartState;
+          }
+          loginViewModel.InputFinished = true;
         }
         else
         {
-          // When the company data cannot be loaded, the workflow falls back to the start state
-          // without moving on.
           ActiveState = StartState;
         }
-        loginViewModel.InputFinished = true;
       }
-      else
+      finally
       {
-        ActiveState = StartState;
+        loginViewModel.HideWaitingIndicator();
+        loginViewModel.EnableControls(true);
       }
-      loginViewModel.HideWaitingIndicator();
-      loginViewModel.EnableControls(true);
     }
 
     /// <summary> This function is valid for all apps </summary>
