@@ -134,12 +134,11 @@ namespace Evvovik.Framework.Plugin.Formatter
               {
                  // Takes the value of each link object's first property, e.g. { "self": { "href":
                  // "x" } } gives "x" named "self"; templated and other fields are dropped.
-                 var subValue = prop.Value.First().First();
                  // This goes through the params constructor with no parameters, so Templated
                  // remains null.
                  var item = prop.Value.Type == Newtonsoft.Json.Linq.JTokenType.Array
                      ? new Link(prop.Name, ((Newtonsoft.Json.Linq.JObject)prop.Value.First()).Properties().Select(inner => new Link(inner.Value.First().First().ToString(), inner.Name)).ToList())
-                     : new Link(subValue.ToString(), prop.Name);
+                     : new Link(prop.Value.First().First().ToString(), prop.Name);
                  dto.Items.Add(item);
               }
 
