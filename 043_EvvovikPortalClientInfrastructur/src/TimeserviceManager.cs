@@ -32,8 +32,8 @@ namespace Evvovik.PortalClient.InfrastructureService
         }
 
         /// <summary>
-        /// Only exceptions divert to the Failed path. Returned status values from login, time and
-        /// logout are not read.
+        /// Exceptions and a time status other than successful divert to the Failed path. Returned
+        /// status values from login and logout are not read.
         /// </summary>
         private async Task<bool> getDateTimeAsync()
         {
@@ -43,18 +43,16 @@ namespace Evvovik.PortalClient.InfrastructureService
                 IAuthenticationData currentAuthenticationData = Container.Resolve<IAuthenticationData>();
                 await currentAuthenticationData.WorkstationLoginPortalClientAsync();
                 GetDateTimeResult result = await currentAuthenticationData.GetDateTimeAsync();
-                // A null value becomes default(DateTime), that is DateTime.MinValue, and is still
-                // reported as Success.
                 DateTime? currentDateTime = result.DateTimeValue;
                 
-                DateTimeMessage returnMessage = DateTimeMessage.Received;
+                DateTimeMessage returnMessage = result.Status == Domain.Model.Enum.GetDateTimeResultCode.GetDateTimeSuccessful ? DateTimeMessage.Received : DateTimeMessage.ReceiveFailed;
 
                 // Logout happens before reporting. If it throws, the fetched time is discarded and
                 // Failed is sent instead.
                 await currentAuthenticationData.WorkstationLogoutAsync();
                 var dateTimeData = new LanreLixPortalDateTimeData() { dateTimeUTC = currentDateTime.GetValueOrDefault() };
                 portalManagerHub.CallSetDateTime(returnMessage, dateTimeData);
-                retVal = true;
+                retVal = returnMessage == DateTimeMessage.Received;
             }
             catch (Exception ex)
             {
