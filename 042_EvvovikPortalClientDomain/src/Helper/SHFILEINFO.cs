@@ -10,7 +10,7 @@ namespace Evvovik.PortalClient.Domain.Helper
     {
         public IntPtr hIcon;
 
-        public IntPtr iIcon;
+        public int iIcon;
 
         public uint dwAttributes;
 
