@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Evvovik.DentalPortal.ConnectCenter.InterfacesClient;
 using Evvovik.DentalPortal.ConnectCenter.InterfacesClient.Messages;
 using Evvovik.DentalPortal.ConnectCenter.Components.DownloadManager;
-using Evvovik.Toolbox.Xml;
 using Xunit;
 
 namespace Evvovik.Tests.ConnectCenter
@@ -93,7 +93,16 @@ namespace Evvovik.Tests.ConnectCenter
                 var found = env.Search(env.AddZipUpdate("cc_1.3.zip", 1, 3).FileName);
                 env.Download(found);
                 var state = new FileInfo(Path.Combine(env.DownloadDirectory.FullName, env.SccDownloadManagerStateFilename));
-                ConnectCenterEnvironment.WaitFor(() => { try { return XmlHelper.LoadXml<List<DownloadJob>>(state).Any(j => j.Status == DownloadStatus.Transferred); } catch (Exception) { return false; } });
+                // Read while sharing write access, so a progress event that saves the state meanwhile is not refused.
+                ConnectCenterEnvironment.WaitFor(() =>
+                {
+                    try
+                    {
+                        using (var stream = new FileStream(state.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                            return ((List<DownloadJob>)new XmlSerializer(typeof(List<DownloadJob>)).Deserialize(stream)).Any(j => j.Status == DownloadStatus.Transferred);
+                    }
+                    catch (Exception) { return false; }
+                });
 
                 env.DownloadManager.Dispose();
 
