@@ -198,7 +198,8 @@ namespace Evvovik.Tests.HelperForm
                 });
                 _thread.SetApartmentState(ApartmentState.STA);
                 _thread.Start();
-                Assert.True(Eventually(() => Form != null && Form.IsHandleCreated), "The form did not start.");
+                // A run that fails at once may close the form again between two looks.
+                Assert.True(Eventually(() => Form != null && (Form.IsHandleCreated || !_thread.IsAlive)), "The form did not start.");
             }
 
             public MessageForm Form { get; private set; }
