@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Serialization;
 using Evvovik.DentalPortal.ConnectCenter.InterfacesClient;
 using Evvovik.DentalPortal.ConnectCenter.InterfacesClient.Messages;
@@ -103,6 +104,8 @@ namespace Evvovik.Tests.ConnectCenter
                     }
                     catch (Exception) { return false; }
                 });
+                // Late progress events of the finished download may still save the state; the program starts again after them.
+                Thread.Sleep(1000);
 
                 env.DownloadManager.Dispose();
 
